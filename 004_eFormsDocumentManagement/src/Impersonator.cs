@@ -1,0 +1,60 @@
+using Microsoft.Win32.SafeHandles;
+using System;
+using System.Security.Principal;
+using System.Runtime.InteropServices;
+using System.ComponentModel;
+
+namespace eForms.DocumentManagement
+{
+    /// <summary>
+    /// Holds a Windows logon token for the given account. Dispose releases the token; until then it
+    /// can be passed to WindowsIdentity.RunImpersonated.
+    /// </summary>
+    public class Impersonator : IDisposable
+    {
+        public SafeAccessTokenHandle safeAccessTokenHandle; 
+        [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+        public static extern bool LogonUser(String lpszUsername, String lpszDomain, String lpszPassword, int dwLogonType, int dwLogonProvider, out SafeAccessTokenHandle phToken);
+
+        public Impersonator(string domainName, string userName, string password)
+        {
+            const int LOGON32_PROVIDER_DEFAULT = 0;
+            const int LOGON32_LOGON_INTERACTIVE = 2;
+            // LogonUser reports failure by returning false. SetLastError on the import keeps the
+            // error code readable by GetLastWin32Error, which must run before any other call
+            // overwrites it.
+            if (!LogonUser(
+                userName,
+                domainName,
+                password,
+                LOGON32_LOGON_INTERACTIVE,                    
+                LOGON32_PROVIDER_DEFAULT,
+                out safeAccessTokenHandle))
+            {
+                throw new Win32Exception(Marshal.GetLastWin32Error());
+            }
+
+            string user = "";
+            // Code inside the delegate runs as the logged-on account; the identity reverts when it
+            // returns.
+            WindowsIdentity.RunImpersonated(
+                safeAccessTokenHandle,
+                // User action
+                () =>
+                {
+                    // retrieving current user based on current execution scope, 
+                    user = WindowsIdentity.GetCurrent().Name;
+                }
+            );
+            // retrieving current user based on current execution scope, 
+            user = WindowsIdentity.GetCurrent().Name;
+        }
+
+        public void Dispose()
+        {
+            // Null-conditional because a failed logon throws before the handle may be set.
+            safeAccessTokenHandle?.Dispose();
+        }
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace eForms.Model.FormEngine;
+
+public class CheckList
+{
+    public string CheckListId { get; set; }
+    public string CheckListName { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace eForms.Web.Areas.Client.Controllers
+{
+    public partial class FormsController
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using Microsoft.AspNetCore;
+using Microsoft.AspNetCore.Hosting;
+using System.Threading;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace eForms.WebAPI
+{
+    public class Program
+    {
+        public static void Main(string[] args)
+        {
+            var webHost = CreateWebHostBuilder(args).Build();
+            // A background thread does not keep the process alive once the web host stops.
+            var thread = new Thread(new ParameterizedThreadStart(CounterHandlerAsync)) { IsBackground = true };
+            // The thread gets the built host's service provider, so it starts only after Build.
+            thread.Start(webHost.Services);
+            webHost.Run();
+        }
+
+        private static void CounterHandlerAsync(object obj)
+        {
+            // Only checks that the argument is an IServiceProvider, throwing otherwise, and then
+            // returns.
+            IServiceProvider _serviceProvider = obj as System.IServiceProvider ?? throw new ArgumentException("Passed in thread parameter was not of type IServiceProvider", "obj");
+        }
+
+        public static IWebHostBuilder CreateWebHostBuilder(string[] args) =>
+            WebHost.CreateDefaultBuilder(args).UseIISIntegration().UseStartup<Startup>();
+    }
+}

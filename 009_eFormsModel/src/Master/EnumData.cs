@@ -1,0 +1,19 @@
+namespace eForms.Model.Master
+{
+    /// <summary>
+    /// One option of an application setting's choice list (MstEnumData row).
+    /// </summary>
+    public class EnumData
+    {
+        public int EnumDataId { get; set; }
+        public string Key { get; set; }
+        public string Value { get; set; }
+        public string DisplayValue { get; set; }
+        public int? StepValue { get; set; }
+        public int? StartRange { get; set; }
+        public int? EndRange { get; set; }
+        public int DisplayOrder { get; set; }
+        public bool IsActive { get; set; }
+        public bool IsMultiple { get; set; }
+    }
+}

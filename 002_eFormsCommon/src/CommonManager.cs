@@ -319,7 +319,7 @@ namespace eForms.Common
             try
             {
                 tenantHelper = new TenantHelper();
-                DBHelper dbh = new DBHelper(tenantHelper.GetTenantData(tenantCode), DBHelper.DatabaseType.SQLServer);
+                DBHelper dbh = new DBHelper(tenantHelper.GetTenantData(tenantCode), DBHelper.DatabaseType.ERP);
 
                 List<Company> CompanyList = new List<Company>();
 
@@ -359,7 +359,7 @@ namespace eForms.Common
             try
             {
                 tenantHelper = new TenantHelper();
-                DBHelper dbh = new DBHelper(tenantHelper.GetTenantData(dictionary["TenantCode"]), DBHelper.DatabaseType.SQLServer);
+                DBHelper dbh = new DBHelper(tenantHelper.GetTenantData(dictionary["TenantCode"]), DBHelper.DatabaseType.ERP);
 
                 List<ServiceCenter> ServiceCenterList = new List<ServiceCenter>();
                 List<System.Data.Common.DbParameter> parameters = new List<System.Data.Common.DbParameter>
@@ -409,7 +409,7 @@ namespace eForms.Common
             try
             {
                 tenantHelper = new TenantHelper();
-                DBHelper dbh = new DBHelper(tenantHelper.GetTenantData(dictionary["TenantCode"]), DBHelper.DatabaseType.SQLServer);
+                DBHelper dbh = new DBHelper(tenantHelper.GetTenantData(dictionary["TenantCode"]), DBHelper.DatabaseType.ERP);
 
                 List<EquipmentOffice> EquipOfficeList = new List<EquipmentOffice>();
                 List<System.Data.Common.DbParameter> parameters = new List<System.Data.Common.DbParameter>

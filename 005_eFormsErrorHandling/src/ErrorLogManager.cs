@@ -149,7 +149,7 @@ namespace eForms.ErrorHandling
 			{
 				// The connection comes from the tenant's own data, so each tenant's logs are read
 				// from its own database.
-				DBHelper dbHelper = new DBHelper(new TenantHelper().GetTenantData(tenantCode), DBHelper.DatabaseType.SqlServer);
+				DBHelper dbHelper = new DBHelper(new TenantHelper().GetTenantData(tenantCode), DBHelper.DatabaseType.nLog);
 				List<DbParameter> parameters = new List<DbParameter>()
 				{
 					dbHelper.GetParameter(DBParameter.PageIndex, pageNumber),

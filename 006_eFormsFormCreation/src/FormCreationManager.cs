@@ -2355,7 +2355,7 @@ namespace eForms.FormCreation
                     };                    
                     // The second lookup goes to the master database, not the tenant database,
                     // through the same tenant data.
-                    dbhelper = new DBHelper(tenantData, DBHelper.DatabaseType.MASTER);
+                    dbhelper = new DBHelper(tenantData, DBHelper.DatabaseType.eInspectionPlus);
                     DataTable dt = dbhelper.GetDataSet(DBPropertyLocal.getSOConfigDetail, param, 
                         CommandType.StoredProcedure).Tables[0];
                     foreach (string activity in lstSOActivity)

@@ -84,7 +84,7 @@ namespace eForms.FormTransaction
                     }
                 }
                 tenantHelper = new TenantHelper();
-                TenantConfig tenantConfig = tenantHelper.GetTenantData(tenantCode);
+                TenantData tenantConfig = tenantHelper.GetTenantData(tenantCode);
                 DBHelper dbHelperObject = new DBHelper(tenantConfig, DBHelper.DatabaseType.Character);
                 // Convert.ToInt32 of an empty moduleId throws FormatException. This can only be
                 // reached if the transaction data carries no ModuleId.
@@ -155,7 +155,7 @@ namespace eForms.FormTransaction
                     NLogger.AddLogDetails(Convert.ToInt16(searchDocumentRequest?.moduleId), searchDocumentRequest.tenantCode, searchDocumentRequest.currentUser != null ? searchDocumentRequest.currentUser : string.Empty, MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
                 tenantHelper = new TenantHelper();
-                TenantConfig tenantConfig = tenantHelper.GetTenantData(tenantCode);
+                TenantData tenantConfig = tenantHelper.GetTenantData(tenantCode);
                 DBHelper dbHelperLocalObject = new DBHelper(tenantConfig, DBHelper.DatabaseType.Character);
                 transactionInfo = GetTransactionInfo(Convert.ToInt32(searchDocumentRequest.TransactionId), tenantCode);
                 // Only the first row of the first table is read, so an empty result throws
@@ -223,7 +223,7 @@ namespace eForms.FormTransaction
             try
             {
                 tenantHelper = new TenantHelper();
-                TenantConfig tenantConfig = tenantHelper.GetTenantData(tenantCode);
+                TenantData tenantConfig = tenantHelper.GetTenantData(tenantCode);
                 DBHelper dbHelperObject = new DBHelper(tenantConfig, DBHelper.DatabaseType.Character);
                 List<DbParameter> sqlParameters = new List<DbParameter>();
                 // The template id is passed as a string parameter.
@@ -264,7 +264,7 @@ namespace eForms.FormTransaction
             try
             {
                 tenantHelper = new TenantHelper();
-                TenantConfig tenantConfig = tenantHelper.GetTenantData(tenantCode);
+                TenantData tenantConfig = tenantHelper.GetTenantData(tenantCode);
                 DBHelper dbHelperObject = new DBHelper(tenantConfig, DBHelper.DatabaseType.Character);
                 List<DbParameter> sqlParameters = new List<DbParameter>();
                 sqlParameters.Add(dbHelperObject.GetParameter(DBParameterLocal.TransactionId, (object)trnId));
@@ -322,7 +322,7 @@ namespace eForms.FormTransaction
             try
             {
                 tenantHelper = new TenantHelper();
-                TenantConfig tenantConfig = tenantHelper.GetTenantData(tenantCode);
+                TenantData tenantConfig = tenantHelper.GetTenantData(tenantCode);
                 DBHelper dbHelperObject = new DBHelper(tenantConfig, DBHelper.DatabaseType.Character);
                 List<DbParameter> sqlParameters = new List<DbParameter>();
                 // The checksum string is bound to the TransactionId parameter name. The stored
@@ -375,7 +375,7 @@ namespace eForms.FormTransaction
             try
             {
                 tenantHelper = new TenantHelper();
-                TenantConfig tenantConfig = tenantHelper.GetTenantData(tenantCode);
+                TenantData tenantConfig = tenantHelper.GetTenantData(tenantCode);
                 DBHelper dbHelperObject = new DBHelper(tenantConfig, DBHelper.DatabaseType.Character);
                 // No parameters are passed, so every transaction id the query returns for this
                 // tenant is listed. No rows gives an empty list.
@@ -410,7 +410,7 @@ namespace eForms.FormTransaction
                 // The tenant database is chosen from the "TenantCode" entry. Every key read below
                 // must be present, or the indexer throws KeyNotFoundException before anything is
                 // saved.
-                TenantConfig tenantConfig = tenantHelper.GetTenantData(transactionData["TenantCode"]);
+                TenantData tenantConfig = tenantHelper.GetTenantData(transactionData["TenantCode"]);
                 DBHelper dbHelperObject = new DBHelper(tenantConfig, DBHelper.DatabaseType.Character);
                 List<DbParameter> sqlParameters = new List<DbParameter>() {
                     dbHelperObject.GetParameter(DBParameterLocal.QuestionId, (object)transactionData["QuestionId"]),

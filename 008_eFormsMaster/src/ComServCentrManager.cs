@@ -380,7 +380,7 @@ namespace eForms.Master
                  listDefaultCompany.AddRange(listcServCntr);
                 List<Model.Master.ComServCentr> listComp = new List<Model.Master.ComServCentr>();
 
-                using (var dsComplist = new Data.Common.DBHelper(new Data.Common.TenantHelper().GetTenantData(dictionary["TenantCode"])).GetDataSet(Data.ERP.DBProperty.GetCompanyList, null, System.Data.CommandType.StoredProcedure))
+                using (var dsComplist = new Data.Common.DBHelper(new Data.Common.TenantHelper().GetTenantData(dictionary["TenantCode"]), Data.Common.DBHelper.DatabaseType.ERP).GetDataSet(Data.ERP.DBProperty.GetCompanyList, null, System.Data.CommandType.StoredProcedure))
                 {
                     if (dsComplist != null && dsComplist.Tables.Count > 0 && dsComplist.Tables[0].Rows.Count > 0)
                     {

@@ -539,7 +539,7 @@ namespace eForms.Notification
             {
                 // The connection comes from the tenant data for tenantCode, not from the
                 // repository context.
-                DBHelper dBHelper = new(new TenantHelper().GetTenantData(tenantCode), DBHelper.DatabaseType.SQLServer);
+                DBHelper dBHelper = new(new TenantHelper().GetTenantData(tenantCode), DBHelper.DatabaseType.eservicejob);
                 List<DbParameter> parameters = new()
                 {
                     dBHelper.GetParameter(DBParameterLocal.NotificationType, notifType),

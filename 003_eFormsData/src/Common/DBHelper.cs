@@ -1,4 +1,5 @@
 using eForms.Model.Common;
+using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -18,7 +19,16 @@ namespace eForms.Data.Common
             eservicejob,
             eInspectionPlus,
             eLogistics,
-            nLog
+            nLog,
+            // Names the callers use for the databases above.
+            Local = local, LocalDB = local, LocalDatabase = local, LocalDbServer = local, Master = local, MASTER = local,
+            Common = local, Character = local, SQL = local, SQLSERVER = local, SqlServer = local, SQLServer = local,
+            MsSql = local, PostgreSql = local, PRIMARY_DB = local, OB = local,
+            MSSQLDB = ERP, SQLDB = ERP, ERPDB = ERP, ERPDatabase = ERP, PostgreSQL = ERP, oracle = ERP,
+            LocalTransaction = eInspectionPlus, PP = eInspectionPlus,
+            EServices = eservicetech,
+            RentalE2ETransaction = eLogistics,
+            DRASAVEL = eservicejob
         }
 
         public DBHelper()
@@ -28,6 +38,20 @@ namespace eForms.Data.Common
         public DBHelper(string connectionString)
         {
             this.ConnectionString = connectionString;
+        }
+
+        /// <summary>
+        /// The tenant's eForms database.
+        /// </summary>
+        public DBHelper(TenantData tenant) : this(tenant, DatabaseType.local)
+        {
+        }
+
+        /// <summary>
+        /// Takes the tenant data as the JSON text that ITenantHelper.GetTenantData returns.
+        /// </summary>
+        public DBHelper(string tenantData, DatabaseType type) : this(JsonConvert.DeserializeObject<TenantData>(tenantData), type)
+        {
         }
 
         /// <summary>
@@ -212,7 +236,7 @@ namespace eForms.Data.Common
         /// The connection stays open after return and closes only when the caller disposes the
         /// reader, because of CloseConnection.
         /// </summary>
-        public DbDataReader GetDataReader(string procedureName, List<DbParameter> parameters, CommandType commandType = CommandType.StoredProcedure)
+        public DbDataReader GetDataReader(string procedureName, List<DbParameter> parameters = null, CommandType commandType = CommandType.StoredProcedure)
         {
             DbDataReader reader;
             try

@@ -1,5 +1,4 @@
 using eForms.Data.Local;
-using eForms.Model.ERP;
 using eForms.Model.Common;
 using System.Data.Common;
 using Microsoft.Extensions.DependencyInjection;

@@ -1,5 +1,6 @@
 using eForms.Data.Local;
 using eForms.Model.Common;
+using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -9,7 +10,7 @@ namespace eForms.Data.Common
     /// <summary>
     /// Process-wide singleton that caches tenant data by tenant code.
     /// </summary>
-    public sealed class TenantHelper
+    public sealed class TenantHelper : ITenantHelper
     {
         /// <summary>
         /// Static and shared by all callers; reads and writes here are not under the padlock.
@@ -32,6 +33,11 @@ namespace eForms.Data.Common
                     return instance;
                 }
             }
+        }
+
+        string ITenantHelper.GetTenantData(string tenantCode)
+        {
+            return JsonConvert.SerializeObject(GetTenantData(tenantCode));
         }
 
         public bool IsTenantExist(string tenantCode)

@@ -1,7 +1,5 @@
-using eForms.Data.Common.Utils;
 using eForms.Data.Local.Models;
 using eForms.Model.Common;
-using eForms.Model.Enums;
 using eForms.Model.Master;
 using Microsoft.EntityFrameworkCore;
 using System.Collections.Generic;

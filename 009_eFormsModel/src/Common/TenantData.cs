@@ -17,7 +17,7 @@ namespace eForms.Model.Common
         public string eSchedulerConnString { get; set; }
         public string eServiceJobConnString { get; set; }
         public string HangFireConnString { get; set; }
-        public string XappsAuditConnString { get; set; }
+        public string BramevanAuditConnString { get; set; }
         public string eFormsConnString { get; set; }
         public string eInspectionConnString { get; set; }
         /// <summary>

@@ -1,0 +1,623 @@
+-- eForms database schema (T-SQL): the tables of a tenant's eForms database behind LocalDbContext.
+
+CREATE TABLE dbo.MstActivityTypes (
+    ActivityTypeId INT NOT NULL,
+    ActivityTypeName NVARCHAR(256) NULL,
+    ActivityNo INT NOT NULL,
+    ModuleId INT NOT NULL,
+    IsEnable BIT NOT NULL DEFAULT 0,
+    DRASAVELPath NVARCHAR(MAX) NULL,
+    CONSTRAINT PK_MstActivityTypes PRIMARY KEY (ActivityTypeId)
+);
+
+CREATE TABLE dbo.MstApplicationConfiguration (
+    ApplicationConfigurationId INT IDENTITY(1,1) NOT NULL,
+    Module TINYINT NOT NULL,
+    Company NVARCHAR(256) NULL,
+    [Key] NVARCHAR(256) NULL,
+    Value NVARCHAR(MAX) NULL,
+    ControlType NVARCHAR(256) NULL,
+    Description NVARCHAR(MAX) NULL,
+    GroupType NVARCHAR(256) NULL,
+    OrderSequence INT NOT NULL,
+    IsEETSettings BIT NOT NULL DEFAULT 0,
+    IsVisible BIT NOT NULL DEFAULT 0,
+    IsEditable BIT NOT NULL DEFAULT 0,
+    DefaultValue NVARCHAR(MAX) NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstApplicationConfiguration PRIMARY KEY (ApplicationConfigurationId)
+);
+
+CREATE TABLE dbo.MstAuthorizedApps (
+    Id INT IDENTITY(1,1) NOT NULL,
+    ClientName NVARCHAR(256) NULL,
+    ModuleId INT NOT NULL,
+    Description NVARCHAR(MAX) NULL,
+    ClientId NVARCHAR(256) NULL,
+    ClientSecretKey NVARCHAR(MAX) NULL,
+    UserId INT NOT NULL,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstAuthorizedApps PRIMARY KEY (Id)
+);
+
+CREATE TABLE dbo.MstAzureConfiguration (
+    AzureId INT IDENTITY(1,1) NOT NULL,
+    ServiceId INT NOT NULL,
+    ApplicationName NVARCHAR(256) NULL,
+    InstanceUrl NVARCHAR(MAX) NULL,
+    DomainName NVARCHAR(256) NULL,
+    ClientId NVARCHAR(256) NULL,
+    ClientSecretId NVARCHAR(256) NULL,
+    ClientSecreatValue NVARCHAR(MAX) NULL,
+    CallbackPath NVARCHAR(MAX) NULL,
+    SignedOutCallbackPath NVARCHAR(MAX) NULL,
+    iOSRedirectURI NVARCHAR(MAX) NULL,
+    AndroidRequest NVARCHAR(MAX) NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstAzureConfiguration PRIMARY KEY (AzureId)
+);
+
+CREATE TABLE dbo.MstAzureServiceConfiguration (
+    ServiceId INT IDENTITY(1,1) NOT NULL,
+    ServiceName NVARCHAR(256) NULL,
+    TenantName NVARCHAR(256) NULL,
+    TenantId NVARCHAR(256) NULL,
+    PrimaryDomain NVARCHAR(256) NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstAzureServiceConfiguration PRIMARY KEY (ServiceId)
+);
+
+CREATE TABLE dbo.MstCSSIxberiaDistributor (
+    IxberiaDistributorId INT NOT NULL,
+    Distributor NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstCSSIxberiaDistributor PRIMARY KEY (IxberiaDistributorId)
+);
+
+CREATE TABLE dbo.MstCompanyAndServiceCenterDetail (
+    CompanyAndServiceCenterDetailId INT IDENTITY(1,1) NOT NULL,
+    UserId INT NOT NULL,
+    Company NVARCHAR(256) NULL,
+    ServiceCenter NVARCHAR(256) NULL,
+    DefaultCompany NVARCHAR(256) NULL,
+    DefaultServiceCenter NVARCHAR(256) NULL,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstCompanyAndServiceCenterDetail PRIMARY KEY (CompanyAndServiceCenterDetailId)
+);
+
+CREATE TABLE dbo.MstCompanyConfiguration (
+    CompanyId INT IDENTITY(1,1) NOT NULL,
+    Company NVARCHAR(256) NULL,
+    EmployeeShiftType NVARCHAR(256) NULL,
+    EmployeeShiftHrs INT NOT NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstCompanyConfiguration PRIMARY KEY (CompanyId)
+);
+
+CREATE TABLE dbo.MstCountry (
+    CountryId INT NOT NULL,
+    CountryName NVARCHAR(256) NULL,
+    DialingCode NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstCountry PRIMARY KEY (CountryId)
+);
+
+CREATE TABLE dbo.MstCulture (
+    CultureId INT NOT NULL,
+    CultureCode NVARCHAR(256) NULL,
+    CultureDesc NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstCulture PRIMARY KEY (CultureId)
+);
+
+CREATE TABLE dbo.MstCustomError (
+    ErrorId INT NOT NULL,
+    ErrorCode INT NOT NULL,
+    ErrorDescription NVARCHAR(256) NULL,
+    SystemErrorCode NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstCustomError PRIMARY KEY (ErrorId)
+);
+
+CREATE TABLE dbo.MstDRASAVELDetails (
+    DRASAVELDetailId INT NOT NULL,
+    Company NVARCHAR(256) NULL,
+    ModuleId INT NOT NULL,
+    ActivityTypeId INT NOT NULL,
+    FileType NVARCHAR(256) NULL,
+    DRASAVELPath NVARCHAR(MAX) NULL,
+    CONSTRAINT PK_MstDRASAVELDetails PRIMARY KEY (DRASAVELDetailId)
+);
+
+CREATE TABLE dbo.MstEmployeeImage (
+    EmpImageId INT IDENTITY(1,1) NOT NULL,
+    Company NVARCHAR(256) NULL,
+    ServiceCenter NVARCHAR(256) NULL,
+    EmployeeCode NVARCHAR(256) NULL,
+    ImageData VARBINARY(MAX) NULL,
+    ImagePath NVARCHAR(MAX) NULL,
+    IsActive BIT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstEmployeeImage PRIMARY KEY (EmpImageId)
+);
+
+CREATE TABLE dbo.MstEnumData (
+    EnumDataId INT NOT NULL,
+    [Key] NVARCHAR(256) NULL,
+    Value NVARCHAR(MAX) NULL,
+    DisplayValue NVARCHAR(256) NULL,
+    StepValue INT NULL,
+    StartRange INT NULL,
+    EndRange INT NULL,
+    DisplayOrder INT NOT NULL,
+    IsActive BIT NOT NULL DEFAULT 0,
+    IsMultiple BIT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstEnumData PRIMARY KEY (EnumDataId)
+);
+
+CREATE TABLE dbo.MstFunctionalPointMapping (
+    FunctionalPointMappingId INT NOT NULL,
+    FunctionalPointId INT NOT NULL,
+    SendToId SMALLINT NOT NULL,
+    CONSTRAINT PK_MstFunctionalPointMapping PRIMARY KEY (FunctionalPointMappingId)
+);
+
+CREATE TABLE dbo.MstMenu (
+    MenuId INT NOT NULL,
+    MenuCode NVARCHAR(256) NULL,
+    MenuDescription NVARCHAR(256) NULL,
+    ParentId INT NULL,
+    SortOrder INT NOT NULL,
+    Url NVARCHAR(MAX) NULL,
+    ImageUrl NVARCHAR(MAX) NULL,
+    ModuleId INT NULL,
+    IsActive BIT NOT NULL DEFAULT 0,
+    IsDefaultPage BIT NOT NULL DEFAULT 0,
+    IsDefaultSelected BIT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstMenu PRIMARY KEY (MenuId)
+);
+
+CREATE TABLE dbo.MstModule (
+    ModuleId INT NOT NULL,
+    ModuleName NVARCHAR(256) NULL,
+    IsActive BIT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstModule PRIMARY KEY (ModuleId)
+);
+
+CREATE TABLE dbo.MstNotifFunctionalPoint (
+    FunctionalPointId INT NOT NULL,
+    FunctionalPointDescription NVARCHAR(256) NULL,
+    ModuleId INT NOT NULL,
+    CONSTRAINT PK_MstNotifFunctionalPoint PRIMARY KEY (FunctionalPointId)
+);
+
+CREATE TABLE dbo.MstNotifSendTo (
+    SendToId SMALLINT NOT NULL,
+    SendToName NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstNotifSendTo PRIMARY KEY (SendToId)
+);
+
+CREATE TABLE dbo.MstNotifTemplateAttribute (
+    TemplateAttributeId INT NOT NULL,
+    FunctionalPointId INT NOT NULL,
+    Type NVARCHAR(256) NULL,
+    IsSummarized BIT NOT NULL DEFAULT 0,
+    AttributeValue NVARCHAR(256) NULL,
+    AttributeText NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstNotifTemplateAttribute PRIMARY KEY (TemplateAttributeId)
+);
+
+CREATE TABLE dbo.MstNotificationTemplate (
+    NotificationTemplateId INT IDENTITY(1,1) NOT NULL,
+    NotificationTemplateScope NVARCHAR(256) NULL,
+    NotificationTypeId INT NOT NULL,
+    FunctionalPointId INT NOT NULL,
+    Culture NVARCHAR(256) NULL,
+    Company NVARCHAR(256) NULL,
+    ServiceCenter NVARCHAR(256) NULL,
+    Cc NVARCHAR(MAX) NULL,
+    Subject NVARCHAR(MAX) NULL,
+    Body NVARCHAR(MAX) NULL,
+    Send BIT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstNotificationTemplate PRIMARY KEY (NotificationTemplateId)
+);
+
+CREATE TABLE dbo.MstOTPUserDetails (
+    OTPUserDetailId INT IDENTITY(1,1) NOT NULL,
+    UserName NVARCHAR(256) NULL,
+    Email NVARCHAR(MAX) NULL,
+    Phone NVARCHAR(MAX) NULL,
+    IsActive BIT NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstOTPUserDetails PRIMARY KEY (OTPUserDetailId)
+);
+
+CREATE TABLE dbo.MstQuestion (
+    QuestionId INT IDENTITY(1,1) NOT NULL,
+    TemplateId INT NOT NULL,
+    QuestionCategoryId INT NOT NULL,
+    QuestionText NVARCHAR(MAX) NULL,
+    Sequence INT NOT NULL,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    AnsFormatting INT NULL,
+    IsRepeater BIT NULL,
+    RepeaterParent INT NULL,
+    ParentQuestion INT NULL,
+    ParentAnswer INT NULL,
+    CONSTRAINT PK_MstQuestion PRIMARY KEY (QuestionId)
+);
+
+CREATE TABLE dbo.MstQuestionAnswerMapping (
+    AnswerId INT IDENTITY(1,1) NOT NULL,
+    QuestionId INT NOT NULL,
+    AnswerText NVARCHAR(MAX) NULL,
+    AnswerTypeId INT NOT NULL,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstQuestionAnswerMapping PRIMARY KEY (AnswerId)
+);
+
+CREATE TABLE dbo.MstQuestionCategory (
+    QuestionCategoryId INT IDENTITY(1,1) NOT NULL,
+    TemplateId INT NOT NULL,
+    QuestionCategoryName NVARCHAR(256) NULL,
+    Sequence INT NOT NULL,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstQuestionCategory PRIMARY KEY (QuestionCategoryId)
+);
+
+CREATE TABLE dbo.MstReportBannerConfiguration (
+    ReportBannerConfigId INT IDENTITY(1,1) NOT NULL,
+    Company NVARCHAR(256) NULL,
+    ServiceCenter NVARCHAR(256) NULL,
+    Banner VARBINARY(MAX) NULL,
+    BannerPath NVARCHAR(MAX) NULL,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstReportBannerConfiguration PRIMARY KEY (ReportBannerConfigId)
+);
+
+CREATE TABLE dbo.MstReportLayout (
+    ReportLayoutId INT NOT NULL,
+    ReportLayoutName NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstReportLayout PRIMARY KEY (ReportLayoutId)
+);
+
+CREATE TABLE dbo.MstReportLayoutConfiguration (
+    ReportConfigurationId INT IDENTITY(1,1) NOT NULL,
+    TemplateId INT NOT NULL,
+    TemplateReportId INT NOT NULL,
+    ReportLayoutId INT NOT NULL,
+    ReportPanelId INT NOT NULL,
+    QuestionCategoryId INT NOT NULL,
+    QuestionCategorySequence INT NOT NULL,
+    QuestionIdList NVARCHAR(MAX) NULL,
+    IsAnsSame BIT NOT NULL DEFAULT 0,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstReportLayoutConfiguration PRIMARY KEY (ReportConfigurationId)
+);
+
+CREATE TABLE dbo.MstReportPanels (
+    ReportPanelId INT NOT NULL,
+    ReportPanelName NVARCHAR(256) NULL,
+    ReportLayoutId INT NULL,
+    CONSTRAINT PK_MstReportPanels PRIMARY KEY (ReportPanelId)
+);
+
+CREATE TABLE dbo.MstRole (
+    RoleId INT IDENTITY(1,1) NOT NULL,
+    RoleName NVARCHAR(256) NULL,
+    RoleDescription NVARCHAR(256) NULL,
+    IsActive BIT NOT NULL DEFAULT 0,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    IsSysRole BIT NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstRole PRIMARY KEY (RoleId)
+);
+
+CREATE TABLE dbo.MstRoleAuthorization (
+    RoleAuthorizationId INT IDENTITY(1,1) NOT NULL,
+    RoleId INT NOT NULL,
+    RoleMenuId INT NOT NULL,
+    [View] BIT NOT NULL DEFAULT 0,
+    New BIT NOT NULL DEFAULT 0,
+    Edit BIT NOT NULL DEFAULT 0,
+    [Delete] BIT NOT NULL DEFAULT 0,
+    Authorize BIT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstRoleAuthorization PRIMARY KEY (RoleAuthorizationId)
+);
+
+CREATE TABLE dbo.MstRoleDependentValues (
+    RoleDependentValueId INT IDENTITY(1,1) NOT NULL,
+    RoleAuthorizationId NVARCHAR(256) NULL,
+    RoleMenuId NVARCHAR(256) NULL,
+    ActionId NVARCHAR(256) NULL,
+    DependentEnable BIT NOT NULL DEFAULT 0,
+    DependentSetValue NVARCHAR(256) NULL,
+    ActionName NVARCHAR(256) NULL,
+    DependentRoleMenuId NVARCHAR(256) NULL,
+    DependentActionId NVARCHAR(256) NULL,
+    DependentRoleActionName NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstRoleDependentValues PRIMARY KEY (RoleDependentValueId)
+);
+
+CREATE TABLE dbo.MstRoleMenu (
+    RoleMenuId INT NOT NULL,
+    RoleMenuCode NVARCHAR(256) NULL,
+    RoleMenuDescription NVARCHAR(256) NULL,
+    ParentId INT NOT NULL,
+    CONSTRAINT PK_MstRoleMenu PRIMARY KEY (RoleMenuId)
+);
+
+CREATE TABLE dbo.MstSearchField (
+    SearchId INT NOT NULL,
+    FieldName NVARCHAR(256) NULL,
+    TableCode NVARCHAR(256) NULL,
+    ColumnCodes NVARCHAR(MAX) NULL,
+    IsERPData BIT NOT NULL DEFAULT 0,
+    IsVisible BIT NOT NULL DEFAULT 0,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstSearchField PRIMARY KEY (SearchId)
+);
+
+CREATE TABLE dbo.MstTemplateActivityMappings (
+    MappingId INT IDENTITY(1,1) NOT NULL,
+    TemplateId INT NOT NULL,
+    ModuleID INT NOT NULL,
+    Company NVARCHAR(256) NULL,
+    ServiceCenter NVARCHAR(256) NULL,
+    ActivityId INT NOT NULL,
+    LanguageCode NVARCHAR(256) NULL,
+    MappingValue NVARCHAR(MAX) NULL,
+    TemplateFilterName NVARCHAR(256) NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstTemplateActivityMappings PRIMARY KEY (MappingId)
+);
+
+CREATE TABLE dbo.MstTemplateMaster (
+    TemplateId INT IDENTITY(1,1) NOT NULL,
+    TemplateName NVARCHAR(256) NULL,
+    IsPublish BIT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstTemplateMaster PRIMARY KEY (TemplateId)
+);
+
+CREATE TABLE dbo.MstTemplateReport (
+    TemplateReportId INT IDENTITY(1,1) NOT NULL,
+    TemplateId INT NOT NULL,
+    ReportLayoutId INT NOT NULL,
+    ReportNumbering BIT NOT NULL DEFAULT 0,
+    TemplateReportName NVARCHAR(256) NULL,
+    Orientation NVARCHAR(256) NULL,
+    Banner VARBINARY(MAX) NULL,
+    BannerPath NVARCHAR(MAX) NULL,
+    ReportPath NVARCHAR(MAX) NULL,
+    RestrictEdit BIT NOT NULL DEFAULT 0,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstTemplateReport PRIMARY KEY (TemplateReportId)
+);
+
+CREATE TABLE dbo.MstUser (
+    UserId INT IDENTITY(1,1) NOT NULL,
+    UserName NVARCHAR(256) NULL,
+    Password NVARCHAR(MAX) NULL,
+    PrincipalName NVARCHAR(256) NULL,
+    EmployeeCode NVARCHAR(256) NULL,
+    EmployeeName NVARCHAR(256) NULL,
+    EmpCompany NVARCHAR(256) NULL,
+    Email NVARCHAR(MAX) NULL,
+    RoleId INT NOT NULL,
+    Culture NVARCHAR(256) NULL,
+    TimeZone NVARCHAR(256) NULL,
+    TechnicianType NVARCHAR(256) NULL,
+    Shift NVARCHAR(256) NULL,
+    DefaultMenu NVARCHAR(256) NULL,
+    IsActive BIT NOT NULL DEFAULT 0,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    DeletedDate DATETIME2 NULL,
+    InActiveDate DATETIME2 NULL,
+    IsADUser BIT NULL,
+    IsAzureADUser BIT NULL,
+    IsSuperAdmin BIT NOT NULL DEFAULT 0,
+    IxberiaDistributerId NVARCHAR(256) NULL,
+    IxberiaUserId NVARCHAR(256) NULL,
+    MobileView BIT NULL,
+    MobileDeviceToken NVARCHAR(MAX) NULL,
+    MobileDeviceType NVARCHAR(256) NULL,
+    LastActivityDate DATETIME2 NULL,
+    ForgotPwdLinkDate DATETIME2 NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstUser PRIMARY KEY (UserId)
+);
+
+CREATE TABLE dbo.MstVendorMapping (
+    VendorMappingId INT NOT NULL,
+    DeviceType NVARCHAR(256) NULL,
+    Vendor NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstVendorMapping PRIMARY KEY (VendorMappingId)
+);
+
+CREATE TABLE dbo.TrnExceptionHandling (
+    ExceptionHandlingId INT IDENTITY(1,1) NOT NULL,
+    ErrorId INT NOT NULL,
+    Referrer NVARCHAR(MAX) NULL,
+    Source NVARCHAR(256) NULL,
+    Message NVARCHAR(MAX) NULL,
+    StackTrace NVARCHAR(MAX) NULL,
+    ExceptionType NVARCHAR(256) NULL,
+    RequestData NVARCHAR(MAX) NULL,
+    ProcedureName NVARCHAR(256) NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_TrnExceptionHandling PRIMARY KEY (ExceptionHandlingId)
+);
+
+CREATE TABLE dbo.TrnFileUploadDetails (
+    FileId INT IDENTITY(1,1) NOT NULL,
+    TransactionId INT NOT NULL,
+    FileName NVARCHAR(256) NULL,
+    FileStagingPath NVARCHAR(MAX) NULL,
+    FileType NVARCHAR(256) NULL,
+    QuestionId INT NOT NULL,
+    AnswerId INT NOT NULL,
+    Caption NVARCHAR(MAX) NULL,
+    Latitude NVARCHAR(256) NULL,
+    Longitude NVARCHAR(256) NULL,
+    CapturedDate DATETIME2 NULL,
+    IDMUploadStatus BIT NOT NULL DEFAULT 0,
+    ThumbnailUrl NVARCHAR(MAX) NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    SignerName NVARCHAR(256) NULL,
+    SignatureType NVARCHAR(256) NULL,
+    eToolsId INT NOT NULL,
+    IDM_PID NVARCHAR(256) NULL,
+    PIDDate DATETIME2 NULL,
+    DeletedBy NVARCHAR(256) NULL,
+    DeletedOn DATETIME2 NULL,
+    DeletedbyJob DATETIME2 NULL,
+    DeleteComments NVARCHAR(MAX) NULL,
+    Height INT NOT NULL,
+    Width INT NOT NULL,
+    CONSTRAINT PK_TrnFileUploadDetails PRIMARY KEY (FileId)
+);
+
+CREATE TABLE dbo.TrnNotifSetup (
+    NotifSetupId INT IDENTITY(1,1) NOT NULL,
+    ModuleId SMALLINT NOT NULL,
+    FunctionalPointId INT NOT NULL,
+    IsDefault BIT NOT NULL DEFAULT 0,
+    Company NVARCHAR(256) NULL,
+    ServiceCenter NVARCHAR(256) NULL,
+    EmailGenTo NVARCHAR(MAX) NULL,
+    EmailGenCc NVARCHAR(MAX) NULL,
+    SmsgenTo NVARCHAR(MAX) NULL,
+    SmsgenCc NVARCHAR(MAX) NULL,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    DeletedDate DATETIME2 NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_TrnNotifSetup PRIMARY KEY (NotifSetupId)
+);
+
+CREATE TABLE dbo.TrnNotifSetupAdvanced (
+    NotifSetupAdvId INT IDENTITY(1,1) NOT NULL,
+    NotifSetupId INT NOT NULL,
+    SendToId SMALLINT NOT NULL,
+    Email NVARCHAR(MAX) NULL,
+    EmailTime NVARCHAR(256) NULL,
+    EmailIsSum BIT NOT NULL DEFAULT 0,
+    Sms NVARCHAR(256) NULL,
+    Smstime NVARCHAR(256) NULL,
+    SmsisSum BIT NOT NULL DEFAULT 0,
+    Push NVARCHAR(256) NULL,
+    PushTime NVARCHAR(256) NULL,
+    PushIsSum BIT NOT NULL DEFAULT 0,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    DeletedDate DATETIME2 NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_TrnNotifSetupAdvanced PRIMARY KEY (NotifSetupAdvId)
+);
+
+CREATE TABLE dbo.TrnNotifTemplateSetup (
+    TemplateSetupId INT IDENTITY(1,1) NOT NULL,
+    ModuleId SMALLINT NOT NULL,
+    FunctionalPointId INT NOT NULL,
+    IsDefault BIT NOT NULL DEFAULT 0,
+    Culture NVARCHAR(256) NULL,
+    Company NVARCHAR(256) NULL,
+    ServiceCenter NVARCHAR(256) NULL,
+    Type NVARCHAR(256) NULL,
+    SendToId SMALLINT NOT NULL,
+    IsSummarized BIT NOT NULL DEFAULT 0,
+    Subject NVARCHAR(MAX) NULL,
+    Body NVARCHAR(MAX) NULL,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    IsActive BIT NOT NULL DEFAULT 0,
+    DeletedDate DATETIME2 NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_TrnNotifTemplateSetup PRIMARY KEY (TemplateSetupId)
+);
+
+CREATE TABLE dbo.TrnOTPHistory (
+    TrnOTPHistoryId INT IDENTITY(1,1) NOT NULL,
+    OTPUserDetailId INT NOT NULL,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    OTP NVARCHAR(256) NULL,
+    CONSTRAINT PK_TrnOTPHistory PRIMARY KEY (TrnOTPHistoryId)
+);
+
+CREATE TABLE dbo.TrnSessionLog (
+    LogId INT IDENTITY(1,1) NOT NULL,
+    LoginIpaddress NVARCHAR(256) NULL,
+    LoginStartTime DATETIME2 NOT NULL,
+    LoginEndTime DATETIME2 NULL,
+    CookieHash INT NOT NULL,
+    Reason NVARCHAR(256) NULL,
+    LoginHostName NVARCHAR(256) NULL,
+    BrowserDetails NVARCHAR(MAX) NULL,
+    UserName NVARCHAR(256) NULL,
+    LogoutIpaddress NVARCHAR(256) NULL,
+    LogoutHostName NVARCHAR(256) NULL,
+    CONSTRAINT PK_TrnSessionLog PRIMARY KEY (LogId)
+);
+
+CREATE TABLE dbo.TrnUserToken (
+    UserTokenId INT IDENTITY(1,1) NOT NULL,
+    JwtToken NVARCHAR(MAX) NULL,
+    UserId INT NOT NULL,
+    CreatedDate DATETIME2 NOT NULL,
+    CONSTRAINT PK_TrnUserToken PRIMARY KEY (UserTokenId)
+);

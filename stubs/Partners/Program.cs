@@ -1,0 +1,32 @@
+// Stands in for the outside services eForms calls: one HTTP port (a path prefix per service) and one SMTP port.
+// dotnet run --project stubs/Partners [-- --urls http://127.0.0.1:5090 --smtp-port 25 --mail <folder>]
+using System.Reflection;
+using eForms.Stubs.Partners;
+
+var builder = WebApplication.CreateBuilder(args);
+if (string.IsNullOrEmpty(builder.Configuration["urls"]))
+{
+    builder.WebHost.UseUrls("http://127.0.0.1:5090");
+}
+string mailFolder = builder.Configuration["mail"]
+    ?? Path.Combine(typeof(MailStore).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ProjectDir").Value, "mail");
+int smtpPort = int.Parse(builder.Configuration["smtp-port"] ?? "25");
+
+builder.Services.AddSingleton(new MailStore(mailFolder));
+builder.Services.AddHostedService(sp => new SmtpSink(sp.GetRequiredService<MailStore>(), smtpPort, sp.GetRequiredService<ILogger<SmtpSink>>()));
+// The callers read replies with Newtonsoft.Json, and the licence reply is read through `dynamic`, which is
+// case-sensitive: keep the property names as written.
+builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
+
+var app = builder.Build();
+app.MapGet("/", () => Results.Text(
+    "eForms outside services stand-in\n" +
+    $"SMTP sink on 127.0.0.1:{smtpPort}, mails in {mailFolder}: GET /mail, GET /mail/{{name}}\n" +
+    "/lms/ licence server (always refuses)\n/ehappiness/ exception audit\n/einspection/ eInspectionPlus\n" +
+    "/eservicetech/ and /elogistics/ report data\n/tinyurl/?url= URL shortener, /s/{code} short links\n/bde/ BDE integrator (XML)\n"));
+MailStore.Map(app);
+Partners.Map(app);
+EInspectionPlus.Map(app);
+BdeIntegrator.Map(app);
+// The IDM document server (/idm/) and the ERP sign-off SOAP service (/erp/) join here when their clients are written.
+app.Run();

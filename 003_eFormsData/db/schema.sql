@@ -477,6 +477,23 @@ CREATE TABLE dbo.MstVendorMapping (
     CONSTRAINT PK_MstVendorMapping PRIMARY KEY (VendorMappingId)
 );
 
+CREATE TABLE dbo.NLog (
+    NLogID INT IDENTITY(1,1) NOT NULL,
+    MethodEntryTime DATETIME2 NOT NULL,
+    ModuleId INT NOT NULL DEFAULT 0,
+    TenantCode NVARCHAR(256) NULL,
+    UserId NVARCHAR(256) NULL,
+    Callsite NVARCHAR(512) NULL,
+    Message NVARCHAR(256) NULL,
+    Source NVARCHAR(256) NULL,
+    MethodInputInformation NVARCHAR(MAX) NULL,
+    [Output] NVARCHAR(MAX) NULL,
+    ExceptionMessage NVARCHAR(MAX) NULL,
+    ExceptionDetails NVARCHAR(MAX) NULL,
+    SerializedData NVARCHAR(MAX) NULL,
+    CONSTRAINT PK_NLog PRIMARY KEY (NLogID)
+);
+
 CREATE TABLE dbo.TrnExceptionHandling (
     ExceptionHandlingId INT IDENTITY(1,1) NOT NULL,
     ErrorId INT NOT NULL,
@@ -620,4 +637,45 @@ CREATE TABLE dbo.TrnUserToken (
     UserId INT NOT NULL,
     CreatedDate DATETIME2 NOT NULL,
     CONSTRAINT PK_TrnUserToken PRIMARY KEY (UserTokenId)
+);
+
+-- The central tenant table behind eForms_GetTenantData (TenantHelper): one row per tenant, with the connection
+-- strings of the tenant's databases.
+CREATE TABLE dbo.MstTenant (
+    TenantId INT IDENTITY(1,1) NOT NULL,
+    TenantCode NVARCHAR(256) NOT NULL,
+    TenantDesc NVARCHAR(256) NULL,
+    eServicePlusConnString NVARCHAR(MAX) NULL,
+    ERPConnString NVARCHAR(MAX) NULL,
+    eSchedulerConnString NVARCHAR(MAX) NULL,
+    eServiceTechConnString NVARCHAR(MAX) NULL,
+    eServiceJobConnString NVARCHAR(MAX) NULL,
+    HangFireConnString NVARCHAR(MAX) NULL,
+    BramevanAuditConnString NVARCHAR(MAX) NULL,
+    eFormsConnString NVARCHAR(MAX) NULL,
+    eInspectionConnString NVARCHAR(MAX) NULL,
+    ExtendDbOwner NVARCHAR(256) NULL,
+    LocalDbOwner NVARCHAR(256) NULL,
+    LocalDbProvider NVARCHAR(256) NULL,
+    ExtendDbProvider NVARCHAR(256) NULL,
+    LicenseKey NVARCHAR(MAX) NULL,
+    eInspectionPlusConnString NVARCHAR(MAX) NULL,
+    eFormsNLogConnString NVARCHAR(MAX) NULL,
+    CONSTRAINT PK_MstTenant PRIMARY KEY (TenantId),
+    CONSTRAINT UQ_MstTenant_TenantCode UNIQUE (TenantCode)
+);
+
+-- Interface texts: one row per resource key and culture (MstCulture.CultureCode).
+CREATE TABLE dbo.MstLocalization (
+    LocalizationId INT IDENTITY(1,1) NOT NULL,
+    ResourceKey NVARCHAR(256) NOT NULL,
+    CultureCode NVARCHAR(256) NOT NULL,
+    ResourceValue NVARCHAR(MAX) NULL,
+    IsForMobileWeb INT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstLocalization PRIMARY KEY (LocalizationId),
+    CONSTRAINT UQ_MstLocalization_Key_Culture UNIQUE (ResourceKey, CultureCode)
 );

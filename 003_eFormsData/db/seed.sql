@@ -1,0 +1,303 @@
+-- eForms seed data (T-SQL): one demo tenant (DEMO) and what its eForms database needs to sign in and show the
+-- menus: settings, cultures, interface texts, one role with every menu, the menus, and the administrator.
+-- Every connection string points at the SQL Server stand-in (stubs/SqlServer) on 127.0.0.1,14330; every outside
+-- service at the stand-ins of stubs/Partners (HTTP 127.0.0.1:5090, SMTP 127.0.0.1:2525); files go under /tmp/eforms.
+-- The administrator signs in as admin / eForms#Demo1; the password is stored as GeneratePassword.Encrypt gives it.
+
+-- Tenants (central database)
+INSERT INTO dbo.MstTenant (TenantCode, TenantDesc, eServicePlusConnString, ERPConnString, eSchedulerConnString, eServiceTechConnString,
+    eServiceJobConnString, HangFireConnString, BramevanAuditConnString, eFormsConnString, eInspectionConnString, ExtendDbOwner, LocalDbOwner,
+    LocalDbProvider, ExtendDbProvider, LicenseKey, eInspectionPlusConnString, eFormsNLogConnString)
+VALUES (N'DEMO', N'eForms demo tenant',
+    N'Server=127.0.0.1,14330;Database=eServicePlus;User Id=sa;Password=sa;Encrypt=False;',
+    N'Server=127.0.0.1,14330;Database=ERP;User Id=sa;Password=sa;Encrypt=False;',
+    N'Server=127.0.0.1,14330;Database=eScheduler;User Id=sa;Password=sa;Encrypt=False;',
+    N'Server=127.0.0.1,14330;Database=eServiceTech;User Id=sa;Password=sa;Encrypt=False;',
+    N'Server=127.0.0.1,14330;Database=eServiceJob;User Id=sa;Password=sa;Encrypt=False;',
+    N'Server=127.0.0.1,14330;Database=HangFire;User Id=sa;Password=sa;Encrypt=False;',
+    N'Server=127.0.0.1,14330;Database=BramevanAudit;User Id=sa;Password=sa;Encrypt=False;',
+    N'Server=127.0.0.1,14330;Database=eForms;User Id=sa;Password=sa;Encrypt=False;',
+    N'Server=127.0.0.1,14330;Database=eInspection;User Id=sa;Password=sa;Encrypt=False;',
+    N'dbo', N'dbo', N'System.Data.SqlClient', N'System.Data.SqlClient', NULL,
+    N'Server=127.0.0.1,14330;Database=eInspectionPlus;User Id=sa;Password=sa;Encrypt=False;',
+    N'Server=127.0.0.1,14330;Database=eFormsNLog;User Id=sa;Password=sa;Encrypt=False;');
+
+-- Application settings. Booleans are "true"/"false"; the passwords are stored encrypted (GeneratePassword).
+INSERT INTO dbo.MstApplicationConfiguration (Module, Company, [Key], Value, ControlType, Description, GroupType, OrderSequence, IsEETSettings, IsVisible, IsEditable, DefaultValue, CreatedOn, CreatedBy)
+VALUES
+-- Procedure name suffixes ([dbo].[eForms_X_<eFormSuffix>], ...)
+(0, NULL, N'eFormSuffix', N'V1', N'TextBox', N'Suffix of the eForms and ERP procedure names', N'Database', 1, 0, 0, 0, N'V1', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eServiceTechSuffix', N'V1', N'TextBox', N'Suffix of the eServiceTech and eLogistics procedure names', N'Database', 2, 0, 0, 0, N'V1', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eInspPlusSuffix', N'V1', N'TextBox', N'Suffix of the eInspectionPlus procedure names', N'Database', 3, 0, 0, 0, N'V1', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eLogisticsSuffix', N'V1', N'TextBox', N'Suffix of the eLogistics procedure names', N'Database', 4, 0, 0, 0, N'V1', '2025-01-01T00:00:00', N'system'),
+-- Sign-in
+(0, NULL, N'EnableADAuthentication', N'false', N'CheckBox', N'Sign users in against Active Directory', N'Login', 1, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'EnableAzureADAuthentication', N'false', N'CheckBox', N'Sign users in with Azure AD', N'Login', 2, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ValidationType', N'username', N'DropDown', N'Directory users sign in with their user name or user principal name', N'Login', 3, 0, 1, 1, N'username', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ShowPassword', N'true', N'CheckBox', N'Let users show the password they type', N'Login', 4, 0, 1, 1, N'true', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'MessageDelay', N'5000', N'TextBox', N'How long a pop-up message stays (milliseconds)', N'Login', 5, 0, 1, 1, N'5000', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'CheckUserSessionExists', N'false', N'CheckBox', N'Refuse a second session of the same user', N'Login', 6, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'CacheTimeOut', N'30', N'TextBox', N'Cache time-out (minutes)', N'Login', 7, 0, 1, 1, N'30', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'Version', N'1.0.0', N'TextBox', N'Application version', N'Login', 8, 0, 1, 0, N'1.0.0', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'OTPLoginEnabled', N'false', N'CheckBox', N'Let OTP users sign in with a one-time passcode', N'Login', 9, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'OTPExpireMins', N'10', N'TextBox', N'Minutes a one-time passcode stays valid', N'Login', 10, 0, 1, 1, N'10', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'OTPUserDomains', N'eforms.local', N'TextBox', N'Mail domains of the OTP users', N'Login', 11, 0, 1, 1, N'eforms.local', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'OTPEmailTemplate', N'<p>Your eForms passcode is ###OTP###. It is valid for ###OTPExpireMins### minutes.</p>', N'TextArea', N'Mail body of the one-time passcode', N'Login', 12, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ForgetPasswordUrl', N'http://127.0.0.1:5070/Login/GeneratePassword', N'TextBox', N'Page the forgotten-password mail links to', N'Login', 13, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ForgotLinkExpHrs', N'24', N'TextBox', N'Hours a forgotten-password link stays valid', N'Login', 14, 0, 1, 1, N'24', '2025-01-01T00:00:00', N'system'),
+-- Licence (LMS; the licence server stand-in refuses every check)
+(0, NULL, N'LMSApi', N'http://127.0.0.1:5090/lms/ValidateLicense', N'TextBox', N'Licence server', N'Licence', 1, 0, 0, 0, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'LMSCustomerCode', N'DEMO', N'TextBox', N'Customer code at the licence server', N'Licence', 2, 0, 0, 0, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'EnvironmentCode', N'DEV', N'TextBox', N'Environment code at the licence server', N'Licence', 3, 0, 0, 0, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ProductCode', N'EFORMS', N'TextBox', N'Product code at the licence server', N'Licence', 4, 0, 0, 0, NULL, '2025-01-01T00:00:00', N'system'),
+-- Active Directory
+(0, NULL, N'ADLDAPPath', N'LDAP://localhost/DC=eforms,DC=local', N'TextBox', N'LDAP path of the directory', N'ActiveDirectory', 1, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ADUserName', N'', N'TextBox', N'Directory account', N'ActiveDirectory', 2, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ADPassword', N'GNoO67yZ0JF4bm2PLWneRw==', N'Password', N'Directory account password', N'ActiveDirectory', 3, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ADRoot', N'DC=eforms,DC=local', N'TextBox', N'Directory search root', N'ActiveDirectory', 4, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ADFilter', N'(&(objectClass=user)(objectCategory=person))', N'TextBox', N'Directory search filter', N'ActiveDirectory', 5, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ADUserlimit', N'1000', N'TextBox', N'Most directory users listed', N'ActiveDirectory', 6, 0, 1, 1, N'1000', '2025-01-01T00:00:00', N'system'),
+-- Mail (the SMTP sink of stubs/Partners)
+(0, NULL, N'SMTPServer', N'127.0.0.1', N'TextBox', N'SMTP server', N'Mail', 1, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'SMTPPort', N'25', N'TextBox', N'SMTP port', N'Mail', 2, 0, 1, 1, N'25', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'IsSSL', N'false', N'CheckBox', N'Use SSL for SMTP', N'Mail', 3, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'IsSMTPModernAuth', N'false', N'CheckBox', N'Send mail through Microsoft Graph instead of SMTP', N'Mail', 4, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'SMTPAuthUser', N'eforms@eforms.local', N'TextBox', N'SMTP account, also the sender', N'Mail', 5, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'SMTPAuthPwd', N'EPLdQoKx5VXLnoOBGN7W5Zn6cRZijhamPcfSLPu8L/4=', N'Password', N'SMTP account password', N'Mail', 6, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'AdminEmailId', N'admin@eforms.local', N'TextBox', N'Administrator mail address', N'Mail', 7, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'PDFErrorNotifTo', N'admin@eforms.local', N'TextBox', N'Who hears of reports that fail', N'Mail', 8, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ApplicationName', N'eForms', N'TextBox', N'Application name in notifications', N'Mail', 9, 0, 1, 1, N'eForms', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'EmailPriority', N'1', N'TextBox', N'Priority of notification mails', N'Mail', 10, 0, 1, 1, N'1', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'SMSPriority', N'1', N'TextBox', N'Priority of notification text messages', N'Mail', 11, 0, 1, 1, N'1', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'SendDataByStagging', N'false', N'CheckBox', N'Hand notifications to the staging queue instead of sending them', N'Mail', 12, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+-- Lists and formats
+(0, NULL, N'PageSize', N'10', N'TextBox', N'Rows per page of the lists', N'General', 1, 0, 1, 1, N'10', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'TransactionPageSize', N'10', N'TextBox', N'Rows per page of the transaction lists', N'General', 2, 0, 1, 1, N'10', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'OfflinePageSize', N'50', N'TextBox', N'Rows per page of the offline data', N'General', 3, 0, 1, 1, N'50', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ShortDateFormat', N'dd/MM/yyyy', N'TextBox', N'Short date format', N'General', 4, 0, 1, 1, N'dd/MM/yyyy', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'LongDateFormat', N'dd MMMM yyyy', N'TextBox', N'Long date format', N'General', 5, 0, 1, 1, N'dd MMMM yyyy', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'TimeFormat', N'HH:mm', N'TextBox', N'Time format', N'General', 6, 0, 1, 1, N'HH:mm', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'AutoCharLimit', N'3', N'TextBox', N'Characters typed before the menu search starts', N'General', 7, 0, 1, 1, N'3', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'NotifyBy', N'Email', N'DropDown', N'How notifications are sent', N'General', 8, 0, 1, 1, N'Email', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'IxberiaDist', N'false', N'CheckBox', N'Users belong to Ixberia distributors', N'General', 9, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'IsAutoWorkProgress', N'false', N'CheckBox', N'Set work in progress automatically', N'General', 10, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'IsPurposeFromERP', N'false', N'CheckBox', N'Take the inspection purposes from the ERP', N'General', 11, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eToolsUtilEmpNameArg', N'EmployeeName', N'TextBox', N'Argument that carries the employee name to eTools', N'General', 12, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+-- Forms on the web
+(0, NULL, N'1_AllowReuseData', N'false', N'CheckBox', N'Offer the data of the previous form again', N'Forms', 1, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ImageFileType', N'jpg,jpeg,png', N'TextBox', N'Image file types', N'Forms', 2, 0, 1, 1, N'jpg,jpeg,png', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ImageMaxSize', N'10', N'TextBox', N'Largest image (MB)', N'Forms', 3, 0, 1, 1, N'10', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'VideoFileType', N'mp4', N'TextBox', N'Video file types', N'Forms', 4, 0, 1, 1, N'mp4', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'MaxSizeOfVideo', N'50', N'TextBox', N'Largest video (MB)', N'Forms', 5, 0, 1, 1, N'50', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'MaxTimeForVideo', N'60', N'TextBox', N'Longest video (seconds)', N'Forms', 6, 0, 1, 1, N'60', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'CommentsMaxChar', N'500', N'TextBox', N'Longest comment', N'Forms', 7, 0, 1, 1, N'500', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'SignatureNameQueMaxChar', N'50', N'TextBox', N'Longest signer name', N'Forms', 8, 0, 1, 1, N'50', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ChunkSizeForWiFiNetwork', N'1048576', N'TextBox', N'Upload chunk size (bytes)', N'Forms', 9, 0, 1, 1, N'1048576', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eFormsWebClientRequestTimeout', N'100', N'TextBox', N'Time-out of the form requests (seconds)', N'Forms', 10, 0, 1, 1, N'100', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'UseThumbnail', N'true', N'CheckBox', N'Show thumbnails of the photos', N'Forms', 11, 0, 1, 1, N'true', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ThumbnailSize', N'150', N'TextBox', N'Thumbnail size (pixels)', N'Forms', 12, 0, 1, 1, N'150', '2025-01-01T00:00:00', N'system'),
+-- Reports
+(0, NULL, N'AllowMultipleReport', N'true', N'CheckBox', N'A form may have more than one report', N'Report', 1, 0, 1, 1, N'true', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'CreatePdfRemotely', N'false', N'CheckBox', N'Create the PDF on another server', N'Report', 2, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ReportImageOnNewPage', N'false', N'CheckBox', N'Start the photos of a report on a new page', N'Report', 3, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ImageResizeOnReport', N'true', N'CheckBox', N'Fit the photos to the report page', N'Report', 4, 0, 1, 1, N'true', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ReportPageHeight', N'1000', N'TextBox', N'Report page height (pixels)', N'Report', 5, 0, 1, 1, N'1000', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ReportPageWidth', N'700', N'TextBox', N'Report page width (pixels)', N'Report', 6, 0, 1, 1, N'700', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'AnnotHeightOnReport', N'100', N'TextBox', N'Height of the photo annotations (pixels)', N'Report', 7, 0, 1, 1, N'100', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'SignatureWidth', N'200', N'TextBox', N'Signature width (pixels)', N'Report', 8, 0, 1, 1, N'200', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'SignatureHeight', N'100', N'TextBox', N'Signature height (pixels)', N'Report', 9, 0, 1, 1, N'100', '2025-01-01T00:00:00', N'system'),
+-- File locations (local folders under /tmp/eforms)
+(0, NULL, N'TemplateLocalPDFLocation', N'/tmp/eforms/pdf/', N'TextBox', N'Folder of the report PDFs', N'Files', 1, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'TemplateReportHtmlLocation', N'/tmp/eforms/reports', N'TextBox', N'Folder of the report layouts and banners', N'Files', 2, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'TemplateSignatueLocation', N'/tmp/eforms/signatures/', N'TextBox', N'Folder of the signatures', N'Files', 3, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'SCBannerLocation', N'/tmp/eforms/banners', N'TextBox', N'Folder of the service center banners', N'Files', 4, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ChunkFilePath', N'/tmp/eforms/chunks/', N'TextBox', N'Folder of the uploaded file chunks', N'Files', 5, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ChunkLocationDomainName', N'', N'TextBox', N'Windows domain of the chunk folder account', N'Files', 6, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ChunkLocationUserName', N'', N'TextBox', N'Chunk folder account', N'Files', 7, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ChunkLocationPassword', N'GNoO67yZ0JF4bm2PLWneRw==', N'Password', N'Chunk folder account password', N'Files', 8, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'DRASAVELDomainName', N'', N'TextBox', N'Windows domain of the document archive account', N'DRASAVEL', 1, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'DRASAVELUserName', N'', N'TextBox', N'Document archive account', N'DRASAVEL', 2, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'DRASAVELPassword', N'GNoO67yZ0JF4bm2PLWneRw==', N'Password', N'Document archive account password', N'DRASAVEL', 3, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+-- Document server (IDM) and eTools
+(0, NULL, N'IDMEnabled', N'false', N'CheckBox', N'Keep the documents on the IDM document server', N'IDM', 1, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'IDMUploadSizeLimit', N'20', N'TextBox', N'Largest document for the IDM server (MB)', N'IDM', 2, 0, 1, 1, N'20', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'UploadDocViaETools', N'false', N'CheckBox', N'Upload the documents through eTools', N'IDM', 3, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eToolsNotificationWebAPI', N'http://127.0.0.1:5090/etools/notification/SendNotification', N'TextBox', N'eTools notification service', N'IDM', 4, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+-- Outside services (stubs/Partners) and links
+(0, NULL, N'WebsiteBaseAddress', N'http://127.0.0.1:5070', N'TextBox', N'Address of the web front end', N'Integration', 1, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'IntegratorUrl', N'http://127.0.0.1:5090/bde/', N'TextBox', N'BDE integrator', N'Integration', 2, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'TinyUrl', N'http://127.0.0.1:5090/tinyurl/?url=', N'TextBox', N'URL shortener', N'Integration', 3, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'UseShrinkURL', N'true', N'CheckBox', N'Shorten the report links', N'Integration', 4, 0, 1, 1, N'true', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eInspectionPlusBaseApi', N'http://127.0.0.1:5090/einspection/', N'TextBox', N'eInspectionPlus Web API', N'Integration', 5, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eInspectionPlusClientId', N'eforms-demo', N'TextBox', N'Client id at eInspectionPlus', N'Integration', 6, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eInspectionPlusClientSecretKey', N'eforms-demo-secret', N'TextBox', N'Client secret key at eInspectionPlus', N'Integration', 7, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eInspectionPlusTenantCode', N'DEMO', N'TextBox', N'Tenant code at eInspectionPlus', N'Integration', 8, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eServiceTechBaseApi', N'http://127.0.0.1:5090/eservicetech/', N'TextBox', N'eServiceTech Web API', N'Integration', 9, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'eLogisticsBaseApi', N'http://127.0.0.1:5090/elogistics/', N'TextBox', N'eLogistics Web API', N'Integration', 10, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+-- Method tracing (NLogger)
+(0, NULL, N'EnableNLog', N'true', N'CheckBox', N'Log the start and end of the traced methods', N'Logging', 1, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'EnableExceptionNLog', N'true', N'CheckBox', N'Log the exceptions', N'Logging', 2, 0, 1, 1, N'true', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'NLogTraceUsers', N'*', N'TextBox', N'Users whose methods are traced (comma-separated, * for all)', N'Logging', 3, 0, 1, 1, N'*', '2025-01-01T00:00:00', N'system');
+
+-- Cultures
+INSERT INTO dbo.MstCulture (CultureId, CultureCode, CultureDesc)
+VALUES (1, N'en-US', N'English (United States)'),
+       (2, N'de-DE', N'Deutsch (Deutschland)');
+
+-- Menus: roots have ParentId 0; the menu codes are the role menu codes that the screens check.
+INSERT INTO dbo.MstMenu (MenuId, MenuCode, MenuDescription, ParentId, SortOrder, Url, ImageUrl, ModuleId, IsActive, IsDefaultPage, IsDefaultSelected)
+VALUES (1, N'SubParentDashboard', N'Dashboard', 0, 1, N'/Dashboard/Index', N'/images/menu/dashboard.svg', NULL, 1, 1, 1),
+       (2, N'ReportManagement', N'Reports', 0, 2, N'#', N'/images/menu/reports.svg', NULL, 1, 0, 0),
+       (3, N'ReportLayout', N'Report Layout', 2, 1, N'/ReportLayout/Index', NULL, NULL, 1, 0, 0),
+       (4, N'ReportBannerConfiguration', N'Report Banners', 2, 2, N'/ReportBannerConfiguration/Index', NULL, NULL, 1, 0, 0),
+       (5, N'Administration', N'Administration', 0, 3, N'#', N'/images/menu/administration.svg', NULL, 1, 0, 0),
+       (6, N'AuthorizedApps', N'Authorized Apps', 5, 1, N'/Admin/AuthorizedApps/Index', NULL, NULL, 1, 0, 0),
+       (7, N'OTPUserManagement', N'OTP Users', 5, 2, N'/Admin/OTPUser/Index', NULL, NULL, 1, 0, 0),
+       (8, N'RestartService', N'Restart Service', 5, 3, N'/Admin/Service/Index', NULL, NULL, 1, 0, 0);
+
+INSERT INTO dbo.MstRoleMenu (RoleMenuId, RoleMenuCode, RoleMenuDescription, ParentId)
+VALUES (1, N'SubParentDashboard', N'Dashboard', 0),
+       (2, N'ReportManagement', N'Reports', 0),
+       (3, N'ReportLayout', N'Report Layout', 2),
+       (4, N'ReportBannerConfiguration', N'Report Banners', 2),
+       (5, N'Administration', N'Administration', 0),
+       (6, N'AuthorizedApps', N'Authorized Apps', 5),
+       (7, N'OTPUserManagement', N'OTP Users', 5),
+       (8, N'RestartService', N'Restart Service', 5);
+
+-- The administrator role, with every menu authorized
+SET IDENTITY_INSERT dbo.MstRole ON;
+INSERT INTO dbo.MstRole (RoleId, RoleName, RoleDescription, IsActive, IsDelete, IsSysRole, CreatedOn, CreatedBy)
+VALUES (1, N'Administrator', N'Every menu and action', 1, 0, 1, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.MstRole OFF;
+
+SET IDENTITY_INSERT dbo.MstRoleAuthorization ON;
+INSERT INTO dbo.MstRoleAuthorization (RoleAuthorizationId, RoleId, RoleMenuId, [View], New, Edit, [Delete], Authorize, CreatedOn, CreatedBy)
+VALUES (1, 1, 1, 1, 1, 1, 1, 1, '2025-01-01T00:00:00', N'system'),
+       (2, 1, 2, 1, 1, 1, 1, 1, '2025-01-01T00:00:00', N'system'),
+       (3, 1, 3, 1, 1, 1, 1, 1, '2025-01-01T00:00:00', N'system'),
+       (4, 1, 4, 1, 1, 1, 1, 1, '2025-01-01T00:00:00', N'system'),
+       (5, 1, 5, 1, 1, 1, 1, 1, '2025-01-01T00:00:00', N'system'),
+       (6, 1, 6, 1, 1, 1, 1, 1, '2025-01-01T00:00:00', N'system'),
+       (7, 1, 7, 1, 1, 1, 1, 1, '2025-01-01T00:00:00', N'system'),
+       (8, 1, 8, 1, 1, 1, 1, 1, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.MstRoleAuthorization OFF;
+
+-- The administrator (password eForms#Demo1), with company 100 and service center WH1
+SET IDENTITY_INSERT dbo.MstUser ON;
+INSERT INTO dbo.MstUser (UserId, UserName, Password, PrincipalName, EmployeeCode, EmployeeName, EmpCompany, Email, RoleId, Culture, TimeZone,
+    TechnicianType, Shift, DefaultMenu, IsActive, IsDelete, IsADUser, IsAzureADUser, IsSuperAdmin, MobileView, CreatedOn, CreatedBy)
+VALUES (1, N'admin', N'hqQpMKO9sy/mEQzK3ElaJonV4g9Y2L1yjUsYNBw0pL0=', N'admin@eforms.local', N'ADMIN', N'Administrator', N'100',
+    N'admin@eforms.local', 1, N'en-US', N'UTC', NULL, NULL, N'SubParentDashboard', 1, 0, 0, 0, 1, 0, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.MstUser OFF;
+
+INSERT INTO dbo.MstCompanyAndServiceCenterDetail (UserId, Company, ServiceCenter, DefaultCompany, DefaultServiceCenter, IsDelete, CreatedOn, CreatedBy)
+VALUES (1, N'100', N'WH1', N'100', N'WH1', 0, '2025-01-01T00:00:00', N'system');
+
+-- Interface texts (English) for the keys the web screens ask for, and for the menu codes
+INSERT INTO dbo.MstLocalization (ResourceKey, CultureCode, ResourceValue, IsForMobileWeb, CreatedOn, CreatedBy)
+VALUES
+(N'SubParentDashboard', N'en-US', N'Dashboard', 0, '2025-01-01T00:00:00', N'system'),
+(N'ReportManagement', N'en-US', N'Reports', 0, '2025-01-01T00:00:00', N'system'),
+(N'ReportLayout', N'en-US', N'Report Layout', 0, '2025-01-01T00:00:00', N'system'),
+(N'ReportBannerConfiguration', N'en-US', N'Report Banners', 0, '2025-01-01T00:00:00', N'system'),
+(N'Administration', N'en-US', N'Administration', 0, '2025-01-01T00:00:00', N'system'),
+(N'AuthorizedApps', N'en-US', N'Authorized Apps', 0, '2025-01-01T00:00:00', N'system'),
+(N'OTPUserManagement', N'en-US', N'OTP Users', 0, '2025-01-01T00:00:00', N'system'),
+(N'RestartService', N'en-US', N'Restart Service', 0, '2025-01-01T00:00:00', N'system'),
+(N'Add', N'en-US', N'Add', 0, '2025-01-01T00:00:00', N'system'),
+(N'AddOneRecordMsg', N'en-US', N'Add at least one record.', 0, '2025-01-01T00:00:00', N'system'),
+(N'Areyousure?', N'en-US', N'Are you sure?', 0, '2025-01-01T00:00:00', N'system'),
+(N'AuthAppsDeleteMsg', N'en-US', N'The authorized app has been deleted.', 0, '2025-01-01T00:00:00', N'system'),
+(N'AuthAppsExistMsg', N'en-US', N'An authorized app with this client name already exists.', 0, '2025-01-01T00:00:00', N'system'),
+(N'AuthAppsSuccessMsg', N'en-US', N'The authorized app has been saved.', 0, '2025-01-01T00:00:00', N'system'),
+(N'AuthAppsUpdateMsg', N'en-US', N'The authorized app has been updated.', 0, '2025-01-01T00:00:00', N'system'),
+(N'AuthSetupRedirectMessage', N'en-US', N'The authentication setup has been changed by the administrator. Please sign in again.', 0, '2025-01-01T00:00:00', N'system'),
+(N'BannerDeleteSuccessMsg', N'en-US', N'The banner has been deleted.', 0, '2025-01-01T00:00:00', N'system'),
+(N'BannerUploadSuccessMsg', N'en-US', N'The banner has been uploaded.', 0, '2025-01-01T00:00:00', N'system'),
+(N'Cancel', N'en-US', N'Cancel', 0, '2025-01-01T00:00:00', N'system'),
+(N'ChangeLayoutMsg', N'en-US', N'Changing the layout removes the sections placed on the current one. Continue?', 0, '2025-01-01T00:00:00', N'system'),
+(N'ClickToLandscape', N'en-US', N'Click for landscape', 0, '2025-01-01T00:00:00', N'system'),
+(N'ClickToPotrait', N'en-US', N'Click for portrait', 0, '2025-01-01T00:00:00', N'system'),
+(N'Comment', N'en-US', N'Comment', 0, '2025-01-01T00:00:00', N'system'),
+(N'ConfirmEditCommonMsg', N'en-US', N'Do you want to save the changes?', 0, '2025-01-01T00:00:00', N'system'),
+(N'ConfirmPwrdEmtyMsg', N'en-US', N'Please confirm the password.', 0, '2025-01-01T00:00:00', N'system'),
+(N'Continue', N'en-US', N'Continue', 0, '2025-01-01T00:00:00', N'system'),
+(N'CustomerCodeEmptyMsg', N'en-US', N'Please enter the customer code.', 0, '2025-01-01T00:00:00', N'system'),
+(N'DefaultSCNotMapped', N'en-US', N'No default service center is set for this user.', 0, '2025-01-01T00:00:00', N'system'),
+(N'Delete', N'en-US', N'Delete', 0, '2025-01-01T00:00:00', N'system'),
+(N'DeleteBannerFailed', N'en-US', N'The banner could not be deleted.', 0, '2025-01-01T00:00:00', N'system'),
+(N'Description', N'en-US', N'Description', 0, '2025-01-01T00:00:00', N'system'),
+(N'DeselectAll', N'en-US', N'Deselect all', 0, '2025-01-01T00:00:00', N'system'),
+(N'Edit', N'en-US', N'Edit', 0, '2025-01-01T00:00:00', N'system'),
+(N'EnableAzureADSaveMsg', N'en-US', N'The Azure AD settings have been saved. The service restarts now.', 0, '2025-01-01T00:00:00', N'system'),
+(N'EnterFrmNameMsg', N'en-US', N'Please enter the report name.', 0, '2025-01-01T00:00:00', N'system'),
+(N'FailDetailsMsg', N'en-US', N'The details could not be saved.', 0, '2025-01-01T00:00:00', N'system'),
+(N'FailedBanner', N'en-US', N'The banner could not be uploaded.', 0, '2025-01-01T00:00:00', N'system'),
+(N'FailedRestrictMsg', N'en-US', N'The report could not be restricted.', 0, '2025-01-01T00:00:00', N'system'),
+(N'FileExtMsg', N'en-US', N'This file type is not allowed.', 0, '2025-01-01T00:00:00', N'system'),
+(N'FileSizeExceedMsg', N'en-US', N'The file is too large.', 0, '2025-01-01T00:00:00', N'system'),
+(N'FirstSelImg', N'en-US', N'Please select an image first.', 0, '2025-01-01T00:00:00', N'system'),
+(N'FogotPwrdLinkMsg', N'en-US', N'A link to set a new password has been sent to your mail address.', 0, '2025-01-01T00:00:00', N'system'),
+(N'HdrPanAlreadyExtMsg', N'en-US', N'The header panel already holds a section.', 0, '2025-01-01T00:00:00', N'system'),
+(N'InActiveUsr', N'en-US', N'This user is inactive.', 0, '2025-01-01T00:00:00', N'system'),
+(N'InvalidAzureUsrOrPwrd', N'en-US', N'Invalid Azure AD user name or password.', 0, '2025-01-01T00:00:00', N'system'),
+(N'InvalidUsrName', N'en-US', N'Invalid user name.', 0, '2025-01-01T00:00:00', N'system'),
+(N'InvalidUsrOrPwrd', N'en-US', N'Invalid user name or password.', 0, '2025-01-01T00:00:00', N'system'),
+(N'IsMissing', N'en-US', N'is missing', 0, '2025-01-01T00:00:00', N'system'),
+(N'Landscape', N'en-US', N'Landscape', 0, '2025-01-01T00:00:00', N'system'),
+(N'LinkedIdInHeaderPanelMsg', N'en-US', N'A linked question cannot be placed in the header panel.', 0, '2025-01-01T00:00:00', N'system'),
+(N'MenuMissingMsg', N'en-US', N'No menu found.', 0, '2025-01-01T00:00:00', N'system'),
+(N'MeterInHeaderPanelMsg', N'en-US', N'A meter reading question cannot be placed in the header panel.', 0, '2025-01-01T00:00:00', N'system'),
+(N'NewPwrdEmtyMsg', N'en-US', N'Please enter the new password.', 0, '2025-01-01T00:00:00', N'system'),
+(N'NoLayoutFound', N'en-US', N'No layout found.', 0, '2025-01-01T00:00:00', N'system'),
+(N'NoQuesToSave', N'en-US', N'There are no questions to save.', 0, '2025-01-01T00:00:00', N'system'),
+(N'NoQuesToUpdate', N'en-US', N'There are no questions to update.', 0, '2025-01-01T00:00:00', N'system'),
+(N'NoSectionOrQues', N'en-US', N'This form has no sections or questions.', 0, '2025-01-01T00:00:00', N'system'),
+(N'OTPErrorMsg', N'en-US', N'Invalid or expired passcode.', 0, '2025-01-01T00:00:00', N'system'),
+(N'OnlyImageUpload', N'en-US', N'Only images can be uploaded.', 0, '2025-01-01T00:00:00', N'system'),
+(N'PasswordEmptyMsg', N'en-US', N'Please enter the password.', 0, '2025-01-01T00:00:00', N'system'),
+(N'PasswordNotMatchMsg', N'en-US', N'The passwords do not match.', 0, '2025-01-01T00:00:00', N'system'),
+(N'PhysicalStatus', N'en-US', N'Physical status', 0, '2025-01-01T00:00:00', N'system'),
+(N'Potrait', N'en-US', N'Portrait', 0, '2025-01-01T00:00:00', N'system'),
+(N'PwdRqd', N'en-US', N'Password is required.', 0, '2025-01-01T00:00:00', N'system'),
+(N'PwrdGenMsg', N'en-US', N'Your password has been set.', 0, '2025-01-01T00:00:00', N'system'),
+(N'RFIDNo', N'en-US', N'RFID no.', 0, '2025-01-01T00:00:00', N'system'),
+(N'RememberMe', N'en-US', N'Remember me', 0, '2025-01-01T00:00:00', N'system'),
+(N'Remove', N'en-US', N'Remove', 0, '2025-01-01T00:00:00', N'system'),
+(N'RepeaterInHeaderPanelMsg', N'en-US', N'A repeater question cannot be placed in the header panel.', 0, '2025-01-01T00:00:00', N'system'),
+(N'ResetPwdSuccessMsg', N'en-US', N'The password has been reset.', 0, '2025-01-01T00:00:00', N'system'),
+(N'RptConfigMissing', N'en-US', N'The report layout is not configured.', 0, '2025-01-01T00:00:00', N'system'),
+(N'RptLayoutSaveMsg', N'en-US', N'The report layout has been saved.', 0, '2025-01-01T00:00:00', N'system'),
+(N'RptLayoutUpdateMsg', N'en-US', N'The report layout has been updated.', 0, '2025-01-01T00:00:00', N'system'),
+(N'SearchMenu', N'en-US', N'Search menu', 0, '2025-01-01T00:00:00', N'system'),
+(N'SectExistMsg', N'en-US', N'This section is already on the layout.', 0, '2025-01-01T00:00:00', N'system'),
+(N'SelAtleastOneQues', N'en-US', N'Select at least one question.', 0, '2025-01-01T00:00:00', N'system'),
+(N'SelCompMsg', N'en-US', N'Please select a company.', 0, '2025-01-01T00:00:00', N'system'),
+(N'SelSCMsg', N'en-US', N'Please select a service center.', 0, '2025-01-01T00:00:00', N'system'),
+(N'SelectActMsg', N'en-US', N'Please select an activity.', 0, '2025-01-01T00:00:00', N'system'),
+(N'SelectAll', N'en-US', N'Select all', 0, '2025-01-01T00:00:00', N'system'),
+(N'SelectImgMsg', N'en-US', N'Please select an image.', 0, '2025-01-01T00:00:00', N'system'),
+(N'SelectSendTo', N'en-US', N'Please select the recipients.', 0, '2025-01-01T00:00:00', N'system'),
+(N'SerialNo', N'en-US', N'Serial no.', 0, '2025-01-01T00:00:00', N'system'),
+(N'SessionTimeOut', N'en-US', N'Your session has timed out. Please sign in again.', 0, '2025-01-01T00:00:00', N'system'),
+(N'Status', N'en-US', N'Status', 0, '2025-01-01T00:00:00', N'system'),
+(N'SuccessAddReportMsg', N'en-US', N'The report has been added.', 0, '2025-01-01T00:00:00', N'system'),
+(N'SuccessDeleteReport', N'en-US', N'The report has been deleted.', 0, '2025-01-01T00:00:00', N'system'),
+(N'SuccessUpdateReportMsg', N'en-US', N'The report has been updated.', 0, '2025-01-01T00:00:00', N'system'),
+(N'TechnicalError', N'en-US', N'A technical error occurred. Please try again.', 0, '2025-01-01T00:00:00', N'system'),
+(N'TemplateNameRqd', N'en-US', N'The form name is required.', 0, '2025-01-01T00:00:00', N'system'),
+(N'To', N'en-US', N'to', 0, '2025-01-01T00:00:00', N'system'),
+(N'UnSelectAll', N'en-US', N'Unselect all', 0, '2025-01-01T00:00:00', N'system'),
+(N'UnableInsertReport', N'en-US', N'The report could not be added.', 0, '2025-01-01T00:00:00', N'system'),
+(N'UnableResetPwd', N'en-US', N'The password could not be reset.', 0, '2025-01-01T00:00:00', N'system'),
+(N'UnableToAddQstSectionMsg', N'en-US', N'The question or section could not be added.', 0, '2025-01-01T00:00:00', N'system'),
+(N'UnableToLoadLayout', N'en-US', N'The layout could not be loaded.', 0, '2025-01-01T00:00:00', N'system'),
+(N'UnableToLoadQuestion', N'en-US', N'The questions could not be loaded.', 0, '2025-01-01T00:00:00', N'system'),
+(N'UnableUpdateReport', N'en-US', N'The report could not be updated.', 0, '2025-01-01T00:00:00', N'system'),
+(N'UnitNo', N'en-US', N'Unit no.', 0, '2025-01-01T00:00:00', N'system'),
+(N'Update', N'en-US', N'Update', 0, '2025-01-01T00:00:00', N'system'),
+(N'UserNameEmpty', N'en-US', N'Please enter the user name.', 0, '2025-01-01T00:00:00', N'system'),
+(N'UserNameRqd', N'en-US', N'User name is required.', 0, '2025-01-01T00:00:00', N'system'),
+(N'UsrNotExistMsg', N'en-US', N'This user does not exist.', 0, '2025-01-01T00:00:00', N'system'),
+(N'outOf', N'en-US', N'of', 0, '2025-01-01T00:00:00', N'system');

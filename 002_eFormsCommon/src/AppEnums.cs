@@ -15,7 +15,30 @@ namespace eForms.Common
             eInspection = 2,
             eScheduler = 3,
             CRM = 4,
-            eLogistics = 5
+            eLogistics = 5,
+            // Names the form transaction and form creation code uses for the same modules: the
+            // field service (service order) and activity module is eServiceTech, claims go to eLogistics.
+            Field_Service = eServiceTech,
+            Activity = eServiceTech,
+            Inspection = eInspection,
+            Claims = eLogistics
+        }
+
+        public enum RenderReport
+        {
+            pdf
+        }
+
+        /// <summary>
+        /// Application configuration keys, used by name.
+        /// </summary>
+        public enum AppConfigKey
+        {
+            TinyUrl,
+            UseShrinkURL,
+            WebsiteBaseAddress,
+            eServiceTechBaseApi,
+            eLogisticsBaseApi
         }
 
         public enum NotifSendTo

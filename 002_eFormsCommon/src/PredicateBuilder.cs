@@ -1,4 +1,3 @@
-using eForms.Model.Common.Employee;
 using System;
 using System.Linq;
 using System.Linq.Expressions;

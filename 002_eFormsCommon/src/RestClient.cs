@@ -1,5 +1,4 @@
 using eForms.Model.Common;
-using eForms.Model.Common.FileExtension;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -7,7 +7,6 @@ using eForms.Notification;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using static eForms.Data.Common.EmailBodyType;
 
 namespace eForms.Master
 {

@@ -37,7 +37,7 @@ namespace eForms.Master
         {
             List<Data.Local.Models.MstCompanyAndServiceCenterDetail> Cmp = new List<Data.Local.Models.MstCompanyAndServiceCenterDetail>();
             var lstServCenter = new List<Model.Master.ComServCentr>();
-            Cmp = objCompServCentr.GetAll(tenantCode);
+            Cmp = objCompServCentr.GetAll(tenantCode).ToList();
             foreach (var v in Cmp)
             {
                 var resVal = new Model.Master.ComServCentr();
@@ -76,7 +76,7 @@ namespace eForms.Master
                 GenericRepository<Data.Local.Models.MstCompanyAndServiceCenterDetail> objCompServCentr = new GenericRepository<Data.Local.Models.MstCompanyAndServiceCenterDetail>(cSetting.SetContext(tenantCode));
                 List<Data.Local.Models.MstCompanyAndServiceCenterDetail> ComserList = new List<Data.Local.Models.MstCompanyAndServiceCenterDetail>();
 
-                ComserList = new Data.Local.LocalRepository(cSetting.SetContext(tenantCode)).GetComByParameters(userId, tenantCode);
+                ComserList = new Data.Local.LocalRepository(cSetting.SetContext(tenantCode)).GetComByParameters(userId, tenantCode).ToList();
                 foreach (var ComSer in ComserList)
                 {
                     var serCenter = new Model.Master.ComServCentr();

@@ -1,4 +1,3 @@
-using eForms.CommonInterface;
 using eForms.Data.Local;
 using eForms.Data.Local.Models;
 using eForms.Logging;

@@ -5,7 +5,6 @@ namespace eForms.Master
     using eForms.Data.ERP;
     using eForms.Data.Local;
     using eForms.Data.Local.Models;
-    using eForms.Model.AccessMenu;
     using eForms.Model.Master;
     using eForms.Logging;
     using Microsoft.AspNetCore.Mvc.Rendering;

@@ -12,10 +12,6 @@ using eForms.Data.Local.Models;
 using eForms.Common;
 using eForms.Logging;
 using System.Reflection;
-using eForms.Common.CommonModel;
-using eForms.Common.CommonClass;
-using eForms.Common.OKTA;
-using eForms.Common.Constants;
 
 
 namespace eForms.Master

@@ -15,7 +15,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Reflection;
 using System.Text;
-using static eForms.Data.Shared.CommonConstants;
 
 namespace eForms.Master
 {

@@ -15,7 +15,6 @@ using System.Reflection;
 using System.Security.Claims;
 using System.Text;
 using eForms.Logging;
-using eForms.Model.File;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
 using System.Net.Mail;

@@ -155,12 +155,12 @@ namespace eForms.Data.Local
         /// Only active users match. Stored emails are written in encrypted form by UpdateOTPUsers,
         /// so the email passed here has to be in that same stored form to match.
         /// </summary>
-        public List<MstOTPUserDetails> GetOTPUserByEmail(string userName, string email, string tenantCode)
+        public List<MstOTPUserDetails> GetOTPUserByEmail(string email, string tenantCode)
         {
             try
             {
                 SetContext(tenantCode);
-                return _context.Set<MstOTPUserDetails>().Where(p => p.UserName == userName && p.Email == email && p.IsActive == true).ToList();
+                return _context.Set<MstOTPUserDetails>().Where(p => p.Email == email && p.IsActive == true).ToList();
             }
             catch (Exception)
             {

@@ -268,6 +268,14 @@ namespace eForms.Common
         }
 
         /// <summary>
+        /// Size of the file at filePath in MB, rounded to two places (DirectoryFileManager.GetFileSizeinMB).
+        /// </summary>
+        public static double GetFileSizeinMB(string filePath)
+        {
+            return new DirectoryFileManager { _filePath = filePath }.GetFileSizeinMB();
+        }
+
+        /// <summary>
         /// Cached once per process and keyed only by activity number, so the first call's moduleId
         /// and tenant fix the contents for all later calls.
         /// </summary>

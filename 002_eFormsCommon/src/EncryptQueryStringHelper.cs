@@ -188,6 +188,18 @@ namespace eForms.Common
         }
 
         /// <summary>
+        /// The report and gallery links to the mobile ImageDisplay page (DocumentManager, TransactionManager) pass
+        /// no key: they use the application's mobile link key (AES-256) and IV, with which that page decrypts q.
+        /// </summary>
+        public string EncryptStringMobile(string areas, string actionName, string controllerName, object routeValues)
+        {
+            return EncryptStringMobile(areas, actionName, controllerName, routeValues, MobileLinkKey, MobileLinkIV);
+        }
+
+        private const string MobileLinkKey = "eFormsMobileImageDisplayLinkKey!";
+        private const string MobileLinkIV = "eFormsMobileIV16";
+
+        /// <summary>
         /// Same payload as EncryptString, but encrypted with the supplied AES key and IV and
         /// URL-encoded, since Base64 can hold "+", "/" and "=".
         /// </summary>

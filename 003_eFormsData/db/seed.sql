@@ -123,6 +123,7 @@ VALUES
 (0, NULL, N'IDMUploadSizeLimit', N'20', N'TextBox', N'Largest document for the IDM server (MB)', N'IDM', 2, 0, 1, 1, N'20', '2025-01-01T00:00:00', N'system'),
 (0, NULL, N'UploadDocViaETools', N'false', N'CheckBox', N'Upload the documents through eTools', N'IDM', 3, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
 (0, NULL, N'eToolsNotificationWebAPI', N'http://127.0.0.1:5090/etools/notification/SendNotification', N'TextBox', N'eTools notification service', N'IDM', 4, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'IDMBaseApi', N'http://127.0.0.1:5090/idm/', N'TextBox', N'IDM document server (IdmManager)', N'IDM', 5, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
 -- Outside services (stubs/Partners) and links
 (0, NULL, N'WebsiteBaseAddress', N'http://127.0.0.1:5070', N'TextBox', N'Address of the web front end', N'Integration', 1, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
 (0, NULL, N'IntegratorUrl', N'http://127.0.0.1:5090/bde/', N'TextBox', N'BDE integrator', N'Integration', 2, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),

@@ -31,12 +31,8 @@ using DinkToPdf.Contracts;
 using System.Net.Http.Headers;
 using eForms.Model.FormEngine;
 using eForms.Model.Master;
-using eForms.Model.Authentication;
 using eForms.Model.Common;
 using eForms.Model.IDM;
-using eForms.Model.Notification;
-using eForms.Model.OnlineView;
-using eForms.Model.FormEngine.eTradePaperForms;
 
 
 namespace eForms.DocumentManagement
@@ -57,7 +53,7 @@ namespace eForms.DocumentManagement
             var TemplateLocalPDFLocation = configManager.GetAppConfigByKey("TemplateLocalPDFLocation", tenantCode, userID, (generateReportInfo is object) == true ? generateReportInfo.moduleId : 0);
             var idmEnabled = configManager.GetAppConfigByKey("IDMEnabled", tenantCode, userID, (generateReportInfo is object) == true ? generateReportInfo.moduleId : 0);
             string timeZoneOffset;
-            int reportNumbering = IsReportNumbering(templateInfo.templateId.ToString(), reportLayoutId, tenantCode);
+            bool reportNumbering = IsReportNumbering(templateInfo.templateId.ToString(), reportLayoutId, tenantCode);
             _filePath = String.Empty;
             _directoryPath = String.Empty;
             _templateSpecificDirectoryPath = String.Empty;
@@ -1300,7 +1296,7 @@ namespace eForms.DocumentManagement
                         AzureConfiguration azureConfiguration = new AzureConfiguration();
                         if (configManager.GetAppConfigByKey("IsSMTPModernAuth", tenantCode, userID, (generateReportInfo is object) == true ? generateReportInfo.moduleId : 0).Value.ToLower() == "true")
                         {
-                            azureConfiguration = new AzureADConfigurationManager().GetAzureConfguration(tenantCode, AppEnums.DefaultSMTPService.O365);
+                            azureConfiguration = new AzureADConfigurationManager().GetAzureConfguration(tenantCode, AppEnums.DefaultSMTPService);
                         }
                         EmailManager emailManager = new EmailManager();
                         emailManager.SendEmail(smtpserver, isSslLink, smtpport, smtputser, smtppassword

@@ -20,13 +20,6 @@ namespace eForms.DocumentManagement
     using eForms.Notification;
     public partial class DocumentManager
     {
-        /// <summary>
-        /// Instance state shared by the tracing in both URL methods; the exception handlers reuse
-        /// whatever the last traced call left here, so one instance should not serve concurrent
-        /// calls.
-        /// </summary>
-        private string methodInput;
-        private string source;
 
         #region [Image Resize]
         /// <summary>

@@ -20,7 +20,6 @@ namespace eForms.DocumentManagement
 {
     public partial class DocumentManager
     {
-        private string _filePath;
 
         #region Private Function
         private List<string> getRepeaterQuestions(int queId, DBHelper dBHelper)

@@ -14,9 +14,6 @@ namespace eForms.DocumentManagement
 {
     public partial class DocumentManager
     {
-        private string _filePath = "";
-        private string _directoryPath = "";
-        private string _templateSpecificDirectoryPath = "";
 
         /// <summary>
         /// <para>Container for all report generation logics</para>

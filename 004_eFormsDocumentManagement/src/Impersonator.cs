@@ -18,6 +18,12 @@ namespace eForms.DocumentManagement
 
         public Impersonator(string domainName, string userName, string password)
         {
+            // advapi32 and WindowsIdentity exist only on Windows: elsewhere no logon is made and the file work
+            // inside the using block runs under the process's own account.
+            if (!OperatingSystem.IsWindows())
+            {
+                return;
+            }
             const int LOGON32_PROVIDER_DEFAULT = 0;
             const int LOGON32_LOGON_INTERACTIVE = 2;
             // LogonUser reports failure by returning false. SetLastError on the import keeps the

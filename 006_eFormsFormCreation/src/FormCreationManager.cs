@@ -1182,13 +1182,13 @@ namespace eForms.FormCreation
                     dbhelper.GetParameter(DBParameterLocal.ModifiedBy, tempDesign.ModifiedBy)
                 };
 
-                using (DbDataReader dr = dbhelper.GetDataReader(DBPropertyLocal.GetAnswerCategories, parameters, CommandType.StoredProcedure))
+                using (DbDataReader dr = dbhelper.GetDataReader(DBPropertyLocal.UpdateTemplateName, parameters, CommandType.StoredProcedure))
                 {
                     if (dr != null && dr.HasRows)
                     {
                         while (dr.Read())
                         {
-                            tempDesign.TemplateName = dr["QuestionCategoryName"].ToString();
+                            tempDesign.TemplateName = dr["TemplateName"].ToString();
                         }
                     }
                 }

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using eForms.Data.Common;
 using eForms.Model.Common;
-using eForms.Model.Document;
 using eForms.Model.FormEngine;
 using eForms.Model.Master;
 using eForms.Data.Local;

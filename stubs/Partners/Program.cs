@@ -23,10 +23,11 @@ app.MapGet("/", () => Results.Text(
     "eForms outside services stand-in\n" +
     $"SMTP sink on 127.0.0.1:{smtpPort}, mails in {mailFolder}: GET /mail, GET /mail/{{name}}\n" +
     "/lms/ licence server (always refuses)\n/ehappiness/ exception audit\n/einspection/ eInspectionPlus\n" +
-    "/eservicetech/ and /elogistics/ report data\n/tinyurl/?url= URL shortener, /s/{code} short links\n/bde/ BDE integrator (XML)\n"));
+    "/eservicetech/ and /elogistics/ report data\n/tinyurl/?url= URL shortener, /s/{code} short links\n/bde/ BDE integrator (XML)\n/idm/ IDM document server\n"));
 MailStore.Map(app);
 Partners.Map(app);
 EInspectionPlus.Map(app);
 BdeIntegrator.Map(app);
-// The IDM document server (/idm/) and the ERP sign-off SOAP service (/erp/) join here when their clients are written.
+Idm.Map(app);
+// The ERP sign-off SOAP service (/erp/) joins here when its client is written.
 app.Run();

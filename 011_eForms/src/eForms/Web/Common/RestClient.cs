@@ -23,6 +23,14 @@ namespace eForms.Web.Common
 
         MyConfiguration config;
 
+        /// <summary>
+        /// Request time-outs in seconds, passed to MakeRequestPost as requestTimeout.
+        /// </summary>
+        public enum WebRequestType
+        {
+            TemplateLoad = 300
+        }
+
         public RestClient(IHttpContextAccessor httpContextAccessor)
         {
             _httpContextAccessor = httpContextAccessor;

@@ -1,11 +1,8 @@
 using eForms.Logging;
 using eForms.Model;
 using eForms.Model.Common;
-using eForms.Model.WorkOrder;
 using eForms.Web.Common;
 using eForms.Web.Models;
-using eForms.Web.Models.ServiceCenter;
-using eForms.Web.Models.WorkOrder;
 using Microsoft.AspNetCore.Diagnostics;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

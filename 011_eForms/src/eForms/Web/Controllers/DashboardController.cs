@@ -1,4 +1,3 @@
-using eForms.Model.Configuration;
 using eForms.Web.Common;
 using eForms.Web.Models;
 using Microsoft.AspNetCore.Hosting;

@@ -3,7 +3,7 @@ using eForms.Model.Common;
 using eForms.Model.Master;
 using eForms.Web.Common;
 using eForms.Web.Models;
-using eService.Web.Common;
+using eForms.Data.Local.Models;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

@@ -4,7 +4,6 @@ using eForms.Model;
 using eForms.Model.FormEngine;
 using eForms.Model.Master;
 using eForms.Web.Common;
-using eForms.Web.CreateSOAP;
 using eForms.Web.Models;
 using Humanizer;
 using Microsoft.AspNetCore.Hosting;

@@ -12,7 +12,6 @@ using Microsoft.Extensions.Primitives;
 using eForms.Common;
 using eForms.Logging;
 using eForms.Model.Common;
-using eForms.Model.Common.DynModel;
 using eForms.Model.FormEngine;
 using eForms.Model.Master;
 using eForms.Web.Areas.Admin.Controllers;

@@ -9,18 +9,12 @@ using eForms.Model.FormEngine;
 using Newtonsoft.Json;
 using Microsoft.Extensions.Options;
 using Microsoft.Extensions.Caching.Memory;
-using eForms.Model.Search;
-using eForms.Web.Contracts.Connector;
-using eForms.Web.DTO.Connector;
 using System.Net.Http;
 using Microsoft.Extensions.Configuration;
 using eForms.Common;
-using eForms.Web.BusinessLogicLayer;
 using System.Data;
-using eForms.Web.DataAccessLayer;
 using eForms.Logging;
 using Newtonsoft.Json.Serialization;
-using Microsoft.Identity.Web;
 
 using Microsoft.Extensions.Logging;
 
@@ -71,10 +65,12 @@ namespace eForms.Web.Areas.Client.Controllers
             int transactionId = 0;
 
             string currentUser = "";
+            string tenantCode = "";
             try
             {
                 TemplateTransactionInfo templateTransactionInfo = JsonConvert.DeserializeObject<TemplateTransactionInfo>(templateTransactionInfoStr);
                 currentUser = templateTransactionInfo.currentUser;
+                tenantCode = templateTransactionInfo.tenantCode;
                 string userData = HttpContext.Session.GetString("eFormsUser");
 
                 if (userData != null)

@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using eForms.Common;
-using eForms.Config;
 using eForms.Data;
 using eForms.Logging;
 using eForms.Model;
 using eForms.Model.Master;
 using eForms.Model.Transaction;
-using eForms.Model.Utility;
-using eForms.Web.Areas.Client.Models;
 using eForms.Web.Common;
-using Factories;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;

@@ -1,0 +1,71 @@
+using eForms.Common;
+using eForms.Web.Common;
+using eForms.Web.Models;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.Caching.Distributed;
+using Microsoft.Extensions.Options;
+using System;
+using System.Text;
+
+namespace eForms.Web.Areas.Client.Controllers
+{
+    /// <summary>
+    /// The web client of the forms (Template, EquipmentHistory, GetTemplate, SaveTemplate in the other
+    /// parts): its area, constructor and the fields those parts use.
+    /// </summary>
+    [Area("Client")]
+    public partial class FormsController : Controller
+    {
+        private readonly IOptions<MyConfiguration> config;
+        private IHttpContextAccessor httpContextAccessor;
+        private IDistributedCache _distributedCache;
+        private GlobalLocalization glob;
+        private UserCacheManager _userSpecific;
+        private EncryptQueryStringHelper _customQueryStringHelper;
+
+        private bool addNLog = false;
+        private string methodInput = string.Empty;
+        private string source = "Web";
+
+        public FormsController(IOptions<MyConfiguration> config, IHttpContextAccessor _httpContextAccessor, IDistributedCache distributedCache, EncryptQueryStringHelper customQueryStringHelper)
+        {
+            this.config = config;
+            httpContextAccessor = _httpContextAccessor;
+            _distributedCache = distributedCache;
+            glob = new GlobalLocalization(httpContextAccessor, _distributedCache);
+            _userSpecific = new UserCacheManager(httpContextAccessor, _distributedCache);
+            _customQueryStringHelper = customQueryStringHelper;
+        }
+
+        /// <summary>
+        /// Shown when a form is opened without a signed-in session.
+        /// </summary>
+        public new IActionResult Unauthorized()
+        {
+            ViewBag.vdPath = config.Value.VdPath;
+            return View();
+        }
+
+        /// <summary>
+        /// Populates the javascript messages of the form pages from the resource using culture keys.
+        /// </summary>
+        [NonAction]
+        public void SetJavascriptMessages()
+        {
+            try
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (string cultureKey in new[] { "Comment", "IsMissing", "FileExtMsg", "FileSizeExceedMsg", "TechnicalError", "SessionTimeOut" })
+                {
+                    sb.Append(cultureKey + "=\"" + glob.GetCultureValue(cultureKey) + "\";");
+                }
+                ViewBag.JavascriptMsg = "<script>" + sb.ToString() + "</script>";
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+        }
+    }
+}

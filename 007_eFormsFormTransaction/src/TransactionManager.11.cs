@@ -3,7 +3,6 @@ using eForms.Data.Common;
 using eForms.Data.Local;
 using eForms.Data.Local.Models;
 using eForms.DocumentManagement;
-using eForms.FormEngineData;
 using eForms.Logging;
 using eForms.Master;
 using eForms.Model.Common;
@@ -19,26 +18,16 @@ using System.Linq;
 using System.Collections.Generic;
 using eForms.BDE;
 using eForms.Model.IDM;
-using eForms.Model.Permission;
 using System.ServiceModel;
 using System.Xml.Serialization;
 using System.Data;
 using System.Data.Common;
-using eForms.Model.ServiceAttributes;
 using eForms.Model.Report;
 using System.Text.Json;
-using eForms.Data.LocalServiceModel;
-using TableManager = eForms.FormEngineData.TableManager;
-using RepeatableSectionManager = eForms.FormEngineData.RepeatableSectionManager;
-using eForms.DocumentManagement.LegacyDocument;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using static eForms.Common.Constants;
-using eForms.Data.Local.Models.Form;
-using eForms.Model.Dashboard;
-using eForms.Model.BDE;
 using System.Security.Cryptography.X509Certificates;
-using static eForms.Common.Constants.Constants;
 
 namespace eForms.FormTransaction
 {
@@ -591,7 +580,7 @@ namespace eForms.FormTransaction
                                 DownloadUrl idmUrlInfo = idmMgr.uploadFileToIDM(chunkDetails.TransactionId, unitNo, SONO,
                                     SegmentNo, rentalContractNo, positionNo, sequenceNo, moduleId, chunkDetails.FileName,
                                     fileBase64ContentString, company, ActivityTypeName, "", dbHelper, chunkDetails.tenantCode, configManager, "",
-                                   FileTransaction["IDM_PID"], SerialNo, (moduleId == (int)Modules.Service && activityTypeId == (int)ActivityTypes.TechnicalSales) && string.IsNullOrEmpty(unitNo) ? "true" : "false", false, chunkDetails.isSales, IDMSession);
+                                   SerialNo, (moduleId == (int)Modules.Service && activityTypeId == (int)ActivityTypes.TechnicalSales) && string.IsNullOrEmpty(unitNo) ? "true" : "false", FileTransaction["IDM_PID"], false, chunkDetails.isSales, IDMSession);
 
                                 // The PID is written back to the file transaction only when IDM
                                 // returned one, and only then is the upload marked complete.

@@ -1,16 +1,11 @@
 using eForms.Common;
-using eForms.Common.Data;
 using eForms.Data.Common;
 using eForms.Data.Local;
-using eForms.Data.Local.Report;
 using eForms.DocumentManagement;
 using eForms.Logging;
 using eForms.Master;
 using eForms.Model;
-using eForms.Model.BDE.ExportLog;
-using eForms.Model.BDE.ReceivingReport;
 using eForms.Model.Common;
-using eForms.Model.ERP;
 using eForms.Model.FormEngine;
 using eForms.Model.Master;
 using Microsoft.Extensions.Options;

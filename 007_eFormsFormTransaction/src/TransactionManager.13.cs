@@ -18,6 +18,7 @@ using System.Data.Common;
 using System.IO;
 using System.Reflection;
 using static eForms.Common.AppEnums;
+using Module = eForms.Common.AppEnums.Module;
 
 namespace eForms.FormTransaction
 {

@@ -8,7 +8,6 @@ using eForms.Model.Transaction;
 using System.Data;
 using System.Data.Common;
 using eForms.Model;
-using eForms.Model.ERP;
 using eForms.Logging;
 using System.Reflection;
 using Microsoft.Extensions.Options;

@@ -13,7 +13,6 @@ using System.Data.Common;
 using System.Linq;
 using System.Reflection;
 using System.Web;
-using TransactionGeneralRequest = eForms.Model.Common.TransactionGeneralRequest;
 
 namespace eForms.FormTransaction;
 

@@ -11,7 +11,6 @@ using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.ServiceModel.Security;
-using eForms.FormData;
 
 using eForms.Data;
 
@@ -21,28 +20,22 @@ using eForms.Common;
 using eForms.Model.FormEngine;
 using eForms.Model;
 using eForms.Model.Common;
-using eForms.Model.Local;
 using System.Linq;
 using eForms.Data.Local;
-using eForms.Model.ERPModels;
 using eForms.Data.ERP;
 using static eForms.Data.Common.DBHelper;
 using System.Data.Common;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging;
-using eForms.Model.OutboundModel;
 using System.Reflection;
-using eForms.Model.ERPServices.SO;
-using eForms.ApiClient;
 using ssl = System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using ssl2 = System.ServiceModel.Security;
 using sslssl = Microsoft.AspNetCore.Http;
 using slssl = System.Security.Authentication;
-using eForms.Model.Notification;
-using eForms.StorageProvider;
 using Microsoft.Extensions.DependencyInjection;
 using eForms.BDE;
+using eForms.Master;
 
 
 namespace eForms.FormTransaction

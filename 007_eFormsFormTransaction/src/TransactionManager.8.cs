@@ -19,19 +19,12 @@ using eForms.Data;
 using eForms.Data.Common;
 using eForms.Data.Local;
 using eForms.DocumentManagement;
-using eForms.ESMWS;
-using eForms.ESMWS_SET;
 using eForms.Model.FormEngine;
-using eForms.Validation;
-using eForms.FormContainer;
-using eForms.Model.BusinessEngine;
 using eForms.BDE;
 using eForms.Logging;
 using Microsoft.Extensions.Options;
 using System.Net.Http.Headers;
 using System.Text.Json;
-using NVOCC;
-using apCheckWS;
 using TaskSignOffWS;
 
 namespace eForms.FormTransaction

@@ -1,18 +1,13 @@
-using eForms.BDE.Manager_Old;
 using eForms.Common;
 using eForms.Data.Common;
-using eForms.Data.Master;
-using eForms.Data.Master.Models;
 using eForms.Data.Local;
 using eForms.Data.Local.Models;
-using eForms.Data.Tenant;
 using eForms.DocumentManagement;
 using eForms.Logging;
 using eForms.Master;
 using eForms.Model.Common;
 using eForms.Model.FormEngine;
 using eForms.Model.Master;
-using BDEModel = eForms.Model.BDE;
 using Common = eForms.Model.Common;
 using static eForms.Model.Common.Constants;
 using DbParameter = System.Data.Common.DbParameter;

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore;
 using Microsoft.AspNetCore.Hosting;
 using System.Threading;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 
 namespace eForms.WebAPI
 {
@@ -20,9 +21,18 @@ namespace eForms.WebAPI
 
         private static void CounterHandlerAsync(object obj)
         {
-            // Only checks that the argument is an IServiceProvider, throwing otherwise, and then
-            // returns.
+            // Checks that the argument is an IServiceProvider, throwing otherwise, then gets the
+            // BackgroundWorker from it and flattens the stored submissions once. A failure is
+            // logged: an exception left on this thread would end the whole process.
             IServiceProvider _serviceProvider = obj as System.IServiceProvider ?? throw new ArgumentException("Passed in thread parameter was not of type IServiceProvider", "obj");
+            try
+            {
+                _serviceProvider.GetRequiredService<BackgroundWorker>().SaveJsonDataToSQLRecords();
+            }
+            catch (Exception ex)
+            {
+                _serviceProvider.GetRequiredService<ILogger<Program>>().LogError(ex, "BackgroundWorker.SaveJsonDataToSQLRecords failed");
+            }
         }
 
         public static IWebHostBuilder CreateWebHostBuilder(string[] args) =>

@@ -89,6 +89,7 @@ namespace eForms.WebAPI
             {
                 options.EnableEndpointRouting = false;
             });
+            services.AddDistributedMemoryCache();
             services.TryAddSingleton<IHttpContextAccessor, HttpContextAccessor>();
             services.Configure<DefaultSetting>(Configuration.GetSection("DefaultSettings"));
             services.AddDbContext<LocalDbContext>();

@@ -4,7 +4,6 @@ using eForms.Logging;
 using eForms.Model.Common;
 using eForms.Model.Master;
 using eForms.Model.Report;
-using eForms.WebAPI.Helper;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;

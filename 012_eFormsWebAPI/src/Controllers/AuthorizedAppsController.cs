@@ -9,7 +9,6 @@ using eForms.Master;
 using Microsoft.Extensions.Caching.Distributed;
 using eForms.Logging;
 using System.Reflection;
-using eForms.Logging.ExceptionHandling;
 
 namespace eForms.WebAPI.Controllers
 {

@@ -7,7 +7,6 @@ using eForms.Model.Common;
 using eForms.Model.Master;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
-using eForms.Model.FormTransaction;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using eForms.Common;
 using eForms.FormTransaction;

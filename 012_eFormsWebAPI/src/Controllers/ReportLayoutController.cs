@@ -16,7 +16,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Reflection;
-using static eForms.ErrorHandling.ErrorHandling;
 
 namespace eForms.WebAPI.Controllers
 {

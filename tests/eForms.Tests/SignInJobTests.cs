@@ -1,0 +1,42 @@
+// Web API jobs: validate a tenant code, sign in (JWT), build the menu with the token.
+using System.Net;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace eForms.Tests;
+
+[Collection(WebApiCollection.Name)]
+public class SignInJobTests(WebApiFixture api)
+{
+    [Fact]
+    public async Task ValidateTenant_knows_the_seeded_tenant_only()
+    {
+        Assert.Equal("true", await api.Client.GetStringAsync("api/Tenant/ValidateTenant/DEMO"));
+        Assert.Equal("false", await api.Client.GetStringAsync("api/Tenant/ValidateTenant/NOSUCHTENANT"));
+    }
+
+    [Fact]
+    public async Task ValidateUser_gives_a_token_for_the_right_password_only()
+    {
+        var user = JObject.Parse(await (await api.SignInAsync(WebApiFixture.AdminUser, WebApiFixture.AdminPassword)).Content.ReadAsStringAsync());
+        Assert.Equal("admin", (string)user["userName"]);
+        Assert.False(string.IsNullOrEmpty((string)user["jwtToken"]));
+
+        var refused = await api.SignInAsync(WebApiFixture.AdminUser, "wrong password");
+        Assert.Equal(HttpStatusCode.NoContent, refused.StatusCode);
+    }
+
+    [Fact]
+    public async Task GetMenus_returns_the_seeded_menus_with_a_token_and_401_without()
+    {
+        var body = new Dictionary<string, string> { ["TenantCode"] = WebApiFixture.Tenant, ["EmployeeCode"] = "ADMIN", ["currentUser"] = "admin" };
+        var response = await api.PostAsync("api/Menu/getMenus", body, await api.SignInAsAdminAsync());
+        response.EnsureSuccessStatusCode();
+        var menus = JArray.Parse(await response.Content.ReadAsStringAsync()).Select(m => (string)m["menuCode"]).ToList();
+        Assert.Equal(8, menus.Count);
+        Assert.Contains("SubParentDashboard", menus);
+        Assert.Contains("Administration", menus);
+
+        Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/Menu/getMenus", body)).StatusCode);
+    }
+}

@@ -124,6 +124,8 @@ CREATE TABLE dbo.MstCulture (
     CultureId INT NOT NULL,
     CultureCode NVARCHAR(256) NULL,
     CultureDesc NVARCHAR(256) NULL,
+    ERPLanguageCode NVARCHAR(50) NULL,
+    GMAPLanguageCode NVARCHAR(50) NULL,
     CONSTRAINT PK_MstCulture PRIMARY KEY (CultureId)
 );
 
@@ -270,6 +272,38 @@ CREATE TABLE dbo.MstQuestion (
     RepeaterParent INT NULL,
     ParentQuestion INT NULL,
     ParentAnswer INT NULL,
+    AllowComment BIT NOT NULL DEFAULT 0,
+    AllowPhoto BIT NOT NULL DEFAULT 0,
+    AllowVideo BIT NOT NULL DEFAULT 0,
+    AllowDocument BIT NOT NULL DEFAULT 0,
+    MandateComment BIT NOT NULL DEFAULT 0,
+    MandatePhoto BIT NOT NULL DEFAULT 0,
+    MandateVideo BIT NOT NULL DEFAULT 0,
+    MandateDocument BIT NOT NULL DEFAULT 0,
+    MandateAnswer BIT NOT NULL DEFAULT 0,
+    MinimumImages INT NOT NULL DEFAULT 0,
+    MaximumImages INT NOT NULL DEFAULT 0,
+    MinimumVideos INT NOT NULL DEFAULT 0,
+    MaximumVideos INT NOT NULL DEFAULT 0,
+    MinimumDocs INT NOT NULL DEFAULT 0,
+    MaximumDocs INT NOT NULL DEFAULT 0,
+    MandateSignature BIT NOT NULL DEFAULT 0,
+    MandateSignatureName BIT NOT NULL DEFAULT 0,
+    IsPrint BIT NOT NULL DEFAULT 0,
+    IsReadOnly BIT NOT NULL DEFAULT 0,
+    HiddenOnForm BIT NOT NULL DEFAULT 0,
+    HiddenOnReport BIT NOT NULL DEFAULT 0,
+    MaxSizeDuration NVARCHAR(256) NULL,
+    FileTypes NVARCHAR(MAX) NULL,
+    MaxCharAnsTextBox NVARCHAR(256) NULL,
+    SearchId INT NOT NULL DEFAULT 0,
+    IsSignLayoutVisible BIT NOT NULL DEFAULT 0,
+    Hyperlink NVARCHAR(MAX) NULL,
+    SourceId INT NULL,
+    CreatedOn DATETIME2 NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
     CONSTRAINT PK_MstQuestion PRIMARY KEY (QuestionId)
 );
 
@@ -279,6 +313,31 @@ CREATE TABLE dbo.MstQuestionAnswerMapping (
     AnswerText NVARCHAR(MAX) NULL,
     AnswerTypeId INT NOT NULL,
     IsDelete BIT NOT NULL DEFAULT 0,
+    AnswerCode INT NOT NULL DEFAULT 0,
+    AllowComment BIT NOT NULL DEFAULT 0,
+    AllowPhoto BIT NOT NULL DEFAULT 0,
+    AllowVideo BIT NOT NULL DEFAULT 0,
+    AllowDocument BIT NOT NULL DEFAULT 0,
+    MandateComment BIT NOT NULL DEFAULT 0,
+    MandatePhoto BIT NOT NULL DEFAULT 0,
+    MandateVideo BIT NOT NULL DEFAULT 0,
+    MandateDocument BIT NOT NULL DEFAULT 0,
+    MinimumImages INT NOT NULL DEFAULT 0,
+    MaximumImages INT NOT NULL DEFAULT 0,
+    MinimumVideos INT NOT NULL DEFAULT 0,
+    MaximumVideos INT NOT NULL DEFAULT 0,
+    MinimumDocs INT NOT NULL DEFAULT 0,
+    MaximumDocs INT NOT NULL DEFAULT 0,
+    DynamicDataSourceId INT NOT NULL DEFAULT 0,
+    StaticDataSourceName NVARCHAR(256) NULL,
+    AutopopulateFiledName NVARCHAR(MAX) NULL,
+    MandateSOSegment BIT NOT NULL DEFAULT 0,
+    ParamVal NVARCHAR(MAX) NULL,
+    SourceId INT NULL,
+    CreatedOn DATETIME2 NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
     CONSTRAINT PK_MstQuestionAnswerMapping PRIMARY KEY (AnswerId)
 );
 
@@ -288,6 +347,13 @@ CREATE TABLE dbo.MstQuestionCategory (
     QuestionCategoryName NVARCHAR(256) NULL,
     Sequence INT NOT NULL,
     IsDelete BIT NOT NULL DEFAULT 0,
+    QuestionCategoryDesc NVARCHAR(MAX) NULL,
+    Parent INT NOT NULL DEFAULT 0,
+    SourceId INT NULL,
+    CreatedOn DATETIME2 NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
     CONSTRAINT PK_MstQuestionCategory PRIMARY KEY (QuestionCategoryId)
 );
 
@@ -407,6 +473,8 @@ CREATE TABLE dbo.MstTemplateActivityMappings (
     TemplateFilterName NVARCHAR(256) NULL,
     CreatedOn DATETIME2 NOT NULL,
     CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
     CONSTRAINT PK_MstTemplateActivityMappings PRIMARY KEY (MappingId)
 );
 
@@ -414,6 +482,16 @@ CREATE TABLE dbo.MstTemplateMaster (
     TemplateId INT IDENTITY(1,1) NOT NULL,
     TemplateName NVARCHAR(256) NULL,
     IsPublish BIT NOT NULL DEFAULT 0,
+    TemplateCode NVARCHAR(256) NULL,
+    TemplateDesc NVARCHAR(MAX) NULL,
+    Version INT NOT NULL DEFAULT 1,
+    IsActive BIT NOT NULL DEFAULT 1,
+    PublishDate DATETIME2 NULL,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
     CONSTRAINT PK_MstTemplateMaster PRIMARY KEY (TemplateId)
 );
 
@@ -678,4 +756,257 @@ CREATE TABLE dbo.MstLocalization (
     ModifiedBy NVARCHAR(256) NULL,
     CONSTRAINT PK_MstLocalization PRIMARY KEY (LocalizationId),
     CONSTRAINT UQ_MstLocalization_Key_Culture UNIQUE (ResourceKey, CultureCode)
+);
+
+-- Form designer reference data: the answer types (controls) a question can have, the validations an answer type
+-- offers (ValidationTypeId: comma-separated MstValidationType ids), answer categories, data sources, the designer
+-- properties shown per control, and the file types a question may take.
+CREATE TABLE dbo.MstAnswerType (
+    AnswerTypeId INT NOT NULL,
+    AnswerType NVARCHAR(256) NULL,
+    AnswerTypeDesc NVARCHAR(MAX) NULL,
+    ValidationTypeId NVARCHAR(256) NULL,
+    IconPath NVARCHAR(MAX) NULL,
+    IsRepeaterType BIT NOT NULL DEFAULT 0,
+    IsBusinessCtrl BIT NOT NULL DEFAULT 0,
+    ModuleId INT NOT NULL DEFAULT 0,
+    Sequence INT NOT NULL DEFAULT 0,
+    IsActive BIT NOT NULL DEFAULT 1,
+    CONSTRAINT PK_MstAnswerType PRIMARY KEY (AnswerTypeId)
+);
+
+CREATE TABLE dbo.MstValidationType (
+    ValidationTypeId INT NOT NULL,
+    ValidationName NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstValidationType PRIMARY KEY (ValidationTypeId)
+);
+
+CREATE TABLE dbo.MstAnswerCategory (
+    AnswerCategoryId INT NOT NULL,
+    AnswerCategoryName NVARCHAR(256) NULL,
+    AnswerTypeId INT NOT NULL,
+    CONSTRAINT PK_MstAnswerCategory PRIMARY KEY (AnswerCategoryId)
+);
+
+-- Static data sources: fixed key/value lists an answer can offer (by DataSourceName).
+CREATE TABLE dbo.MstStaticDataSource (
+    StaticDataSourceId INT NOT NULL,
+    DataSourceName NVARCHAR(256) NOT NULL,
+    IsActive BIT NOT NULL DEFAULT 1,
+    CONSTRAINT PK_MstStaticDataSource PRIMARY KEY (StaticDataSourceId)
+);
+
+CREATE TABLE dbo.MstStaticDataSourceValue (
+    StaticDataSourceValueId INT NOT NULL,
+    StaticDataSourceId INT NOT NULL,
+    [Key] NVARCHAR(256) NULL,
+    Value NVARCHAR(256) NULL,
+    Sequence INT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstStaticDataSourceValue PRIMARY KEY (StaticDataSourceValueId)
+);
+
+-- Dynamic data sources: where an answer is filled from when the form is opened (unit, user, customer, ...), for
+-- the answer types in AnswerTypeIds (comma-separated) and a module (0: every module), with their fields.
+CREATE TABLE dbo.MstDynamicDataSourceMaster (
+    DynamicDataSourceMasterId INT NOT NULL,
+    DynamicDataSourceMasterName NVARCHAR(256) NOT NULL,
+    AnswerTypeIds NVARCHAR(256) NULL,
+    ModuleId INT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstDynamicDataSourceMaster PRIMARY KEY (DynamicDataSourceMasterId)
+);
+
+CREATE TABLE dbo.MstDynamicSourceFieldMapping (
+    DynamicSourceFiledMappingId INT NOT NULL,
+    DynamicDataSourceMasterId INT NOT NULL,
+    AutopopulateFiledName NVARCHAR(256) NOT NULL,
+    AnswerTypeIds NVARCHAR(256) NULL,
+    ModuleId INT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstDynamicSourceFieldMapping PRIMARY KEY (DynamicSourceFiledMappingId)
+);
+
+-- The designer properties shown for a control (ControlId: MstAnswerType id).
+CREATE TABLE dbo.MstPropertyMapping (
+    PropMappingId INT NOT NULL,
+    PropId INT NOT NULL,
+    PropertyName NVARCHAR(256) NULL,
+    ControlId INT NOT NULL,
+    IsQuestionProp BIT NOT NULL DEFAULT 0,
+    VisibilityStatus BIT NOT NULL DEFAULT 0,
+    CONSTRAINT PK_MstPropertyMapping PRIMARY KEY (PropMappingId)
+);
+
+CREATE TABLE dbo.MstFileType (
+    FileTypeId INT NOT NULL,
+    FileTypeName NVARCHAR(256) NULL,
+    FileTypeDesc NVARCHAR(256) NULL,
+    FileTypeCategory NVARCHAR(256) NULL,
+    CONSTRAINT PK_MstFileType PRIMARY KEY (FileTypeId)
+);
+
+-- Table-valued parameters of the form designer procedures, in the column order the callers fill them:
+-- HomeManager.InsertTemplateActivies/InsertTemplateAndTemplateActivities, FormCreationManager.InsertQuestionAnswer/
+-- UpdateQuestionAnswer (@tblAnswer), and HomeManager.ImportExcel (the result sets of eForms_GetTemplateDataToExport).
+CREATE TYPE dbo.TemplateActivityMappingType AS TABLE (
+    ModuleId INT NULL,
+    Company NVARCHAR(256) NULL,
+    TemplateId INT NULL,
+    ServiceCenter NVARCHAR(256) NULL,
+    ActivityId INT NULL,
+    TemplateFilterName NVARCHAR(256) NULL,
+    MappingValue NVARCHAR(MAX) NULL,
+    LanguageCode NVARCHAR(256) NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedBy NVARCHAR(256) NULL
+);
+
+CREATE TYPE dbo.AnswerTableType AS TABLE (
+    AnswerId INT NULL,
+    AnswerTypeId INT NULL,
+    AnswerCode INT NULL,
+    AnswerText NVARCHAR(MAX) NULL,
+    AllowComment BIT NULL,
+    AllowPhoto BIT NULL,
+    MinimumImages INT NULL,
+    MaximumImages INT NULL,
+    MandateComment BIT NULL,
+    MandatePhoto BIT NULL,
+    DynamicDataSourceId INT NULL,
+    StaticDataSourceName NVARCHAR(256) NULL,
+    AutopopulateFiledName NVARCHAR(MAX) NULL,
+    AnswersChildQuestion NVARCHAR(MAX) NULL,
+    CreatedOn DATETIME2 NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    AllowVideo BIT NULL,
+    MinimumVideos INT NULL,
+    MaximumVideos INT NULL,
+    MandateVideo BIT NULL,
+    AllowDocument BIT NULL,
+    MinimumDocs INT NULL,
+    MaximumDocs INT NULL,
+    MandateDocument BIT NULL,
+    MandateSOSegment BIT NULL,
+    ParamVal NVARCHAR(MAX) NULL
+);
+
+CREATE TYPE dbo.TemplateMasterTableType AS TABLE (
+    TemplateId INT NULL,
+    TemplateCode NVARCHAR(256) NULL,
+    TemplateName NVARCHAR(256) NULL,
+    TemplateDesc NVARCHAR(MAX) NULL,
+    Version INT NULL
+);
+
+CREATE TYPE dbo.TemplateActivityMappingTableType AS TABLE (
+    MappingId INT NULL,
+    TemplateId INT NULL,
+    ModuleID INT NULL,
+    Company NVARCHAR(256) NULL,
+    ServiceCenter NVARCHAR(256) NULL,
+    ActivityId INT NULL,
+    LanguageCode NVARCHAR(256) NULL,
+    MappingValue NVARCHAR(MAX) NULL,
+    TemplateFilterName NVARCHAR(256) NULL
+);
+
+CREATE TYPE dbo.QuestionCategoryTableType AS TABLE (
+    QuestionCategoryId INT NULL,
+    TemplateId INT NULL,
+    QuestionCategoryName NVARCHAR(256) NULL,
+    QuestionCategoryDesc NVARCHAR(MAX) NULL,
+    Sequence INT NULL,
+    Parent INT NULL
+);
+
+CREATE TYPE dbo.QuestionTableType AS TABLE (
+    QuestionId INT NULL,
+    TemplateId INT NULL,
+    QuestionCategoryId INT NULL,
+    QuestionText NVARCHAR(MAX) NULL,
+    Sequence INT NULL,
+    AnsFormatting INT NULL,
+    IsRepeater BIT NULL,
+    RepeaterParent INT NULL,
+    ParentQuestion INT NULL,
+    ParentAnswer INT NULL,
+    AllowComment BIT NULL,
+    AllowPhoto BIT NULL,
+    AllowVideo BIT NULL,
+    AllowDocument BIT NULL,
+    MandateComment BIT NULL,
+    MandatePhoto BIT NULL,
+    MandateVideo BIT NULL,
+    MandateDocument BIT NULL,
+    MandateAnswer BIT NULL,
+    MinimumImages INT NULL,
+    MaximumImages INT NULL,
+    MinimumVideos INT NULL,
+    MaximumVideos INT NULL,
+    MinimumDocs INT NULL,
+    MaximumDocs INT NULL,
+    MandateSignature BIT NULL,
+    MandateSignatureName BIT NULL,
+    IsPrint BIT NULL,
+    IsReadOnly BIT NULL,
+    HiddenOnForm BIT NULL,
+    HiddenOnReport BIT NULL,
+    MaxSizeDuration NVARCHAR(256) NULL,
+    FileTypes NVARCHAR(MAX) NULL,
+    MaxCharAnsTextBox NVARCHAR(256) NULL,
+    SearchId INT NULL,
+    IsSignLayoutVisible BIT NULL,
+    Hyperlink NVARCHAR(MAX) NULL
+);
+
+CREATE TYPE dbo.QuestionAnswerMappingTableType AS TABLE (
+    AnswerId INT NULL,
+    QuestionId INT NULL,
+    AnswerText NVARCHAR(MAX) NULL,
+    AnswerTypeId INT NULL,
+    AnswerCode INT NULL,
+    AllowComment BIT NULL,
+    AllowPhoto BIT NULL,
+    AllowVideo BIT NULL,
+    AllowDocument BIT NULL,
+    MandateComment BIT NULL,
+    MandatePhoto BIT NULL,
+    MandateVideo BIT NULL,
+    MandateDocument BIT NULL,
+    MinimumImages INT NULL,
+    MaximumImages INT NULL,
+    MinimumVideos INT NULL,
+    MaximumVideos INT NULL,
+    MinimumDocs INT NULL,
+    MaximumDocs INT NULL,
+    DynamicDataSourceId INT NULL,
+    StaticDataSourceName NVARCHAR(256) NULL,
+    AutopopulateFiledName NVARCHAR(MAX) NULL,
+    MandateSOSegment BIT NULL,
+    ParamVal NVARCHAR(MAX) NULL
+);
+
+CREATE TYPE dbo.TemplateReportTableType AS TABLE (
+    TemplateReportId INT NULL,
+    TemplateId INT NULL,
+    ReportLayoutId INT NULL,
+    ReportNumbering BIT NULL,
+    TemplateReportName NVARCHAR(256) NULL,
+    Orientation NVARCHAR(256) NULL,
+    Banner NVARCHAR(MAX) NULL,
+    BannerPath NVARCHAR(MAX) NULL,
+    ReportPath NVARCHAR(MAX) NULL,
+    RestrictEdit BIT NULL
+);
+
+CREATE TYPE dbo.ReportLayoutConfigurationTableType AS TABLE (
+    ReportConfigurationId INT NULL,
+    TemplateId INT NULL,
+    TemplateReportId INT NULL,
+    ReportLayoutId INT NULL,
+    ReportPanelId INT NULL,
+    QuestionCategoryId INT NULL,
+    QuestionCategorySequence INT NULL,
+    QuestionIdList NVARCHAR(MAX) NULL,
+    IsAnsSame BIT NULL
 );

@@ -39,7 +39,7 @@ VALUES
 (0, NULL, N'CheckUserSessionExists', N'false', N'CheckBox', N'Refuse a second session of the same user', N'Login', 6, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
 (0, NULL, N'CacheTimeOut', N'30', N'TextBox', N'Cache time-out (minutes)', N'Login', 7, 0, 1, 1, N'30', '2025-01-01T00:00:00', N'system'),
 (0, NULL, N'Version', N'1.0.0', N'TextBox', N'Application version', N'Login', 8, 0, 1, 0, N'1.0.0', '2025-01-01T00:00:00', N'system'),
-(0, NULL, N'OTPLoginEnabled', N'false', N'CheckBox', N'Let OTP users sign in with a one-time passcode', N'Login', 9, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'OTPLoginEnabled', N'true', N'CheckBox', N'Let OTP users sign in with a one-time passcode', N'Login', 9, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
 (0, NULL, N'OTPExpireMins', N'10', N'TextBox', N'Minutes a one-time passcode stays valid', N'Login', 10, 0, 1, 1, N'10', '2025-01-01T00:00:00', N'system'),
 (0, NULL, N'OTPUserDomains', N'eforms.local', N'TextBox', N'Mail domains of the OTP users', N'Login', 11, 0, 1, 1, N'eforms.local', '2025-01-01T00:00:00', N'system'),
 (0, NULL, N'OTPEmailTemplate', N'<p>Your eForms passcode is ###OTP###. It is valid for ###OTPExpireMins### minutes.</p>', N'TextArea', N'Mail body of the one-time passcode', N'Login', 12, 0, 1, 1, NULL, '2025-01-01T00:00:00', N'system'),
@@ -155,6 +155,9 @@ VALUES (1, N'SubParentDashboard', N'Dashboard', 0, 1, N'/Dashboard/Index', N'/im
        (6, N'AuthorizedApps', N'Authorized Apps', 5, 1, N'/Admin/AuthorizedApps/Index', NULL, NULL, 1, 0, 0),
        (7, N'OTPUserManagement', N'OTP Users', 5, 2, N'/Admin/OTPUser/Index', NULL, NULL, 1, 0, 0),
        (8, N'RestartService', N'Restart Service', 5, 3, N'/Admin/Service/Index', NULL, NULL, 1, 0, 0);
+-- The menu search box of the side menu (shown to every role; the Menu view knows it by the code "Search")
+INSERT INTO dbo.MstMenu (MenuId, MenuCode, MenuDescription, ParentId, SortOrder, Url, ImageUrl, ModuleId, IsActive, IsDefaultPage, IsDefaultSelected)
+VALUES (1000, N'Search', N'Search', 0, 0, N'#', N'/images/menu/search.svg', NULL, 1, 0, 0);
 
 INSERT INTO dbo.MstRoleMenu (RoleMenuId, RoleMenuCode, RoleMenuDescription, ParentId)
 VALUES (1, N'SubParentDashboard', N'Dashboard', 0),
@@ -302,3 +305,270 @@ VALUES
 (N'UserNameRqd', N'en-US', N'User name is required.', 0, '2025-01-01T00:00:00', N'system'),
 (N'UsrNotExistMsg', N'en-US', N'This user does not exist.', 0, '2025-01-01T00:00:00', N'system'),
 (N'outOf', N'en-US', N'of', 0, '2025-01-01T00:00:00', N'system');
+
+-- Users, roles, apps (issue 13; ids 2000-2999)
+-- The welcome mail of a new user (NotificationManager.SendUserNotification: module 0, functional point 2 for a user
+-- who sets the password through the mailed link, 1 for a directory user), for every company and service center,
+-- sent by mail to the user. Placeholders: <%EmployeeName%>, <%UserName%>, <%Link%>.
+SET IDENTITY_INSERT dbo.TrnNotifSetup ON;
+INSERT INTO dbo.TrnNotifSetup (NotifSetupId, ModuleId, FunctionalPointId, IsDefault, Company, ServiceCenter, IsDelete, CreatedOn, CreatedBy)
+VALUES (2001, 0, 2, 1, N'All', N'All', 0, '2025-01-01T00:00:00', N'system'),
+       (2002, 0, 1, 1, N'All', N'All', 0, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.TrnNotifSetup OFF;
+
+SET IDENTITY_INSERT dbo.TrnNotifSetupAdvanced ON;
+INSERT INTO dbo.TrnNotifSetupAdvanced (NotifSetupAdvId, NotifSetupId, SendToId, Email, EmailIsSum, SmsisSum, PushIsSum, IsDelete, CreatedOn, CreatedBy)
+VALUES (2001, 2001, 1, N'true', 0, 0, 0, 0, '2025-01-01T00:00:00', N'system'),
+       (2002, 2002, 1, N'true', 0, 0, 0, 0, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.TrnNotifSetupAdvanced OFF;
+
+SET IDENTITY_INSERT dbo.TrnNotifTemplateSetup ON;
+INSERT INTO dbo.TrnNotifTemplateSetup (TemplateSetupId, ModuleId, FunctionalPointId, IsDefault, Culture, Company, ServiceCenter, Type, SendToId,
+    IsSummarized, Subject, Body, IsDelete, IsActive, CreatedOn, CreatedBy)
+VALUES (2001, 0, 2, 1, N'en-US', N'All', N'All', N'email', 1, 0, N'Welcome to eForms, <%EmployeeName%>',
+    N'<p>Dear <%EmployeeName%>,</p><p>an eForms account has been created for you. Your user name is <%UserName%>.</p><p>Set your password here: <a href="<%Link%>"><%Link%></a></p>',
+    0, 1, '2025-01-01T00:00:00', N'system'),
+       (2002, 0, 1, 1, N'en-US', N'All', N'All', N'email', 1, 0, N'Welcome to eForms, <%EmployeeName%>',
+    N'<p>Dear <%EmployeeName%>,</p><p>an eForms account has been created for you. Sign in with your directory account <%UserName%>.</p>',
+    0, 1, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.TrnNotifTemplateSetup OFF;
+
+-- Ixberia distributors a user can belong to
+INSERT INTO dbo.MstCSSIxberiaDistributor (IxberiaDistributorId, Distributor)
+VALUES (2001, N'Ixberia North'),
+       (2002, N'Ixberia South');
+
+-- Rights that follow a right on the Authorized Apps menu (role menu 6): New, Edit or Delete checked checks View;
+-- View unchecked unchecks New, Edit and Delete.
+SET IDENTITY_INSERT dbo.MstRoleDependentValues ON;
+INSERT INTO dbo.MstRoleDependentValues (RoleDependentValueId, RoleAuthorizationId, RoleMenuId, ActionId, DependentEnable, DependentSetValue,
+    ActionName, DependentRoleMenuId, DependentActionId, DependentRoleActionName)
+VALUES (2001, NULL, N'6', N'2', 1, N'true', N'New', N'6', N'1', N'View'),
+       (2002, NULL, N'6', N'3', 1, N'true', N'Edit', N'6', N'1', N'View'),
+       (2003, NULL, N'6', N'4', 1, N'true', N'Delete', N'6', N'1', N'View'),
+       (2004, NULL, N'6', N'1', 0, N'false', N'View', N'6', N'2', N'New'),
+       (2005, NULL, N'6', N'1', 0, N'false', N'View', N'6', N'3', N'Edit'),
+       (2006, NULL, N'6', N'1', 0, N'false', N'View', N'6', N'4', N'Delete');
+SET IDENTITY_INSERT dbo.MstRoleDependentValues OFF;
+
+-- Sign-in, session and menus: a second role and its users, OTP users, authorized apps, the password-reset mail and
+-- the tenant's error texts (ids 1000-1999)
+-- The report designer role: the dashboard and the reports, no administration
+SET IDENTITY_INSERT dbo.MstRole ON;
+INSERT INTO dbo.MstRole (RoleId, RoleName, RoleDescription, IsActive, IsDelete, IsSysRole, CreatedOn, CreatedBy)
+VALUES (1000, N'Report designer', N'Dashboard and report layouts', 1, 0, 0, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.MstRole OFF;
+
+SET IDENTITY_INSERT dbo.MstRoleAuthorization ON;
+INSERT INTO dbo.MstRoleAuthorization (RoleAuthorizationId, RoleId, RoleMenuId, [View], New, Edit, [Delete], Authorize, CreatedOn, CreatedBy)
+VALUES (1000, 1000, 1, 1, 0, 0, 0, 1, '2025-01-01T00:00:00', N'system'),
+       (1001, 1000, 2, 1, 0, 0, 0, 0, '2025-01-01T00:00:00', N'system'),
+       (1002, 1000, 3, 1, 1, 1, 0, 0, '2025-01-01T00:00:00', N'system'),
+       (1003, 1000, 4, 1, 0, 0, 0, 0, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.MstRoleAuthorization OFF;
+
+-- designer (password Designer#1, also an OTP user) and otpuser (signs in with a one-time passcode only)
+SET IDENTITY_INSERT dbo.MstUser ON;
+INSERT INTO dbo.MstUser (UserId, UserName, Password, PrincipalName, EmployeeCode, EmployeeName, EmpCompany, Email, RoleId, Culture, TimeZone,
+    TechnicianType, Shift, DefaultMenu, IsActive, IsDelete, IsADUser, IsAzureADUser, IsSuperAdmin, MobileView, CreatedOn, CreatedBy)
+VALUES (1000, N'designer', N'H5Co4dnOGepE36UoYeOyUO9uezT4ait0LnOyZNJvOf8=', N'designer@eforms.local', N'DES1', N'Report Designer', N'100',
+    N'designer@eforms.local', 1000, N'en-US', N'UTC', NULL, NULL, N'SubParentDashboard', 1, 0, 0, 0, 0, 0, '2025-01-01T00:00:00', N'system'),
+       (1001, N'otpuser', NULL, N'otp.user@eforms.local', N'OTP1', N'OTP User', N'100',
+    N'otp.user@eforms.local', 1000, N'en-US', N'UTC', NULL, NULL, N'SubParentDashboard', 1, 0, 0, 0, 0, 0, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.MstUser OFF;
+
+SET IDENTITY_INSERT dbo.MstCompanyAndServiceCenterDetail ON;
+INSERT INTO dbo.MstCompanyAndServiceCenterDetail (CompanyAndServiceCenterDetailId, UserId, Company, ServiceCenter, DefaultCompany, DefaultServiceCenter, IsDelete, CreatedOn, CreatedBy)
+VALUES (1000, 1000, N'100', N'WH2', N'100', N'WH2', 0, '2025-01-01T00:00:00', N'system'),
+       (1001, 1001, N'100', N'WH1', N'100', N'WH1', 0, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.MstCompanyAndServiceCenterDetail OFF;
+
+-- OTP users (the mail address is stored as GeneratePassword.Encrypt gives it)
+SET IDENTITY_INSERT dbo.MstOTPUserDetails ON;
+INSERT INTO dbo.MstOTPUserDetails (OTPUserDetailId, UserName, Email, Phone, IsActive, CreatedOn, CreatedBy)
+VALUES (1000, N'otpuser', N'Ind+ruQIeIdTCh8etKsEIqyfEdwkH0wBLFJcwkROLR4gpCcu89SyGaFuwNcxwuTA', NULL, 1, '2025-01-01T00:00:00', N'system'),
+       (1001, N'designer', N'GNrUZ8X5jaIfN473z5VLqDi1XydYessrWi7n9FsEKGFNB6ZVvH+Ygs0SExVLMq2z', NULL, 1, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.MstOTPUserDetails OFF;
+
+-- Authorized client applications (api/User/Authenticate signs them in as their user)
+SET IDENTITY_INSERT dbo.MstAuthorizedApps ON;
+INSERT INTO dbo.MstAuthorizedApps (Id, ClientName, ModuleId, Description, ClientId, ClientSecretKey, UserId, IsDelete, CreatedOn, CreatedBy)
+VALUES (1000, N'Field app', 0, N'Fills forms in the field as the report designer', N'demo-field-app', N'field-app-secret-1', 1000, 0, '2025-01-01T00:00:00', N'system'),
+       (1001, N'Reporting app', 0, N'Reads reports as the administrator', N'demo-reporting-app', N'reporting-app-secret-1', 1, 0, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.MstAuthorizedApps OFF;
+
+-- The password-reset mail (functional point 3) to the user, for every company and service center
+SET IDENTITY_INSERT dbo.TrnNotifSetup ON;
+INSERT INTO dbo.TrnNotifSetup (NotifSetupId, ModuleId, FunctionalPointId, IsDefault, Company, ServiceCenter, IsDelete, CreatedOn, CreatedBy)
+VALUES (1000, 0, 3, 1, N'all', N'all', 0, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.TrnNotifSetup OFF;
+
+SET IDENTITY_INSERT dbo.TrnNotifSetupAdvanced ON;
+INSERT INTO dbo.TrnNotifSetupAdvanced (NotifSetupAdvId, NotifSetupId, SendToId, Email, EmailIsSum, SmsisSum, PushIsSum, IsDelete, CreatedOn, CreatedBy)
+VALUES (1000, 1000, 1, N'Immediate', 0, 0, 0, 0, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.TrnNotifSetupAdvanced OFF;
+
+SET IDENTITY_INSERT dbo.TrnNotifTemplateSetup ON;
+INSERT INTO dbo.TrnNotifTemplateSetup (TemplateSetupId, ModuleId, FunctionalPointId, IsDefault, Culture, Company, ServiceCenter, Type, SendToId, IsSummarized, Subject, Body, IsDelete, IsActive, CreatedOn, CreatedBy)
+VALUES (1000, 0, 3, 1, N'en-US', N'all', N'all', N'Email', 1, 0, N'eForms: set a new password for <%UserName%>',
+    N'<p>Dear <%EmployeeName%>,</p><p>open <a href="<%Link%>"><%Link%></a> to set a new password for <%UserName%>. The link is valid for <%Time%> hours.</p>',
+    0, 1, '2025-01-01T00:00:00', N'system');
+SET IDENTITY_INSERT dbo.TrnNotifTemplateSetup OFF;
+
+-- The tenant's error texts, by the HResult of the exception (shown by the web's error page)
+INSERT INTO dbo.MstCustomError (ErrorId, ErrorCode, ErrorDescription, SystemErrorCode)
+VALUES (1000, 1000, N'A value this page needs is missing. Please go back and try again.', N'-2147467261'),
+       (1001, 1001, N'eForms could not read a date or number on this page. Please check what you entered.', N'-2146233033');
+
+INSERT INTO dbo.MstLocalization (ResourceKey, CultureCode, ResourceValue, IsForMobileWeb, CreatedOn, CreatedBy)
+VALUES (N'OTPEmailSubject', N'en-US', N'Your eForms passcode', 0, '2025-01-01T00:00:00', N'system');
+
+-- Form design reference data (ids 4000-4999; the ids the code compares keep their values: modules 1 eServiceTech,
+-- 2 eInspection, 5 eLogistics; activity type 3 Technical Sales; the answer types by their AnswerTypeId).
+INSERT INTO dbo.MstModule (ModuleId, ModuleName, IsActive)
+VALUES (1, N'eServiceTech', 1),
+       (2, N'eInspection', 1),
+       (5, N'eLogistics', 1);
+
+INSERT INTO dbo.MstActivityTypes (ActivityTypeId, ActivityTypeName, ActivityNo, ModuleId, IsEnable, DRASAVELPath)
+VALUES (4001, N'Service Order', 10, 1, 1, NULL),
+       (3, N'Technical Sales', 30, 1, 1, NULL),
+       (4002, N'Check Out', 20, 2, 1, NULL),
+       (4003, N'Check In', 21, 2, 1, NULL),
+       (4004, N'Delivery', 50, 5, 1, NULL);
+
+INSERT INTO dbo.MstValidationType (ValidationTypeId, ValidationName)
+VALUES (4001, N'Alphanumeric'), (4002, N'Email'), (4003, N'Phone Number'), (4004, N'Numeric'), (4005, N'Decimal'),
+       (4006, N'Past Date'), (4007, N'Future Date');
+
+-- Controls: 15 row-column (its rows are child questions with radio button or check box cells), 16 signature,
+-- business controls (IsBusinessCtrl) only on forms mapped to their module.
+INSERT INTO dbo.MstAnswerType (AnswerTypeId, AnswerType, AnswerTypeDesc, ValidationTypeId, IconPath, IsRepeaterType, IsBusinessCtrl, ModuleId, Sequence, IsActive)
+VALUES (1, N'CheckBox', N'Several of the answers', NULL, N'/images/controls/checkbox.svg', 0, 0, 0, 1, 1),
+       (2, N'TextBox', N'One line of text', N'4001,4002,4003,4004,4005', N'/images/controls/textbox.svg', 1, 0, 0, 2, 1),
+       (3, N'DropDown', N'One of a list', NULL, N'/images/controls/dropdown.svg', 1, 0, 0, 3, 1),
+       (4, N'Radio Button', N'One of the answers', NULL, N'/images/controls/radio.svg', 0, 0, 0, 4, 1),
+       (9, N'Date', N'A date', N'4006,4007', N'/images/controls/date.svg', 1, 0, 0, 5, 1),
+       (10, N'Time', N'A time of day', NULL, N'/images/controls/time.svg', 1, 0, 0, 6, 1),
+       (12, N'Number', N'A number', N'4004,4005', N'/images/controls/number.svg', 1, 0, 0, 7, 1),
+       (13, N'Text Area', N'Several lines of text', NULL, N'/images/controls/textarea.svg', 0, 0, 0, 8, 1),
+       (15, N'Row Column', N'A grid of rows and columns', NULL, N'/images/controls/rowcolumn.svg', 0, 0, 0, 9, 1),
+       (16, N'Signature', N'A signature with the signer''s name', NULL, N'/images/controls/signature.svg', 0, 0, 0, 10, 1),
+       (28, N'Repeater', N'A group of questions answered several times', NULL, N'/images/controls/repeater.svg', 0, 0, 0, 11, 1),
+       (31, N'Hyperlink', N'A link built from the answers', NULL, N'/images/controls/hyperlink.svg', 0, 0, 0, 12, 1),
+       (27, N'Purpose', N'The purpose of the service activity', NULL, N'/images/controls/dropdown.svg', 0, 1, 1, 13, 1),
+       (18, N'Unit Configuration', N'The configuration of the rental unit', NULL, N'/images/controls/unit.svg', 0, 1, 2, 14, 1),
+       (26, N'Linked Units', N'The units linked to the rental unit', NULL, N'/images/controls/unit.svg', 0, 1, 2, 15, 1);
+
+INSERT INTO dbo.MstAnswerCategory (AnswerCategoryId, AnswerCategoryName, AnswerTypeId)
+VALUES (4001, N'Custom answers', 1), (4002, N'Static data source', 1),
+       (4003, N'Custom answers', 3), (4004, N'Static data source', 3), (4005, N'Dynamic data source', 3),
+       (4006, N'Custom answers', 4), (4007, N'Static data source', 4),
+       (4008, N'Free text', 2), (4009, N'Dynamic data source', 2);
+
+INSERT INTO dbo.MstStaticDataSource (StaticDataSourceId, DataSourceName, IsActive)
+VALUES (4001, N'Condition', 1), (4002, N'YesNo', 1);
+
+INSERT INTO dbo.MstStaticDataSourceValue (StaticDataSourceValueId, StaticDataSourceId, [Key], Value, Sequence)
+VALUES (4001, 4001, N'G', N'Good', 1), (4002, 4001, N'F', N'Fair', 2), (4003, 4001, N'P', N'Poor', 3),
+       (4004, 4002, N'Y', N'Yes', 1), (4005, 4002, N'N', N'No', 2), (4006, 4002, N'NA', N'Not applicable', 3);
+
+-- Dynamic data sources by the names the form filling reads them with (TransactionManager.GetDynamicTemplateData).
+INSERT INTO dbo.MstDynamicDataSourceMaster (DynamicDataSourceMasterId, DynamicDataSourceMasterName, AnswerTypeIds, ModuleId)
+VALUES (4001, N'UnitInformation', N'2,3', 0), (4002, N'UserInformation', N'2,3', 0), (4003, N'Dates', N'9', 0),
+       (4004, N'ServiceCenters', N'3', 0), (4005, N'Purpose', N'27', 1);
+
+INSERT INTO dbo.MstDynamicSourceFieldMapping (DynamicSourceFiledMappingId, DynamicDataSourceMasterId, AutopopulateFiledName, AnswerTypeIds, ModuleId)
+VALUES (4001, 4001, N'UnitNo', N'2', 0), (4002, 4001, N'SerialNo', N'2', 0), (4003, 4001, N'Description', N'2', 0),
+       (4004, 4001, N'EquipmentOffices', N'3', 0), (4005, 4002, N'Employee', N'2,3', 0), (4006, 4003, N'CurrentDate', N'9', 0),
+       (4007, 4004, N'ServiceCenters', N'3', 0), (4008, 4004, N'HaulingServiceCenters', N'3', 0), (4009, 4005, N'Purpose', N'27', 1);
+
+INSERT INTO dbo.MstPropertyMapping (PropMappingId, PropId, PropertyName, ControlId, IsQuestionProp, VisibilityStatus)
+VALUES (4001, 1, N'MaxCharAnsTextBox', 2, 1, 1), (4002, 2, N'AllowComment', 2, 1, 1), (4003, 3, N'AllowPhoto', 2, 1, 1),
+       (4004, 2, N'AllowComment', 4, 0, 1), (4005, 3, N'AllowPhoto', 4, 0, 1), (4006, 4, N'MandateComment', 4, 0, 1),
+       (4007, 2, N'AllowComment', 1, 0, 1), (4008, 3, N'AllowPhoto', 1, 0, 1), (4009, 5, N'StaticDataSourceName', 3, 0, 1),
+       (4010, 6, N'MandateSignatureName', 16, 1, 1);
+
+INSERT INTO dbo.MstFileType (FileTypeId, FileTypeName, FileTypeDesc, FileTypeCategory)
+VALUES (4001, N'jpg', N'JPEG image', N'Image'), (4002, N'png', N'PNG image', N'Image'), (4003, N'mp4', N'MP4 video', N'Video'),
+       (4004, N'pdf', N'PDF document', N'Document'), (4005, N'docx', N'Word document', N'Document');
+
+-- Search options of a question (MstSearchField: ColumnCodes is a <%column%> template over the rows of TableCode).
+INSERT INTO dbo.MstSearchField (SearchId, FieldName, TableCode, ColumnCodes, IsERPData, IsVisible, IsDelete)
+VALUES (4001, N'Unit', N'UNIT', N'<%UnitNo%> - <%Description%>', 1, 1, 0),
+       (4002, N'Customer', N'CUSTOMER', N'<%BusinessPartnerId%> - <%BusinessPartner%>', 1, 1, 0);
+
+-- Settings, notification set-up and error texts (issue 14; ids 3000-3999)
+-- The eForms module (AppEnums.Module.eForms = 0): the notification rules and templates are set up for it
+INSERT INTO dbo.MstModule (ModuleId, ModuleName, IsActive)
+VALUES (0, N'eForms', 1);
+
+-- The choices of the drop-down settings (by the setting's key)
+INSERT INTO dbo.MstEnumData (EnumDataId, [Key], Value, DisplayValue, StepValue, StartRange, EndRange, DisplayOrder, IsActive, IsMultiple)
+VALUES (3001, N'ValidationType', N'username', N'User name', NULL, NULL, NULL, 1, 1, 0),
+       (3002, N'ValidationType', N'UserPrincipalName', N'User principal name', NULL, NULL, NULL, 2, 1, 0),
+       (3003, N'NotifyBy', N'Email', N'Email', NULL, NULL, NULL, 1, 1, 0),
+       (3004, N'NotifyBy', N'SMS', N'SMS', NULL, NULL, NULL, 2, 1, 0);
+
+-- The events that notify (AppEnums.FunctionalPoints), who can be notified (AppEnums.NotifSendTo), who each event can
+-- notify, and the placeholders its message templates can hold
+INSERT INTO dbo.MstNotifFunctionalPoint (FunctionalPointId, FunctionalPointDescription, ModuleId)
+VALUES (1, N'Directory user registration', 0),
+       (2, N'User registration', 0),
+       (3, N'Password reset', 0),
+       (4, N'Azure AD user registration', 0);
+
+INSERT INTO dbo.MstNotifSendTo (SendToId, SendToName)
+VALUES (1, N'User'), (2, N'Technician'), (3, N'Foreman'), (4, N'Customer'), (5, N'General To'), (6, N'General Cc');
+
+INSERT INTO dbo.MstFunctionalPointMapping (FunctionalPointMappingId, FunctionalPointId, SendToId)
+VALUES (3001, 1, 1), (3002, 1, 5), (3003, 1, 6),
+       (3004, 2, 1), (3005, 2, 5), (3006, 2, 6),
+       (3007, 3, 1), (3008, 3, 5), (3009, 3, 6),
+       (3010, 4, 1), (3011, 4, 5), (3012, 4, 6);
+
+INSERT INTO dbo.MstNotifTemplateAttribute (TemplateAttributeId, FunctionalPointId, Type, IsSummarized, AttributeValue, AttributeText)
+VALUES (3001, 1, N'email', 0, N'<%EmployeeName%>', N'Employee name'), (3002, 1, N'email', 0, N'<%UserName%>', N'User name'),
+       (3003, 2, N'email', 0, N'<%EmployeeName%>', N'Employee name'), (3004, 2, N'email', 0, N'<%UserName%>', N'User name'),
+       (3005, 2, N'email', 0, N'<%Link%>', N'Link to set the password'),
+       (3006, 3, N'email', 0, N'<%EmployeeName%>', N'Employee name'), (3007, 3, N'email', 0, N'<%UserName%>', N'User name'),
+       (3008, 3, N'email', 0, N'<%Link%>', N'Link to set a new password'), (3009, 3, N'email', 0, N'<%Time%>', N'Hours the link stays valid'),
+       (3010, 4, N'email', 0, N'<%EmployeeName%>', N'Employee name'), (3011, 4, N'email', 0, N'<%UserName%>', N'User name'),
+       (3012, 2, N'sms', 0, N'<%UserName%>', N'User name'), (3013, 3, N'sms', 0, N'<%UserName%>', N'User name');
+
+-- Error texts by the HResult of the exception (ErrorLogManager.Add); 999 is the text for an error without a code
+INSERT INTO dbo.MstCustomError (ErrorId, ErrorCode, ErrorDescription, SystemErrorCode)
+VALUES (3001, 999, N'Something went wrong. Please contact the system administrator.', N'999'),
+       (3002, 3002, N'A value the request needs is missing.', N'-2146232969'),
+       (3003, 3003, N'The database could not be reached. Please try again later.', N'-2146232060');
+
+-- Interface texts of the Authorized Apps and OTP Users screens (issue 13)
+INSERT INTO dbo.MstLocalization (ResourceKey, CultureCode, ResourceValue, IsForMobileWeb, CreatedOn, CreatedBy)
+VALUES
+(N'ClientName', N'en-US', N'Client name', 0, '2025-01-01T00:00:00', N'system'),
+(N'ClientId', N'en-US', N'Client id', 0, '2025-01-01T00:00:00', N'system'),
+(N'ClientSecretKey', N'en-US', N'Client secret key', 0, '2025-01-01T00:00:00', N'system'),
+(N'CreatedBy', N'en-US', N'Created by', 0, '2025-01-01T00:00:00', N'system'),
+(N'CreatedOn', N'en-US', N'Created on', 0, '2025-01-01T00:00:00', N'system'),
+(N'ModifiedOn', N'en-US', N'Modified on', 0, '2025-01-01T00:00:00', N'system'),
+(N'Save', N'en-US', N'Save', 0, '2025-01-01T00:00:00', N'system'),
+(N'Download', N'en-US', N'Download', 0, '2025-01-01T00:00:00', N'system'),
+(N'Email', N'en-US', N'Email', 0, '2025-01-01T00:00:00', N'system'),
+(N'Phone', N'en-US', N'Phone', 0, '2025-01-01T00:00:00', N'system'),
+(N'UserName', N'en-US', N'User name', 0, '2025-01-01T00:00:00', N'system'),
+(N'NoRecordFound', N'en-US', N'No records found.', 0, '2025-01-01T00:00:00', N'system');
+
+-- Interface texts of the dashboard and its company / service centre pickers (issue 14)
+INSERT INTO dbo.MstLocalization (ResourceKey, CultureCode, ResourceValue, IsForMobileWeb, CreatedOn, CreatedBy)
+VALUES
+(N'Company', N'en-US', N'Company', 0, '2025-01-01T00:00:00', N'system'),
+(N'ServiceCenter', N'en-US', N'Service center', 0, '2025-01-01T00:00:00', N'system'),
+(N'ServiceCenters', N'en-US', N'Service centers', 0, '2025-01-01T00:00:00', N'system'),
+(N'EquipmentOffice', N'en-US', N'Equipment office', 0, '2025-01-01T00:00:00', N'system'),
+(N'EmployeeCode', N'en-US', N'Employee code', 0, '2025-01-01T00:00:00', N'system'),
+(N'ShowUsers', N'en-US', N'Show users', 0, '2025-01-01T00:00:00', N'system'),
+(N'MappedUsers', N'en-US', N'Users of the service center', 0, '2025-01-01T00:00:00', N'system'),
+(N'DefaultSCUserCount', N'en-US', N'Users with it as their default service center', 0, '2025-01-01T00:00:00', N'system'),
+(N'NoServiceCenterMsg', N'en-US', N'No service center found.', 0, '2025-01-01T00:00:00', N'system'),
+(N'NoEquipOfficeMsg', N'en-US', N'No equipment office found.', 0, '2025-01-01T00:00:00', N'system'),
+(N'NoMappedUserMsg', N'en-US', N'No user is mapped to this service center.', 0, '2025-01-01T00:00:00', N'system');

@@ -1990,7 +1990,7 @@ namespace eForms.FormCreation
                 // Templates, mappings, sections, questions, answers, reports and layout
                 // configuration are inserted by one procedure call. Files and banners are written
                 // only afterwards, from the ids it returns.
-                using (var reader = _dbHelper.GetDataReader(DBProperty.AddImportedForm, lstparam, CommandType.StoredProcedure))
+                using (var reader = _dbHelper.GetDataReader(DBPropertyLocal.AddImportedForm, lstparam, CommandType.StoredProcedure))
                 {
                     if (reader != null && reader.HasRows)
                     {

@@ -75,6 +75,7 @@ namespace eForms.Master
                             OTPUserDetailId = item.OTPUserDetailId,
                             Email = generatePassword.Decrypt(item.Email),
                             Phone = item.Phone != null ? generatePassword.Decrypt(item.Phone) : string.Empty,
+                            UserName = item.UserName,
                             IsActive = item.IsActive,
                             CreatedOn = item.CreatedOn,
                             CreatedBy = item.CreatedBy,

@@ -392,7 +392,7 @@ sealed class Engine : IDisposable
         foreach (var row in rows)
         {
             var v = NewVars();
-            for (int i = 0; i < cols.Count; i++) v["@c" + i] = i < row.Length ? row[i] : null;
+            for (int i = 0; i < cols.Count; i++) v["@c" + i] = i >= row.Length ? null : SqlType.FromName(cols[i].Type) is SqlType t ? Values.ToClr(row[i], t) : row[i];
             Exec(insert, v);
         }
         return new TvpTable { Table = table };

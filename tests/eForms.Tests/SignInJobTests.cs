@@ -1,5 +1,6 @@
-// Web API jobs: validate a tenant code, sign in (JWT), build the menu with the token.
+// Web API jobs: validate a tenant code, sign in (JWT), a new token, build the menu with the token.
 using System.Net;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -27,14 +28,25 @@ public class SignInJobTests(WebApiFixture api)
     }
 
     [Fact]
+    public async Task GenerateJwtToken_gives_a_new_token_that_opens_the_menu()
+    {
+        var user = new Dictionary<string, string> { ["UserName"] = WebApiFixture.AdminUser, ["TenantCode"] = WebApiFixture.Tenant };
+        string token = JsonConvert.DeserializeObject<string>(await (await api.PostAsync("api/User/generateJwtToken", user)).Content.ReadAsStringAsync());
+        var body = new Dictionary<string, string> { ["TenantCode"] = WebApiFixture.Tenant, ["EmployeeCode"] = "ADMIN", ["currentUser"] = "admin" };
+        Assert.Equal(HttpStatusCode.OK, (await api.PostAsync("api/Menu/getMenus", body, token)).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/Menu/getMenus", body, token + "x")).StatusCode);
+    }
+
+    [Fact]
     public async Task GetMenus_returns_the_seeded_menus_with_a_token_and_401_without()
     {
         var body = new Dictionary<string, string> { ["TenantCode"] = WebApiFixture.Tenant, ["EmployeeCode"] = "ADMIN", ["currentUser"] = "admin" };
         var response = await api.PostAsync("api/Menu/getMenus", body, await api.SignInAsAdminAsync());
         response.EnsureSuccessStatusCode();
         var menus = JArray.Parse(await response.Content.ReadAsStringAsync()).Select(m => (string)m["menuCode"]).ToList();
-        Assert.Equal(8, menus.Count);
+        Assert.Equal(9, menus.Count);
         Assert.Contains("SubParentDashboard", menus);
+        Assert.Contains("Search", menus);
         Assert.Contains("Administration", menus);
 
         Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/Menu/getMenus", body)).StatusCode);

@@ -1,14 +1,18 @@
 // Shared fixture of the Web API job tests: the SQL Server stand-in started in-process on a free port with a new data
 // folder, the seeded tenant's connection strings pointed at that port, and the Web API built over its own Startup.
 using System.Data.SqlClient;
+using System.Net;
 using System.Net.Http.Headers;
+using System.Net.Sockets;
 using System.Text;
 using eForms.Model.Master;
+using eForms.Stubs.Partners;
 using eForms.Stubs.SqlServer;
 using eForms.WebAPI;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -32,6 +36,15 @@ public sealed class WebApiFixture : IDisposable
     public SqlServerStandIn Sql { get; }
     public WebApplicationFactory<Startup> Factory { get; }
     public HttpClient Client { get; }
+    readonly Lazy<WebFrontEnd> web;
+    readonly Lazy<SmtpSink> smtp;
+
+    /// <summary>The web front end over this Web API, started on first use (see WebFrontEnd).</summary>
+    public WebFrontEnd Web => web.Value;
+
+    /// <summary>The mails sent, kept by the SMTP sink of stubs/Partners on port 25 (the port the mail code sends to
+    /// without SSL), started on first use.</summary>
+    public MailStore Mail { get; }
 
     public WebApiFixture()
     {
@@ -53,7 +66,22 @@ public sealed class WebApiFixture : IDisposable
                 ["DefaultSettings:NLogConnectionString"] = ConnectionString("eFormsNLog"),
             })));
         Client = Factory.CreateClient();
+        web = new Lazy<WebFrontEnd>(() => new WebFrontEnd(this));
+        Mail = new MailStore(Path.Combine(dataFolder, "mail"));
+        smtp = new Lazy<SmtpSink>(() =>
+        {
+            var sink = new SmtpSink(Mail, 25, NullLogger<SmtpSink>.Instance);
+            sink.StartAsync(CancellationToken.None).Wait();
+            return sink;
+        });
     }
+
+    /// <summary>Starts the SMTP sink if it is not running yet.</summary>
+    public void StartMail() => _ = smtp.Value;
+
+    /// <summary>The newest mail (headers and body, as received) sent to the address, or null.</summary>
+    public string LastMailTo(string address) => Directory.GetFiles(Mail.Folder, "*.eml").OrderBy(f => f)
+        .Select(File.ReadAllText).LastOrDefault(m => m.Contains("X-Envelope-To: " + address, StringComparison.OrdinalIgnoreCase));
 
     /// <summary>A connection string to the started stand-in.</summary>
     public string ConnectionString(string database) =>
@@ -87,10 +115,72 @@ public sealed class WebApiFixture : IDisposable
 
     public void Dispose()
     {
+        if (web.IsValueCreated) web.Value.Dispose();
+        if (smtp.IsValueCreated) smtp.Value.StopAsync(CancellationToken.None).Wait();
         Client.Dispose();
         Factory.Dispose();
         Sql.Dispose();
         SqlConnection.ClearAllPools();
         try { Directory.Delete(dataFolder, true); } catch (IOException) { }
+    }
+}
+
+/// <summary>The web front end (011) over the fixture's Web API, as the README starts them: the Web API on a free port of
+/// its own (the web calls it with HttpClient) and the web on another, each through its own Startup.</summary>
+public sealed class WebFrontEnd : IDisposable
+{
+    readonly WebApplicationFactory<Startup> api;
+    readonly WebApplicationFactory<eForms.Web.Startup> web;
+    public Uri BaseAddress { get; }
+
+    public WebFrontEnd(WebApiFixture fixture)
+    {
+        string apiUrl = $"http://127.0.0.1:{FreePort()}/";
+        api = fixture.Factory.WithWebHostBuilder(builder => builder.ConfigureAppConfiguration((_, config) =>
+            config.AddInMemoryCollection(new Dictionary<string, string> { ["Kestrel:Endpoints:Http:Url"] = apiUrl })));
+        api.UseKestrel();
+        api.StartServer();
+        BaseAddress = new Uri($"http://127.0.0.1:{FreePort()}/");
+        web = new WebApplicationFactory<eForms.Web.Startup>().WithWebHostBuilder(builder => builder.UseEnvironment("Production")
+            .ConfigureAppConfiguration((_, config) => config.AddInMemoryCollection(new Dictionary<string, string>
+            {
+                ["Kestrel:Endpoints:Http:Url"] = BaseAddress.ToString(),
+                ["MyConfiguration:ServiceUrl"] = apiUrl,
+            })));
+        web.UseKestrel();
+        web.StartServer();
+    }
+
+    /// <summary>A new browser: its own cookies; redirects are not followed.</summary>
+    public HttpClient NewBrowser() =>
+        new(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false }) { BaseAddress = BaseAddress };
+
+    /// <summary>Opens the tenant's login page and posts the password form, as a browser does. Returns the redirect.</summary>
+    public async Task<HttpResponseMessage> LoginAsync(HttpClient browser, string userName, string password)
+    {
+        (await browser.GetAsync($"Login/Index?customer_code={WebApiFixture.Tenant}")).EnsureSuccessStatusCode();
+        return await browser.PostAsync("Login/Login", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["hdtxtCustCode"] = WebApiFixture.Tenant, ["isCustomerCodePanelActive"] = "false", ["UserName"] = userName, ["Password"] = password,
+        }));
+    }
+
+    /// <summary>Signalled when the web application is told to stop.</summary>
+    public CancellationToken Stopping => Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions
+        .GetRequiredService<Microsoft.Extensions.Hosting.IHostApplicationLifetime>(web.Services).ApplicationStopping;
+
+    static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    public void Dispose()
+    {
+        web.Dispose();
+        api.Dispose();
     }
 }

@@ -2194,6 +2194,28 @@ namespace eForms.Data.Local
 
         }
 
+        /// <summary>
+        /// Add Imported Form: the export of GetTemplateDataToExport saved as a new form in the eForms database
+        /// </summary>
+        public static string AddImportedForm
+        {
+            get
+            {
+                if (dBProvider.Equals("System.Data.SqlClient"))
+                {
+                    return "[" + dBOwner + "].[eForms_AddImportedForm_" + sPSuffix + "]";
+                }
+                else if (dBProvider.Equals("IBM.Data.DB2"))
+                {
+                    return ("[" + dBOwner + "].[eForms_AddImportedForm_" + sPSuffix + "]").ToUpper();
+                }
+                else
+                {
+                    return "[" + dBOwner + "].[eForms_AddImportedForm_" + sPSuffix + "]";
+                }
+            }
+        }
+
 
         /// <summary>
         /// Get Annotations

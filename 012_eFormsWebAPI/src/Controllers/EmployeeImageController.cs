@@ -141,7 +141,7 @@ namespace eForms.WebAPI.Controllers
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || (dictionary["moduleId"] == null)) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"] : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
-                result = _employeeImageManager.DeleteImage(Convert.ToInt32(dictionary["ImageId"]),dictionary["User"], dictionary["tenantCode"]);
+                result = _employeeImageManager.DeleteImage(Convert.ToInt32(dictionary["ImageId"]),dictionary["User"], dictionary["TenantCode"]);
                 if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || (dictionary["moduleId"] == null)) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"] : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");

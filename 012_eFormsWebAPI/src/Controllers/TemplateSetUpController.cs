@@ -182,7 +182,7 @@ namespace eForms.WebAPI.Controllers
             TemplateSetUp templateSetUp = null;
             try
             {
-                bool isEnableNLog = NLogger.CheckEnableNLog(dictionary["tenantCode"].ToString(), "api") &&
+                bool isEnableNLog = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") &&
                                     NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
                 if (isEnableNLog)
                 {

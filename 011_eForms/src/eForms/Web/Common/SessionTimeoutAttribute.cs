@@ -50,12 +50,12 @@ namespace eForms.Web.Common
                     filterContext.Result = new ContentResult()
                     {
                         StatusCode = 401,
-                        Content = "/" + vdPath + "/Login/Index?customer_code=" + customer_code + "&sessionExpired=true"
+                        Content = vdPath + "/Login/Index?customer_code=" + customer_code + "&sessionExpired=true"
                     };
                 }
                 else
                 {
-                    filterContext.Result = new RedirectToActionResult("Index", "Login", new { customer_code = customer_code, sessionExpired = "true", message = ""});
+                    filterContext.Result = new RedirectToActionResult("Index", "Login", new { area = "", customer_code = customer_code, sessionExpired = "true", message = ""});
                 }
                 var userName = Convert.ToString(((Controller)filterContext.Controller).TempData["UserName"]);
                 // The session close is recorded only when both the user name and the customer code

@@ -114,9 +114,9 @@ namespace eForms.Web.Controllers
 
         public IActionResult CheckUserSessionExpired()
         {
-            // Returns JSON null when the session has no "UserName", which callers can take to mean
-            // the session has ended.
-            return Json(HttpContext.Session.GetString("UserName"));
+            // Returns JSON null when the session has no user name (login keeps it as "eFormsUserName"),
+            // which callers can take to mean the session has ended.
+            return Json(HttpContext.Session.GetString("eFormsUserName"));
         }
 
         [HttpPost]

@@ -1647,10 +1647,12 @@ namespace eForms.Web.Controllers
                 }
                 #endregion RememberMe
                 
+                //The signed-in user, for SetSessionKill when the same user takes this session over from another browser
+                _distributedCache.SetString(login.TenantCode + login.UserName.ToLower(), JsonConvert.SerializeObject(objUserModel));
                 _distributedCache.Remove("Menu" + objUserModel.TenantCode + objUserModel.Culture);
                 _distributedCache.Remove("RoleAuth" + objUserModel.UserName + objUserModel.TenantCode);
                 _distributedCache.Remove("AppSettings" + objUserModel.TenantCode);
-                _distributedCache.Remove("UserSCList" + objUserModel.UserName + objUserModel.TenantCode);
+                _distributedCache.Remove("eFormsUserSCList" + objUserModel.UserName + objUserModel.TenantCode);
                 _userCacheManager.GetMenus();
                 GetRoleAutorizations(objUserModel.RoleId, objUserModel.UserName.ToString(), objUserModel.TenantCode);
             }

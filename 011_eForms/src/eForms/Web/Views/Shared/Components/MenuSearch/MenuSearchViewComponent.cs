@@ -8,7 +8,7 @@ using System.Linq;
 namespace eForms.Web.Views.Shared.Components.MenuSearch
 {
     /// <summary>
-    /// The menu entries with a page whose text contains the search text and that the user's role may view.
+    /// The menu entries with a page (not the "#" of a menu group) whose text contains the search text and that the user's role may view.
     /// </summary>
     public class MenuSearchViewComponent : ViewComponent
     {
@@ -25,7 +25,7 @@ namespace eForms.Web.Views.Shared.Components.MenuSearch
             {
                 var roleAuthLines = _userCacheManager.GetUserAccessDetails(string.Empty);
                 var menus = _userCacheManager.GetMenus()
-                    .Where(m => !string.IsNullOrEmpty(m.Url) && m.MenuDescription != null
+                    .Where(m => !string.IsNullOrEmpty(m.Url) && m.Url != "#" && m.MenuDescription != null
                                 && m.MenuDescription.Contains(searchText ?? string.Empty, StringComparison.OrdinalIgnoreCase)
                                 && roleAuthLines.Any(r => r.RoleMenuCode.Trim() == m.MenuCode.Trim() && r.View))
                     .ToList();

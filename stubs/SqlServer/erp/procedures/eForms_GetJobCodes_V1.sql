@@ -1,0 +1,13 @@
+-- The job codes of a company, for form design (HomeManager.GetJobCode); @SearchCriteria matches any part of the code
+-- or name.
+CREATE PROCEDURE dbo.eForms_GetJobCodes_V1
+    @Company NVARCHAR(50) = NULL,
+    @SearchCriteria NVARCHAR(256) = NULL
+AS
+BEGIN
+    SELECT Code AS JobCodeId, Description AS JobCodeName
+    FROM dbo.ErpCodeList
+    WHERE CodeType = N'JOBCODE' AND (@Company IS NULL OR @Company = N'' OR Company = @Company)
+      AND (@SearchCriteria IS NULL OR @SearchCriteria = N'' OR Code LIKE CONCAT(N'%', @SearchCriteria, N'%') OR Description LIKE CONCAT(N'%', @SearchCriteria, N'%'))
+    ORDER BY Code;
+END

@@ -370,6 +370,7 @@ CREATE TABLE dbo.MstReportBannerConfiguration (
 CREATE TABLE dbo.MstReportLayout (
     ReportLayoutId INT NOT NULL,
     ReportLayoutName NVARCHAR(256) NULL,
+    ReportIconPath NVARCHAR(MAX) NULL,
     CONSTRAINT PK_MstReportLayout PRIMARY KEY (ReportLayoutId)
 );
 
@@ -509,6 +510,8 @@ CREATE TABLE dbo.MstTemplateReport (
     IsDelete BIT NOT NULL DEFAULT 0,
     CreatedOn DATETIME2 NULL,
     CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
     CONSTRAINT PK_MstTemplateReport PRIMARY KEY (TemplateReportId)
 );
 
@@ -1009,4 +1012,10 @@ CREATE TYPE dbo.ReportLayoutConfigurationTableType AS TABLE (
     QuestionCategorySequence INT NULL,
     QuestionIdList NVARCHAR(MAX) NULL,
     IsAnsSame BIT NULL
+);
+
+CREATE TYPE dbo.TemplateReportLayoutTableType AS TABLE (
+    TemplateReportId INT NULL,
+    TemplateId INT NULL,
+    ReportLayoutId INT NULL
 );

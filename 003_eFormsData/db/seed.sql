@@ -572,3 +572,35 @@ VALUES
 (N'NoServiceCenterMsg', N'en-US', N'No service center found.', 0, '2025-01-01T00:00:00', N'system'),
 (N'NoEquipOfficeMsg', N'en-US', N'No equipment office found.', 0, '2025-01-01T00:00:00', N'system'),
 (N'NoMappedUserMsg', N'en-US', N'No user is mapped to this service center.', 0, '2025-01-01T00:00:00', N'system');
+
+-- Report layouts (issue 16): ids as the report code knows them (layouts 4 and 5 print landscape); the HTML page of a
+-- layout is 012_eFormsWebAPI/wwwroot/HTMLTemplate/<ReportLayoutId>.htm, whose divs carry the names of its panels.
+-- The layout names are interface text keys.
+INSERT INTO dbo.MstReportLayout (ReportLayoutId, ReportLayoutName, ReportIconPath)
+VALUES (1, N'LayoutOneColumn', NULL),
+       (2, N'LayoutTwoColumns', NULL),
+       (4, N'LayoutWideHeader', NULL),
+       (5, N'LayoutWideTwoColumns', NULL);
+INSERT INTO dbo.MstReportPanels (ReportPanelId, ReportPanelName, ReportLayoutId)
+VALUES (5001, N'Banner', 1), (5002, N'HeaderPanel', 1), (5003, N'BodyPanel', 1),
+       (5011, N'Banner', 2), (5012, N'HeaderPanel', 2), (5013, N'LeftPanel', 2), (5014, N'RightPanel', 2),
+       (5041, N'Banner', 4), (5042, N'HeaderPanel', 4), (5043, N'BodyPanel', 4),
+       (5051, N'Banner', 5), (5052, N'HeaderPanel', 5), (5053, N'LeftPanel', 5), (5054, N'RightPanel', 5);
+INSERT INTO dbo.MstLocalization (ResourceKey, CultureCode, ResourceValue, IsForMobileWeb, CreatedOn, CreatedBy)
+VALUES
+(N'LayoutOneColumn', N'en-US', N'One column', 0, '2025-01-01T00:00:00', N'system'),
+(N'LayoutTwoColumns', N'en-US', N'Two columns', 0, '2025-01-01T00:00:00', N'system'),
+(N'LayoutWideHeader', N'en-US', N'Landscape, one column', 0, '2025-01-01T00:00:00', N'system'),
+(N'LayoutWideTwoColumns', N'en-US', N'Landscape, two columns', 0, '2025-01-01T00:00:00', N'system'),
+(N'ServiceOrderNo', N'en-US', N'Service order', 0, '2025-01-01T00:00:00', N'system'),
+(N'QuestionComment', N'en-US', N'Comment', 0, '2025-01-01T00:00:00', N'system'),
+(N'AnswerCommentFor', N'en-US', N'Comment for', 0, '2025-01-01T00:00:00', N'system'),
+(N'MeterNo', N'en-US', N'Meter', 0, '2025-01-01T00:00:00', N'system'),
+(N'MeterType', N'en-US', N'Meter type', 0, '2025-01-01T00:00:00', N'system'),
+(N'MeterSequence', N'en-US', N'Sequence', 0, '2025-01-01T00:00:00', N'system'),
+(N'MeterReplaced', N'en-US', N'Replaced', 0, '2025-01-01T00:00:00', N'system'),
+(N'CurrMtrReading', N'en-US', N'Current reading', 0, '2025-01-01T00:00:00', N'system'),
+(N'LastMtrReading', N'en-US', N'Last reading', 0, '2025-01-01T00:00:00', N'system'),
+(N'TotalMtrReading', N'en-US', N'Total', 0, '2025-01-01T00:00:00', N'system'),
+(N'SrNo', N'en-US', N'No.', 0, '2025-01-01T00:00:00', N'system'),
+(N'Comments', N'en-US', N'Comments', 0, '2025-01-01T00:00:00', N'system');

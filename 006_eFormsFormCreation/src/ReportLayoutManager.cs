@@ -171,7 +171,7 @@ namespace eForms.FormCreation
                         {
                             templateReport = new TemplateReport();
                             templateReport.TemplateReportId = Convert.ToInt32(drtemplate["TemplateReportId"]);
-                            templateReport.TemplateId = Convert.ToInt32(drtemplate["ReportLayoutId"]);
+                            templateReport.TemplateId = Convert.ToInt32(drtemplate["TemplateId"]);
                             templateReport.ReportLayoutId = Convert.ToInt32(drtemplate["ReportLayoutId"]);
                             listTemplateReport.Add(templateReport);
 
@@ -212,9 +212,9 @@ namespace eForms.FormCreation
                         // becomes "D:\b\12" on Windows.
                         filePath = string.Format(Path.GetDirectoryName(filePath));
                         string jpgPath = filePath + "/" + Convert.ToString(Convert.ToString(c.ServiceCenter)) + ".jpg";
-                        // The path is rebuilt with backslashes only. For example, "D:\b\12/12.jpg"
-                        // becomes "D:\b\12\12.jpg".
-                        jpgPath = string.Format(Path.GetDirectoryName(jpgPath) + "\\" + Path.GetFileName(jpgPath)).Replace("/", "\\");
+                        // The path is rebuilt with the platform's separator only. For example, on
+                        // Windows "D:\b\12/12.jpg" becomes "D:\b\12\12.jpg".
+                        jpgPath = string.Format(Path.GetDirectoryName(jpgPath) + Path.DirectorySeparatorChar + Path.GetFileName(jpgPath)).Replace('/', Path.DirectorySeparatorChar);
                         // Both the folder and the file must resolve inside the configured banner
                         // folder before anything is created or written. A service centre value
                         // containing ".." or rooted segments is therefore rejected here.
@@ -595,7 +595,7 @@ namespace eForms.FormCreation
                 // This produces a doubled separator, which the next line's GetDirectoryName and
                 // Replace collapse.
                 string jpgPath = filePath + "/" + Convert.ToString(mstTempRpt.TemplateReportId) + ".jpg";
-                jpgPath = string.Format(Path.GetDirectoryName(jpgPath) + "\\" + Path.GetFileName(jpgPath)).Replace("/","\\");
+                jpgPath = string.Format(Path.GetDirectoryName(jpgPath) + Path.DirectorySeparatorChar + Path.GetFileName(jpgPath)).Replace('/', Path.DirectorySeparatorChar);
                 // Tenant code and ids become path segments, so both paths are checked against the
                 // base folder before any write.
                 if (!IsWithinFolder(bannerFolder, filePath) || !IsWithinFolder(bannerFolder, jpgPath))

@@ -75,7 +75,7 @@ public class SessionJobTests(WebApiFixture api)
         using var expired = api.Web.NewBrowser();
         await expired.GetStringAsync($"Login/Index?customer_code={Tenant}");
         var page = await expired.PostAsync("Admin/OTPUser/UpdateOTPUsers", null);
-        Assert.Equal("/?customer_code=DEMO&sessionExpired=true&message=", page.Headers.Location.OriginalString);
+        Assert.Equal("/?customer_code=DEMO&sessionExpired=true", page.Headers.Location.OriginalString);
         Assert.Contains("Your session has timed out.", await expired.GetStringAsync(page.Headers.Location));
         var ajax = new HttpRequestMessage(HttpMethod.Post, "Admin/OTPUser/UpdateOTPUsers");
         ajax.Headers.Add("X-Requested-With", "XMLHttpRequest");

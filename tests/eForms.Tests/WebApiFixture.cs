@@ -72,6 +72,12 @@ public sealed class WebApiFixture : IDisposable
         {
             var sink = new SmtpSink(Mail, 25, NullLogger<SmtpSink>.Instance);
             sink.StartAsync(CancellationToken.None).Wait();
+            // The sink listens from a background task: wait until it answers.
+            for (int i = 0; i < 50; i++)
+            {
+                try { using var probe = new TcpClient("127.0.0.1", 25); break; }
+                catch (SocketException) { Thread.Sleep(100); }
+            }
             return sink;
         });
     }
@@ -79,9 +85,19 @@ public sealed class WebApiFixture : IDisposable
     /// <summary>Starts the SMTP sink if it is not running yet.</summary>
     public void StartMail() => _ = smtp.Value;
 
-    /// <summary>The newest mail (headers and body, as received) sent to the address, or null.</summary>
-    public string LastMailTo(string address) => Directory.GetFiles(Mail.Folder, "*.eml").OrderBy(f => f)
-        .Select(File.ReadAllText).LastOrDefault(m => m.Contains("X-Envelope-To: " + address, StringComparison.OrdinalIgnoreCase));
+    /// <summary>The newest mail (headers and body, as received) sent to the address; the mail code sends in the
+    /// background (SmtpClient.SendAsync), so this waits up to 10 seconds for one. Null when none came.</summary>
+    public async Task<string> LastMailToAsync(string address)
+    {
+        for (int i = 0; i < 100; i++)
+        {
+            string mail = Directory.GetFiles(Mail.Folder, "*.eml").OrderBy(f => f).Select(File.ReadAllText)
+                .LastOrDefault(m => m.Contains("X-Envelope-To: " + address, StringComparison.OrdinalIgnoreCase));
+            if (mail != null) return mail;
+            await Task.Delay(100);
+        }
+        return null;
+    }
 
     /// <summary>A connection string to the started stand-in.</summary>
     public string ConnectionString(string database) =>

@@ -61,7 +61,7 @@ public class WebLoginJobTests(WebApiFixture api)
         await browser.GetStringAsync($"Login/Index?customer_code={Tenant}");
         Assert.Equal("false", await PostFormAsync(browser, "Login/GenerateOTP", ("email", "nobody@eforms.local"), ("customerCode", Tenant)));
         Assert.Equal("true", await PostFormAsync(browser, "Login/GenerateOTP", ("email", "otp.user@eforms.local"), ("customerCode", Tenant)));
-        string otp = Regex.Match(Decode(api.LastMailTo("otp.user@eforms.local")), @"passcode is (\d{6})").Groups[1].Value;
+        string otp = Regex.Match(Decode(await api.LastMailToAsync("otp.user@eforms.local")), @"passcode is (\d{6})").Groups[1].Value;
 
         Task<HttpResponseMessage> SignIn(string code) => browser.PostAsync("Login/Login", new FormUrlEncodedContent(new Dictionary<string, string>
         {
@@ -116,7 +116,7 @@ public class WebLoginJobTests(WebApiFixture api)
         var known = JObject.Parse(await PostFormAsync(browser, "Login/GenerateLinkForgotPassword", ("userName", userName), ("tenantCode", Tenant)));
         Assert.True((bool)known["userExists"]);
 
-        string link = Regex.Match(Decode(api.LastMailTo(email)), "href=\"([^\"]+)\"").Groups[1].Value;
+        string link = Regex.Match(Decode(await api.LastMailToAsync(email)), "href=\"([^\"]+)\"").Groups[1].Value;
         Assert.Contains(userName, await browser.GetStringAsync(new Uri(link).PathAndQuery));
         var mismatch = await browser.GetAsync("Login/UpdateNewPassword?newPassword=New%23Pass2&confirmPassword=Other%23Pass2");
         Assert.Contains("The passwords do not match.", await browser.GetStringAsync(mismatch.Headers.Location));

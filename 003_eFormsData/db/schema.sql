@@ -1019,3 +1019,67 @@ CREATE TYPE dbo.TemplateReportLayoutTableType AS TABLE (
     TemplateId INT NULL,
     ReportLayoutId INT NULL
 );
+
+-- Filled-in forms (TransactionManager.SaveTransactionData and the procedures that read them back): one row per
+-- transaction with the form as filled in (TemplateJson) and its additional information (unit, service order, ...);
+-- the additional information also as one row per key (TrnTemplateAnswers), and the signatures.
+CREATE TABLE dbo.TrnTemplateTransaction (
+    TransactionId INT IDENTITY(1,1) NOT NULL,
+    TemplateId INT NOT NULL,
+    ModuleId INT NOT NULL DEFAULT 0,
+    ActivityTypeId INT NOT NULL DEFAULT 0,
+    Company NVARCHAR(50) NULL,
+    ServiceCenter NVARCHAR(256) NULL,
+    ServiceCenterCode NVARCHAR(256) NULL,
+    UserId NVARCHAR(256) NULL,
+    UserName NVARCHAR(256) NULL,
+    Customer NVARCHAR(256) NULL,
+    SearchKey NVARCHAR(256) NULL,
+    TemplateJson NVARCHAR(MAX) NULL,
+    AdditionalInfo NVARCHAR(MAX) NULL,
+    IsSubmitted BIT NOT NULL DEFAULT 0,
+    IsFinalSubmitted BIT NOT NULL DEFAULT 0,
+    IsMigratedData BIT NOT NULL DEFAULT 0,
+    Status INT NOT NULL DEFAULT 0,
+    ReportName NVARCHAR(MAX) NULL,
+    TransactionChecksum NVARCHAR(256) NULL,
+    trnDateFormat NVARCHAR(50) NULL,
+    trnTimeZone NVARCHAR(100) NULL,
+    trnTimeFormat NVARCHAR(50) NULL,
+    IDMSession NVARCHAR(256) NULL,
+    IDM_PID NVARCHAR(256) NULL,
+    ReportUploadStatus INT NOT NULL DEFAULT 0,
+    IsDelete BIT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NOT NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_TrnTemplateTransaction PRIMARY KEY (TransactionId)
+);
+
+CREATE TABLE dbo.TrnTemplateAnswers (
+    TemplateAnswerId INT IDENTITY(1,1) NOT NULL,
+    TransactionId INT NOT NULL,
+    QuestionText NVARCHAR(256) NOT NULL,
+    AnswerText NVARCHAR(MAX) NULL,
+    QuestionComments NVARCHAR(MAX) NULL,
+    AnswerComments NVARCHAR(MAX) NULL,
+    ModifiedOn DATETIME2 NULL,
+    ModifiedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_TrnTemplateAnswers PRIMARY KEY (TemplateAnswerId)
+);
+
+CREATE TABLE dbo.TrnTemplateSignature (
+    TemplateSignatureId INT IDENTITY(1,1) NOT NULL,
+    TransactionId INT NOT NULL,
+    Company NVARCHAR(50) NULL,
+    SignatureType NVARCHAR(256) NULL,
+    SignerName NVARCHAR(256) NULL,
+    SignatureUrl NVARCHAR(MAX) NULL,
+    SignatureDate DATETIME2 NULL,
+    QuestionId INT NOT NULL DEFAULT 0,
+    AnswerId INT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_TrnTemplateSignature PRIMARY KEY (TemplateSignatureId)
+);

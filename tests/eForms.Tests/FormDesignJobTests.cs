@@ -61,13 +61,13 @@ public class FormDesignJobTests(WebApiFixture api)
             }),
         });
 
-    sealed record Form(int TemplateId, int FirstSection, int SecondSection, int Tyres, int TyresNo, int Wrong, int Lights, int Signature);
+    internal sealed record Form(int TemplateId, int FirstSection, int SecondSection, int Tyres, int TyresNo, int Wrong, int Lights, int Signature);
 
     /// <summary>
     /// A whole form: two sections; a radio question "Tyres" whose answer No shows a text question; a row-column
     /// question with two rows; a signature; mapped to the service order activity of eServiceTech.
     /// </summary>
-    async Task<Form> BuildFormAsync(string name)
+    internal async Task<Form> BuildFormAsync(string name)
     {
         int templateId = await NewForm(name);
         int first = (int)(await Post("Home/GetFirstSectionId", new { templateId = templateId.ToString(), tenantCode = Tenant }))["questionCategoryId"];

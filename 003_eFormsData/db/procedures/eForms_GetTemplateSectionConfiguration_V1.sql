@@ -1,6 +1,7 @@
 -- One section of a report (DocumentManager.GenerateReportHtml and GenerateTemplateHtml): one row per answer of the
 -- questions chosen for the section (QuestionIdList of the report's section at @SectionSequence), a question that
--- follows another one right after it, with the form's description, the section and the answer types.
+-- follows another one right after it, with the form's description, the section and the answer types. The question
+-- id comes first (GenerateTemplateHtml reads it as the first column).
 CREATE PROCEDURE dbo.eForms_GetTemplateSectionConfiguration_V1
     @TemplateId INT,
     @QuestionCategoryId INT,
@@ -9,8 +10,8 @@ CREATE PROCEDURE dbo.eForms_GetTemplateSectionConfiguration_V1
     @SectionSequence INT
 AS
 BEGIN
-    SELECT t.TemplateDesc, c.QuestionCategoryId, c.QuestionCategoryName, c.Parent, c.Sequence AS QCSequence,
-           q.QuestionId, q.QuestionText, q.Sequence, q.Sequence AS FinalSequence, a.AnswerTypeId, ty.AnswerType,
+    SELECT q.QuestionId, t.TemplateDesc, c.QuestionCategoryId, c.QuestionCategoryName, c.Parent, c.Sequence AS QCSequence,
+           q.QuestionText, q.Sequence, q.Sequence AS FinalSequence, a.AnswerTypeId, ty.AnswerType,
            a.AnswerId, a.AnswerText, ISNULL(q.ParentQuestion, 0) AS ParentQuestion, ISNULL(q.ParentAnswer, 0) AS ParentAnswer,
            q.AllowComment AS Q_AllowComment, a.AllowComment AS QAM_AllowComment,
            CAST(ISNULL(a.MandateSOSegment, 0) AS BIT) AS QAM_MandateSOSegment, a.AutopopulateFiledName

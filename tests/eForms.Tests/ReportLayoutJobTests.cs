@@ -1,0 +1,218 @@
+// Web API jobs of report layouts (api/ReportLayout): the layouts of a form's reports, designing a report layout, report
+// and service-centre banners, the report HTML and its PDF, restricting a report. The forms are built as the form-design
+// tests build them (FormDesignJobTests.BuildFormAsync).
+using System.Net;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace eForms.Tests;
+
+[Collection(WebApiCollection.Name)]
+public class ReportLayoutJobTests(WebApiFixture api)
+{
+    const string Tenant = WebApiFixture.Tenant;
+    static readonly string Now = DateTime.UtcNow.ToString("s");
+    // Seeded layout 1 (one column) and its panels.
+    const int OneColumn = 1, HeaderPanel = 5002, BodyPanel = 5003;
+    string token;
+
+    async Task<JToken> Post(string path, object body)
+    {
+        var response = await Send(path, body);
+        response.EnsureSuccessStatusCode();
+        string text = await response.Content.ReadAsStringAsync();
+        return text.Length == 0 ? null : JToken.Parse(text);
+    }
+
+    async Task<HttpResponseMessage> Send(string path, object body)
+    {
+        token ??= await api.SignInAsAdminAsync();
+        return await api.PostAsync("api/ReportLayout/" + path, body, token);
+    }
+
+    /// <summary>The call fails: the Web API answers 500, or (with no audit service to report to) the test server throws.</summary>
+    async Task Refused(string path, object body)
+    {
+        HttpResponseMessage response;
+        try
+        {
+            response = await Send(path, body);
+        }
+        catch (Exception e) when (e is not Xunit.Sdk.XunitException)
+        {
+            return;
+        }
+        Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+    }
+
+    static string Unique(string name) => name + " " + Guid.NewGuid().ToString("N")[..8];
+
+    Task<FormDesignJobTests.Form> BuildFormAsync(string name) => new FormDesignJobTests(api).BuildFormAsync(name);
+
+    /// <summary>The ids of the questions the designer offers for a section (child questions included).</summary>
+    async Task<int[]> SectionQuestions(int templateId, int sectionId) =>
+        ((JArray)await Post("GetQuestionInfoBySection", new { tenantCode = Tenant, templateId = templateId.ToString(), queCatId = sectionId.ToString() }))
+        .Select(q => (int)q["questionId"]).ToArray();
+
+    /// <summary>A report of the form in the one-column layout: the first section in the header, the second in the body.</summary>
+    async Task<int> NewReport(FormDesignJobTests.Form form, string name, bool numbering = true)
+    {
+        var report = await Post("InsertReportLayout", new
+        {
+            TenantCode = Tenant, TemplateReportName = name, CreatedBy = "1", CreatedOn = Now, Orientation = "portrait", currentUser = "admin",
+            lstRptActList = new[]
+            {
+                new { TemplateId = form.TemplateId, ReportLayoutId = OneColumn, ReportPanelId = HeaderPanel, QuestionCategoryId = form.FirstSection, QuestionCategorySequence = 1,
+                      QuestionIdList = string.Join(",", await SectionQuestions(form.TemplateId, form.FirstSection)), ReportNumbering = numbering },
+                new { TemplateId = form.TemplateId, ReportLayoutId = OneColumn, ReportPanelId = BodyPanel, QuestionCategoryId = form.SecondSection, QuestionCategorySequence = 2,
+                      QuestionIdList = string.Join(",", await SectionQuestions(form.TemplateId, form.SecondSection)), ReportNumbering = numbering },
+            },
+        });
+        Assert.Equal(form.TemplateId, (int)report["templateId"]);
+        return (int)report["templateReportId"];
+    }
+
+    Dictionary<string, string> ReportKey(int templateId, int reportId) => new()
+    {
+        ["tenantCode"] = Tenant, ["templateId"] = templateId.ToString(), ["templateReportId"] = reportId.ToString(), ["userId"] = "1",
+        ["currentUser"] = "admin", ["Culture"] = "en-US", ["reportNumbering"] = "true",
+    };
+
+    static byte[] Png(int width, int height)
+    {
+        using var bitmap = new System.Drawing.Bitmap(width, height);
+        using var stream = new MemoryStream();
+        bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+        return stream.ToArray();
+    }
+
+    // J41
+    [Fact]
+    public async Task Report_layouts_are_offered_and_mapped_to_the_reports_of_a_form()
+    {
+        Assert.Equal(new[] { 1, 2, 4, 5 }, ((JArray)await Post("GetAllReportLayout", new { tenantCode = Tenant, currentUser = "admin" })).Select(l => (int)l["reportLayoutId"]));
+        var form = await BuildFormAsync(Unique("Mapping check"));
+        int report = await NewReport(form, "Mapped report");
+
+        var saved = (JArray)await Post("SaveTemplateReportLayoutMapping", new
+        {
+            TenantCode = Tenant, TemplateId = form.TemplateId,
+            lstTemplateReport = new[] { new { TemplateReportId = report, TemplateId = form.TemplateId, ReportLayoutId = 2 }, new { TemplateReportId = 0, TemplateId = form.TemplateId, ReportLayoutId = 4 } },
+        });
+        Assert.Equal(2, saved.Count);
+        Assert.All(saved, r => Assert.Equal(form.TemplateId, (int)r["templateId"]));
+        Assert.Equal(2, (int)saved.Single(r => (int)r["templateReportId"] == report)["reportLayoutId"]);
+        var mapped = (JArray)await Post("GetTemplateReportLayoutMapping", new { TenantCode = Tenant, TemplateId = form.TemplateId });
+        Assert.Equal(new[] { "LayoutTwoColumns", "LayoutWideHeader" }, mapped.Select(l => (string)l["reportLayoutName"]));
+    }
+
+    // J42
+    [Fact]
+    public async Task A_report_layout_is_designed_changed_renamed_and_deleted()
+    {
+        var form = await BuildFormAsync(Unique("Design check"));
+        Assert.Equal(new[] { form.FirstSection, form.SecondSection }, ((JArray)await Post("GetSection", new { tenantCode = Tenant, templateId = form.TemplateId.ToString() })).Select(s => (int)s["questionCategoryId"]));
+        Assert.Equal(new[] { "HeaderPanel", "BodyPanel" }, ((JArray)await Post("GetReportPanels", new { tenantCode = Tenant, reportId = OneColumn.ToString() })).Select(p => (string)p["reportPanelName"]));
+        // The signature is printed by the transaction report, not placed by the designer.
+        var offered = await SectionQuestions(form.TemplateId, form.SecondSection);
+        Assert.Contains(form.Lights, offered);
+        Assert.DoesNotContain(form.Signature, offered);
+
+        int report = await NewReport(form, "Daily report");
+        var listed = (await Post("GetReportLayoutList", new { tenantCode = Tenant, templateId = form.TemplateId.ToString() }))["lstTempReport"].Single();
+        Assert.Equal(("Daily report", "LayoutOneColumn", report), ((string)listed["templateReportName"], (string)listed["reportLayoutName"], (int)listed["templateReportId"]));
+        var data = await Post("GetReportData", new { TenantCode = Tenant, TemplateId = form.TemplateId.ToString(), ReportId = report.ToString() });
+        Assert.Equal((OneColumn, true, 2), ((int)data["reportLayoutId"], (bool)data["isReportNumbering"], data["listPanelConfiguration"].Count()));
+
+        // Only the second section, landscape, not numbered.
+        await Post("UpdateReportLayout", new
+        {
+            TenantCode = Tenant, TemplateReportId = report, ModifiedBy = "1", ModifiedOn = Now, Orientation = "landscape",
+            lstRptActList = new[] { new { TemplateId = form.TemplateId, ReportLayoutId = OneColumn, ReportPanelId = BodyPanel, QuestionCategoryId = form.SecondSection, QuestionCategorySequence = 1, QuestionIdList = string.Join(",", offered), ReportNumbering = false } },
+        });
+        Assert.Equal("landscape", (string)await Post("GetOrientation", new { tenantCode = Tenant, templateReportId = report.ToString() }));
+        Assert.False((bool)await Post("IsReportNumbering", new { tenantCode = Tenant, templateId = form.TemplateId.ToString(), reportLayoutId = OneColumn.ToString() }));
+        Assert.Equal(new[] { form.SecondSection }, ((JArray)await Post("GetTempReportConfig", new { tenantCode = Tenant, templateReportId = report.ToString() })).Select(c => (int)c["questionCategoryId"]));
+
+        Assert.Equal("Weekly report", (string)await Post("UpdateReportName", new { TenantCode = Tenant, TemplateReportId = report, ReportLayoutName = "Weekly report", ModifiedBy = "admin" }));
+        Assert.Equal("Weekly report", (string)await Post("UpdateReportName", new { TenantCode = Tenant, TemplateReportId = report, ReportLayoutName = " ", ModifiedBy = "admin" }));
+
+        Assert.Empty((JArray)await Post("DeleteReportLayout", new { tenantCode = Tenant, templateId = form.TemplateId.ToString(), templateReportId = report.ToString() }));
+        Assert.Empty((await Post("GetReportLayoutList", new { tenantCode = Tenant, templateId = form.TemplateId.ToString() }))["lstTempReport"]);
+    }
+
+    // J43
+    [Fact]
+    public async Task Report_and_service_center_banners_are_stored_shown_and_deleted()
+    {
+        var form = await BuildFormAsync(Unique("Banner check"));
+        int report = await NewReport(form, "Banner report");
+        byte[] banner = Png(300, 45);
+        string bannerPath = (string)((JArray)await Post("UploadBanner", new { TenantCode = Tenant, TemplateId = form.TemplateId, TemplateReportId = report, Banner = banner, CreatedBy = "admin" })).Single()["bannerPath"];
+        Assert.Equal(banner, File.ReadAllBytes(bannerPath));
+        Assert.Equal(banner, (byte[])await Post("GetReportBanner", new { tenantCode = Tenant, templateReportId = report.ToString() }));
+        Assert.Equal("true", (string)await Post("DeleteCurrentBanner", new { tenantCode = Tenant, templateReportId = report.ToString() }));
+        Assert.Empty((byte[])await Post("GetReportBanner", new { tenantCode = Tenant, templateReportId = report.ToString() }));
+
+        string company = Unique("C").Replace(" ", "");
+        byte[] scBanner = Png(200, 30);
+        await Post("InsertReportBannerConfiguration", new { TenantCode = Tenant, Company = company, CreatedBy = "admin", Banner = scBanner, CompSCList = new[] { new { Company = company, ServiceCenter = "WH1" }, new { Company = company, ServiceCenter = "WH2" } } });
+        Task<JToken> ScBanner(string sc) => Post("GetServiceCenterBanner", new { tenantCode = Tenant, company, selectedSC = sc });
+        Assert.Equal(scBanner, (byte[])await ScBanner("WH1"));
+        Assert.Equal(scBanner, (byte[])await ScBanner("WH2"));
+        Assert.Equal("true", (string)await Post("DeleteCurrentBannerForSC", new { tenantCode = Tenant, userId = "1", companiesServiceCenters = JsonConvert.SerializeObject(new[] { new { Company = company, ServiceCenter = "WH2" } }) }));
+        Assert.Equal(scBanner, (byte[])await ScBanner("WH1"));
+        Assert.Null(await ScBanner("WH2"));
+        // A service center name that leaves the banner folder is refused.
+        await Refused("InsertReportBannerConfiguration", new { TenantCode = Tenant, Company = company, CreatedBy = "admin", Banner = scBanner, CompSCList = new[] { new { Company = company, ServiceCenter = "../x" } } });
+    }
+
+    // J44
+    [Fact]
+    public async Task The_report_html_is_generated_from_the_layout_and_printed_as_a_pdf()
+    {
+        var form = await BuildFormAsync(Unique("Print check"));
+        int report = await NewReport(form, "Printed report");
+        await Post("UploadBanner", new { TenantCode = Tenant, TemplateId = form.TemplateId, TemplateReportId = report, Banner = Png(300, 45), CreatedBy = "admin" });
+
+        string pdf = (string)await Post("GenerateTemplateHtml", ReportKey(form.TemplateId, report));
+        Assert.StartsWith("%PDF", File.ReadAllText(pdf)[..4]);
+        var html = new HtmlAgilityPack.HtmlDocument();
+        html.Load(Path.ChangeExtension(pdf, ".html"));
+        Assert.Contains("1. Tyres in good order?", html.GetElementbyId("HeaderPanel").InnerText);
+        Assert.Contains("What is wrong?", html.GetElementbyId("HeaderPanel").InnerText);
+        Assert.Contains("Brake lights", html.GetElementbyId("BodyPanel").InnerText);
+        Assert.NotNull(html.GetElementbyId("tblSignature"));
+        Assert.Equal(Path.ChangeExtension(pdf, ".html"), (string)(await Post("GetReportLayoutList", new { tenantCode = Tenant, templateId = form.TemplateId.ToString() }))["lstTempReport"].Single()["reportPath"]);
+
+        File.Delete(pdf);
+        Assert.Equal(pdf, (string)await Post("PreviewReport", ReportKey(form.TemplateId, report)));
+        Assert.True(File.Exists(pdf));
+        Assert.Equal("", (string)await Post("GenerateTemplateHtml", ReportKey(form.TemplateId, report + 100000)));
+
+        // A new version of the form gets its own report page, generated from the copied layout.
+        var response = await api.PostAsync("api/Home/AddNewVerSameTemplate", new Dictionary<string, string>
+        {
+            ["tenantCode"] = Tenant, ["tempId"] = form.TemplateId.ToString(), ["tempName"] = "", ["tempCode"] = "", ["userName"] = "admin", ["Culture"] = "en-US",
+        }, token);
+        response.EnsureSuccessStatusCode();
+        int version2 = int.Parse(await response.Content.ReadAsStringAsync());
+        string copied = (string)(await Post("GetReportLayoutList", new { tenantCode = Tenant, templateId = version2.ToString() }))["lstTempReport"].Single()["reportPath"];
+        Assert.Contains("Brake lights", File.ReadAllText(copied));
+    }
+
+    // J45
+    [Fact]
+    public async Task A_report_is_restricted_and_released()
+    {
+        var form = await BuildFormAsync(Unique("Restrict check"));
+        int report = await NewReport(form, "Restricted report");
+        Assert.False((bool)await Post("IsReportRestricted", new { tenantCode = Tenant, reportId = report.ToString() }));
+        Assert.True((bool)await Post("RestrictReport", new { tenantCode = Tenant, templateReportId = report.ToString(), state = "true" }));
+        Assert.True((bool)await Post("IsReportRestricted", new { tenantCode = Tenant, reportId = report.ToString() }));
+        Assert.True((bool)await Post("RestrictReport", new { tenantCode = Tenant, templateReportId = report.ToString(), state = "false" }));
+        Assert.False((bool)await Post("IsReportRestricted", new { tenantCode = Tenant, reportId = report.ToString() }));
+        Assert.False((bool)await Post("RestrictReport", new { tenantCode = Tenant, templateReportId = (report + 100000).ToString(), state = "true" }));
+    }
+}

@@ -444,14 +444,14 @@ VALUES (4001, N'Alphanumeric'), (4002, N'Email'), (4003, N'Phone Number'), (4004
 -- Controls: 15 row-column (its rows are child questions with radio button or check box cells), 16 signature,
 -- business controls (IsBusinessCtrl) only on forms mapped to their module.
 INSERT INTO dbo.MstAnswerType (AnswerTypeId, AnswerType, AnswerTypeDesc, ValidationTypeId, IconPath, IsRepeaterType, IsBusinessCtrl, ModuleId, Sequence, IsActive)
-VALUES (1, N'CheckBox', N'Several of the answers', NULL, N'/images/controls/checkbox.svg', 0, 0, 0, 1, 1),
+VALUES (1, N'Radio Button', N'One of the answers', NULL, N'/images/controls/radio.svg', 0, 0, 0, 1, 1),
        (2, N'TextBox', N'One line of text', N'4001,4002,4003,4004,4005', N'/images/controls/textbox.svg', 1, 0, 0, 2, 1),
        (3, N'DropDown', N'One of a list', NULL, N'/images/controls/dropdown.svg', 1, 0, 0, 3, 1),
-       (4, N'Radio Button', N'One of the answers', NULL, N'/images/controls/radio.svg', 0, 0, 0, 4, 1),
-       (9, N'Date', N'A date', N'4006,4007', N'/images/controls/date.svg', 1, 0, 0, 5, 1),
-       (10, N'Time', N'A time of day', NULL, N'/images/controls/time.svg', 1, 0, 0, 6, 1),
-       (12, N'Number', N'A number', N'4004,4005', N'/images/controls/number.svg', 1, 0, 0, 7, 1),
-       (13, N'Text Area', N'Several lines of text', NULL, N'/images/controls/textarea.svg', 0, 0, 0, 8, 1),
+       (4, N'CheckBox', N'Several of the answers', NULL, N'/images/controls/checkbox.svg', 0, 0, 0, 4, 1),
+       (9, N'Text Area', N'Several lines of text', NULL, N'/images/controls/textarea.svg', 0, 0, 0, 5, 1),
+       (10, N'Date', N'A date', N'4006,4007', N'/images/controls/date.svg', 1, 0, 0, 6, 1),
+       (12, N'Time', N'A time of day', NULL, N'/images/controls/time.svg', 1, 0, 0, 7, 1),
+       (13, N'Date and Time', N'A date and a time of day', NULL, N'/images/controls/date.svg', 1, 0, 0, 8, 1),
        (15, N'Row Column', N'A grid of rows and columns', NULL, N'/images/controls/rowcolumn.svg', 0, 0, 0, 9, 1),
        (16, N'Signature', N'A signature with the signer''s name', NULL, N'/images/controls/signature.svg', 0, 0, 0, 10, 1),
        (28, N'Repeater', N'A group of questions answered several times', NULL, N'/images/controls/repeater.svg', 0, 0, 0, 11, 1),
@@ -475,12 +475,12 @@ VALUES (4001, 4001, N'G', N'Good', 1), (4002, 4001, N'F', N'Fair', 2), (4003, 40
 
 -- Dynamic data sources by the names the form filling reads them with (TransactionManager.GetDynamicTemplateData).
 INSERT INTO dbo.MstDynamicDataSourceMaster (DynamicDataSourceMasterId, DynamicDataSourceMasterName, AnswerTypeIds, ModuleId)
-VALUES (4001, N'UnitInformation', N'2,3', 0), (4002, N'UserInformation', N'2,3', 0), (4003, N'Dates', N'9', 0),
+VALUES (4001, N'UnitInformation', N'2,3', 0), (4002, N'UserInformation', N'2,3', 0), (4003, N'Dates', N'10', 0),
        (4004, N'ServiceCenters', N'3', 0), (4005, N'Purpose', N'27', 1);
 
 INSERT INTO dbo.MstDynamicSourceFieldMapping (DynamicSourceFiledMappingId, DynamicDataSourceMasterId, AutopopulateFiledName, AnswerTypeIds, ModuleId)
 VALUES (4001, 4001, N'UnitNo', N'2', 0), (4002, 4001, N'SerialNo', N'2', 0), (4003, 4001, N'Description', N'2', 0),
-       (4004, 4001, N'EquipmentOffices', N'3', 0), (4005, 4002, N'Employee', N'2,3', 0), (4006, 4003, N'CurrentDate', N'9', 0),
+       (4004, 4001, N'EquipmentOffices', N'3', 0), (4005, 4002, N'Employee', N'2,3', 0), (4006, 4003, N'CurrentDate', N'10', 0),
        (4007, 4004, N'ServiceCenters', N'3', 0), (4008, 4004, N'HaulingServiceCenters', N'3', 0), (4009, 4005, N'Purpose', N'27', 1);
 
 INSERT INTO dbo.MstPropertyMapping (PropMappingId, PropId, PropertyName, ControlId, IsQuestionProp, VisibilityStatus)
@@ -603,4 +603,35 @@ VALUES
 (N'LastMtrReading', N'en-US', N'Last reading', 0, '2025-01-01T00:00:00', N'system'),
 (N'TotalMtrReading', N'en-US', N'Total', 0, '2025-01-01T00:00:00', N'system'),
 (N'SrNo', N'en-US', N'No.', 0, '2025-01-01T00:00:00', N'system'),
-(N'Comments', N'en-US', N'Comments', 0, '2025-01-01T00:00:00', N'system');
+(N'Comments', N'en-US', N'Comments', 0, '2025-01-01T00:00:00', N'system'),
+-- texts of the report layout and banner screens
+(N'Form', N'en-US', N'Form', 0, '2025-01-01T00:00:00', N'system'),
+(N'Show', N'en-US', N'Show', 0, '2025-01-01T00:00:00', N'system'),
+(N'ReportName', N'en-US', N'Report name', 0, '2025-01-01T00:00:00', N'system'),
+(N'Orientation', N'en-US', N'Orientation', 0, '2025-01-01T00:00:00', N'system'),
+(N'Restrict', N'en-US', N'Restricted', 0, '2025-01-01T00:00:00', N'system'),
+(N'Preview', N'en-US', N'Preview', 0, '2025-01-01T00:00:00', N'system'),
+(N'ReportNumbering', N'en-US', N'Number the questions', 0, '2025-01-01T00:00:00', N'system'),
+(N'Layout', N'en-US', N'Layout', 0, '2025-01-01T00:00:00', N'system'),
+(N'Section', N'en-US', N'Section', 0, '2025-01-01T00:00:00', N'system'),
+(N'SameAnswers', N'en-US', N'Same answers for all questions', 0, '2025-01-01T00:00:00', N'system'),
+(N'Banner', N'en-US', N'Banner', 0, '2025-01-01T00:00:00', N'system'),
+(N'UploadBanner', N'en-US', N'Upload banner', 0, '2025-01-01T00:00:00', N'system'),
+(N'HeaderPanel', N'en-US', N'Header', 0, '2025-01-01T00:00:00', N'system'),
+(N'BodyPanel', N'en-US', N'Body', 0, '2025-01-01T00:00:00', N'system'),
+(N'LeftPanel', N'en-US', N'Left column', 0, '2025-01-01T00:00:00', N'system'),
+(N'RightPanel', N'en-US', N'Right column', 0, '2025-01-01T00:00:00', N'system');
+
+-- Form filling (issue 17; ids 6000-6999): a search field over the eForms users (the auto-complete of a question,
+-- answered by eForms_SearchCustomData from the tenant's own database).
+INSERT INTO dbo.MstSearchField (SearchId, FieldName, TableCode, ColumnCodes, IsERPData, IsVisible, IsDelete)
+VALUES (6001, N'User', N'USER', N'<%UserName%> - <%EmployeeName%>', 0, 1, 0);
+
+-- The activity names, which the form filling shows localized (TransactionManager.GetActivities)
+INSERT INTO dbo.MstLocalization (ResourceKey, CultureCode, ResourceValue, IsForMobileWeb, CreatedOn, CreatedBy)
+VALUES (N'Service Order', N'en-US', N'Service Order', 0, '2025-01-01T00:00:00', N'system'),
+       (N'Technical Sales', N'en-US', N'Technical Sales', 0, '2025-01-01T00:00:00', N'system'),
+       (N'Check Out', N'en-US', N'Check Out', 0, '2025-01-01T00:00:00', N'system'),
+       (N'Check In', N'en-US', N'Check In', 0, '2025-01-01T00:00:00', N'system'),
+       (N'Delivery', N'en-US', N'Delivery', 0, '2025-01-01T00:00:00', N'system'),
+       (N'Service Order', N'de-DE', N'Serviceauftrag', 0, '2025-01-01T00:00:00', N'system');

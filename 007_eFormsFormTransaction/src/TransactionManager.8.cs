@@ -31,7 +31,7 @@ namespace eForms.FormTransaction
 {
     public partial class TransactionManager
     {
-        public async void GetSignOffDetails(Dictionary<string, string> dictionary)
+        public async Task GetSignOffDetails(Dictionary<string, string> dictionary)
         {
             try
             {

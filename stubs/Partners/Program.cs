@@ -8,6 +8,8 @@ if (string.IsNullOrEmpty(builder.Configuration["urls"]))
 {
     builder.WebHost.UseUrls("http://127.0.0.1:5090");
 }
+// The ERP sign-off client's address names port 8312 (erp-host.example, which the hosts file points at 127.0.0.1).
+builder.WebHost.UseUrls(builder.Configuration["urls"] + $";http://127.0.0.1:{ErpSignOff.Port}");
 string mailFolder = builder.Configuration["mail"]
     ?? Path.Combine(typeof(MailStore).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ProjectDir").Value, "mail");
 int smtpPort = int.Parse(builder.Configuration["smtp-port"] ?? "25");
@@ -23,11 +25,12 @@ app.MapGet("/", () => Results.Text(
     "eForms outside services stand-in\n" +
     $"SMTP sink on 127.0.0.1:{smtpPort}, mails in {mailFolder}: GET /mail, GET /mail/{{name}}\n" +
     "/lms/ licence server (always refuses)\n/ehappiness/ exception audit\n/einspection/ eInspectionPlus\n" +
-    "/eservicetech/ and /elogistics/ report data\n/tinyurl/?url= URL shortener, /s/{code} short links\n/bde/ BDE integrator (XML)\n/idm/ IDM document server\n"));
+    "/eservicetech/ and /elogistics/ report data\n/tinyurl/?url= URL shortener, /s/{code} short links\n/bde/ BDE integrator (XML)\n/idm/ IDM document server\n" +
+    $"/c4ws/services/ESTGetTasksSignOffList/ ERP task sign-off (SOAP), also on port {ErpSignOff.Port}\n"));
 MailStore.Map(app);
 Partners.Map(app);
 EInspectionPlus.Map(app);
 BdeIntegrator.Map(app);
 Idm.Map(app);
-// The ERP sign-off SOAP service (/erp/) joins here when its client is written.
+ErpSignOff.Map(app);
 app.Run();

@@ -125,15 +125,21 @@ public class ReportLayoutJobTests(WebApiFixture api)
         var data = await Post("GetReportData", new { TenantCode = Tenant, TemplateId = form.TemplateId.ToString(), ReportId = report.ToString() });
         Assert.Equal((OneColumn, true, 2), ((int)data["reportLayoutId"], (bool)data["isReportNumbering"], data["listPanelConfiguration"].Count()));
 
-        // Only the second section, landscape, not numbered.
+        // Only the second section, in the left column of the two-column layout, landscape, not numbered.
         await Post("UpdateReportLayout", new
         {
             TenantCode = Tenant, TemplateReportId = report, ModifiedBy = "1", ModifiedOn = Now, Orientation = "landscape",
-            lstRptActList = new[] { new { TemplateId = form.TemplateId, ReportLayoutId = OneColumn, ReportPanelId = BodyPanel, QuestionCategoryId = form.SecondSection, QuestionCategorySequence = 1, QuestionIdList = string.Join(",", offered), ReportNumbering = false } },
+            lstRptActList = new[] { new { TemplateId = form.TemplateId, ReportLayoutId = 2, ReportPanelId = 5013, QuestionCategoryId = form.SecondSection, QuestionCategorySequence = 1, QuestionIdList = string.Join(",", offered), ReportNumbering = false } },
         });
         Assert.Equal("landscape", (string)await Post("GetOrientation", new { tenantCode = Tenant, templateReportId = report.ToString() }));
-        Assert.False((bool)await Post("IsReportNumbering", new { tenantCode = Tenant, templateId = form.TemplateId.ToString(), reportLayoutId = OneColumn.ToString() }));
+        Assert.False((bool)await Post("IsReportNumbering", new { tenantCode = Tenant, templateId = form.TemplateId.ToString(), reportLayoutId = "2" }));
         Assert.Equal(new[] { form.SecondSection }, ((JArray)await Post("GetTempReportConfig", new { tenantCode = Tenant, templateReportId = report.ToString() })).Select(c => (int)c["questionCategoryId"]));
+        Assert.Equal(2, (int)(await Post("GetReportData", new { TenantCode = Tenant, TemplateId = form.TemplateId.ToString(), ReportId = report.ToString() }))["reportLayoutId"]);
+        string pdf = (string)await Post("GenerateTemplateHtml", ReportKey(form.TemplateId, report));
+        var html = new HtmlAgilityPack.HtmlDocument();
+        html.Load(Path.ChangeExtension(pdf, ".html"));
+        Assert.Contains("Brake lights", html.GetElementbyId("LeftPanel").InnerText);
+        Assert.DoesNotContain("Tyres", html.DocumentNode.InnerText);
 
         Assert.Equal("Weekly report", (string)await Post("UpdateReportName", new { TenantCode = Tenant, TemplateReportId = report, ReportLayoutName = "Weekly report", ModifiedBy = "admin" }));
         Assert.Equal("Weekly report", (string)await Post("UpdateReportName", new { TenantCode = Tenant, TemplateReportId = report, ReportLayoutName = " ", ModifiedBy = "admin" }));
@@ -214,5 +220,130 @@ public class ReportLayoutJobTests(WebApiFixture api)
         Assert.True((bool)await Post("RestrictReport", new { tenantCode = Tenant, templateReportId = report.ToString(), state = "false" }));
         Assert.False((bool)await Post("IsReportRestricted", new { tenantCode = Tenant, reportId = report.ToString() }));
         Assert.False((bool)await Post("RestrictReport", new { tenantCode = Tenant, templateReportId = (report + 100000).ToString(), state = "true" }));
+    }
+
+    // Web screens: the signed-in administrator's browser on the web front end.
+    async Task<HttpClient> WebBrowser()
+    {
+        var browser = api.Web.NewBrowser();
+        await api.Web.LoginAsync(browser, WebApiFixture.AdminUser, WebApiFixture.AdminPassword);
+        return browser;
+    }
+
+    static MultipartFormDataContent Multipart(IEnumerable<(string Name, string Value)> fields, params (string Name, byte[] Image)[] files)
+    {
+        var content = new MultipartFormDataContent();
+        foreach (var (name, value) in fields) content.Add(new StringContent(value), name);
+        foreach (var (name, image) in files) content.Add(new ByteArrayContent(image) { Headers = { ContentType = new("image/png") } }, name, name + ".png");
+        return content;
+    }
+
+    static async Task<JObject> Json(HttpResponseMessage response)
+    {
+        Assert.True(response.IsSuccessStatusCode, ((int)response.StatusCode).ToString());
+        return JObject.Parse(await response.Content.ReadAsStringAsync());
+    }
+
+    // W14
+    [Fact]
+    public async Task The_reports_page_lists_renames_restricts_and_deletes_the_reports_of_a_form()
+    {
+        string name = Unique("Web list check");
+        var form = await BuildFormAsync(name);
+        int report = await NewReport(form, "Listed report");
+        using var browser = await WebBrowser();
+        string index = $"ReportLayout/Index?template_id={form.TemplateId}&template_name=x";
+        string page = await browser.GetStringAsync(index);
+        Assert.Contains($"data-report-id=\"{report}\"", page);
+        Assert.Contains("value=\"Listed report\"", page);
+        Assert.Contains($"data-name=\"{name}\"", await browser.GetStringAsync("ReportLayout/Index")); // the menu's way in asks for the form
+
+        var renamed = await browser.PostAsync("ReportLayout/UpdateReportName", new FormUrlEncodedContent(new Dictionary<string, string> { ["reportId"] = report.ToString(), ["reportName"] = "Renamed report" }));
+        Assert.Equal("\"Renamed report\"", await renamed.Content.ReadAsStringAsync());
+        var restricted = await browser.PostAsync("ReportLayout/RestrictReport", new FormUrlEncodedContent(new Dictionary<string, string> { ["reportid"] = report.ToString(), ["state"] = "true" }));
+        Assert.Equal("true", await restricted.Content.ReadAsStringAsync());
+        Assert.Contains("class=\"chkRestrict\" checked=\"checked\"", await browser.GetStringAsync(index));
+
+        var deleted = await browser.GetAsync($"ReportLayout/DeleteReportLayout?tempRptId={report}&template_id={form.TemplateId}&template_name=x");
+        Assert.Equal(HttpStatusCode.Redirect, deleted.StatusCode);
+        page = await browser.GetStringAsync(deleted.Headers.Location.OriginalString);
+        Assert.Contains("The report has been deleted.", page);
+        Assert.DoesNotContain($"data-report-id=\"{report}\"", page);
+    }
+
+    // W15, W16
+    [Fact]
+    public async Task The_designer_places_sections_in_the_panels_of_a_layout_and_saves_the_report_with_its_banner()
+    {
+        var form = await BuildFormAsync(Unique("Web design check"));
+        using var browser = await WebBrowser();
+        string designer = await browser.GetStringAsync($"ReportLayout/Report?template_id={form.TemplateId}&template_name=x");
+        Assert.Contains("value=\"2\" /> Two columns", designer);
+        Assert.Contains($"<option value=\"{form.SecondSection}\">Lights</option>", designer);
+        Assert.Contains("data-panel-id=\"5013\" data-panel-name=\"LeftPanel\"", await browser.GetStringAsync("ReportLayout/GetLayout?layoutId=2"));
+        var questions = JArray.Parse(await browser.GetStringAsync($"ReportLayout/GetQuestions?queCatId={form.SecondSection}&templateId={form.TemplateId}"));
+        var drawn = await browser.PostAsync("ReportLayout/GetQuestionViewComponent", new StringContent(questions[1].ToString(), System.Text.Encoding.UTF8, "application/json"));
+        Assert.Contains($"class=\"chkQuestion\" value=\"{(int)questions[1]["questionId"]}\"", await drawn.Content.ReadAsStringAsync());
+
+        string sections = JsonConvert.SerializeObject(new[]
+        {
+            new { TemplateId = form.TemplateId, ReportLayoutId = 2, ReportPanelId = 5013, QuestionCategoryId = form.SecondSection, QuestionCategorySequence = 1, ReportNumbering = true,
+                  QuestionIdList = string.Join(",", questions.Select(q => (int)q["questionId"])), IsAnsSame = false },
+        });
+        var saved = await Json(await browser.PostAsync("ReportLayout/InsertReportLayout", Multipart(
+            new[] { ("TemplateReportName", "Designed report"), ("Orientation", "portrait"), ("TemplateReportId", "0"), ("TenantCode", sections) }, ("file", Png(120, 60)), ("file3", Png(60, 200)))));
+        Assert.Equal("success", (string)saved["status"]);
+        Assert.Contains("The report has been added.", await browser.GetStringAsync((string)saved["url"]));
+        var report = (await Post("GetReportLayoutList", new { tenantCode = Tenant, templateId = form.TemplateId.ToString() }))["lstTempReport"].Single();
+        int reportId = (int)report["templateReportId"];
+        Assert.Equal("LayoutTwoColumns", (string)report["reportLayoutName"]);
+        Assert.Contains("Brake lights", File.ReadAllText((string)report["reportPath"]));
+        // The logos are combined on the base banner (images/reportLayout/BaseBanner.png).
+        using (var banner = System.Drawing.Image.FromStream(new MemoryStream((byte[])await Post("GetReportBanner", new { tenantCode = Tenant, templateReportId = reportId.ToString() }))))
+            Assert.Equal((1000, 150), (banner.Width, banner.Height));
+
+        var uploaded = await Json(await browser.PostAsync("ReportLayout/UploadBanner", Multipart(
+            new[] { ("TemplateReportId", reportId.ToString()), ("TemplateId", form.TemplateId.ToString()), ("TemplateName", "x") }, ("file2", Png(300, 100)))));
+        Assert.Equal(Convert.ToBase64String((byte[])await Post("GetReportBanner", new { tenantCode = Tenant, templateReportId = reportId.ToString() })), (string)uploaded["banner"]);
+        Assert.Equal("\"true\"", await (await browser.PostAsync("ReportLayout/DeleteCurrentBanner", new FormUrlEncodedContent(new Dictionary<string, string> { ["reportId"] = reportId.ToString() }))).Content.ReadAsStringAsync());
+        Assert.Equal("\"\"", await browser.GetStringAsync($"ReportLayout/GetReportBanner?reportId={reportId}"));
+    }
+
+    // W17
+    [Fact]
+    public async Task The_report_pdf_is_generated_and_previewed_in_the_browser()
+    {
+        var form = await BuildFormAsync(Unique("Web print check"));
+        int report = await NewReport(form, "Web printed report");
+        using var browser = await WebBrowser();
+        foreach (string path in new[] { $"ReportLayout/GenerateHtml?templateReportId={report}&templateId={form.TemplateId}&templateName=x&reportNumbering=true",
+                                        $"ReportLayout/PreviewReport?templateReportId={report}&templateId={form.TemplateId}&templateName=x" })
+        {
+            var pdf = await browser.GetAsync(path);
+            Assert.Equal("application/pdf", pdf.Content.Headers.ContentType.MediaType);
+            Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(await pdf.Content.ReadAsByteArrayAsync(), 0, 4));
+        }
+        // A report without sections: back to the list with the message.
+        var missing = await browser.GetAsync($"ReportLayout/GenerateHtml?templateReportId={report + 100000}&templateId={form.TemplateId}&templateName=x&reportNumbering=false");
+        Assert.Equal(HttpStatusCode.Redirect, missing.StatusCode);
+        Assert.Contains("ReportLayout/Index", missing.Headers.Location.OriginalString);
+    }
+
+    // W18
+    [Fact]
+    public async Task Service_center_banners_are_uploaded_shown_and_deleted_on_the_banner_page()
+    {
+        using var browser = await WebBrowser();
+        Assert.Contains("id=\"ddlCompany\"", await browser.GetStringAsync("ReportBannerConfiguration/Index"));
+        Assert.Contains("<option value=\"WH1\"", await browser.GetStringAsync("ReportBannerConfiguration/ChangeComp?compName=100"));
+        string company = Unique("W").Replace(" ", "");
+        string selected = JsonConvert.SerializeObject(new[] { new { Company = company, ServiceCenter = "WH1" } });
+        var uploaded = await Json(await browser.PostAsync("ReportBannerConfiguration/UploadBanner", Multipart(new[] { ("companiesServiceCenters", selected) }, ("file2", Png(200, 80)))));
+        Assert.Equal("success", (string)uploaded["message"]);
+        Assert.Equal($"\"{(string)uploaded["banner"]}\"", await browser.GetStringAsync($"ReportBannerConfiguration/GetServiceCenterBanner?selectedSC=WH1&company={company}"));
+        Assert.Equal("null", await browser.GetStringAsync($"ReportBannerConfiguration/GetServiceCenterBanner?selectedSC=WH2&company={company}"));
+        var deleted = await browser.PostAsync("ReportBannerConfiguration/DeleteCurrentBanner", new FormUrlEncodedContent(new Dictionary<string, string> { ["companiesServiceCenters"] = selected }));
+        Assert.Equal("\"true\"", await deleted.Content.ReadAsStringAsync());
+        Assert.Equal("null", await browser.GetStringAsync($"ReportBannerConfiguration/GetServiceCenterBanner?selectedSC=WH1&company={company}"));
     }
 }

@@ -10,7 +10,7 @@ CREATE PROCEDURE dbo.eForms_GetTemplateTransactionHistory_V1
     @PageIndex INT = 1
 AS
 BEGIN
-    SELECT x.TransactionId, x.ModifiedOn, x.IsSubmitted, x.UserId, x.UserName, x.ReportName, x.TemplateName, x.TotalRecords
+    SELECT x.TransactionId, x.ModifiedOn, CAST(x.IsSubmitted AS INT) AS IsSubmitted, x.UserId, x.UserName, x.ReportName, x.TemplateName, x.TotalRecords
     FROM (
         SELECT t.TransactionId, t.ModifiedOn, CAST(t.IsSubmitted AS INT) AS IsSubmitted, t.UserId, ISNULL(NULLIF(t.UserName, N''), t.UserId) AS UserName,
                ISNULL(t.ReportName, N'') AS ReportName, m.TemplateName, COUNT(*) OVER () AS TotalRecords,

@@ -267,6 +267,7 @@ namespace eForms.Data.Local
                 int tempId = reportLayoutList.lstRptActList.Select(b => b.TemplateId).FirstOrDefault();
                 int templateRptId = reportLayoutList.TemplateReportId;
                 bool reporteNumbering = reportLayoutList.lstRptActList.Select(b => b.ReportNumbering).FirstOrDefault();
+                int reportLayoutId = reportLayoutList.lstRptActList.Select(b => b.ReportLayoutId).FirstOrDefault();
                 var queryActConfig = _context.MstReportLayoutConfiguration.Where(c => c.TemplateId == tempId && c.TemplateReportId == templateRptId &&
                       c.IsDelete == false).ToList();
                 foreach (var r in queryActConfig)
@@ -311,6 +312,7 @@ namespace eForms.Data.Local
                 if (template != null)
                 {
                     template.ReportNumbering = reporteNumbering;
+                    template.ReportLayoutId = reportLayoutId;
                     template.Orientation = reportLayoutList.Orientation;
                     _context.SaveChanges();
                 }

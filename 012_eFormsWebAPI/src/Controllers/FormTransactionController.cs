@@ -397,10 +397,10 @@ namespace eForms.WebAPI.Controllers
 
         [HttpPost()]
         [Route("CheckBDE")]
-        public void CheckBDE([FromBody] Dictionary<string, string> dictionary)
+        public async Task CheckBDE([FromBody] Dictionary<string, string> dictionary)
         {
             _objTransactionManager = new TransactionManager(_hostingEnvironment);
-            _objTransactionManager.GetSignOffDetails(dictionary);
+            await _objTransactionManager.GetSignOffDetails(dictionary);
         }
 
         /// <summary>

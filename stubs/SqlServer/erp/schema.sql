@@ -150,3 +150,41 @@ CREATE TABLE dbo.EipSOConfiguration (
     Value NVARCHAR(256) NULL,
     CONSTRAINT PK_EipSOConfiguration PRIMARY KEY ([Key])
 );
+
+-- Service orders, one row per segment, with the unit it is for (eForms_GetServiceOrderBySegmentNumber_V1,
+-- eForms_GetCustomerInformationByWorkOrder_V1, eForms_GetServiceOrderDetails_V1)
+CREATE TABLE dbo.ErpServiceOrder (
+    Company NVARCHAR(50) NOT NULL,
+    ServiceOrder NVARCHAR(50) NOT NULL,
+    SegmentNo NVARCHAR(20) NOT NULL,
+    UnitNo NVARCHAR(50) NULL,
+    CustomerCode NVARCHAR(50) NULL,
+    Status NVARCHAR(50) NULL,
+    CreatedOn DATETIME2 NULL,
+    CONSTRAINT PK_ErpServiceOrder PRIMARY KEY (Company, ServiceOrder, SegmentNo)
+);
+
+-- Meters of the units (up to four, MeterNo 1-4) with their last reading (eForms_GetMeterReading_V1)
+CREATE TABLE dbo.ErpUnitMeter (
+    Company NVARCHAR(50) NOT NULL,
+    UnitNo NVARCHAR(50) NOT NULL,
+    MeterNo INT NOT NULL,
+    MeterType NVARCHAR(50) NULL,
+    Reading DECIMAL(18, 2) NOT NULL DEFAULT 0,
+    CONSTRAINT PK_ErpUnitMeter PRIMARY KEY (Company, UnitNo, MeterNo)
+);
+
+-- eInspectionPlus: the purposes of an inspection, and per company the purpose that an ERP equipment transaction
+-- (or "NoTransaction") stands for (eInspectionPlus_GetAllPurposes_V1, eInspectionPlus_GetPurposeMappings_V1)
+CREATE TABLE dbo.EipPurpose (
+    PurposeID INT NOT NULL,
+    Purpose NVARCHAR(256) NOT NULL,
+    CONSTRAINT PK_EipPurpose PRIMARY KEY (PurposeID)
+);
+
+CREATE TABLE dbo.EipPurposeMapping (
+    Company NVARCHAR(50) NOT NULL,
+    ERPPurpose NVARCHAR(256) NOT NULL,
+    Purpose NVARCHAR(256) NOT NULL,
+    CONSTRAINT PK_EipPurposeMapping PRIMARY KEY (Company, ERPPurpose)
+);

@@ -81,3 +81,24 @@ VALUES (N'100', N'JOBCODE', N'JC-4001', N'Preventive maintenance'),
 -- eInspectionPlus: service order activities of company 100
 INSERT INTO dbo.EipSOConfiguration ([Key], Value)
 VALUES (N'100_service order', N'true');
+
+-- Service orders of company 100 (issue 17, numbers 6000-6999): SO-6001 with two segments for FL-1001, SO-6002 for
+-- GEN-2001; the meters of those units; the inspection purposes and how the ERP's equipment transactions map to them.
+INSERT INTO dbo.ErpServiceOrder (Company, ServiceOrder, SegmentNo, UnitNo, CustomerCode, Status, CreatedOn)
+VALUES (N'100', N'SO-6001', N'10', N'FL-1001', N'C-2001', N'Open', '2025-03-03T08:00:00'),
+       (N'100', N'SO-6001', N'20', N'FL-1001', N'C-2001', N'Open', '2025-03-03T08:00:00'),
+       (N'100', N'SO-6002', N'10', N'GEN-2001', N'C-2002', N'Released', '2025-03-10T09:30:00');
+
+INSERT INTO dbo.ErpUnitMeter (Company, UnitNo, MeterNo, MeterType, Reading)
+VALUES (N'100', N'FL-1001', 1, N'Hour', 1250.5),
+       (N'100', N'GEN-2001', 1, N'Hour', 3420),
+       (N'100', N'GEN-2001', 2, N'kWh', 88410);
+
+INSERT INTO dbo.EipPurpose (PurposeID, Purpose)
+VALUES (6001, N'Check-out'), (6002, N'Check-in'), (6003, N'Service');
+
+INSERT INTO dbo.EipPurposeMapping (Company, ERPPurpose, Purpose)
+VALUES (N'100', N'Rental Delivery', N'Check-out'),
+       (N'100', N'Rental Return', N'Check-in'),
+       (N'100', N'Service', N'Service'),
+       (N'100', N'NoTransaction', N'Check-in');

@@ -48,6 +48,32 @@ namespace eForms.Web.Areas.Client.Controllers
         }
 
         /// <summary>
+        /// Where Template sends a user who opens a form that already has a transaction for the same unit and
+        /// service order: the user continues (or reuses) it, or starts a new form, with the same launch values.
+        /// </summary>
+        [HttpGet]
+        [DecryptQueryString()]
+        public IActionResult Templates()
+        {
+            if (string.IsNullOrEmpty(HttpContext.Session.GetString("eFormsUser")))
+            {
+                return RedirectToAction("Unauthorized");
+            }
+            var launch = Microsoft.AspNetCore.WebUtilities.QueryHelpers.ParseQuery(Convert.ToString(TempData["qstr"]))
+                .Where(v => v.Key != "page").ToDictionary(v => v.Key, v => (object)v.Value.ToString());
+            // Template keeps the form's id for this page in TempData; its redirect carries the other values.
+            launch["templateId"] = Convert.ToString(TempData["TemplateId"]);
+            launch["reuse"] = "true";
+            ViewBag.ContinueUrl = config.Value.VdPath + _customQueryStringHelper.EncryptString("Client", "Template", "Forms", launch);
+            launch["reuse"] = "false";
+            ViewBag.NewUrl = config.Value.VdPath + _customQueryStringHelper.EncryptString("Client", "Template", "Forms", launch);
+            ViewBag.TransactionId = TempData["TransactionId"];
+            ViewBag.IsSubmitted = Convert.ToString(TempData["IsSubmitted"]);
+            ViewBag.AllowReuse = _userSpecific.GetAppSettingByKey("1_AllowReuseData");
+            return View();
+        }
+
+        /// <summary>
         /// Populates the javascript messages of the form pages from the resource using culture keys.
         /// </summary>
         [NonAction]

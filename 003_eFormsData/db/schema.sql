@@ -620,6 +620,8 @@ CREATE TABLE dbo.TrnFileUploadDetails (
     DeleteComments NVARCHAR(MAX) NULL,
     Height INT NOT NULL,
     Width INT NOT NULL,
+    FileSize FLOAT NULL,
+    DRASAVELPath NVARCHAR(MAX) NULL,
     CONSTRAINT PK_TrnFileUploadDetails PRIMARY KEY (FileId)
 );
 
@@ -1021,8 +1023,9 @@ CREATE TYPE dbo.TemplateReportLayoutTableType AS TABLE (
 );
 
 -- Filled-in forms (TransactionManager.SaveTransactionData and the procedures that read them back): one row per
--- transaction with the form as filled in (TemplateJson) and its additional information (unit, service order, ...);
--- the additional information also as one row per key (TrnTemplateAnswers), and the signatures.
+-- transaction with the form as filled in (TemplateJson) and its additional information (unit, service order, ...),
+-- with the number of files and offline reports the device will upload for it; the additional information also as one
+-- row per key (TrnTemplateAnswers), the signatures, and the annotations drawn on uploaded photos.
 CREATE TABLE dbo.TrnTemplateTransaction (
     TransactionId INT IDENTITY(1,1) NOT NULL,
     TemplateId INT NOT NULL,
@@ -1049,6 +1052,9 @@ CREATE TABLE dbo.TrnTemplateTransaction (
     IDMSession NVARCHAR(256) NULL,
     IDM_PID NVARCHAR(256) NULL,
     ReportUploadStatus INT NOT NULL DEFAULT 0,
+    TotalFileCount INT NOT NULL DEFAULT 0,
+    TotalOfflineReportCount INT NOT NULL DEFAULT 0,
+    TotalMediaDetails NVARCHAR(MAX) NULL,
     IsDelete BIT NOT NULL DEFAULT 0,
     CreatedOn DATETIME2 NOT NULL,
     CreatedBy NVARCHAR(256) NULL,
@@ -1082,4 +1088,14 @@ CREATE TABLE dbo.TrnTemplateSignature (
     CreatedOn DATETIME2 NULL,
     CreatedBy NVARCHAR(256) NULL,
     CONSTRAINT PK_TrnTemplateSignature PRIMARY KEY (TemplateSignatureId)
+);
+
+CREATE TABLE dbo.TrnAnnotationDetails (
+    AnnotationsDetailId INT IDENTITY(1,1) NOT NULL,
+    FileId INT NOT NULL,
+    Comments NVARCHAR(MAX) NULL,
+    Points NVARCHAR(MAX) NULL,
+    CreatedOn DATETIME2 NULL,
+    CreatedBy NVARCHAR(256) NULL,
+    CONSTRAINT PK_TrnAnnotationDetails PRIMARY KEY (AnnotationsDetailId)
 );

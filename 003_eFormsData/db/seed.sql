@@ -635,3 +635,12 @@ VALUES (N'Service Order', N'en-US', N'Service Order', 0, '2025-01-01T00:00:00', 
        (N'Check In', N'en-US', N'Check In', 0, '2025-01-01T00:00:00', N'system'),
        (N'Delivery', N'en-US', N'Delivery', 0, '2025-01-01T00:00:00', N'system'),
        (N'Service Order', N'de-DE', N'Serviceauftrag', 0, '2025-01-01T00:00:00', N'system');
+
+-- Where the reports of company 100 go in the DRASAVEL archive, per module and activity (DocumentManager.CreatePDF when
+-- IDM is off; the eServiceJob stand-in keeps the queued files).
+INSERT INTO dbo.MstDRASAVELDetails (DRASAVELDetailId, Company, ModuleId, ActivityTypeId, FileType, DRASAVELPath)
+VALUES (6001, N'100', 1, 4001, N'Report', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}'),
+       (6002, N'100', 1, 3, N'Report', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}'),
+       (6003, N'100', 2, 4002, N'Report', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{serialnumber}/{transactionid}'),
+       (6004, N'100', 2, 4003, N'Report', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{serialnumber}/{transactionid}'),
+       (6005, N'100', 5, 4004, N'Report', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}');

@@ -145,6 +145,8 @@ static class TSql
         // String + string: where one side is a literal, it is a concatenation.
         s = Regex.Replace(s, @"(\u0002)\s*\+", "$1 ||");
         s = Regex.Replace(s, @"\+\s*(?=\u0001)", "|| ");
+        // ... and so it is before a nullable string column made empty (EF Core's COALESCE(x, N'')).
+        s = Regex.Replace(s, @"\+(?=\s*COALESCE\s*\([^()]*\u0002\s*\))", "||", I);
         return s;
     }
 

@@ -1,7 +1,8 @@
 -- One page of the forms (HomeManager.GetTemplateList), newest first. @PageIndex is 1-based; a @PageSize of 0 or
 -- less gives every form. @SearchByFilter matches any part of the name, code or description; @ModuleId keeps the
 -- forms mapped to the module; @Company keeps the forms mapped to the company and the forms not mapped yet.
--- ActivityId/ActivityTypeName: the first mapping's activity. The second result set holds the number of matches.
+-- ActivityId/ActivityTypeName: the first mapping's activity; ActiveTransactionCount: the form's transactions not submitted yet.
+-- The second result set holds the number of matches.
 CREATE PROCEDURE dbo.eForms_GetTemplateList_V1
     @PageIndex INT = 1,
     @PageSize INT = 0,
@@ -18,7 +19,7 @@ BEGIN
                t.Version, t.IsActive, t.IsPublish, t.PublishDate,
                COUNT(*) OVER () AS Total,
                (SELECT COUNT(*) FROM dbo.MstTemplateReport r WHERE r.TemplateId = t.TemplateId AND r.IsDelete = 0) AS ReportCount,
-               0 AS ActiveTransactionCount,
+               (SELECT COUNT(*) FROM dbo.TrnTemplateTransaction tr WHERE tr.TemplateId = t.TemplateId AND tr.IsDelete = 0 AND tr.IsSubmitted = 0) AS ActiveTransactionCount,
                ISNULL((SELECT MIN(m.ActivityId) FROM dbo.MstTemplateActivityMappings m WHERE m.TemplateId = t.TemplateId), 0) AS ActivityId,
                ROW_NUMBER() OVER (ORDER BY t.TemplateId DESC) AS RowNo
         FROM dbo.MstTemplateMaster t

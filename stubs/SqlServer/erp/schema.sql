@@ -188,3 +188,19 @@ CREATE TABLE dbo.EipPurposeMapping (
     Purpose NVARCHAR(256) NOT NULL,
     CONSTRAINT PK_EipPurposeMapping PRIMARY KEY (Company, ERPPurpose)
 );
+
+-- eServiceJob: the files queued for the document jobs (eJob_SaveFile): copied to the DRASAVEL archive (DRASAVELPath)
+-- or, with their attributes, uploaded to IDM.
+CREATE TABLE dbo.EjFile (
+    DocumentID INT IDENTITY(1,1) NOT NULL,
+    FileName NVARCHAR(256) NULL,
+    FilePath NVARCHAR(MAX) NULL,
+    FileAttributeObj NVARCHAR(MAX) NULL,
+    ApplicationName NVARCHAR(100) NULL,
+    CreatedDate DATETIME2 NULL,
+    TenantCode NVARCHAR(50) NULL,
+    OtherId INT NOT NULL DEFAULT 0,
+    TransactionNo NVARCHAR(50) NULL,
+    DRASAVELPath NVARCHAR(MAX) NULL,
+    CONSTRAINT PK_EjFile PRIMARY KEY (DocumentID)
+);

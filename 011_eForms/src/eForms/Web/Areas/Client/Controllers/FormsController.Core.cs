@@ -61,14 +61,19 @@ namespace eForms.Web.Areas.Client.Controllers
             }
             var launch = Microsoft.AspNetCore.WebUtilities.QueryHelpers.ParseQuery(Convert.ToString(TempData["qstr"]))
                 .Where(v => v.Key != "page").ToDictionary(v => v.Key, v => (object)v.Value.ToString());
-            // Template keeps the form's id for this page in TempData; its redirect carries the other values.
+            // Template keeps the form's id and the earlier transaction for this page in TempData; its redirect carries
+            // the other values. An unsubmitted transaction is continued, a submitted one is reused in a new form.
+            string previousId = Convert.ToString(TempData["TransactionId"]);
+            string isSubmitted = Convert.ToString(TempData["IsSubmitted"]);
             launch["templateId"] = Convert.ToString(TempData["TemplateId"]);
             launch["reuse"] = "true";
+            launch["transactionId"] = isSubmitted == "1" ? "0" : previousId;
             ViewBag.ContinueUrl = config.Value.VdPath + _customQueryStringHelper.EncryptString("Client", "Template", "Forms", launch);
             launch["reuse"] = "false";
+            launch["transactionId"] = "0";
             ViewBag.NewUrl = config.Value.VdPath + _customQueryStringHelper.EncryptString("Client", "Template", "Forms", launch);
-            ViewBag.TransactionId = TempData["TransactionId"];
-            ViewBag.IsSubmitted = Convert.ToString(TempData["IsSubmitted"]);
+            ViewBag.TransactionId = previousId;
+            ViewBag.IsSubmitted = isSubmitted;
             ViewBag.AllowReuse = _userSpecific.GetAppSettingByKey("1_AllowReuseData");
             return View();
         }

@@ -79,12 +79,15 @@ namespace eForms.Web.Areas.ClientAuth.Controllers
                             string apiContent = userDataResponse.Content.ReadAsStringAsync().Result;
                             _User = JsonConvert.DeserializeObject<User>(apiContent);
                             // The forms this client opens next (Client/Forms/Template, EquipmentHistory) run in this session.
-                            HttpContext.Session.SetString("eFormsWebApiUrl", _apiUrl);
-                            HttpContext.Session.SetString("eFormsJwtToken", _User.JwtToken);
-                            HttpContext.Session.SetString("eFormsUser", apiContent);
-                            HttpContext.Session.SetString("eFormsUserName", _User.UserName);
-                            HttpContext.Session.SetString("eFormsTenantCode", _User.TenantCode);
-                            HttpContext.Session.SetString("eFormsUserCulture", _User.Culture);
+                            if (_User != null)
+                            {
+                                HttpContext.Session.SetString("eFormsWebApiUrl", _apiUrl);
+                                HttpContext.Session.SetString("eFormsJwtToken", _User.JwtToken);
+                                HttpContext.Session.SetString("eFormsUser", apiContent);
+                                HttpContext.Session.SetString("eFormsUserName", _User.UserName);
+                                HttpContext.Session.SetString("eFormsTenantCode", _User.TenantCode);
+                                HttpContext.Session.SetString("eFormsUserCulture", _User.Culture);
+                            }
                         }
                     }
                 }

@@ -1099,3 +1099,22 @@ CREATE TABLE dbo.TrnAnnotationDetails (
     CreatedBy NVARCHAR(256) NULL,
     CONSTRAINT PK_TrnAnnotationDetails PRIMARY KEY (AnnotationsDetailId)
 );
+
+-- The submitted transactions flattened into one record per question with its (first) answer (BackgroundWorker, started
+-- with the Web API, through TransactionManager.SaveTransactionRecords).
+CREATE TABLE dbo.TrnTransactionRecords (
+    TransactionRecordId INT IDENTITY(1,1) NOT NULL,
+    TransactionId INT NOT NULL,
+    QuestionId INT NOT NULL,
+    QuestionText NVARCHAR(MAX) NULL,
+    AnswerId NVARCHAR(256) NULL,
+    AnswerText NVARCHAR(MAX) NULL,
+    Company NVARCHAR(50) NULL,
+    ServiceCenterCode NVARCHAR(256) NULL,
+    ActivityTypeId INT NOT NULL DEFAULT 0,
+    UserId NVARCHAR(256) NULL,
+    ReportName NVARCHAR(MAX) NULL,
+    ModuleId INT NOT NULL DEFAULT 0,
+    CreatedOn DATETIME2 NOT NULL,
+    CONSTRAINT PK_TrnTransactionRecords PRIMARY KEY (TransactionRecordId)
+);

@@ -95,7 +95,7 @@ VALUES
 (0, NULL, N'ChunkSizeForWiFiNetwork', N'1048576', N'TextBox', N'Upload chunk size (bytes)', N'Forms', 9, 0, 1, 1, N'1048576', '2025-01-01T00:00:00', N'system'),
 (0, NULL, N'eFormsWebClientRequestTimeout', N'100', N'TextBox', N'Time-out of the form requests (seconds)', N'Forms', 10, 0, 1, 1, N'100', '2025-01-01T00:00:00', N'system'),
 (0, NULL, N'UseThumbnail', N'true', N'CheckBox', N'Show thumbnails of the photos', N'Forms', 11, 0, 1, 1, N'true', '2025-01-01T00:00:00', N'system'),
-(0, NULL, N'ThumbnailSize', N'150', N'TextBox', N'Thumbnail size (pixels)', N'Forms', 12, 0, 1, 1, N'150', '2025-01-01T00:00:00', N'system'),
+(0, NULL, N'ThumbnailSize', N'150,100', N'TextBox', N'Thumbnail size (pixels, long side and short side)', N'Forms', 12, 0, 1, 1, N'150,100', '2025-01-01T00:00:00', N'system'),
 -- Reports
 (0, NULL, N'AllowMultipleReport', N'true', N'CheckBox', N'A form may have more than one report', N'Report', 1, 0, 1, 1, N'true', '2025-01-01T00:00:00', N'system'),
 (0, NULL, N'CreatePdfRemotely', N'false', N'CheckBox', N'Create the PDF on another server', N'Report', 2, 0, 1, 1, N'false', '2025-01-01T00:00:00', N'system'),
@@ -644,3 +644,36 @@ VALUES (6001, N'100', 1, 4001, N'Report', N'/tmp/eforms/drasavel/{company}/{serv
        (6003, N'100', 2, 4002, N'Report', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{serialnumber}/{transactionid}'),
        (6004, N'100', 2, 4003, N'Report', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{serialnumber}/{transactionid}'),
        (6005, N'100', 5, 4004, N'Report', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}');
+
+-- Uploaded files (issue 18; ids 7000-7999). The files of a transaction are put together from their chunks in the folder
+-- of its activity (TransactionManager.SaveChunks, MergeChunks: <folder>/Files/<file type>); Technical Sales has none.
+UPDATE dbo.MstActivityTypes
+SET DRASAVELPath = N'/tmp/eforms/files/{company}/{servicecenter}/{unitnumber}/{transactionid}'
+WHERE ActivityTypeId IN (4001, 4002, 4003, 4004);
+
+-- Where the photos, videos and documents of company 100 go in the DRASAVEL archive (MergeChunks when IDM is off).
+INSERT INTO dbo.MstDRASAVELDetails (DRASAVELDetailId, Company, ModuleId, ActivityTypeId, FileType, DRASAVELPath)
+VALUES (7001, N'100', 1, 4001, N'Image', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}/Image'),
+       (7002, N'100', 1, 4001, N'Video', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}/Video'),
+       (7003, N'100', 1, 4001, N'Document', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}/Document'),
+       (7004, N'100', 1, 3, N'Image', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}/Image'),
+       (7005, N'100', 1, 3, N'Video', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}/Video'),
+       (7006, N'100', 1, 3, N'Document', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}/Document'),
+       (7007, N'100', 2, 4002, N'Image', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{serialnumber}/{transactionid}/Image'),
+       (7008, N'100', 2, 4002, N'Video', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{serialnumber}/{transactionid}/Video'),
+       (7009, N'100', 2, 4002, N'Document', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{serialnumber}/{transactionid}/Document'),
+       (7010, N'100', 2, 4003, N'Image', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{serialnumber}/{transactionid}/Image'),
+       (7011, N'100', 2, 4003, N'Video', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{serialnumber}/{transactionid}/Video'),
+       (7012, N'100', 2, 4003, N'Document', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{serialnumber}/{transactionid}/Document'),
+       (7013, N'100', 5, 4004, N'Image', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}/Image'),
+       (7014, N'100', 5, 4004, N'Video', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}/Video'),
+       (7015, N'100', 5, 4004, N'Document', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}/Document');
+
+-- The texts of the page of a transaction's files (DocumentUtility/Index).
+INSERT INTO dbo.MstLocalization (ResourceKey, CultureCode, ResourceValue, IsForMobileWeb, CreatedOn, CreatedBy)
+VALUES (N'DocumentUtility', N'en-US', N'Files of a transaction', 0, '2025-01-01T00:00:00', N'system'),
+       (N'TransactionId', N'en-US', N'Transaction', 0, '2025-01-01T00:00:00', N'system'),
+       (N'UploadedFiles', N'en-US', N'Show the files', 0, '2025-01-01T00:00:00', N'system'),
+       (N'UploadFiles', N'en-US', N'Upload', 0, '2025-01-01T00:00:00', N'system'),
+       (N'FileName', N'en-US', N'File', 0, '2025-01-01T00:00:00', N'system'),
+       (N'Open', N'en-US', N'Open', 0, '2025-01-01T00:00:00', N'system');

@@ -296,7 +296,7 @@ namespace eForms.DocumentManagement
         }
 
         /// <summary>
-        /// The stored path is the folder plus a backslash plus fileName. fileName is also passed on
+        /// The stored path is the folder plus the path separator plus fileName. fileName is also passed on
         /// its own. The method returns true only after ExecuteScalar completes; any exception is
         /// rethrown, so false is never returned.
         /// </summary>
@@ -313,7 +313,7 @@ namespace eForms.DocumentManagement
                 List<DbParameter> mstFileParameters = new List<DbParameter>
                 {
                         dbHelper.GetParameter(DBParameterLocal.TransactionId, transactionId),
-                        dbHelper.GetParameter(DBParameterLocal.DRASAVELPath,drasavelFilePath+ "\\" + fileName),
+                        dbHelper.GetParameter(DBParameterLocal.DRASAVELPath,drasavelFilePath+ Path.DirectorySeparatorChar + fileName),
                         dbHelper.GetParameter(DBParameterLocal.FileName, fileName)
                 };
                 dbHelper.ExecuteScalar(DBPropertyLocal.UpdateDRASAVELFilePath, mstFileParameters);

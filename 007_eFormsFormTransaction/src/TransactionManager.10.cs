@@ -34,6 +34,8 @@ namespace eForms.FormTransaction
 
         public bool SaveChunkOnStaging(ChunkDetails chunkDetails, AppConfigManager configManager, IOptions<DefaultSetting> defaultSetting)
         {
+            // The response is the request itself, whose chunk text is replaced for the log: the chunk is kept first.
+            string receivedChunkData = chunkDetails.ChunkData;
             ChunkDetails response = chunkDetails;
             DirectoryFileManager directoryFileManager = new DirectoryFileManager();
             try
@@ -55,7 +57,7 @@ namespace eForms.FormTransaction
                 if (filepath != null)
                 {
                     uploadFilePath = filepath.Value;
-                    uploadFilePath = string.Format(Path.GetDirectoryName(uploadFilePath + "\\") + "\\");
+                    uploadFilePath = string.Format(Path.GetDirectoryName(uploadFilePath + Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
                 }
                 Dictionary<string, object> transactionData = new Dictionary<string, object>();
                 transactionData = GetTransactionDataByTrnId(chunkDetails.TransactionId, chunkDetails.tenantCode);
@@ -83,7 +85,7 @@ namespace eForms.FormTransaction
                 if (!string.IsNullOrEmpty(activityData.DRASAVELPath))
                 {
                     activateFilePath = activityData.DRASAVELPath;
-                    activateFilePath = string.Format(Path.GetDirectoryName(activateFilePath + "\\"));
+                    activateFilePath = Path.GetDirectoryName(activateFilePath + Path.DirectorySeparatorChar);
                 }
                 if (activateFilePath != null)
                 {
@@ -130,15 +132,15 @@ namespace eForms.FormTransaction
 
                 var isUploadCompleted = false;
                 var chunkData = string.Empty;
-                chunkData = chunkDetails.ChunkData;
-                directoryFileName = string.Concat(uploadFilePath, CommonManager.RemoveInvalidChar(Convert.ToString(chunkDetails.TransactionId)), "\\", CommonManager.RemoveInvalidChar(chunkDetails.FileName));
-                directoryFileName = string.Format(Path.GetDirectoryName(directoryFileName) + "\\" + Path.GetFileName(directoryFileName)).Replace("/", "\\");
+                chunkData = receivedChunkData;
+                directoryFileName = string.Concat(uploadFilePath, CommonManager.RemoveInvalidChar(Convert.ToString(chunkDetails.TransactionId)), Path.DirectorySeparatorChar, CommonManager.RemoveInvalidChar(chunkDetails.FileName));
+                directoryFileName = string.Format(Path.GetDirectoryName(directoryFileName) + Path.DirectorySeparatorChar + Path.GetFileName(directoryFileName)).Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
                 directoryFileManager._filePath = directoryFileName;
                 var fileCountBeforeSave = 0;
                 directoryFileManager.createDirectory();
                 fileCountBeforeSave = Directory.GetFiles(directoryFileName).Count();
-                var chunkpath = string.Concat(directoryFileName, "\\", GetChunkFileName(chunkDetails.ChunkName));
-                chunkpath = string.Format(Path.GetDirectoryName(chunkpath) + "\\" + Path.GetFileName(chunkpath)).Replace("/", "\\");
+                var chunkpath = string.Concat(directoryFileName, Path.DirectorySeparatorChar, GetChunkFileName(chunkDetails.ChunkName));
+                chunkpath = string.Format(Path.GetDirectoryName(chunkpath) + Path.DirectorySeparatorChar + Path.GetFileName(chunkpath)).Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
                 File.WriteAllText(chunkpath, chunkData);
                 var fileCountAfterSave = Directory.GetFiles(directoryFileName).Count();
                 if (fileCountBeforeSave <= fileCountAfterSave)
@@ -232,7 +234,7 @@ namespace eForms.FormTransaction
                     if (filepath != null)
                     {
                         uploadFilePath = filepath.Value;
-                        uploadFilePath = string.Format(Path.GetDirectoryName(uploadFilePath) + "\\").Replace("/", "\\");
+                        uploadFilePath = string.Format(Path.GetDirectoryName(uploadFilePath) + Path.DirectorySeparatorChar).Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
                     }
                     Dictionary<string, object> transactionData = new Dictionary<string, object>();
                     transactionData = GetTransactionDataByTrnId(chunkDetails.TransactionId, chunkDetails.tenantCode);
@@ -306,13 +308,13 @@ namespace eForms.FormTransaction
 
                     if (chunkDetails.fileId != 0 && isIDMComplete)
                     {
-                        string existingFileUploadedPath = activateFilePath + "\\Files\\" + fileType.FileType + "\\" + chunkDetails.FileName;
-                        directoryFileName = string.Format(Path.GetDirectoryName(existingFileUploadedPath) + "\\" + Path.GetFileName(existingFileUploadedPath)).Replace("/", "\\");
+                        string existingFileUploadedPath = activateFilePath + Path.DirectorySeparatorChar + "Files" + Path.DirectorySeparatorChar + fileType.FileType + Path.DirectorySeparatorChar + chunkDetails.FileName;
+                        directoryFileName = string.Format(Path.GetDirectoryName(existingFileUploadedPath) + Path.DirectorySeparatorChar + Path.GetFileName(existingFileUploadedPath)).Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
                         File.Delete(directoryFileName);
                     }
                     chunkData = chunkDetails.ChunkData;
-                    directoryFileName = string.Concat(uploadFilePath, CommonManager.RemoveInvalidChar(Convert.ToString(chunkDetails.TransactionId)), "\\", CommonManager.RemoveInvalidChar(chunkDetails.FileName));
-                    directoryFileName = string.Format(Path.GetDirectoryName(directoryFileName) + "\\" + Path.GetFileName(directoryFileName)).Replace("/", "\\");
+                    directoryFileName = string.Concat(uploadFilePath, CommonManager.RemoveInvalidChar(Convert.ToString(chunkDetails.TransactionId)), Path.DirectorySeparatorChar, CommonManager.RemoveInvalidChar(chunkDetails.FileName));
+                    directoryFileName = string.Format(Path.GetDirectoryName(directoryFileName) + Path.DirectorySeparatorChar + Path.GetFileName(directoryFileName)).Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
                     string password = new GeneratePassword().Decrypt(chunkLocationPassword.Value);
                     try
                     {
@@ -324,8 +326,8 @@ namespace eForms.FormTransaction
                             directoryFileManager._filePath = directoryFileName;
                             directoryFileManager.createDirectory();
                             fileCountBeforeSave = Directory.GetFiles(directoryFileName).Count();
-                            string chunkPath = string.Concat(directoryFileName, "\\", GetChunkFileName(chunkDetails.ChunkName));
-                            chunkPath = string.Format(Path.GetDirectoryName(chunkPath) + "\\" + Path.GetFileName(chunkPath));
+                            string chunkPath = string.Concat(directoryFileName, Path.DirectorySeparatorChar, GetChunkFileName(chunkDetails.ChunkName));
+                            chunkPath = string.Format(Path.GetDirectoryName(chunkPath) + Path.DirectorySeparatorChar + Path.GetFileName(chunkPath));
                             File.WriteAllText(chunkPath, chunkData);
                             fileCountAfterSave = Directory.GetFiles(directoryFileName).Count();
                         }

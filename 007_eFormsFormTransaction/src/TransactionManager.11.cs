@@ -135,14 +135,14 @@ namespace eForms.FormTransaction
                     if (extension.Trim().ToLower() == "pdf")
                         savePath = configManager.GetAppConfigByKey("TemplateLocalPDFLocation", chunkDetails.tenantCode, "", chunkDetails != null ? chunkDetails.ModuleId : 0).Value;
                     else
-                        savePath = drasavelBasePath + "\\Files\\" + FileType;
+                        savePath = drasavelBasePath + Path.DirectorySeparatorChar + "Files" + Path.DirectorySeparatorChar + FileType;
                     isNoHardCopyReport = true;
                 }
                 #endregion
 
                 #region else condidtion for general file upload
                 else
-                    savePath = drasavelBasePath + "\\Files\\" + FileType;
+                    savePath = drasavelBasePath + Path.DirectorySeparatorChar + "Files" + Path.DirectorySeparatorChar + FileType;
                 #endregion
 
                 #endregion
@@ -174,7 +174,7 @@ namespace eForms.FormTransaction
                             allFilesStream.AddRange(Convert.FromBase64String(File.ReadAllText(MergeOrder[i].FileName)).ToList());
                         }
                         directoryManager.deleteFile();
-                        directoryManager._filePath = savePath + "\\" + storedFileName;
+                        directoryManager._filePath = savePath + Path.DirectorySeparatorChar + storedFileName;
                         directoryManager._byteArray = allFilesStream.ToArray();
                         directoryManager.writeAllBytes();
 
@@ -221,8 +221,8 @@ namespace eForms.FormTransaction
                                 if (Convert.ToBoolean(uploadDocViaETools.Value))
                                 {
                                     string createdBy = Convert.ToString(templateInfo.createdBy == null ? "0" : templateInfo.createdBy);
-                                    fileSizeInMB = CommonManager.GetFileSizeinMB(savePath + "\\" + storedFileName);
-                                    FileTransaction = UpdateStagingFilePath(savePath + "\\" + storedFileName, "", chunkDetails, 0, 0, fileSizeInMB);
+                                    fileSizeInMB = CommonManager.GetFileSizeinMB(savePath + Path.DirectorySeparatorChar + storedFileName);
+                                    FileTransaction = UpdateStagingFilePath(savePath + Path.DirectorySeparatorChar + storedFileName, "", chunkDetails, 0, 0, fileSizeInMB);
                                     if (FileTransaction != null && FileTransaction.Count > 0)
                                     {
                                         mergeStatus.fileId = Convert.ToInt32(FileTransaction["FileId"]);
@@ -288,7 +288,7 @@ namespace eForms.FormTransaction
                             {
                                 // Without IDM, the PDF is staged with size 0 and filed into the
                                 // business folder configured for the "Report" type.
-                                FileTransaction = UpdateStagingFilePath(savePath + "\\" + storedFileName, "", chunkDetails, 0, 0, 0);
+                                FileTransaction = UpdateStagingFilePath(savePath + Path.DirectorySeparatorChar + storedFileName, "", chunkDetails, 0, 0, 0);
                                 if (FileTransaction != null && FileTransaction.Count > 0)
                                 {
                                     mergeStatus.fileId = Convert.ToInt32(FileTransaction["FileId"]);
@@ -354,7 +354,7 @@ namespace eForms.FormTransaction
                                     // Image.FromFile keeps the file open until Dispose below, so
                                     // the stored file cannot be replaced or deleted while the
                                     // thumbnail is being made.
-                                    thumbNailImage = System.Drawing.Image.FromFile(savePath + "\\" + storedFileName);
+                                    thumbNailImage = System.Drawing.Image.FromFile(savePath + Path.DirectorySeparatorChar + storedFileName);
                                     imageHeight = thumbNailImage.Height;
                                     imageWidth = thumbNailImage.Width;
                                 }
@@ -418,7 +418,7 @@ namespace eForms.FormTransaction
                                             img.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                                             sendByte = ms.ToArray();
                                         }
-                                        directoryManager._filePath = savePath + "\\thumb_" + storedFileName;
+                                        directoryManager._filePath = savePath + Path.DirectorySeparatorChar + "thumb_" + storedFileName;
                                         directoryManager._byteArray = sendByte;
                                         directoryManager.writeAllBytes();
                                         img.Dispose();
@@ -446,19 +446,19 @@ namespace eForms.FormTransaction
                     directoryManager._filePath = savePath;
                     directoryManager.createDirectory();
 
-                    fileSizeInMB = CommonManager.GetFileSizeinMB(savePath + "\\" + storedFileName);
+                    fileSizeInMB = CommonManager.GetFileSizeinMB(savePath + Path.DirectorySeparatorChar + storedFileName);
 
                     if (FileType.Trim().ToLower() == "image")
-                        FileTransaction = UpdateStagingFilePath(savePath + "\\" + storedFileName, savePath + "\\thumb_" + storedFileName, chunkDetails, imageHeight, imageWidth, fileSizeInMB);
+                        FileTransaction = UpdateStagingFilePath(savePath + Path.DirectorySeparatorChar + storedFileName, savePath + Path.DirectorySeparatorChar + "thumb_" + storedFileName, chunkDetails, imageHeight, imageWidth, fileSizeInMB);
                     else
-                        FileTransaction = UpdateStagingFilePath(savePath + "\\" + storedFileName, "", chunkDetails, 0, 0, fileSizeInMB);
+                        FileTransaction = UpdateStagingFilePath(savePath + Path.DirectorySeparatorChar + storedFileName, "", chunkDetails, 0, 0, fileSizeInMB);
 
                     if (FileTransaction != null && FileTransaction.Count > 0)
                     {
                         string signatureDetails = defaultSetting.Value.ServiceUrl;
-                        // The stored path is appended to the public link as is, with backslashes
-                        // and no URL encoding.
-                        mergeStatus.FileLink = signatureDetails + "api/FormTransaction/GetPublicLink?filePath=" + savePath + "\\" + storedFileName;
+                        // The stored path is appended to the public link as is, with no URL
+                        // encoding.
+                        mergeStatus.FileLink = signatureDetails + "/api/FormTransaction/GetPublicLink?filePath=" + savePath + Path.DirectorySeparatorChar + storedFileName;
                         mergeStatus.fileId = Convert.ToInt32(FileTransaction["FileId"]);
                         invalidFileExtFileId = mergeStatus.fileId;
                     }
@@ -485,7 +485,7 @@ namespace eForms.FormTransaction
                     DBHelper dbHelper = new DBHelper(tenantData);
                     // The signature row stores the full saved path and the question and answer ids
                     // from the chunk, so it can be matched back to the form field.
-                    picMgr.SaveSignatureInfoInDB(chunkDetails.TransactionId, Convert.ToInt32(dictInfo["Company"]), FilesType.SignatureType, FilesType.SignerName, savePath + "\\" + storedFileName, Convert.ToDateTime(FilesType.CapturedDate), userid, dbHelper, chunkDetails.QuestionId, chunkDetails.AnswerId);
+                    picMgr.SaveSignatureInfoInDB(chunkDetails.TransactionId, Convert.ToInt32(dictInfo["Company"]), FilesType.SignatureType, FilesType.SignerName, savePath + Path.DirectorySeparatorChar + storedFileName, Convert.ToDateTime(FilesType.CapturedDate), userid, dbHelper, chunkDetails.QuestionId, chunkDetails.AnswerId);
                 }
                 #endregion
 
@@ -500,7 +500,7 @@ namespace eForms.FormTransaction
                         // current file's folder. Any full path containing "thumb_" is skipped. For
                         // example, a.jpg, thumb_a.jpg and b.pdf give 2, which is then compared
                         // with TotalFileCount.
-                        string[] directories = Directory.GetDirectories(drasavelBasePath + "\\Files\\");
+                        string[] directories = Directory.GetDirectories(drasavelBasePath + Path.DirectorySeparatorChar + "Files" + Path.DirectorySeparatorChar);
 
                         foreach (string dir in directories)
                         {
@@ -641,7 +641,7 @@ namespace eForms.FormTransaction
                         reportInfo.SerialNo = SerialNo;
                         reportInfo.tenantCode = chunkDetails.tenantCode;
                         reportInfo.ServiceCenter = ServiceCenterCode;
-                        reportHTMLInfo = GenerateReport(reportInfo, chunkDetails.tenantCode, drasavelBasePath + "\\Files\\",
+                        reportHTMLInfo = GenerateReport(reportInfo, chunkDetails.tenantCode, drasavelBasePath + Path.DirectorySeparatorChar + "Files" + Path.DirectorySeparatorChar,
                         configManager, chunkDetails, defaultSetting, false);
                         UpdateReportGeneratedFlag(TransactionId, 1, chunkDetails.tenantCode);
                         AfterReportGenerationProcess(chunkDetails.TransactionId, reportInfo, chunkDetails, configManager,

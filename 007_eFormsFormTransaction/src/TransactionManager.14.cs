@@ -465,8 +465,7 @@ namespace eForms.FormTransaction
 
                     TemplateInfo templateInfoNew = new TemplateInfo();
 
-                    // No currentUser or tenantCode entry is added here, unlike the multi-request
-                    // version.
+                    // No currentUser entry is added here, unlike the multi-request version.
                     Dictionary<string, string> parameters = new Dictionary<string, string>();
                     parameters.Add("templateId", Convert.ToString(item.TemplateId));
                     parameters.Add("activityId", Convert.ToString(item.ActivityId));
@@ -481,6 +480,7 @@ namespace eForms.FormTransaction
                     parameters.Add("IsUserMeterAuthorized", "True");
                     parameters.Add("EquipmentType", searchTemplate.EquipmentType);
                     parameters.Add("ServiceCenter", searchTemplate.serviceCenter);
+                    parameters.Add("tenantCode", tenantCode);
                     // A null result or a templateId of 0 or less means the template is skipped and
                     // no activity entry is made for it.
                     templateInfoNew = GetTemplate(parameters, tenantCode, true);

@@ -199,13 +199,13 @@ namespace eForms.FormTransaction
                     {
                         if (string.IsNullOrEmpty(item.thumbnailUrl))
                         {
-                            var fileName = item.fileurl.Split('\\').Last();
+                            var fileName = item.fileurl.Split(Path.DirectorySeparatorChar).Last();
                             var tFileName = "thumb_" + fileName;
                             var dirPath = item.fileurl;
-                            var index = dirPath.LastIndexOf("\\");
+                            var index = dirPath.LastIndexOf(Path.DirectorySeparatorChar);
                             if (index > 0)
                                 dirPath = dirPath.Substring(0, index);
-                            item.thumbnailUrl = dirPath+"\\"+ tFileName;
+                            item.thumbnailUrl = dirPath+Path.DirectorySeparatorChar+ tFileName;
                             // Everything before the first dot is kept, so "a.b.jpg" gives "a".
                             item.filenameWOExt = item.filename.Split('.')[0];
                         }
@@ -296,7 +296,7 @@ namespace eForms.FormTransaction
                     }
                     if (IDMEnabled && IDMStatus || isFileExists)
                     {
-                        File.Delete(string.Format(Path.Combine(Path.GetDirectoryName(fileInfo.StagingFilePath), Path.GetFileName(fileInfo.StagingFilePath)), "").Replace("/", "\\"));
+                        File.Delete(string.Format(Path.Combine(Path.GetDirectoryName(fileInfo.StagingFilePath), Path.GetFileName(fileInfo.StagingFilePath)), "").Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar));
                     }
                     DBHelper objHelper = new DBHelper(tenantData, DBHelper.DatabaseType.SqlServer);
                     // The parameters pair the transaction and file with the deleting user and
@@ -378,7 +378,7 @@ namespace eForms.FormTransaction
                         File.Delete(fileInfo.StagingFilePath);
                         // The same staging path is deleted again with forward slashes turned into
                         // backslashes.
-                        File.Delete(string.Format(Path.Combine(Path.GetDirectoryName(fileInfo.StagingFilePath), Path.GetFileName(fileInfo.StagingFilePath)), "").Replace("/", "\\"));
+                        File.Delete(string.Format(Path.Combine(Path.GetDirectoryName(fileInfo.StagingFilePath), Path.GetFileName(fileInfo.StagingFilePath)), "").Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar));
                     }
                     DBHelper objHelper = new DBHelper(tenantData, DBHelper.DatabaseType.SqlServer);
                     List<DbParameter> objParams = new List<DbParameter>()

@@ -96,17 +96,17 @@ namespace eForms.FormTransaction
                         string thumbnailFileName = x.fileurl;
                         // Paths are split on backslash only. For "C:\docs\a.pdf" the last segment
                         // is "a.pdf" and the thumbnail becomes "C:\docs\thumb_a.pdf".
-                        string tempext = x.fileurl.Split(@"\").Last();
+                        string tempext = x.fileurl.Split(Path.DirectorySeparatorChar).Last();
                         string thumbnailFilePath = "thumb_" + tempext;
                         // When the URL has no backslash, or starts with one, pos is not above zero
                         // and the whole URL is kept as the folder. "a.pdf" then becomes
                         // "a.pdf\thumb_a.pdf".
-                        var pos = thumbnailFileName.LastIndexOf(@"\");
+                        var pos = thumbnailFileName.LastIndexOf(Path.DirectorySeparatorChar);
                         if (pos > 0)
                         {
                             thumbnailFileName = thumbnailFileName.Substring(0, pos);
                         }
-                        x.thumbnailUrl = thumbnailFileName + @"\" + thumbnailFilePath;
+                        x.thumbnailUrl = thumbnailFileName + Path.DirectorySeparatorChar + thumbnailFilePath;
                         // Only the text before the first dot is kept, so "scan.v2.pdf" gives
                         // "scan", not "scan.v2".
                         x.filenameWOExt = x.filename.Split('.').First();

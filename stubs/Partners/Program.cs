@@ -1,5 +1,5 @@
 // Stands in for the outside services eForms calls: one HTTP port (a path prefix per service) and one SMTP port.
-// dotnet run --project stubs/Partners [-- --urls http://127.0.0.1:5090 --smtp-port 25 --mail <folder>]
+// dotnet run --project stubs/Partners [-- --urls http://127.0.0.1:5090 --smtp-port 25 --mail <folder> --ejob <connection string>]
 using System.Reflection;
 using eForms.Stubs.Partners;
 
@@ -16,6 +16,9 @@ int smtpPort = int.Parse(builder.Configuration["smtp-port"] ?? "25");
 
 builder.Services.AddSingleton(new MailStore(mailFolder));
 builder.Services.AddHostedService(sp => new SmtpSink(sp.GetRequiredService<MailStore>(), smtpPort, sp.GetRequiredService<ILogger<SmtpSink>>()));
+// The eServiceJob document job reads its queue in the eServiceJob database of the SQL Server stand-in.
+builder.Services.AddHostedService(sp => new EServiceJob(builder.Configuration["ejob"] ?? "Server=127.0.0.1,14330;Database=eServiceJob;User Id=sa;Password=sa;Encrypt=False;",
+    sp.GetRequiredService<ILogger<EServiceJob>>()));
 // The callers read replies with Newtonsoft.Json, and the licence reply is read through `dynamic`, which is
 // case-sensitive: keep the property names as written.
 builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
@@ -26,7 +29,8 @@ app.MapGet("/", () => Results.Text(
     $"SMTP sink on 127.0.0.1:{smtpPort}, mails in {mailFolder}: GET /mail, GET /mail/{{name}}\n" +
     "/lms/ licence server (always refuses)\n/ehappiness/ exception audit\n/einspection/ eInspectionPlus\n" +
     "/eservicetech/ and /elogistics/ report data\n/tinyurl/?url= URL shortener, /s/{code} short links\n/bde/ BDE integrator (XML)\n/idm/ IDM document server\n" +
-    $"/c4ws/services/ESTGetTasksSignOffList/ ERP task sign-off (SOAP), also on port {ErpSignOff.Port}\n"));
+    $"/c4ws/services/ESTGetTasksSignOffList/ ERP task sign-off (SOAP), also on port {ErpSignOff.Port}\n" +
+    "eServiceJob: copies the files queued for the DRASAVEL archive into it\n"));
 MailStore.Map(app);
 Partners.Map(app);
 EInspectionPlus.Map(app);

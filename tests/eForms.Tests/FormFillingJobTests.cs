@@ -27,7 +27,7 @@ public class FormFillingJobTests(WebApiFixture api)
     const string SignatureImage = "iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAC0lEQVR4nGNgQAYAAA4AAamRc7EAAAAASUVORK5CYII=";
     string token;
 
-    async Task<JToken> Post(string path, object body)
+    internal async Task<JToken> Post(string path, object body)
     {
         token ??= await api.SignInAsAdminAsync();
         var response = await api.PostAsync("api/" + path, body, token);
@@ -43,7 +43,7 @@ public class FormFillingJobTests(WebApiFixture api)
     }
 
     /// <summary>The call fails: the error answer, or, in process without the eHappiness audit to answer, the exception.</summary>
-    async Task AssertFailsAsync(string path, object body, bool signedIn = true)
+    internal async Task AssertFailsAsync(string path, object body, bool signedIn = true)
     {
         HttpStatusCode status;
         try
@@ -59,9 +59,9 @@ public class FormFillingJobTests(WebApiFixture api)
 
     static string Unique(string name) => name + " " + Guid.NewGuid().ToString("N")[..8];
 
-    Task<FormDesignJobTests.Form> BuildFormAsync(string name) => new FormDesignJobTests(api).BuildFormAsync(Unique(name));
+    internal Task<FormDesignJobTests.Form> BuildFormAsync(string name) => new FormDesignJobTests(api).BuildFormAsync(Unique(name));
 
-    void Sql(string text, params (string Name, object Value)[] parameters)
+    internal void Sql(string text, params (string Name, object Value)[] parameters)
     {
         using var connection = new SqlConnection(api.ConnectionString("eForms"));
         using var command = new SqlCommand(text, connection);
@@ -70,7 +70,7 @@ public class FormFillingJobTests(WebApiFixture api)
         command.ExecuteNonQuery();
     }
 
-    void Setting(string key, string value) =>
+    internal void Setting(string key, string value) =>
         Sql("UPDATE dbo.MstApplicationConfiguration SET Value = @Value WHERE [Key] = @Key", ("@Value", value), ("@Key", key));
 
     /// <summary>The eInspectionPlus and BDE integrator stand-ins of stubs/Partners on a free port, named by the tenant's settings.</summary>
@@ -118,7 +118,7 @@ public class FormFillingJobTests(WebApiFixture api)
         return saved.ToDictionary(q => (string)q["questionText"], q => (int)q["questionId"]);
     }
 
-    Task<JToken> OpenAsync(int templateId, string unitNo, int moduleId = 1) => Post("FormTransaction/GetTemplate", new Dictionary<string, string>
+    internal Task<JToken> OpenAsync(int templateId, string unitNo, int moduleId = 1) => Post("FormTransaction/GetTemplate", new Dictionary<string, string>
     {
         ["templateId"] = templateId.ToString(), ["tenantCode"] = Tenant, ["currentUser"] = "admin", ["company"] = "100", ["moduleId"] = moduleId.ToString(),
         ["unitNo"] = unitNo, ["ServiceCenter"] = "WH1",
@@ -143,7 +143,7 @@ public class FormFillingJobTests(WebApiFixture api)
 
     /// <summary>Answers a question as the web client does: the chosen option's id and text, or the text typed in (under
     /// the id of the question's one answer when key is null).</summary>
-    static void Answer(JToken template, int questionId, string key, string value)
+    internal static void Answer(JToken template, int questionId, string key, string value)
     {
         var question = template.SelectTokens("$..questionInfo[*]").Concat(template.SelectTokens("$..dependantQuestion[*]")).First(q => (int)q["questionId"] == questionId);
         question["selectedOption"] = new JArray(new JObject { ["key"] = key ?? (string)question["options"][0]["answerId"], ["value"] = value });

@@ -808,6 +808,8 @@ namespace eForms.WebAPI.Controllers
         public bool SaveChunkOnStaging([FromBody] ChunkDetails chunkDetails)
         {
             bool result = false;
+            // The chunk text of the request is replaced for the log: it is kept and handed on.
+            string receivedChunkData = chunkDetails.ChunkData;
             ChunkDetails chunk = chunkDetails;
             chunk.ChunkData = "Chunk data received";
             try
@@ -819,6 +821,7 @@ namespace eForms.WebAPI.Controllers
                     NLogger.AddLogDetails((chunkDetails != null ? chunkDetails.ModuleId : 0), chunkDetails.tenantCode, (chunkDetails.currentUser != null ? chunkDetails.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
                 }
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
+                chunkDetails.ChunkData = receivedChunkData;
                 result = _objTransactionManager.SaveChunkOnStaging(chunkDetails, _appConfigManager, _config);
 
                 if (isValid)

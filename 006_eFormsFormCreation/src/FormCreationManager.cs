@@ -2353,7 +2353,7 @@ namespace eForms.FormCreation
                     {                        
                         dbhelper.GetParameter(DBParameterLocal.SOActivity, commaseporatedSO)
                     };                    
-                    // The second lookup goes to the master database, not the tenant database,
+                    // The second lookup goes to the eInspectionPlus database, not the tenant database,
                     // through the same tenant data.
                     dbhelper = new DBHelper(tenantData, DBHelper.DatabaseType.eInspectionPlus);
                     DataTable dt = dbhelper.GetDataSet(DBPropertyLocal.getSOConfigDetail, param, 

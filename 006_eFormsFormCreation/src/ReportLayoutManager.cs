@@ -230,8 +230,8 @@ namespace eForms.FormCreation
                         }
                         // Every centre in the list receives the same banner bytes.
                         File.WriteAllBytes(jpgPath, rBC.Banner);
-                        // The stored path keeps forward slashes and so differs in form from the
-                        // backslash path that was actually written.
+                        // The stored path keeps forward slashes, while the path that was actually
+                        // written uses the platform's separator.
                         rBC.BannerPath = filePath + "/" + Convert.ToString(c.ServiceCenter) + ".jpg";
                         
                         // Client parameters initialization

@@ -377,7 +377,7 @@ namespace eForms.FormTransaction
                     {
                         File.Delete(fileInfo.StagingFilePath);
                         // The same staging path is deleted again with forward slashes turned into
-                        // backslashes.
+                        // the platform's separator.
                         File.Delete(string.Format(Path.Combine(Path.GetDirectoryName(fileInfo.StagingFilePath), Path.GetFileName(fileInfo.StagingFilePath)), "").Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar));
                     }
                     DBHelper objHelper = new DBHelper(tenantData, DBHelper.DatabaseType.SqlServer);

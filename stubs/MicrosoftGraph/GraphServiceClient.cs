@@ -26,7 +26,7 @@ namespace Microsoft.Graph
             this.scopes = scopes != null && scopes.Any() ? scopes.ToArray() : new[] { "https://graph.microsoft.com/.default" };
         }
 
-        public string BaseUrl { get; set; } = "https://graph.microsoft.com/v1.0";
+        private const string BaseUrl = "https://graph.microsoft.com/v1.0";
 
         public UsersRequestBuilder Users => new UsersRequestBuilder(this, "users");
 
@@ -35,7 +35,7 @@ namespace Microsoft.Graph
         internal async Task<JsonDocument> SendAsync(HttpMethod method, string path, object body)
         {
             AccessToken token = await tokenCredential.GetTokenAsync(new TokenRequestContext(scopes), CancellationToken.None).ConfigureAwait(false);
-            using var request = new HttpRequestMessage(method, BaseUrl.TrimEnd('/') + "/" + path);
+            using var request = new HttpRequestMessage(method, BaseUrl + "/" + path);
             request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token.Token);
             if (body != null)
             {

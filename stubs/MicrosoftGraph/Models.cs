@@ -31,8 +31,6 @@ namespace Microsoft.Graph
     [JsonConverter(typeof(JsonStringEnumConverter))]
     public enum BodyType
     {
-        [JsonStringEnumMemberName("text")]
-        Text,
         [JsonStringEnumMemberName("html")]
         Html
     }
@@ -50,10 +48,6 @@ namespace Microsoft.Graph
     {
         [JsonPropertyName("address")]
         public string Address { get; set; }
-
-        [JsonPropertyName("name")]
-        [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
-        public string Name { get; set; }
     }
 
     public class Recipient

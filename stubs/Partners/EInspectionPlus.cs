@@ -11,11 +11,9 @@ public static class EInspectionPlus
     private static readonly (string ClientId, string ClientSecretKey, string TenantCode, string UserName)[] Clients =
     {
         ("eforms-demo", "eforms-demo-secret", "DEMO", "eforms.integration"),
-        ("eforms-other", "eforms-other-secret", "OTHER", "other.integration"),
     };
 
     private static readonly ConcurrentDictionary<string, string> Tokens = new();
-    private static readonly List<JsonObject> Notifications = new();
 
     /// <summary>Units with their configuration, by eInspectionPlus tenant; FL-1002 is out on rental contract RC-5001.</summary>
     private static readonly (string TenantCode, EquipmentConfiguration Unit)[] Units =
@@ -81,7 +79,7 @@ public static class EInspectionPlus
             return Results.Json(new { UserName = client.UserName, TenantCode = client.TenantCode, JwtToken = token });
         });
 
-        // Notification/SendNotifications (TransactionManager.SendNotificationToInspection): keeps the report URLs
+        // Notification/SendNotifications (TransactionManager.SendNotificationToInspection): takes the report URLs
         // of a transaction; the reply "Success" is what the caller counts as sent.
         api.MapPost("/Notification/SendNotifications", (HttpRequest request, JsonObject notification) =>
         {
@@ -90,11 +88,8 @@ public static class EInspectionPlus
             {
                 return Results.Json("No report URLs were sent.");
             }
-            notification["ReceivedOn"] = DateTime.UtcNow;
-            lock (Notifications) Notifications.Add(notification);
             return Results.Json("Success");
         });
-        api.MapGet("/Notification/SendNotifications", () => { lock (Notifications) return Notifications.ToList(); });
 
         // Equipment/getEquipmentConfigurationByUnit (TransactionManager.GetUnitConfigurationDetails): the unit's
         // configuration, and its rental contract when it is out on rental; an unknown unit gives an empty list.

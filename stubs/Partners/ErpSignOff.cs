@@ -1,7 +1,6 @@
 // Stands in for the ERP's task sign-off SOAP service (c4ws ESTGetTasksSignOffList) that TransactionManager.GetSignOffDetails
 // calls through the TaskSignOffWS client, at the address written in that code (erp-host.example:8312; the machine's hosts
 // file points that name at 127.0.0.1): SOAP 1.1, the company in the Activation header, one order segment per request.
-using System.Collections.Concurrent;
 using System.Globalization;
 using System.Xml.Linq;
 
@@ -52,12 +51,10 @@ public static class ErpSignOff
             new[] { ("WASTE", "Waste oil disposal", 1m) }),
     };
 
-    static readonly ConcurrentQueue<object> Requests = new();
-
     public static void Map(WebApplication app)
     {
         // The client's address ends in "/PLUTO?wsdl" (the ERP environment); the query is ignored.
-        app.MapPost("/c4ws/services/ESTGetTasksSignOffList/{environment}", async (HttpRequest request, string environment) =>
+        app.MapPost("/c4ws/services/ESTGetTasksSignOffList/{environment}", async (HttpRequest request) =>
         {
             XDocument envelope;
             try
@@ -75,8 +72,6 @@ public static class ErpSignOff
                 return Fault("soap:Client", "GetTasksSignOffList/DataArea/ESTGetTasksSignOffList is missing.");
             }
             string orderNumber = query.Element(Ns + "orderNumber")?.Value, segmentNo = query.Element(Ns + "segmentNo")?.Value;
-            Requests.Enqueue(new { Environment = environment, Company = company, OrderNumber = orderNumber, SegmentNo = segmentNo,
-                EmployeeNo = query.Element(Ns + "employeeNo")?.Value, Language = query.Element(Ns + "estLang")?.Value, ReceivedOn = DateTime.UtcNow });
             var segment = Segments.FirstOrDefault(s => s.Company.ToString() == company && s.OrderNumber == orderNumber && s.SegmentNo == segmentNo);
             if (segment == null)
             {
@@ -84,7 +79,6 @@ public static class ErpSignOff
             }
             return Envelope(new XElement(Ns + "GetTasksSignOffListResponse", new XElement(Ns + "DataArea", SignOffList(segment))));
         });
-        app.MapGet("/c4ws/services/ESTGetTasksSignOffList", () => Requests.ToList());
     }
 
     static XElement SignOffList(Segment s)

@@ -71,11 +71,6 @@ public static class Idm
             }
         });
 
-        api.MapGet("/items/{pid}", (string pid, HttpRequest request) =>
-        {
-            lock (Documents) return Documents.TryGetValue(pid, out Document document) ? Results.Json(new { item = ToItem(document, request) }) : Results.NotFound($"No document {pid}.");
-        });
-
         api.MapGet("/items/{pid}/resource", (string pid) =>
         {
             Document document;

@@ -7,7 +7,6 @@ public static class Partners
 {
     private static readonly List<JsonObject> LicenceChecks = new();
     private static readonly List<JsonObject> Audits = new();
-    private static readonly Dictionary<string, List<JsonObject>> ReportData = new() { ["eServiceTech"] = new(), ["eLogistics"] = new() };
     private static readonly Dictionary<string, string> LongUrls = new();
     private static readonly Dictionary<string, string> ShortCodes = new();
 
@@ -64,21 +63,17 @@ public static class Partners
 
         // eServiceTech and eLogistics (TransactionManager.SendPushNotificationIDMFileUploadStatus posts EmpNo,
         // Company, ServiceOrder, SegmentNo, TransactionId, TemplateName, ActivityName and ReportURL to
-        // {base}GetEFromsReportData). Each keeps what it receives.
+        // {base}GetEFromsReportData).
         foreach (var (prefix, service) in new[] { ("/eservicetech", "eServiceTech"), ("/elogistics", "eLogistics") })
         {
-            var received = ReportData[service];
             app.MapPost(prefix + "/GetEFromsReportData", (JsonObject report) =>
             {
                 if (report["TransactionId"] == null || report["ReportURL"] is not JsonArray urls)
                 {
                     return Results.BadRequest($"{service}: TransactionId and ReportURL are required.");
                 }
-                report["ReceivedOn"] = DateTime.UtcNow;
-                lock (received) received.Add(report);
                 return Results.Json($"{service} received {urls.Count} report URL(s) for transaction {report["TransactionId"]}, service order {report["ServiceOrder"]} segment {report["SegmentNo"]}.");
             });
-            app.MapGet(prefix + "/GetEFromsReportData", () => { lock (received) return received.ToList(); });
         }
 
         // TinyUrl (TransactionManager.ShrinkURL does GET {TinyUrl}{long url}, with the long URL not encoded, and

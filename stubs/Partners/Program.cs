@@ -24,13 +24,6 @@ builder.Services.AddHostedService(sp => new EServiceJob(builder.Configuration["e
 builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
 
 var app = builder.Build();
-app.MapGet("/", () => Results.Text(
-    "eForms outside services stand-in\n" +
-    $"SMTP sink on 127.0.0.1:{smtpPort}, mails in {mailFolder}: GET /mail, GET /mail/{{name}}\n" +
-    "/lms/ licence server (always refuses)\n/ehappiness/ exception audit\n/einspection/ eInspectionPlus\n" +
-    "/eservicetech/ and /elogistics/ report data\n/tinyurl/?url= URL shortener, /s/{code} short links\n/bde/ BDE integrator (XML)\n/idm/ IDM document server\n" +
-    $"/c4ws/services/ESTGetTasksSignOffList/ ERP task sign-off (SOAP), also on port {ErpSignOff.Port}\n" +
-    "eServiceJob: copies the files queued for the DRASAVEL archive into it\n"));
 MailStore.Map(app);
 Partners.Map(app);
 EInspectionPlus.Map(app);

@@ -92,8 +92,8 @@ public class MailStore
 }
 
 /// <summary>
-/// A plain SMTP server on 127.0.0.1: EHLO/HELO, AUTH LOGIN/PLAIN (any credentials), MAIL FROM, RCPT TO, DATA,
-/// RSET, NOOP, QUIT. No TLS: STARTTLS is not offered.
+/// A plain SMTP server on 127.0.0.1 with what SmtpClient sends: EHLO, AUTH LOGIN (any credentials), MAIL FROM,
+/// RCPT TO, DATA, QUIT. No TLS: STARTTLS is not offered.
 /// </summary>
 public class SmtpSink : BackgroundService
 {
@@ -153,17 +153,13 @@ public class SmtpSink : BackgroundService
                             greeted = true; from = null; recipients.Clear();
                             await writer.WriteLineAsync("250-127.0.0.1 Hello " + arg);
                             await writer.WriteLineAsync("250-8BITMIME");
-                            await writer.WriteLineAsync("250 AUTH LOGIN PLAIN");
-                            break;
-                        case "HELO":
-                            greeted = true; from = null; recipients.Clear();
-                            await writer.WriteLineAsync("250 127.0.0.1 Hello " + arg);
+                            await writer.WriteLineAsync("250 AUTH LOGIN");
                             break;
                         case "AUTH":
                             await AuthenticateAsync(arg, reader, writer, token);
                             break;
                         case "MAIL":
-                            if (!greeted) { await writer.WriteLineAsync("503 5.5.1 Send EHLO or HELO first"); break; }
+                            if (!greeted) { await writer.WriteLineAsync("503 5.5.1 Send EHLO first"); break; }
                             if (!arg.StartsWith("FROM:", StringComparison.OrdinalIgnoreCase)) { await writer.WriteLineAsync("501 5.5.4 Syntax: MAIL FROM:<address>"); break; }
                             from = Address(arg[5..]); recipients.Clear();
                             await writer.WriteLineAsync("250 2.1.0 Ok");
@@ -188,13 +184,6 @@ public class SmtpSink : BackgroundService
                             await writer.WriteLineAsync("250 2.0.0 Ok: queued as " + name);
                             from = null; recipients.Clear();
                             break;
-                        case "RSET":
-                            from = null; recipients.Clear();
-                            await writer.WriteLineAsync("250 2.0.0 Ok");
-                            break;
-                        case "NOOP":
-                            await writer.WriteLineAsync("250 2.0.0 Ok");
-                            break;
                         case "QUIT":
                             await writer.WriteLineAsync("221 2.0.0 Bye");
                             return;
@@ -211,35 +200,18 @@ public class SmtpSink : BackgroundService
         }
     }
 
-    /// <summary>AUTH LOGIN and AUTH PLAIN, with or without the initial response; any user name and password are accepted.</summary>
+    /// <summary>AUTH LOGIN with the user name as its initial response, as SmtpClient sends it; any user name and password are accepted.</summary>
     private static async Task AuthenticateAsync(string arg, StreamReader reader, StreamWriter writer, CancellationToken token)
     {
         string[] parts = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-        string mechanism = parts.Length > 0 ? parts[0].ToUpperInvariant() : "";
-        if (mechanism == "LOGIN")
-        {
-            if (parts.Length < 2)
-            {
-                await writer.WriteLineAsync("334 VXNlcm5hbWU6");
-                if (await reader.ReadLineAsync(token) == null) return;
-            }
-            await writer.WriteLineAsync("334 UGFzc3dvcmQ6");
-            if (await reader.ReadLineAsync(token) == null) return;
-            await writer.WriteLineAsync("235 2.7.0 Authentication successful");
-        }
-        else if (mechanism == "PLAIN")
-        {
-            if (parts.Length < 2)
-            {
-                await writer.WriteLineAsync("334 ");
-                if (await reader.ReadLineAsync(token) == null) return;
-            }
-            await writer.WriteLineAsync("235 2.7.0 Authentication successful");
-        }
-        else
+        if (parts.Length < 2 || !parts[0].Equals("LOGIN", StringComparison.OrdinalIgnoreCase))
         {
             await writer.WriteLineAsync("504 5.5.4 Unrecognized authentication type");
+            return;
         }
+        await writer.WriteLineAsync("334 UGFzc3dvcmQ6");
+        if (await reader.ReadLineAsync(token) == null) return;
+        await writer.WriteLineAsync("235 2.7.0 Authentication successful");
     }
 
     /// <summary>The address inside &lt;...&gt; of a MAIL FROM or RCPT TO argument, without parameters such as BODY=8BITMIME.</summary>

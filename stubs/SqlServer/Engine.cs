@@ -141,7 +141,6 @@ sealed class Engine : IDisposable
     readonly SqlServerStandIn server;
     readonly SqliteConnection conn;
     readonly sqlite3 db;
-    int returnStatus;
 
     public Engine(SqlServerStandIn server, string path)
     {
@@ -160,21 +159,20 @@ sealed class Engine : IDisposable
 
     static Dictionary<string, object> NewVars() => new(StringComparer.OrdinalIgnoreCase);
 
-    /// <summary>Runs a batch; false when a RETURN ended it.</summary>
-    public bool Execute(string sql, Dictionary<string, object> vars, ISink sink)
+    /// <summary>Runs a batch.</summary>
+    public void Execute(string sql, Dictionary<string, object> vars, ISink sink)
     {
         var lits = new List<string>();
         if (Environment.GetEnvironmentVariable("SQLSTUB_TRACE") == "1") Console.Error.WriteLine("[sql stand-in] " + sql);
         foreach (string st in TSql.SplitTop(TSql.Mask(sql, lits), ';'))
-            if (!Statement(st, lits, vars ?? NewVars(), sink)) return false;
-        return true;
+            Statement(st, lits, vars ?? NewVars(), sink);
     }
 
-    /// <summary>Runs one masked statement; false when it is a RETURN.</summary>
-    public bool Statement(string st, List<string> lits, Dictionary<string, object> vars, ISink sink)
+    /// <summary>Runs one masked statement.</summary>
+    public void Statement(string st, List<string> lits, Dictionary<string, object> vars, ISink sink)
     {
         st = Regex.Replace(st, @"^\s*SET\s+NOCOUNT\s+(ON|OFF)\b", "", I).Trim();
-        if (st.Length == 0) return true;
+        if (st.Length == 0) return;
         foreach (var (name, value) in vars)
             if (value is TvpTable t) st = Regex.Replace(st, Regex.Escape(name) + @"(?![\w@#$])", t.Table, RegexOptions.IgnoreCase);
         string kw = Regex.Match(st, @"^\w+").Value.ToUpperInvariant();
@@ -184,7 +182,7 @@ sealed class Engine : IDisposable
             case "SET":
                 // SET @x = ...; the SET options (NOCOUNT, IMPLICIT_TRANSACTIONS, IDENTITY_INSERT, ...) have nothing to do here.
                 if ((m = Regex.Match(st, @"^SET\s+(@[\w@#$]+)\s*=\s*(.*)$", I)).Success) vars[m.Groups[1].Value] = Scalar(TSql.Unmask(m.Groups[2].Value, lits), vars);
-                return true;
+                return;
             case "DECLARE":
                 foreach (string d in TSql.SplitTop(st[7..], ','))
                 {
@@ -192,19 +190,14 @@ sealed class Engine : IDisposable
                     if (!m.Success) throw new SqlError("Incorrect syntax near DECLARE.", 102);
                     vars[m.Groups[1].Value] = m.Groups[3].Success ? Scalar(TSql.Unmask(m.Groups[3].Value, lits), vars) : null;
                 }
-                return true;
-            case "RETURN":
-                returnStatus = st.Length > 6 ? (int)Convert.ToInt64(Scalar(TSql.Unmask(st[6..], lits), vars) ?? 0L) : 0;
-                return false;
-            case "GO" or "USE" or "PRINT":
-                return true;
+                return;
             case "CREATE" when Regex.IsMatch(st, @"^CREATE\s+TYPE\b", I):
-                return true;
+                return;
             case "CREATE" when Regex.IsMatch(st, @"^CREATE\s+TABLE\b", I):
                 Exec(TSql.Unmask(TSql.CreateTable(st), lits), vars);
                 server.LoadColumns(this);
                 sink?.Done(0, 0, false);
-                return true;
+                return;
             case "MERGE":
                 var inserts = TSql.Merge(Regex.Replace(st, @"\bdbo\s*\.\s*", "", I), lits);
                 if (inserts == null) break;
@@ -212,42 +205,18 @@ sealed class Engine : IDisposable
                 var merged = all[0];
                 foreach (var o in all.Skip(1)) { merged.Rows.AddRange(o.Rows); merged.Changes += o.Changes; }
                 Emit(merged, Hints(st, lits), sink, TdsOut.CmdInsert);
-                return true;
-            case "SELECT" when Regex.IsMatch(st, @"^SELECT\s+(TOP\s*\(?\s*\d+\s*\)?\s+)?@[\w@#$]+\s*=(?!=)", I):
-                Assign(st, lits, vars);
-                return true;
+                return;
         }
         st = TSql.AliasEquals(st);
         int cmd = kw switch { "SELECT" or "WITH" => TdsOut.CmdSelect, "INSERT" => TdsOut.CmdInsert, "UPDATE" => TdsOut.CmdUpdate, "DELETE" => TdsOut.CmdDelete, _ => 0 };
         var hints = Hints(st, lits);
         foreach (var o in Exec(TSql.Unmask(TSql.Rewrite(st), lits), vars)) Emit(o, hints, sink, cmd);
-        return true;
     }
 
     List<(SqlType Type, bool Strong)> Hints(string st, List<string> lits)
     {
         string table = TSql.TargetTable(st, lits);
         return TSql.OutputItems(st)?.Select(x => TSql.Hint(x, table, lits, server.ColumnType)).ToList();
-    }
-
-    /// <summary>SELECT @a = x, @b = y FROM ...: the last row sets the variables.</summary>
-    void Assign(string st, List<string> lits, Dictionary<string, object> vars)
-    {
-        int start = Regex.Match(st, @"^SELECT\s+(TOP\s*\(?\s*\d+\s*\)?\s+)?", I).Length;
-        int end = TSql.FindTop(st, @"\b(FROM|WHERE|GROUP\s+BY|HAVING|ORDER\s+BY|UNION)\b", start);
-        if (end < 0) end = st.Length;
-        var targets = new List<string>();
-        var exprs = new List<string>();
-        foreach (string item in TSql.SplitTop(st[start..end], ','))
-        {
-            var m = Regex.Match(item, @"^\s*(@[\w@#$]+)\s*=\s*(.*)$", I);
-            if (!m.Success) throw new SqlError("A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.", 141);
-            targets.Add(m.Groups[1].Value);
-            exprs.Add(m.Groups[2].Value);
-        }
-        var rows = Exec(TSql.Unmask(TSql.Rewrite(st[..start] + string.Join(", ", exprs) + " " + st[end..]), lits), vars)[^1].Rows;
-        if (rows.Count > 0)
-            for (int i = 0; i < targets.Count; i++) vars[targets[i]] = rows[^1][i];
     }
 
     object Scalar(string expr, Dictionary<string, object> vars)
@@ -352,10 +321,9 @@ sealed class Engine : IDisposable
         sink.Done(select ? TdsOut.CmdSelect : cmd, select ? o.Rows.Count : o.Changes, true);
     }
 
-    /// <summary>Runs a procedure with the RPC's parameters bound by name (or position); returns its return status.</summary>
-    public int RunProcedure(Procedure p, List<RpcParam> args, Dictionary<string, object> vars, ISink sink)
+    /// <summary>Runs a procedure with the RPC's parameters bound by name (or position).</summary>
+    public void RunProcedure(Procedure p, List<RpcParam> args, Dictionary<string, object> vars, ISink sink)
     {
-        returnStatus = 0;
         var temps = new List<string>();
         try
         {
@@ -371,9 +339,7 @@ sealed class Engine : IDisposable
                 if (a != null && string.IsNullOrEmpty(a.Name)) a.Name = pp.Name;
             }
             foreach (var a in args.Where(x => !string.IsNullOrEmpty(x.Name))) vars.TryAdd(a.Name, a.Value);
-            foreach (string st in p.Statements)
-                if (!Execute(st, vars, sink)) break;
-            return returnStatus;
+            foreach (string st in p.Statements) Execute(st, vars, sink);
         }
         finally
         {

@@ -181,7 +181,6 @@ sealed class Session
     {
         var vars = Vars();
         var sink = new Sink(o, 0xFF);
-        int status = 0;
         var outputs = new List<(int Ordinal, RpcParam Param, object Value)>();
         try
         {
@@ -192,7 +191,7 @@ sealed class Session
                 foreach (var a in args.Skip(2)) vars[a.Name] = a.Value;
                 engine.Execute(args.Count > 0 ? (string)args[0].Value : "", vars, sink);
             }
-            else if (server.Procedures.TryGetValue(proc, out var p)) status = engine.RunProcedure(p, args, vars, sink);
+            else if (server.Procedures.TryGetValue(proc, out var p)) engine.RunProcedure(p, args, vars, sink);
             else throw new SqlError($"Could not find stored procedure '{proc}'.", 2812);
             for (int i = 0; i < args.Count; i++)
                 if (args[i].ByRef) outputs.Add((i, args[i], Values.ToClr(vars.GetValueOrDefault(args[i].Name ?? ""), args[i].Type)));
@@ -202,12 +201,12 @@ sealed class Session
             Fail(o, e, 0xFE, more);
             return;
         }
-        o.ReturnStatus(status);
+        o.ReturnStatus(0);
         foreach (var (ordinal, p, value) in outputs) o.ReturnValue(ordinal, p.Name, p.Type, value);
         o.Done(0xFE, more);
     }
 
-    /// <summary>Transaction manager requests: begin, commit, rollback (to a savepoint), save.</summary>
+    /// <summary>Transaction manager requests: begin, commit, rollback.</summary>
     void Transaction(byte[] d, TdsOut o)
     {
         var r = new TdsIn(d);
@@ -222,15 +221,8 @@ sealed class Session
                     Begin(o);
                     break;
                 case 7 or 8:
-                    string name = r.BVarChar();
-                    bool again = !r.End && (r.U8() & 1) != 0;
-                    if (type == 8 && name.Length > 0) { engine.Execute($"ROLLBACK TO [{name}]", null, null); break; }
                     if (engine.InTransaction) engine.Execute(type == 7 ? "COMMIT" : "ROLLBACK", null, null);
                     o.EnvChange(type == 7 ? 9 : 10, Array.Empty<byte>(), BitConverter.GetBytes(tranId));
-                    if (again) Begin(o);
-                    break;
-                case 9:
-                    engine.Execute($"SAVEPOINT [{r.BVarChar()}]", null, null);
                     break;
             }
         }

@@ -23,13 +23,13 @@ public sealed class SqlServerStandIn : IDisposable
     readonly TcpListener listener;
     readonly List<Session> sessions = new();
 
-    /// <summary>Starts the stand-in on 127.0.0.1:port (0: any free port, see Port). scriptsRoot: the folder holding
-    /// 003_eFormsData and stubs/SqlServer/erp; by default the repository found above the program.</summary>
-    public static SqlServerStandIn Start(int port, string dataFolder, string scriptsRoot = null) => new(port, dataFolder, scriptsRoot);
+    /// <summary>Starts the stand-in on 127.0.0.1:port (0: any free port, see Port), with the scripts of the repository
+    /// found above the program (003_eFormsData and stubs/SqlServer/erp).</summary>
+    public static SqlServerStandIn Start(int port, string dataFolder) => new(port, dataFolder);
 
-    SqlServerStandIn(int port, string dataFolder, string scriptsRoot)
+    SqlServerStandIn(int port, string dataFolder)
     {
-        string root = scriptsRoot ?? FindRepoRoot();
+        string root = FindRepoRoot();
         var folders = root == null ? new List<string>()
             : new List<string> { Path.Combine(root, "003_eFormsData", "db"), Path.Combine(root, "stubs", "SqlServer", "erp") };
         Directory.CreateDirectory(dataFolder);

@@ -114,34 +114,16 @@ static class TSql
     {
         s = Regex.Replace(s, @"\bSET\s+NOCOUNT\s+(ON|OFF)\b", "", I);
         s = Regex.Replace(s, @"\bdbo\s*\.\s*", "", I);
-        s = Regex.Replace(s, @"\bWITH\s*\(\s*(NOLOCK|READUNCOMMITTED|ROWLOCK|UPDLOCK|HOLDLOCK|READPAST|NOWAIT)(\s*,\s*\w+)*\s*\)|\(\s*NOLOCK\s*\)", "", I);
-        s = Regex.Replace(s, @"^\s*INSERT\s+(?!INTO\b)", "INSERT INTO ", I);
-        s = Regex.Replace(s, @"^\s*DELETE\s+(?!FROM\b)(\S+)(\s+WHERE\b|\s*$)", "DELETE FROM $1$2", I);
-        s = Regex.Replace(s, @"^\s*BEGIN\s+TRAN(SACTION)?\b.*$", "BEGIN", I);
-        s = Regex.Replace(s, @"^\s*COMMIT(\s+TRAN(SACTION)?)?\b.*$", "COMMIT", I);
-        s = Regex.Replace(s, @"^\s*ROLLBACK\s+TRAN(SACTION)?\s+(\S+)\s*$", "ROLLBACK TO $2", I);
-        s = Regex.Replace(s, @"^\s*ROLLBACK(\s+TRAN(SACTION)?)?\s*$", "ROLLBACK", I);
-        s = Regex.Replace(s, @"^\s*SAVE\s+TRAN(SACTION)?\s+(\S+)\s*$", "SAVEPOINT $2", I);
-        s = Regex.Replace(s, @"^\s*CREATE\s+(UNIQUE\s+)?(NON)?CLUSTERED\s+INDEX", "CREATE $1INDEX", I);
-        if (Regex.IsMatch(s, @"^\s*CREATE\s+(UNIQUE\s+)?INDEX", I))
-            s = Regex.Replace(s, @"\s+(INCLUDE\s*\([^()]*\)|WITH\s*\(.*\)|ON\s+\u0003\d+\u0004)\s*$", "", I);
         s = Output(s);
         s = Regex.Replace(s, @"\bOFFSET\s+(.+?)\s+ROWS?\s+FETCH\s+(?:NEXT|FIRST)\s+(.+?)\s+ROWS?\s+ONLY\b", "LIMIT $2 OFFSET $1", I);
-        s = Regex.Replace(s, @"\bOFFSET\s+(.+?)\s+ROWS?\b", "LIMIT -1 OFFSET $1", I);
         s = Top(s);
-        s = Regex.Replace(s, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "last_insert_rowid()", I);
+        s = Regex.Replace(s, @"\bSCOPE_IDENTITY\s*\(\s*\)", "last_insert_rowid()", I);
         s = Regex.Replace(s, @"@@ROWCOUNT\b", "changes()", I);
-        s = Regex.Replace(s, @"@@ERROR\b", "0", I);
         s = Regex.Replace(s, @"\bISNULL\s*\(", "IFNULL(", I);
-        s = Regex.Replace(s, @"\bCOUNT_BIG\s*\(", "COUNT(", I);
-        s = Regex.Replace(s, @"\bNEWSEQUENTIALID\s*\(", "NEWID(", I);
-        s = Regex.Replace(s, @"\b(LEFT|RIGHT)\s*\((?!\s*SELECT\b)", "_$1(", I);
-        s = Regex.Replace(s, @"\b(DATEADD|DATEDIFF|DATEDIFF_BIG|DATEPART|DATENAME)\s*\(\s*(\w+)\s*,", "$1('$2',", I);
+        s = Regex.Replace(s, @"\bDATEADD\s*\(\s*(\w+)\s*,", "DATEADD('$1',", I);
         s = Regex.Replace(s, @"\b(?:TRY_)?CONVERT\s*\(\s*([A-Za-z]\w*(?:\s*\(\s*(?:\d+|max)(?:\s*,\s*\d+)?\s*\))?)\s*,", "_CONVERT('$1',", I);
         s = Casts(s);
         s = Regex.Replace(s, @"(?<=(CHAR|BINARY)\s*)\(\s*MAX\s*\)", "", I);
-        s = Regex.Replace(s, @"\bCOLLATE\s+(\w+)", m => "COLLATE " + (Regex.IsMatch(m.Groups[1].Value, "^(NOCASE|BINARY|RTRIM)$", I) ? m.Groups[1].Value
-            : m.Groups[1].Value.Contains("_CS", StringComparison.OrdinalIgnoreCase) ? "BINARY" : "NOCASE"), I);
         // String + string: where one side is a literal, it is a concatenation.
         s = Regex.Replace(s, @"(\u0002)\s*\+", "$1 ||");
         s = Regex.Replace(s, @"\+\s*(?=\u0001)", "|| ");
@@ -330,12 +312,9 @@ static class TSql
             if (typeAt >= 0) return (SqlType.FromName(inner[(typeAt + 2)..]), true);
         }
         if ((m = Regex.Match(e, @"^(?:TRY_)?CONVERT\s*\(\s*([^,]+),", I)).Success) return (SqlType.FromName(m.Groups[1].Value), true);
-        if ((m = Regex.Match(e, @"^CASE\b.*?\bTHEN\s+CAST\s*\(.*?\bAS\s+(\w+(\s*\([^()]*\))?)\s*\)", I)).Success) return (SqlType.FromName(m.Groups[1].Value), true);
-        if (Regex.IsMatch(e, @"^COUNT_BIG\s*\(", I)) return (SqlType.BigInt, true);
-        if (Regex.IsMatch(e, @"^(COUNT|LEN|DATALENGTH|CHARINDEX|DATEDIFF|DATEPART|YEAR|MONTH|DAY)\s*\(", I)) return (SqlType.Int, true);
-        if (Regex.IsMatch(e, @"^(SCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY)$", I)) return (SqlType.Decimal(38, 0), true);
-        if (Regex.IsMatch(e, @"^(GETDATE|GETUTCDATE|SYSDATETIME|SYSUTCDATETIME|DATEADD)\s*\(", I)) return (SqlType.DateTime2, true);
-        if (Regex.IsMatch(e, @"^NEWID\s*\(", I)) return (SqlType.Guid, true);
+        if (Regex.IsMatch(e, @"^(COUNT|DATALENGTH|CHARINDEX)\s*\(", I)) return (SqlType.Int, true);
+        if (Regex.IsMatch(e, @"^SCOPE_IDENTITY\s*\(\s*\)$", I)) return (SqlType.Decimal(38, 0), true);
+        if (Regex.IsMatch(e, @"^(GETUTCDATE|SYSUTCDATETIME|DATEADD)\s*\(", I)) return (SqlType.DateTime2, true);
         if ((m = Regex.Match(e, @"^(ISNULL|COALESCE|MAX|MIN|SUM|AVG|ABS)\s*\(", I)).Success)
         {
             int close = Close(e, m.Length - 1);
@@ -350,39 +329,14 @@ static class TSql
 
     public static void RegisterFunctions(SqliteConnection c)
     {
-        c.CreateFunction("GETDATE", () => DateTime.Now.ToString(DateFormat, CultureInfo.InvariantCulture));
-        c.CreateFunction("SYSDATETIME", () => DateTime.Now.ToString(DateFormat, CultureInfo.InvariantCulture));
         c.CreateFunction("GETUTCDATE", () => DateTime.UtcNow.ToString(DateFormat, CultureInfo.InvariantCulture));
         c.CreateFunction("SYSUTCDATETIME", () => DateTime.UtcNow.ToString(DateFormat, CultureInfo.InvariantCulture));
-        c.CreateFunction("NEWID", () => Guid.NewGuid().ToString().ToUpperInvariant());
-        c.CreateFunction("LEN", (object v) => v is null or DBNull ? null : (object)(long)Str(v).TrimEnd(' ').Length);
         c.CreateFunction("DATALENGTH", (object v) => v switch { null or DBNull => null, byte[] b => (long)b.Length, string s => (long)s.Length * 2, _ => (object)8L });
         c.CreateFunction("CHARINDEX", (object[] a) => a.Length < 2 || a[0] is null or DBNull || a[1] is null or DBNull ? null
             : (object)(long)(Str(a[1]).IndexOf(Str(a[0]), Math.Max(0, a.Length > 2 && a[2] is long st ? (int)st - 1 : 0), StringComparison.OrdinalIgnoreCase) + 1));
-        c.CreateFunction("_LEFT", (object v, object n) => v is null or DBNull ? null : Str(v)[..Math.Min(Str(v).Length, Math.Max(0, System.Convert.ToInt32(n)))]);
-        c.CreateFunction("_RIGHT", (object v, object n) => v is null or DBNull ? null : Str(v)[Math.Max(0, Str(v).Length - Math.Max(0, System.Convert.ToInt32(n)))..]);
-        c.CreateFunction("REPLICATE", (object v, object n) => v is null or DBNull ? null : string.Concat(Enumerable.Repeat(Str(v), Math.Max(0, System.Convert.ToInt32(n)))));
-        c.CreateFunction("SPACE", (object n) => new string(' ', Math.Max(0, System.Convert.ToInt32(n))));
-        c.CreateFunction("ISNUMERIC", (object v) => v is long or double || (v is string s && double.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out _)) ? 1L : 0L);
-        c.CreateFunction("YEAR", (object v) => Date(v)?.Year);
-        c.CreateFunction("MONTH", (object v) => Date(v)?.Month);
-        c.CreateFunction("DAY", (object v) => Date(v)?.Day);
-        c.CreateFunction("EOMONTH", (object v) => Date(v) is DateTime d ? new DateTime(d.Year, d.Month, DateTime.DaysInMonth(d.Year, d.Month)).ToString("yyyy-MM-dd") : null);
         c.CreateFunction("DATEADD", (string part, object n, object v) => Date(v) is DateTime d && n is not (null or DBNull) ? Fmt(Add(d, part, System.Convert.ToInt64(n))) : null);
-        c.CreateFunction("DATEDIFF", (string part, object a, object b) => Date(a) is DateTime x && Date(b) is DateTime y ? Diff(part, x, y) : (long?)null);
-        c.CreateFunction("DATEDIFF_BIG", (string part, object a, object b) => Date(a) is DateTime x && Date(b) is DateTime y ? Diff(part, x, y) : (long?)null);
-        c.CreateFunction("DATEPART", (string part, object v) => Date(v) is DateTime d ? Part(part, d) : (long?)null);
-        c.CreateFunction("DATENAME", (string part, object v) => Date(v) is DateTime d ? Part(part, d) switch
-        {
-            var p when Unit(part) == "month" => CultureInfo.InvariantCulture.DateTimeFormat.GetMonthName(d.Month),
-            var p when Unit(part) == "weekday" => d.DayOfWeek.ToString(),
-            var p => p.ToString()
-        } : null);
-        c.CreateFunction("FORMAT", (object v, string f) => v is null or DBNull ? null
-            : v is long l ? l.ToString(f, CultureInfo.InvariantCulture) : v is double x ? x.ToString(f, CultureInfo.InvariantCulture)
-            : Date(v) is DateTime d ? d.ToString(f, CultureInfo.InvariantCulture) : Str(v));
         c.CreateFunction("_DT", (object v, string type) => Cast(v, type));
-        c.CreateFunction("_CONVERT", (object[] a) => ConvertTo(Str(a[0]), a[1], a.Length > 2 && a[2] is long st ? (int)st : -1));
+        c.CreateFunction("_CONVERT", (object[] a) => ConvertTo(Str(a[0]), a[1]));
     }
 
     static string Str(object v) => v switch { string s => s, byte[] b => Encoding.UTF8.GetString(b), double d => d.ToString("R", CultureInfo.InvariantCulture), _ => System.Convert.ToString(v, CultureInfo.InvariantCulture) };
@@ -414,31 +368,6 @@ static class TSql
         _ => d.AddDays(n)
     };
 
-    /// <summary>DATEDIFF counts the boundaries crossed, as SQL Server does.</summary>
-    static long Diff(string part, DateTime a, DateTime b) => Unit(part) switch
-    {
-        "year" => b.Year - a.Year,
-        "quarter" => (b.Year - a.Year) * 4 + (b.Month - 1) / 3 - (a.Month - 1) / 3,
-        "month" => (b.Year - a.Year) * 12 + b.Month - a.Month,
-        "week" => (long)Math.Floor((b.Date.AddDays(-(int)b.DayOfWeek) - a.Date.AddDays(-(int)a.DayOfWeek)).TotalDays / 7),
-        "hour" => (long)(Trunc(b, TimeSpan.TicksPerHour) - Trunc(a, TimeSpan.TicksPerHour)) / TimeSpan.TicksPerHour,
-        "minute" => (long)(Trunc(b, TimeSpan.TicksPerMinute) - Trunc(a, TimeSpan.TicksPerMinute)) / TimeSpan.TicksPerMinute,
-        "second" => (long)(Trunc(b, TimeSpan.TicksPerSecond) - Trunc(a, TimeSpan.TicksPerSecond)) / TimeSpan.TicksPerSecond,
-        "millisecond" => (long)(Trunc(b, TimeSpan.TicksPerMillisecond) - Trunc(a, TimeSpan.TicksPerMillisecond)) / TimeSpan.TicksPerMillisecond,
-        "microsecond" => (b.Ticks - a.Ticks) / 10,
-        _ => (long)(b.Date - a.Date).TotalDays
-    };
-
-    static long Trunc(DateTime d, long unit) => d.Ticks - d.Ticks % unit;
-
-    static long Part(string part, DateTime d) => Unit(part) switch
-    {
-        "year" => d.Year, "quarter" => (d.Month - 1) / 3 + 1, "month" => d.Month, "dayofyear" => d.DayOfYear,
-        "week" => CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(d, CalendarWeekRule.FirstDay, DayOfWeek.Sunday),
-        "weekday" => (int)d.DayOfWeek + 1, "hour" => d.Hour, "minute" => d.Minute, "second" => d.Second,
-        "millisecond" => d.Millisecond, _ => d.Day
-    };
-
     static object Cast(object v, string type)
     {
         if (v is null or DBNull) return null;
@@ -452,19 +381,8 @@ static class TSql
         };
     }
 
-    static readonly Dictionary<int, string> Styles = new()
-    {
-        [1] = "MM/dd/yy", [101] = "MM/dd/yyyy", [3] = "dd/MM/yy", [103] = "dd/MM/yyyy", [4] = "dd.MM.yy", [104] = "dd.MM.yyyy",
-        [5] = "dd-MM-yy", [105] = "dd-MM-yyyy", [6] = "dd MMM yy", [106] = "dd MMM yyyy", [7] = "MMM dd, yy", [107] = "MMM dd, yyyy",
-        [8] = "HH:mm:ss", [108] = "HH:mm:ss", [10] = "MM-dd-yy", [110] = "MM-dd-yyyy", [11] = "yy/MM/dd", [111] = "yyyy/MM/dd",
-        [12] = "yyMMdd", [112] = "yyyyMMdd", [20] = "yyyy-MM-dd HH:mm:ss", [120] = "yyyy-MM-dd HH:mm:ss", [21] = "yyyy-MM-dd HH:mm:ss.fff",
-        [121] = "yyyy-MM-dd HH:mm:ss.fff", [23] = "yyyy-MM-dd", [126] = "yyyy-MM-ddTHH:mm:ss.fff", [127] = "yyyy-MM-ddTHH:mm:ss.fff",
-        [0] = "MMM d yyyy h:mmtt", [100] = "MMM d yyyy h:mmtt", [9] = "MMM d yyyy h:mm:ss.ffftt", [109] = "MMM d yyyy h:mm:ss.ffftt",
-        [13] = "dd MMM yyyy HH:mm:ss.fff", [113] = "dd MMM yyyy HH:mm:ss.fff", [14] = "HH:mm:ss.fff", [114] = "HH:mm:ss.fff",
-    };
-
-    /// <summary>CONVERT(type, value[, style]).</summary>
-    static object ConvertTo(string type, object v, int style)
+    /// <summary>CONVERT(type, value).</summary>
+    static object ConvertTo(string type, object v)
     {
         if (v is null or DBNull) return null;
         var t = SqlType.FromName(type);
@@ -472,12 +390,9 @@ static class TSql
         switch (t?.Kind)
         {
             case Kind.Date or Kind.DateTime2 or Kind.Time or Kind.DateTimeOffset:
-                if (style >= 0 && v is string s && Styles.TryGetValue(style, out var inFmt)
-                    && DateTime.TryParseExact(s.Trim(), inFmt, CultureInfo.InvariantCulture, DateTimeStyles.None, out var parsed)) v = parsed;
                 return Cast(v, Regex.Match(type, @"^\w+").Value);
             case Kind.NVarChar:
-                string text = style >= 0 && Styles.TryGetValue(style, out var fmt) && !(v is long or double) && Date(v) is DateTime d
-                    ? d.ToString(fmt, CultureInfo.InvariantCulture) : Str(v);
+                string text = Str(v);
                 return len.Success && text.Length > int.Parse(len.Groups[1].Value) ? text[..int.Parse(len.Groups[1].Value)] : text;
             case null: return v;
             default: return Values.ToSqlite(Values.ToClr(v, t));

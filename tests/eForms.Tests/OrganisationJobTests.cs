@@ -14,13 +14,6 @@ public class OrganisationJobTests(WebApiFixture api)
     const string Tenant = WebApiFixture.Tenant;
     readonly string unique = Guid.NewGuid().ToString("N")[..8];
 
-    async Task<JToken> PostJsonAsync(string path, object body, string token)
-    {
-        var response = await api.PostAsync(path, body, token);
-        Assert.True(response.IsSuccessStatusCode, $"{path}: {(int)response.StatusCode}");
-        string text = await response.Content.ReadAsStringAsync();
-        return text.Length == 0 ? null : JToken.Parse(text);
-    }
 
     /// <summary>A user of the tenant database mapped to the given company and service centres, the first its default.</summary>
     int AddMappedUser(string userName, string company, params string[] serviceCenters)
@@ -56,24 +49,24 @@ public class OrganisationJobTests(WebApiFixture api)
         var companies = JArray.Parse(await (await api.Client.SendAsync(request)).Content.ReadAsStringAsync());
         Assert.Equal(new[] { "100", "200" }, companies.Select(c => (string)c["companyId"]));
 
-        var all = await PostJsonAsync("api/Common/getServiceCenterList", new Dictionary<string, string>
+        var all = await api.PostJsonAsync("api/Common/getServiceCenterList", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["Company"] = "100", ["ServiceCenterList"] = "",
         }, token);
         Assert.Equal(new[] { "WH1", "WH2" }, all.Select(s => (string)s["servCntr"]));
         Assert.Equal("Main warehouse", (string)all[0]["servCntrDesc"]);
-        var listed = await PostJsonAsync("api/Common/getServiceCenterList", new Dictionary<string, string>
+        var listed = await api.PostJsonAsync("api/Common/getServiceCenterList", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["Company"] = "100", ["ServiceCenterList"] = "'WH2'",
         }, token);
         Assert.Equal("WH2", (string)listed.Single()["servCntr"]);
 
-        var offices = await PostJsonAsync("api/Common/getEquipOfficeList", new Dictionary<string, string>
+        var offices = await api.PostJsonAsync("api/Common/getEquipOfficeList", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["Company"] = "200", ["EquipmentOfficeList"] = "",
         }, token);
         Assert.Equal("South depot yard", (string)offices.Single()["equipOfficeDesc"]);
-        Assert.Empty(await PostJsonAsync("api/Common/getEquipOfficeList", new Dictionary<string, string>
+        Assert.Empty(await api.PostJsonAsync("api/Common/getEquipOfficeList", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["Company"] = "999", ["EquipmentOfficeList"] = "",
         }, token));
@@ -86,19 +79,19 @@ public class OrganisationJobTests(WebApiFixture api)
         int userId = AddMappedUser("c" + unique, "100", "WH2", "WH1");
         var body = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = userId.ToString(), ["currentUser"] = "admin" };
 
-        var mappings = await PostJsonAsync("api/ComServCentr/GetComSerCentr", new { UserId = userId, TenantCode = Tenant, UserName = "admin" }, null);
+        var mappings = await api.PostJsonAsync("api/ComServCentr/GetComSerCentr", new { UserId = userId, TenantCode = Tenant, UserName = "admin" }, null);
         Assert.Equal(2, mappings.Count());
-        Assert.Equal("100", (string)((JArray)await PostJsonAsync("api/ComServCentr/GetCompanyByUser", body, token)).Single()["defaultCompany"]);
+        Assert.Equal("100", (string)((JArray)await api.PostJsonAsync("api/ComServCentr/GetCompanyByUser", body, token)).Single()["defaultCompany"]);
 
-        var serviceCenters = await PostJsonAsync("api/ComServCentr/GetServiceCenterList", body, token);
+        var serviceCenters = await api.PostJsonAsync("api/ComServCentr/GetServiceCenterList", body, token);
         Assert.Equal(new[] { "WH1", "WH2" }, serviceCenters.Select(s => (string)s["servCntr"]).OrderBy(s => s));
         Assert.Equal("North workshop", (string)serviceCenters.Single(s => (bool)s["selected"])["servCntrDesc"]);
 
-        var byUser = await PostJsonAsync("api/ComServCentr/GetServiceCentersByUser", new Dictionary<string, string>(body) { ["Company"] = "100", ["CallFrom"] = "Dashboard" }, token);
+        var byUser = await api.PostJsonAsync("api/ComServCentr/GetServiceCentersByUser", new Dictionary<string, string>(body) { ["Company"] = "100", ["CallFrom"] = "Dashboard" }, token);
         Assert.Equal(2, byUser.Count());
-        Assert.Empty(await PostJsonAsync("api/ComServCentr/GetServiceCentersByUser", new Dictionary<string, string>(body) { ["Company"] = "200", ["CallFrom"] = "Dashboard" }, token));
+        Assert.Empty(await api.PostJsonAsync("api/ComServCentr/GetServiceCentersByUser", new Dictionary<string, string>(body) { ["Company"] = "200", ["CallFrom"] = "Dashboard" }, token));
 
-        var defaults = await PostJsonAsync("api/ComServCentr/GetDefaultCompSerCenterUser", body, token);
+        var defaults = await api.PostJsonAsync("api/ComServCentr/GetDefaultCompSerCenterUser", body, token);
         Assert.Contains("200", defaults["listCompServiceCenters"].Select(c => (string)c["company"]));
         Assert.Contains("PageSize", defaults["listAppConfig"].Select(c => (string)c["key"]));
     }
@@ -112,53 +105,53 @@ public class OrganisationJobTests(WebApiFixture api)
         AddMappedUser("e" + unique, "200", "RS1", serviceCenter);
         var rule = new { TenantCode = Tenant, UserId = 1, ModuleId = 0, ActionId = 2, IsDefault = false, Company = "200", ServiceCenter = serviceCenter,
             CreatedBy = "admin", CreatedOn = DateTime.UtcNow, ListNotifAdv = new[] { new { SendToId = 1, Email = "Immediate" } } };
-        await PostJsonAsync("api/NotificationSetUp/Save", new Dictionary<string, string> { ["NotificationSetUp"] = JsonConvert.SerializeObject(rule) }, token);
+        await api.PostJsonAsync("api/NotificationSetUp/Save", new Dictionary<string, string> { ["NotificationSetUp"] = JsonConvert.SerializeObject(rule) }, token);
         var place = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["Company"] = "200", ["ServiceCenter"] = serviceCenter, ["currentUser"] = "admin" };
 
-        var mapped = await PostJsonAsync("api/DeactivateServiceCenter/GetMappedEmployees", place, token);
+        var mapped = await api.PostJsonAsync("api/DeactivateServiceCenter/GetMappedEmployees", place, token);
         Assert.Equal(new[] { "d" + unique, "e" + unique }, mapped.Select(e => (string)e["userName"]).OrderBy(n => n));
         Assert.Equal("South rental depot", (string)mapped[0]["mappedDetails"].Single(m => (string)m["servCntr"] == "RS1")["servCntrDesc"]);
 
-        Assert.Equal(2, (int)await PostJsonAsync("api/DeactivateServiceCenter/DeactivateServiceCenter", place, token)); // the mappings and the rules
-        Assert.Empty(await PostJsonAsync("api/DeactivateServiceCenter/GetMappedEmployees", place, token));
-        var rules = await PostJsonAsync("api/NotificationSetUp/GetNotifList", new Dictionary<string, string>
+        Assert.Equal(2, (int)await api.PostJsonAsync("api/DeactivateServiceCenter/DeactivateServiceCenter", place, token)); // the mappings and the rules
+        Assert.Empty(await api.PostJsonAsync("api/DeactivateServiceCenter/GetMappedEmployees", place, token));
+        var rules = await api.PostJsonAsync("api/NotificationSetUp/GetNotifList", new Dictionary<string, string>
         {
             ["MasterRequest"] = JsonConvert.SerializeObject(new { PageIndex = 1, PageSize = 10, TenantCode = Tenant, currentUser = "admin" }),
             ["ModuleId"] = "0", ["ActionId"] = "0", ["Company"] = "200", ["ServiceCenter"] = serviceCenter, ["UserId"] = "1",
         }, token);
         Assert.Equal(0, (int)rules.Single()["totalCount"]);
         // The users keep their other service centre; nothing is left to deactivate, and without a company nothing is.
-        Assert.Equal(2, (await PostJsonAsync("api/DeactivateServiceCenter/GetMappedEmployees", new Dictionary<string, string>(place) { ["ServiceCenter"] = "RS1" }, token))
+        Assert.Equal(2, (await api.PostJsonAsync("api/DeactivateServiceCenter/GetMappedEmployees", new Dictionary<string, string>(place) { ["ServiceCenter"] = "RS1" }, token))
             .Count(e => ((string)e["userName"]).EndsWith(unique)));
-        Assert.Equal(0, (int)await PostJsonAsync("api/DeactivateServiceCenter/DeactivateServiceCenter", place, token));
-        Assert.Equal(0, (int)await PostJsonAsync("api/DeactivateServiceCenter/DeactivateServiceCenter", new Dictionary<string, string>(place) { ["Company"] = "" }, token));
+        Assert.Equal(0, (int)await api.PostJsonAsync("api/DeactivateServiceCenter/DeactivateServiceCenter", place, token));
+        Assert.Equal(0, (int)await api.PostJsonAsync("api/DeactivateServiceCenter/DeactivateServiceCenter", new Dictionary<string, string>(place) { ["Company"] = "" }, token));
     }
 
     [Fact]
     public async Task The_ERP_lists_employees_by_page_their_codes_and_shifts()
     {
         string token = await api.SignInAsAdminAsync();
-        var page = await PostJsonAsync("api/Employee/GetAllEmployees", new Dictionary<string, string>
+        var page = await api.PostJsonAsync("api/Employee/GetAllEmployees", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["PageNumber"] = "2", ["PageSize"] = "3", ["Filter"] = "", ["Sorting"] = "EmployeeCode asc",
             ["Company"] = "100", ["ServiceCenterList"] = "WH1','WH2",
         }, token);
         Assert.Equal("E1004", (string)page.Single()["employeeCode"]);
         Assert.Equal(4, (int)page[0]["totalCount"]);
-        var found = await PostJsonAsync("api/Employee/GetAllEmployees", new Dictionary<string, string>
+        var found = await api.PostJsonAsync("api/Employee/GetAllEmployees", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["PageNumber"] = "1", ["PageSize"] = "10", ["Filter"] = "maes", ["Sorting"] = "",
             ["Company"] = "100", ["ServiceCenterList"] = "WH2",
         }, token);
         Assert.Empty(found); // Sofie Maes works at WH1
 
-        var codes = await PostJsonAsync("api/Employee/GetEmpCode", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["Prefix"] = "E100", ["CompName"] = "100" }, token);
+        var codes = await api.PostJsonAsync("api/Employee/GetEmpCode", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["Prefix"] = "E100", ["CompName"] = "100" }, token);
         Assert.Equal(4, codes.Count());
         Assert.Equal(1, (int)codes.Single(c => (string)c["employeeCode"] == "E1004")["nonServiceEmployee"]);
 
         var shifts = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["DefCompany"] = "100", ["DefServiceCen"] = "WH1", ["EmpCode"] = "E1002" };
-        Assert.Equal(new[] { 1, 2 }, (await PostJsonAsync("api/Employee/GetShifts", shifts, token)).Select(s => (int)s["shiftID"]));
-        Assert.Equal(new[] { 1 }, (await PostJsonAsync("api/Employee/GetShifts", new Dictionary<string, string>(shifts) { ["EmpCode"] = "E1001" }, token)).Select(s => (int)s["shiftID"]));
+        Assert.Equal(new[] { 1, 2 }, (await api.PostJsonAsync("api/Employee/GetShifts", shifts, token)).Select(s => (int)s["shiftID"]));
+        Assert.Equal(new[] { 1 }, (await api.PostJsonAsync("api/Employee/GetShifts", new Dictionary<string, string>(shifts) { ["EmpCode"] = "E1001" }, token)).Select(s => (int)s["shiftID"]));
     }
 
     [Fact]
@@ -169,26 +162,26 @@ public class OrganisationJobTests(WebApiFixture api)
         {
             new { EmployeeCode = "E2001", Company = "200", ServiceCenter = "RS1", Image = new byte[] { 1, 2, 3 }, ImagePath = "E2001.png" },
         };
-        Assert.Equal(1, (int)await PostJsonAsync("api/EmployeeImage/UploadImages", new { TenantCode = Tenant, User = "1", EmployeeImages = photos }, null));
+        Assert.Equal(1, (int)await api.PostJsonAsync("api/EmployeeImage/UploadImages", new { TenantCode = Tenant, User = "1", EmployeeImages = photos }, null));
         var list = new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["PageIndex"] = "1", ["PageSize"] = "10", ["SearchCriteria"] = "", ["Sorting"] = "EmployeeCode", ["SortOrder"] = "asc",
             ["Company"] = "200", ["ServiceCenter"] = "RS1", ["currentUser"] = "admin",
         };
-        var listed = (await PostJsonAsync("api/EmployeeImage/GetEmployeeImages", list, token)).Single();
+        var listed = (await api.PostJsonAsync("api/EmployeeImage/GetEmployeeImages", list, token)).Single();
         Assert.Equal("Marc Dubois", (string)listed["employeeName"]);
         Assert.Equal("admin", (string)listed["createdBy"]);
 
         photos[0] = photos[0] with { Image = new byte[] { 9, 9 }, ImagePath = "E2001b.png" };
-        Assert.Equal(1, (int)await PostJsonAsync("api/EmployeeImage/UploadImages", new { TenantCode = Tenant, User = "1", EmployeeImages = photos }, null));
+        Assert.Equal(1, (int)await api.PostJsonAsync("api/EmployeeImage/UploadImages", new { TenantCode = Tenant, User = "1", EmployeeImages = photos }, null));
         var byCode = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = "1", ["EmployeeCode"] = "E2001" };
-        var replaced = await PostJsonAsync("api/EmployeeImage/GetImageByEmployeeCode", byCode, token);
+        var replaced = await api.PostJsonAsync("api/EmployeeImage/GetImageByEmployeeCode", byCode, token);
         Assert.Equal(Convert.ToBase64String(new byte[] { 9, 9 }), (string)replaced["image"]);
-        Assert.Equal("admin", (string)(await PostJsonAsync("api/EmployeeImage/GetEmployeeImages", list, token)).Single()["modifiedBy"]);
+        Assert.Equal("admin", (string)(await api.PostJsonAsync("api/EmployeeImage/GetEmployeeImages", list, token)).Single()["modifiedBy"]);
 
         var clear = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["ImageId"] = (string)replaced["imageId"], ["User"] = "1" };
-        Assert.Equal(1, (int)await PostJsonAsync("api/EmployeeImage/ClearImage", clear, null));
-        Assert.Equal("", (string)(await PostJsonAsync("api/EmployeeImage/GetImageByEmployeeCode", byCode, token))["imagePath"]);
+        Assert.Equal(1, (int)await api.PostJsonAsync("api/EmployeeImage/ClearImage", clear, null));
+        Assert.Equal("", (string)(await api.PostJsonAsync("api/EmployeeImage/GetImageByEmployeeCode", byCode, token))["imagePath"]);
     }
 
     [Fact]

@@ -24,16 +24,9 @@ public class SettingsJobTests(WebApiFixture api)
     const string Tenant = WebApiFixture.Tenant;
     readonly string unique = Guid.NewGuid().ToString("N")[..8];
 
-    async Task<JToken> PostJsonAsync(string path, object body, string token = null)
-    {
-        var response = await api.PostAsync(path, body, token);
-        Assert.True(response.IsSuccessStatusCode, $"{path}: {(int)response.StatusCode}");
-        string text = await response.Content.ReadAsStringAsync();
-        return text.Length == 0 ? null : JToken.Parse(text);
-    }
 
     Task<JToken> SettingAsync(string key) =>
-        PostJsonAsync("api/AppConfig/GetAppConfigByKey", new Dictionary<string, string> { ["tenantCode"] = Tenant, ["appConfigKey"] = key, ["currentUser"] = "admin" });
+        api.PostJsonAsync("api/AppConfig/GetAppConfigByKey", new Dictionary<string, string> { ["tenantCode"] = Tenant, ["appConfigKey"] = key, ["currentUser"] = "admin" });
 
     object Scalar(string sql, params (string Name, object Value)[] parameters)
     {
@@ -47,7 +40,7 @@ public class SettingsJobTests(WebApiFixture api)
     [Fact]
     public async Task Settings_are_read_all_with_their_choices_by_key_and_for_the_login()
     {
-        var all = await PostJsonAsync("api/AppConfig/GetAllAppConfig", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["currentUser"] = "admin" });
+        var all = await api.PostJsonAsync("api/AppConfig/GetAllAppConfig", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["currentUser"] = "admin" });
         var validationType = all["applicationConfigurations"].Single(c => (string)c["key"] == "ValidationType");
         Assert.Equal(new[] { "username", "UserPrincipalName" }, validationType["enumList"].Select(e => (string)e["value"]));
         Assert.Empty(all["applicationConfigurations"].Single(c => (string)c["key"] == "PageSize")["enumList"]);
@@ -57,10 +50,10 @@ public class SettingsJobTests(WebApiFixture api)
         Assert.Equal(2, JArray.Parse((string)notifyBy["enumData"]).Count);
         Assert.Null((string)(await SettingAsync("NoSuchKey" + unique))["key"]);
 
-        var login = await PostJsonAsync("api/AppConfig/GetAppConfigOnLogin", new Dictionary<string, string> { ["TenantCode"] = Tenant });
+        var login = await api.PostJsonAsync("api/AppConfig/GetAppConfigOnLogin", new Dictionary<string, string> { ["TenantCode"] = Tenant });
         Assert.Contains("CacheTimeOut", login.Select(c => (string)c["key"]));
         Assert.DoesNotContain("SMTPAuthPwd", login.Select(c => (string)c["key"]));
-        Assert.Contains("eForms", (await PostJsonAsync("api/AppConfig/GetModules", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["CurrentUser"] = "admin" },
+        Assert.Contains("eForms", (await api.PostJsonAsync("api/AppConfig/GetModules", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["CurrentUser"] = "admin" },
             await api.SignInAsAdminAsync())).Select(m => (string)m["text"]));
     }
 
@@ -68,14 +61,14 @@ public class SettingsJobTests(WebApiFixture api)
     public async Task Settings_are_added_edited_grouped_and_deleted()
     {
         string key = "Test" + unique, group = "Group" + unique;
-        var added = await PostJsonAsync("api/AppConfig/Add", new { TenantCode = Tenant, Key = key, Value = "one", ControlType = "TextBox", GroupType = group,
+        var added = await api.PostJsonAsync("api/AppConfig/Add", new { TenantCode = Tenant, Key = key, Value = "one", ControlType = "TextBox", GroupType = group,
             CreatedBy = "admin", CreatedOn = DateTime.UtcNow, IsVisible = true, IsEditable = true });
         Assert.True((int)added["applicationConfigurationId"] > 0);
 
-        await PostJsonAsync("api/AppConfig/Edit", new[] { new { TenantCode = Tenant, Key = key, Value = "two", ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow } });
+        await api.PostJsonAsync("api/AppConfig/Edit", new[] { new { TenantCode = Tenant, Key = key, Value = "two", ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow } });
         Assert.Equal("two", (string)(await SettingAsync(key))["value"]);
         // With directory sign-in switched on, the directory is checked first; it can't be reached, so nothing is saved.
-        await PostJsonAsync("api/AppConfig/Edit", new[]
+        await api.PostJsonAsync("api/AppConfig/Edit", new[]
         {
             new { TenantCode = Tenant, Key = "EnableADAuthentication", Value = "true", ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow },
             new { TenantCode = Tenant, Key = key, Value = "three", ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow },
@@ -84,16 +77,16 @@ public class SettingsJobTests(WebApiFixture api)
         Assert.Equal("false", (string)(await SettingAsync("EnableADAuthentication"))["value"]);
 
         string token = await api.SignInAsAdminAsync();
-        await PostJsonAsync("api/AppConfig/AddSettings", new[] { new { TenantCode = Tenant, Key = key + "b", Value = "b", GroupType = group, CreatedBy = "admin" } }, token);
-        await PostJsonAsync("api/AppConfig/UpdateAppSettings", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["CreatedBy"] = "admin", [key + "b"] = "b2" });
+        await api.PostJsonAsync("api/AppConfig/AddSettings", new[] { new { TenantCode = Tenant, Key = key + "b", Value = "b", GroupType = group, CreatedBy = "admin" } }, token);
+        await api.PostJsonAsync("api/AppConfig/UpdateAppSettings", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["CreatedBy"] = "admin", [key + "b"] = "b2" });
         Assert.Equal("b2", (string)(await SettingAsync(key + "b"))["value"]);
         var rename = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["GroupName"] = group, ["IsDelete"] = "false", ["NewName"] = group + "x", ["ModifiedBy"] = "admin" };
-        Assert.True((bool)await PostJsonAsync("api/AppConfig/UpdateConfigGroup", rename, token));
+        Assert.True((bool)await api.PostJsonAsync("api/AppConfig/UpdateConfigGroup", rename, token));
         Assert.Equal(group + "x", (string)(await SettingAsync(key + "b"))["groupType"]);
-        Assert.True((bool)await PostJsonAsync("api/AppConfig/UpdateConfigGroup", new Dictionary<string, string>(rename) { ["GroupName"] = group + "x", ["IsDelete"] = "true" }, token));
+        Assert.True((bool)await api.PostJsonAsync("api/AppConfig/UpdateConfigGroup", new Dictionary<string, string>(rename) { ["GroupName"] = group + "x", ["IsDelete"] = "true" }, token));
         Assert.Null((string)(await SettingAsync(key))["groupType"]);
 
-        await PostJsonAsync("api/AppConfig/Delete", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["AppConfigId"] = (string)added["applicationConfigurationId"], ["currentUser"] = "admin" });
+        await api.PostJsonAsync("api/AppConfig/Delete", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["AppConfigId"] = (string)added["applicationConfigurationId"], ["currentUser"] = "admin" });
         Assert.Null((string)(await SettingAsync(key))["key"]);
     }
 
@@ -107,11 +100,11 @@ public class SettingsJobTests(WebApiFixture api)
             ["TenantCode"] = Tenant, ["isSSL"] = "false", ["From"] = "eforms@eforms.local", ["UserName"] = "eforms@eforms.local", ["Password"] = "secret",
             ["EmailId"] = address, ["Host"] = "127.0.0.1", ["Port"] = "25", ["CurrentUser"] = "admin", ["ISSMTPAuth"] = "false", ["tenantId"] = "", ["ClientId"] = "", ["ClientSecretKey"] = "",
         };
-        Assert.True((bool)await PostJsonAsync("api/AppConfig/TestMail", mail));
+        Assert.True((bool)await api.PostJsonAsync("api/AppConfig/TestMail", mail));
         string sent = await api.LastMailToAsync(address);
         Assert.Contains("Subject: Requests from eforms@eforms.local are now setup & ready to use", sent);
 
-        Assert.False((bool)await PostJsonAsync("api/AppConfig/TestMail", new Dictionary<string, string>(mail) { ["EmailId"] = "not an address" }));
+        Assert.False((bool)await api.PostJsonAsync("api/AppConfig/TestMail", new Dictionary<string, string>(mail) { ["EmailId"] = "not an address" }));
     }
 
     [Fact]
@@ -120,15 +113,15 @@ public class SettingsJobTests(WebApiFixture api)
         string service = "Service" + unique;
         var registration = new { ServiceID = 0, ServiceName = service, TenantName = "eforms", TenantID = "tenant-" + unique, ClientID = "client-1", ClientSecretValue = "secret-1",
             InstanceURL = "https://login.microsoftonline.com/", IsAzureAuthentication = true };
-        await PostJsonAsync("api/AzureADConfig/UpdateAzureADConfig", new Dictionary<string, string>
+        await api.PostJsonAsync("api/AzureADConfig/UpdateAzureADConfig", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["CurrentUser"] = "admin", ["AzureAdConfig"] = JsonConvert.SerializeObject(registration),
         });
         Assert.Equal("true", (string)(await SettingAsync("IsSMTPModernAuth"))["value"]);
-        var saved = await PostJsonAsync("api/AzureADConfig/GetAzureADConfig", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["serviceID"] = service });
+        var saved = await api.PostJsonAsync("api/AzureADConfig/GetAzureADConfig", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["serviceID"] = service });
         Assert.Equal("client-1", (string)saved["clientID"]);
 
-        await PostJsonAsync("api/AzureADConfig/UpdateAzureADConfig", new Dictionary<string, string>
+        await api.PostJsonAsync("api/AzureADConfig/UpdateAzureADConfig", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["CurrentUser"] = "admin", ["AzureAdConfig"] = JsonConvert.SerializeObject(new
             {
@@ -136,7 +129,7 @@ public class SettingsJobTests(WebApiFixture api)
                 ClientID = "client-2", ClientSecretValue = "secret-2", IsAzureAuthentication = false,
             }),
         });
-        Assert.Equal("client-2", (string)(await PostJsonAsync("api/AzureADConfig/GetAzureADConfig", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["serviceID"] = service }))["clientID"]);
+        Assert.Equal("client-2", (string)(await api.PostJsonAsync("api/AzureADConfig/GetAzureADConfig", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["serviceID"] = service }))["clientID"]);
         Assert.Equal("false", (string)(await SettingAsync("IsSMTPModernAuth"))["value"]);
         Assert.Equal(HttpStatusCode.NoContent, (await api.PostAsync("api/AzureADConfig/GetAzureADConfig", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["serviceID"] = "none" + unique })).StatusCode);
     }
@@ -147,16 +140,16 @@ public class SettingsJobTests(WebApiFixture api)
         string token = await api.SignInAsAdminAsync();
         object Error(string message, string code) => new { TenantCode = Tenant, Message = message, Source = "web", SystemErrorCode = code, CreatedBy = "admin", CreatedOn = DateTime.UtcNow };
 
-        var known = await PostJsonAsync("api/ErrorHandling/addError", Error("missing " + unique, "-2146232969"), token);
+        var known = await api.PostJsonAsync("api/ErrorHandling/addError", Error("missing " + unique, "-2146232969"), token);
         Assert.Equal("A value the request needs is missing.", (string)known["errorDescription"]);
         Assert.Equal(3002, Convert.ToInt32(Scalar("SELECT ErrorId FROM dbo.TrnExceptionHandling WHERE Message = @m", ("@m", "missing " + unique))));
-        Assert.Equal(999, (int)(await PostJsonAsync("api/ErrorHandling/addError", Error("odd " + unique, "5550001"), token))["errorCode"]);
-        Assert.Equal(888, (int)(await PostJsonAsync("api/ErrorHandling/addError", Error("IDMDown " + unique, "-2146232969"), token))["errorCode"]);
+        Assert.Equal(999, (int)(await api.PostJsonAsync("api/ErrorHandling/addError", Error("odd " + unique, "5550001"), token))["errorCode"]);
+        Assert.Equal(888, (int)(await api.PostJsonAsync("api/ErrorHandling/addError", Error("IDMDown " + unique, "-2146232969"), token))["errorCode"]);
         Assert.Equal(3, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM dbo.TrnExceptionHandling WHERE Message LIKE @m", ("@m", "%" + unique))));
 
         Assert.Equal("The database could not be reached. Please try again later.",
-            (string)(await PostJsonAsync("api/ErrorHandling/GetCustomError", new { TenantCode = Tenant, SystemErrorCode = "-2146232060", CreatedBy = "admin" }))["errorDescription"]);
-        Assert.Equal(999, (int)(await PostJsonAsync("api/ErrorHandling/GetCustomError", new { TenantCode = Tenant, SystemErrorCode = "", CreatedBy = "admin" }))["errorCode"]);
+            (string)(await api.PostJsonAsync("api/ErrorHandling/GetCustomError", new { TenantCode = Tenant, SystemErrorCode = "-2146232060", CreatedBy = "admin" }))["errorDescription"]);
+        Assert.Equal(999, (int)(await api.PostJsonAsync("api/ErrorHandling/GetCustomError", new { TenantCode = Tenant, SystemErrorCode = "", CreatedBy = "admin" }))["errorCode"]);
         Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/ErrorHandling/addError", Error("x", "1"))).StatusCode);
     }
 
@@ -200,28 +193,28 @@ public class SettingsJobTests(WebApiFixture api)
         string token = await api.SignInAsAdminAsync();
         await SettingAsync("Traced" + unique); // traced with its input
         var request = new { TenantCode = Tenant, CurrentUser = "admin", PageIndex = 1, PageSize = 10, SearchText = "Traced" + unique, Sorting = "", SortOrder = "" };
-        var found = await PostJsonAsync("api/ErrorHandling/getErrorLogs", request, token);
+        var found = await api.PostJsonAsync("api/ErrorHandling/getErrorLogs", request, token);
         Assert.True((int)found["recordsTotal"] >= 1);
         Assert.All(found["data"], d => Assert.Contains("Traced" + unique, (string)d["methodInputInformation"]));
         Assert.Contains("AppConfigController.GetAppConfigByKey", found["data"].Select(d => (string)d["targetSite"]));
 
-        var page = await PostJsonAsync("api/ErrorHandling/getErrorLogs", request with { PageSize = 1, SearchText = "" }, token);
+        var page = await api.PostJsonAsync("api/ErrorHandling/getErrorLogs", request with { PageSize = 1, SearchText = "" }, token);
         Assert.Single(page["data"]);
         Assert.True((int)page["recordsTotal"] > 1);
         // A search for what was never logged finds only the search itself, which is traced with its input.
-        Assert.All((await PostJsonAsync("api/ErrorHandling/getErrorLogs", request with { SearchText = "Nothing" + unique }, token))["data"],
+        Assert.All((await api.PostJsonAsync("api/ErrorHandling/getErrorLogs", request with { SearchText = "Nothing" + unique }, token))["data"],
             d => Assert.Equal("ErrorHandlingController.GetErrorLogs", (string)d["targetSite"]));
     }
 
     [Fact]
     public async Task Translations_are_read_by_culture_and_changed_since_a_date()
     {
-        var english = await PostJsonAsync("api/Localization/GetLocalization", new Dictionary<string, string> { ["userCulture"] = "en-US", ["tenantCode"] = Tenant });
+        var english = await api.PostJsonAsync("api/Localization/GetLocalization", new Dictionary<string, string> { ["userCulture"] = "en-US", ["tenantCode"] = Tenant });
         Assert.Equal("Dashboard", (string)english.Single(l => (string)l["resourceKey"] == "SubParentDashboard")["resourceValue"]);
 
         var since = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["LanguageCode"] = "en-US", ["LastSyncDate"] = "" };
-        Assert.Contains("SubParentDashboard", (await PostJsonAsync("api/Localization/GetLocalizationData", since)).Select(l => (string)l["resourceKey"]));
-        Assert.Empty(await PostJsonAsync("api/Localization/GetLocalizationData", new Dictionary<string, string>(since) { ["LastSyncDate"] = DateTime.UtcNow.AddDays(1).ToString("s") }));
+        Assert.Contains("SubParentDashboard", (await api.PostJsonAsync("api/Localization/GetLocalizationData", since)).Select(l => (string)l["resourceKey"]));
+        Assert.Empty(await api.PostJsonAsync("api/Localization/GetLocalizationData", new Dictionary<string, string>(since) { ["LastSyncDate"] = DateTime.UtcNow.AddDays(1).ToString("s") }));
     }
 
     [Fact]
@@ -229,7 +222,7 @@ public class SettingsJobTests(WebApiFixture api)
     {
         string token = await api.SignInAsAdminAsync();
         string key = "Key" + unique, other = "Other" + unique;
-        var saved = await PostJsonAsync("api/Localization/Save", new Dictionary<string, object>
+        var saved = await api.PostJsonAsync("api/Localization/Save", new Dictionary<string, object>
         {
             ["TenantCode"] = Tenant, ["InsertedBy"] = "admin",
             ["LanguageData"] = JsonConvert.SerializeObject(new[]
@@ -239,12 +232,12 @@ public class SettingsJobTests(WebApiFixture api)
             }),
         });
         Assert.Equal("3|0|0", (string)saved);
-        async Task<string> TextAsync(string culture, string resourceKey) => (string)(await PostJsonAsync("api/Localization/GetLocalization",
+        async Task<string> TextAsync(string culture, string resourceKey) => (string)(await api.PostJsonAsync("api/Localization/GetLocalization",
             new Dictionary<string, string> { ["userCulture"] = culture, ["tenantCode"] = Tenant })).SingleOrDefault(l => (string)l["resourceKey"] == resourceKey)?["resourceValue"];
         Assert.Equal("Hallo", await TextAsync("de-DE", key));
         Assert.Null(await TextAsync("de-DE", other));
 
-        var changes = await PostJsonAsync("api/Localization/UpdateLangaugeKeys", new Dictionary<string, object>
+        var changes = await api.PostJsonAsync("api/Localization/UpdateLangaugeKeys", new Dictionary<string, object>
         {
             ["TenantCode"] = Tenant, ["UserName"] = "admin",
             ["NewLangList"] = "[]",
@@ -255,16 +248,16 @@ public class SettingsJobTests(WebApiFixture api)
         Assert.Equal("Guten Tag", await TextAsync("de-DE", key));
         Assert.Null(await TextAsync("en-US", other));
 
-        var all = await PostJsonAsync("api/Localization/GetAllLocalData", new Dictionary<string, string> { ["TenantCode"] = Tenant }, token);
+        var all = await api.PostJsonAsync("api/Localization/GetAllLocalData", new Dictionary<string, string> { ["TenantCode"] = Tenant }, token);
         var columns = all["langColumns"].Select(c => (string)c["value"]).ToList();
         var values = all["locals"].Single(l => (string)l["resourceKey"] == key)["resourceValueList"].Select(v => (string)v).ToList();
         Assert.Equal("Guten Tag", values[columns.IndexOf("de-DE")]);
 
         var language = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserName"] = "admin", ["ERPLanguageCode"] = "4", ["GMAPLanguageCode"] = "fr",
             ["LanguageCode"] = "x-" + unique, ["Description"] = "Language " + unique };
-        Assert.Equal(1, (int)await PostJsonAsync("api/Localization/AddNewLangauge", language, token));
-        Assert.Equal(2, (int)await PostJsonAsync("api/Localization/AddNewLangauge", language, token));
-        var master = await PostJsonAsync("api/Localization/GetLocalMasterData", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["Company"] = "100" }, token);
+        Assert.Equal(1, (int)await api.PostJsonAsync("api/Localization/AddNewLangauge", language, token));
+        Assert.Equal(2, (int)await api.PostJsonAsync("api/Localization/AddNewLangauge", language, token));
+        var master = await api.PostJsonAsync("api/Localization/GetLocalMasterData", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["Company"] = "100" }, token);
         Assert.Equal("x-" + unique, (string)master["langColumns"].Last()["value"]);
         Assert.Contains("French (4)", master["erpLanguageList"].Select(l => (string)l["text"]));
         Assert.Equal("", (string)master["locals"].Single(l => (string)l["resourceKey"] == key)["resourceValueList"].Last());
@@ -275,36 +268,36 @@ public class SettingsJobTests(WebApiFixture api)
     {
         string token = await api.SignInAsAdminAsync();
         string serviceCenter = "N" + unique;
-        var add = await PostJsonAsync("api/NotificationSetUp/Add", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = "1", ["currentUser"] = "admin" }, token);
+        var add = await api.PostJsonAsync("api/NotificationSetUp/Add", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = "1", ["currentUser"] = "admin" }, token);
         Assert.Contains("Password reset", add["actions"].Select(a => (string)a["text"]));
         Assert.Contains("General Cc", add["sendToList"].Select(s => (string)s["text"]));
 
         var rule = new { TenantCode = Tenant, UserId = 1, ModuleId = 0, ActionId = 3, IsDefault = false, Company = "100", ServiceCenter = serviceCenter, EmailGenTo = "ops@eforms.local",
             CreatedBy = "admin", CreatedOn = DateTime.UtcNow, ListNotifAdv = new[] { new { SendToId = 1, Email = "Immediate" }, new { SendToId = 5, Email = "Immediate" } } };
         var save = new Dictionary<string, string> { ["NotificationSetUp"] = JsonConvert.SerializeObject(rule) };
-        Assert.False((bool)(await PostJsonAsync("api/NotificationSetUp/Save", save, token))["chkDuplicateRecord"]);
-        Assert.True((bool)(await PostJsonAsync("api/NotificationSetUp/Save", save, token))["chkDuplicateRecord"]);
+        Assert.False((bool)(await api.PostJsonAsync("api/NotificationSetUp/Save", save, token))["chkDuplicateRecord"]);
+        Assert.True((bool)(await api.PostJsonAsync("api/NotificationSetUp/Save", save, token))["chkDuplicateRecord"]);
 
         var filter = new Dictionary<string, string>
         {
             ["MasterRequest"] = JsonConvert.SerializeObject(new { PageIndex = 1, PageSize = 10, TenantCode = Tenant, currentUser = "admin" }),
             ["ModuleId"] = "0", ["ActionId"] = "3", ["Company"] = "100", ["ServiceCenter"] = serviceCenter, ["UserId"] = "1",
         };
-        var listed = (await PostJsonAsync("api/NotificationSetUp/GetNotifList", filter, token)).Single();
+        var listed = (await api.PostJsonAsync("api/NotificationSetUp/GetNotifList", filter, token)).Single();
         Assert.Equal("Password reset", (string)listed["actionName"]);
         int id = (int)listed["notifSetUpId"];
 
-        var edit = await PostJsonAsync("api/NotificationSetUp/Edit", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = "1", ["NotifSetUpId"] = id.ToString(), ["currentUser"] = "admin" }, token);
+        var edit = await api.PostJsonAsync("api/NotificationSetUp/Edit", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = "1", ["NotifSetUpId"] = id.ToString(), ["currentUser"] = "admin" }, token);
         var advanced = edit["listNotifAdv"].ToObject<List<JObject>>();
         Assert.Equal(2, advanced.Count);
         var update = new { TenantCode = Tenant, NotifSetUpId = id, ModuleId = 0, ActionId = 3, IsDefault = false, Company = "100", ServiceCenter = serviceCenter, EmailGenTo = "desk@eforms.local",
             ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow, ListNotifAdv = advanced.Select(a => new { NotifSetupAdvId = (int)a["notifSetupAdvId"], SendToId = (short)a["sendToId"], Email = "Delayed", EmailTime = "30" }) };
-        await PostJsonAsync("api/NotificationSetUp/Update", new Dictionary<string, string> { ["NotificationSetUp"] = JsonConvert.SerializeObject(update) }, token);
+        await api.PostJsonAsync("api/NotificationSetUp/Update", new Dictionary<string, string> { ["NotificationSetUp"] = JsonConvert.SerializeObject(update) }, token);
         Assert.Equal("desk@eforms.local", Scalar("SELECT EmailGenTo FROM dbo.TrnNotifSetup WHERE NotifSetupId = @id", ("@id", id)));
         Assert.Equal(2, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM dbo.TrnNotifSetupAdvanced WHERE NotifSetupId = @id AND Email = N'Delayed'", ("@id", id))));
 
-        await PostJsonAsync("api/NotificationSetUp/Delete", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["NotifSetUpId"] = id.ToString(), ["DeleteDate"] = DateTime.UtcNow.ToString("s"), ["currentUser"] = "admin" }, token);
-        Assert.Equal(0, (int)(await PostJsonAsync("api/NotificationSetUp/GetNotifList", filter, token)).Single()["totalCount"]);
+        await api.PostJsonAsync("api/NotificationSetUp/Delete", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["NotifSetUpId"] = id.ToString(), ["DeleteDate"] = DateTime.UtcNow.ToString("s"), ["currentUser"] = "admin" }, token);
+        Assert.Equal(0, (int)(await api.PostJsonAsync("api/NotificationSetUp/GetNotifList", filter, token)).Single()["totalCount"]);
         Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/NotificationSetUp/GetNotifList", filter)).StatusCode);
     }
 
@@ -313,17 +306,17 @@ public class SettingsJobTests(WebApiFixture api)
     {
         string token = await api.SignInAsAdminAsync();
         string serviceCenter = "M" + unique;
-        var attributes = await PostJsonAsync("api/TemplateSetUp/GetTemplateAttributes", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["FunctId"] = "3", ["Type"] = "Email", ["IsSummarized"] = "false" }, token);
+        var attributes = await api.PostJsonAsync("api/TemplateSetUp/GetTemplateAttributes", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["FunctId"] = "3", ["Type"] = "Email", ["IsSummarized"] = "false" }, token);
         Assert.Equal(new[] { "<%EmployeeName%>", "<%UserName%>", "<%Link%>", "<%Time%>" }, attributes["tempAttrib"].Select(a => (string)a["attributeValue"]));
-        var add = await PostJsonAsync("api/TemplateSetUp/Add", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = "1", ["currentUser"] = "admin" }, token);
+        var add = await api.PostJsonAsync("api/TemplateSetUp/Add", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = "1", ["currentUser"] = "admin" }, token);
         Assert.Equal(new[] { "Email", "SMS" }, add["types"].Select(t => (string)t["value"]));
-        Assert.Contains("Password reset", (await PostJsonAsync("api/TemplateSetUp/GetAction", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["ModuleId"] = "0" }, token))["actions"].Select(a => (string)a["text"]));
+        Assert.Contains("Password reset", (await api.PostJsonAsync("api/TemplateSetUp/GetAction", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["ModuleId"] = "0" }, token))["actions"].Select(a => (string)a["text"]));
 
         var template = new { TenantCode = Tenant, UserId = 1, ModuleId = 0, ActionId = 3, IsDefault = false, Company = "100", ServiceCenter = serviceCenter, Type = "Email",
             LanguageCode = "de-DE", SendToId = 1, IsSummarized = false, Subject = "Neues Passwort für <%UserName%>", TemplateBody = "<p><%Link%></p>", CreatedBy = "admin", CreatedOn = DateTime.UtcNow, IsActive = true };
         var save = new Dictionary<string, string> { ["TemplateSetUp"] = JsonConvert.SerializeObject(template) };
-        Assert.False((bool)(await PostJsonAsync("api/TemplateSetUp/Save", save, token))["chkDuplicateRecord"]);
-        Assert.True((bool)(await PostJsonAsync("api/TemplateSetUp/Save", save, token))["chkDuplicateRecord"]);
+        Assert.False((bool)(await api.PostJsonAsync("api/TemplateSetUp/Save", save, token))["chkDuplicateRecord"]);
+        Assert.True((bool)(await api.PostJsonAsync("api/TemplateSetUp/Save", save, token))["chkDuplicateRecord"]);
         int id = Convert.ToInt32(Scalar("SELECT TemplateSetupId FROM dbo.TrnNotifTemplateSetup WHERE ServiceCenter = @sc AND IsDelete = 0", ("@sc", serviceCenter)));
 
         var filter = new Dictionary<string, string>
@@ -331,19 +324,19 @@ public class SettingsJobTests(WebApiFixture api)
             ["MasterRequest"] = JsonConvert.SerializeObject(new { PageIndex = 1, PageSize = 10, TenantCode = Tenant, currentUser = "admin" }),
             ["ModuleId"] = "0", ["ActionId"] = "3", ["Type"] = "email", ["Company"] = "100", ["ServiceCenter"] = serviceCenter, ["UserId"] = "1", ["TenantCode"] = Tenant,
         };
-        Assert.Equal(id, (int)(await PostJsonAsync("api/TemplateSetUp/GetTemplatesList", filter, token)).Single()["templateSetUpId"]);
-        Assert.Equal("Neues Passwort für <%UserName%>", (string)(await PostJsonAsync("api/TemplateSetUp/Edit",
+        Assert.Equal(id, (int)(await api.PostJsonAsync("api/TemplateSetUp/GetTemplatesList", filter, token)).Single()["templateSetUpId"]);
+        Assert.Equal("Neues Passwort für <%UserName%>", (string)(await api.PostJsonAsync("api/TemplateSetUp/Edit",
             new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = "1", ["TemplateSetUpId"] = id.ToString(), ["currentUser"] = "admin" }, token))["subject"]);
 
         var update = template with { Subject = "Passwort zurücksetzen" };
-        await PostJsonAsync("api/TemplateSetUp/Update", new Dictionary<string, string>
+        await api.PostJsonAsync("api/TemplateSetUp/Update", new Dictionary<string, string>
         {
             ["TemplateSetUp"] = JsonConvert.SerializeObject(new { update.TenantCode, TemplateSetUpId = id, update.ModuleId, update.ActionId, update.IsDefault, update.Company, update.ServiceCenter,
                 update.Type, update.LanguageCode, update.SendToId, update.Subject, update.TemplateBody, ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow, update.IsActive }),
         }, token);
         Assert.Equal("Passwort zurücksetzen", Scalar("SELECT Subject FROM dbo.TrnNotifTemplateSetup WHERE TemplateSetupId = @id", ("@id", id)));
 
-        await PostJsonAsync("api/TemplateSetUp/Delete", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["TemplateSetUpId"] = id.ToString(), ["DeleteDate"] = DateTime.UtcNow.ToString("s"), ["currentUser"] = "admin" }, token);
+        await api.PostJsonAsync("api/TemplateSetUp/Delete", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["TemplateSetUpId"] = id.ToString(), ["DeleteDate"] = DateTime.UtcNow.ToString("s"), ["currentUser"] = "admin" }, token);
         Assert.True(Convert.ToBoolean(Scalar("SELECT IsDelete FROM dbo.TrnNotifTemplateSetup WHERE TemplateSetupId = @id", ("@id", id))));
     }
 }

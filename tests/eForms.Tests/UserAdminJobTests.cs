@@ -21,13 +21,6 @@ public class UserAdminJobTests(WebApiFixture api)
     const string Tenant = WebApiFixture.Tenant;
     readonly string unique = Guid.NewGuid().ToString("N")[..8];
 
-    async Task<JToken> PostJsonAsync(string path, object body, string token)
-    {
-        var response = await api.PostAsync(path, body, token);
-        Assert.True(response.IsSuccessStatusCode, $"{path}: {(int)response.StatusCode}");
-        string text = await response.Content.ReadAsStringAsync();
-        return text.Length == 0 ? null : JToken.Parse(text);
-    }
 
     /// <summary>The request fails: the Web API's error answer (500), or, where that answer can't be made because the
     /// eHappiness audit it posts to is not running, the server's exception, which the test server hands on.</summary>
@@ -47,7 +40,7 @@ public class UserAdminJobTests(WebApiFixture api)
 
     /// <summary>AddUser as its caller sends it: the user and its companies and service centers as JSON strings.</summary>
     Task<JToken> AddUserAsync(string token, string userName, string employeeCode, string email, string isAzureAD = "false", int roleId = 1) =>
-        PostJsonAsync("api/User/AddUser", new Dictionary<string, string>
+        api.PostJsonAsync("api/User/AddUser", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["currentUser"] = "admin", ["IsAD"] = "false", ["IsAzureAD"] = isAzureAD, ["Shift"] = "",
             ["CallBackUrl"] = "http://127.0.0.1:5070/Login/GeneratePassword",
@@ -74,7 +67,7 @@ public class UserAdminJobTests(WebApiFixture api)
     }
 
     Task<JToken> GetUsersAsync(string token, string search, bool isSuperAdmin = true, string sorting = null, string sortOrder = null, int pageSize = 10) =>
-        PostJsonAsync("api/User/GetUser", new
+        api.PostJsonAsync("api/User/GetUser", new
         {
             TenantCode = Tenant, PageIndex = 1, PageSize = pageSize, SearchCriteria = search, Sorting = sorting, SortOrder = sortOrder,
             IsSuperAdmin = isSuperAdmin.ToString(), currentUser = "admin",
@@ -97,7 +90,7 @@ public class UserAdminJobTests(WebApiFixture api)
         Assert.Equal("u" + unique, (string)listed["userName"]);
         Assert.Equal("Administrator", (string)listed["roleName"]);
 
-        await PostJsonAsync("api/User/Edit", new Dictionary<string, string>
+        await api.PostJsonAsync("api/User/Edit", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["currentUser"] = "admin",
             ["UserData"] = JsonConvert.SerializeObject(new
@@ -108,22 +101,22 @@ public class UserAdminJobTests(WebApiFixture api)
             }),
             ["LstObject"] = JsonConvert.SerializeObject(new[] { new { Company = "100", ServiceCenter = "WH1" }, new { Company = "100", ServiceCenter = "WH2" } }),
         }, token);
-        var edited = await PostJsonAsync("api/User/GetUserById", new Dictionary<string, string>
+        var edited = await api.PostJsonAsync("api/User/GetUserById", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["UserId"] = userId.ToString(), ["currentUser"] = "admin", ["CheckUserPrincipleFlag"] = "false",
         }, token);
         Assert.Equal("de-DE", (string)edited["culture"]);
         Assert.Equal(new[] { "WH1", "WH2" }, edited["listComServCentr"].Select(c => (string)c["serviceCenter"]).OrderBy(s => s));
 
-        var names = await PostJsonAsync("api/User/GetUserNames", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["Prefix"] = "u" + unique }, token);
+        var names = await api.PostJsonAsync("api/User/GetUserNames", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["Prefix"] = "u" + unique }, token);
         Assert.Equal(userId, (int)Assert.Single(names)["userId"]);
 
-        await PostJsonAsync("api/User/DeleteUser", new Dictionary<string, string>
+        await api.PostJsonAsync("api/User/DeleteUser", new Dictionary<string, string>
         {
             ["tenantCode"] = Tenant, ["userId"] = userId.ToString(), ["DeleteDate"] = "2026-01-02", ["currentUser"] = "admin",
         }, token);
         Assert.Empty(await GetUsersAsync(token, unique));
-        Assert.True((int)await PostJsonAsync("api/User/GetCount", Tenant, null) >= 1);
+        Assert.True((int)await api.PostJsonAsync("api/User/GetCount", Tenant, null) >= 1);
     }
 
     [Fact]
@@ -164,7 +157,7 @@ public class UserAdminJobTests(WebApiFixture api)
         {
             body["TenantCode"] = Tenant;
             body["currentUser"] = "admin";
-            return PostJsonAsync("api/User/" + route, body, token);
+            return api.PostJsonAsync("api/User/" + route, body, token);
         }
         Assert.True((bool)await Check("CheckDuplicateUser", new() { ["UserName"] = "d" + unique }));
         Assert.False((bool)await Check("CheckDuplicateUser", new() { ["UserName"] = "nobody" + unique }));
@@ -183,7 +176,7 @@ public class UserAdminJobTests(WebApiFixture api)
         int userId = (int)(await AddUserAsync(token, "r" + unique, "R" + unique, $"r{unique}@eforms.local"))["userId"];
         await WaitForMailsAsync($"r{unique}@eforms.local");
         var body = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = userId.ToString(), ["CurrentUser"] = "admin", ["ModuleId"] = "0" };
-        var resent = await PostJsonAsync("api/Notification/SendNotification", body, token);
+        var resent = await api.PostJsonAsync("api/Notification/SendNotification", body, token);
         Assert.Null((string)resent["errorMsg"]);
         Assert.Equal("r" + unique, (string)resent["userName"]);
         Assert.Contains("Subject: Welcome to eForms, Employee r" + unique, await WaitForMailsAsync($"r{unique}@eforms.local", 2));
@@ -197,10 +190,10 @@ public class UserAdminJobTests(WebApiFixture api)
     {
         string token = await api.SignInAsAdminAsync();
         var tenant = new Dictionary<string, string> { ["TenantCode"] = Tenant };
-        var cultures = (await PostJsonAsync("api/User/GetCulture", tenant, token)).Select(c => (string)c["cultureCode"]).ToList();
+        var cultures = (await api.PostJsonAsync("api/User/GetCulture", tenant, token)).Select(c => (string)c["cultureCode"]).ToList();
         Assert.Contains("en-US", cultures);
         Assert.Contains("de-DE", cultures);
-        var distributors = (await PostJsonAsync("api/User/GetIxberiaDistributors", tenant, token)).Select(d => (string)d["distributor"]).ToList();
+        var distributors = (await api.PostJsonAsync("api/User/GetIxberiaDistributors", tenant, token)).Select(d => (string)d["distributor"]).ToList();
         Assert.Contains("Ixberia North", distributors);
         Assert.Contains("Ixberia South", distributors);
     }
@@ -209,7 +202,7 @@ public class UserAdminJobTests(WebApiFixture api)
     public async Task Roles_are_saved_with_their_rights_updated_listed_and_deleted_unless_held()
     {
         string token = await api.SignInAsAdminAsync();
-        Task<JToken> Role(string route, object body) => PostJsonAsync("api/Role/" + route, body, token);
+        Task<JToken> Role(string route, object body) => api.PostJsonAsync("api/Role/" + route, body, token);
 
         var menus = await Role("Add", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["currentUser"] = "admin" });
         Assert.Contains(menus, m => (string)m["roleMenuCode"] == "AuthorizedApps");
@@ -255,7 +248,7 @@ public class UserAdminJobTests(WebApiFixture api)
     public async Task Dependent_rights_follow_a_checked_or_unchecked_right()
     {
         string token = await api.SignInAsAdminAsync();
-        Task<JToken> Dependants(string action, string chk) => PostJsonAsync("api/Role/GetDependantValues",
+        Task<JToken> Dependants(string action, string chk) => api.PostJsonAsync("api/Role/GetDependantValues",
             new Dictionary<string, string> { ["TenantCode"] = Tenant, ["Action"] = action, ["RoleMenuId"] = "6", ["Chk"] = chk }, token);
         Assert.Equal("View", (string)Assert.Single(await Dependants("New", "true"))["dependentRoleActionName"]);
         Assert.Equal(new[] { "Delete", "Edit", "New" }, (await Dependants("View", "false")).Select(d => (string)d["dependentRoleActionName"]).OrderBy(s => s));
@@ -269,10 +262,10 @@ public class UserAdminJobTests(WebApiFixture api)
         var tenant = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["currentUser"] = "admin" };
         async Task<JToken> Save(string clientName)
         {
-            var app = (JObject)await PostJsonAsync("api/AuthorizedApps/Add", tenant, token);
+            var app = (JObject)await api.PostJsonAsync("api/AuthorizedApps/Add", tenant, token);
             app["ClientName"] = clientName;
             app["Description"] = "App " + clientName;
-            return await PostJsonAsync("api/AuthorizedApps/Save", new { AuthorizedApps = app }, token);
+            return await api.PostJsonAsync("api/AuthorizedApps/Save", new { AuthorizedApps = app }, token);
         }
         var scanner = await Save("Scanner" + unique);
         var reporting = await Save("Reporting" + unique);
@@ -280,13 +273,13 @@ public class UserAdminJobTests(WebApiFixture api)
         Assert.NotEqual((string)scanner["clientSecretKey"], (string)reporting["clientSecretKey"]);
         Assert.True((bool)(await Save("Scanner" + unique))["chkDuplicateRecord"]);
 
-        var edited = (JObject)await PostJsonAsync("api/AuthorizedApps/Edit", new Dictionary<string, string>(tenant) { ["AuthAppsId"] = (string)scanner["id"] }, token);
+        var edited = (JObject)await api.PostJsonAsync("api/AuthorizedApps/Edit", new Dictionary<string, string>(tenant) { ["AuthAppsId"] = (string)scanner["id"] }, token);
         edited["Description"] = "Warehouse scanner";
         edited["ModifiedBy"] = "admin";
-        var updated = await PostJsonAsync("api/AuthorizedApps/Update", new Dictionary<string, string> { ["AuthorizedApps"] = edited.ToString() }, token);
+        var updated = await api.PostJsonAsync("api/AuthorizedApps/Update", new Dictionary<string, string> { ["AuthorizedApps"] = edited.ToString() }, token);
         Assert.Equal("Warehouse scanner", (string)updated["description"]);
 
-        var list = await PostJsonAsync("api/AuthorizedApps/GetAuthorizedAppsList", new
+        var list = await api.PostJsonAsync("api/AuthorizedApps/GetAuthorizedAppsList", new
         {
             UserId = 1, MasterRequest = new { TenantCode = Tenant, PageIndex = 1, PageSize = 1000, currentUser = "admin", Sorting = "clientname", SortOrder = "asc" },
         }, token);
@@ -296,10 +289,10 @@ public class UserAdminJobTests(WebApiFixture api)
         {
             ["TenantCode"] = Tenant, ["ClientId"] = (string)scanner["clientId"], ["ClientSecretKey"] = (string)scanner["clientSecretKey"],
         };
-        var signedIn = await PostJsonAsync("api/User/Authenticate", credentials, null);
+        var signedIn = await api.PostJsonAsync("api/User/Authenticate", credentials, null);
         Assert.False(string.IsNullOrEmpty((string)signedIn["jwtToken"]));
 
-        await PostJsonAsync("api/AuthorizedApps/Delete", new Dictionary<string, string>(tenant) { ["AuthAppsId"] = (string)scanner["id"] }, token);
+        await api.PostJsonAsync("api/AuthorizedApps/Delete", new Dictionary<string, string>(tenant) { ["AuthAppsId"] = (string)scanner["id"] }, token);
         Assert.NotEqual(HttpStatusCode.OK, (await api.PostAsync("api/User/Authenticate", credentials)).StatusCode);
     }
 
@@ -307,7 +300,7 @@ public class UserAdminJobTests(WebApiFixture api)
     public async Task OTP_users_are_added_updated_and_deleted_in_one_call()
     {
         string token = await api.SignInAsAdminAsync();
-        Task<JToken> Update(object[] added, object[] updated, string[] deleted) => PostJsonAsync("api/OTPUser/UpdateOTPUsers", new
+        Task<JToken> Update(object[] added, object[] updated, string[] deleted) => api.PostJsonAsync("api/OTPUser/UpdateOTPUsers", new
         {
             TenantCode = Tenant, UserName = "admin", newOTPUserList = added, updateOTPUserList = updated, deleteOTPUserList = deleted,
         }, token);
@@ -320,7 +313,7 @@ public class UserAdminJobTests(WebApiFixture api)
         }, [], []));
         Assert.Equal("0|1|1", (string)await Update([], new object[] { new { Email = first, Phone = "+200", UserName = "admin", IsActive = false } }, [second + "|admin"]));
 
-        var otpUsers = await PostJsonAsync("api/OTPUser/GetAllOTPUser", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["currentUser"] = "admin" }, token);
+        var otpUsers = await api.PostJsonAsync("api/OTPUser/GetAllOTPUser", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["currentUser"] = "admin" }, token);
         var kept = Assert.Single(otpUsers, u => (string)u["email"] == first);
         Assert.Equal("+200", (string)kept["phone"]);
         Assert.Equal("admin", (string)kept["userName"]);
@@ -349,7 +342,7 @@ public class UserAdminJobTests(WebApiFixture api)
 
         string token = await api.SignInAsAdminAsync();
         var body = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["currentUser"] = "admin" };
-        Assert.Equal("False", (string)await PostJsonAsync("api/User/ValidateLic", body, token));
+        Assert.Equal("False", (string)await api.PostJsonAsync("api/User/ValidateLic", body, token));
         Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/User/ValidateLic", body)).StatusCode);
 
         var check = JArray.Parse(await new HttpClient().GetStringAsync(address + "/lms")).Last;
@@ -361,7 +354,7 @@ public class UserAdminJobTests(WebApiFixture api)
     public async Task Employee_names_are_not_synchronised_and_an_unknown_tenant_fails()
     {
         var body = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["CurrentUser"] = "admin" };
-        Assert.False((bool)await PostJsonAsync("api/User/SyncEmployeeName", body, null));
+        Assert.False((bool)await api.PostJsonAsync("api/User/SyncEmployeeName", body, null));
         body["TenantCode"] = "NOSUCHTENANT";
         await AssertFailsAsync("api/User/SyncEmployeeName", body, null);
     }

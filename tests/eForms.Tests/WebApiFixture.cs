@@ -104,6 +104,15 @@ public sealed class WebApiFixture : IDisposable
         $"Server=127.0.0.1,{Sql.Port};Database={database};User Id=sa;Password=sa;Encrypt=False;";
 
     /// <summary>POSTs body as JSON, with the bearer token when one is given.</summary>
+    /// <summary>Posts and returns the parsed JSON answer (null for an empty one), asserting a success status.</summary>
+    public async Task<JToken> PostJsonAsync(string path, object body, string token = null)
+    {
+        var response = await PostAsync(path, body, token);
+        Assert.True(response.IsSuccessStatusCode, $"{path}: {(int)response.StatusCode}");
+        string text = await response.Content.ReadAsStringAsync();
+        return text.Length == 0 ? null : JToken.Parse(text);
+    }
+
     public Task<HttpResponseMessage> PostAsync(string path, object body, string token = null)
     {
         var request = new HttpRequestMessage(HttpMethod.Post, path)

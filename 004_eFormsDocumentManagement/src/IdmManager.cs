@@ -295,6 +295,27 @@ namespace eForms.DocumentManagement
             }
         }
 
+        /// <summary>
+        /// Runs a read query on the server: the documents whose attributes have the given values (empty values are
+        /// left out) become its Response, with their download address as IDMlink.
+        /// </summary>
+        public IDMReadQuery readQuery(Dictionary<string, string> attributes, string tenantCode, AppConfigManager configManager, int moduleId, string currentUser = "")
+        {
+            var arguments = new List<Argument>();
+            foreach (KeyValuePair<string, string> attribute in attributes)
+            {
+                AddArgument(arguments, attribute.Key, attribute.Value);
+            }
+            return new IDMReadQuery
+            {
+                SearchQueryString = JsonConvert.SerializeObject(arguments),
+                CreatedDate = DateTime.UtcNow,
+                UserName = currentUser,
+                Response = Search(arguments, tenantCode, configManager, moduleId, currentUser)
+                    .Select(d => new DownloadedDocumentDetails { FileName = d.filename, IDMlink = d.fileurl, PId = d.IDM_PID }).ToList()
+            };
+        }
+
         private static void AddArgument(List<Argument> arguments, string key, string value)
         {
             if (!string.IsNullOrEmpty(value))

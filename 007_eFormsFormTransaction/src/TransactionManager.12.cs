@@ -332,6 +332,9 @@ namespace eForms.FormTransaction
                     int ActivityTypeId = 0;
                     string ActitivyTypeName = string.Empty;
                     string productVendor = string.Empty;
+                    string SONumber = string.Empty;
+                    string SOSNumber = string.Empty;
+                    string unitNo = string.Empty;
 
                     TemplateInfo templateInfo = new TemplateInfo();
                     Dictionary<string, object> additionalInformation = new Dictionary<string, object>();
@@ -357,16 +360,20 @@ namespace eForms.FormTransaction
 
                         if (additionalInformation.Count > 0)
                         {
-                            string SONumber = Convert.ToString(additionalInformation["SONumber"]);
-                            string SOSNumber = Convert.ToString(additionalInformation["SOSNumber"]);
-                            string unitNo = Convert.ToString(additionalInformation["unitNo"]);
+                            SONumber = Convert.ToString(additionalInformation["SONumber"]);
+                            SOSNumber = Convert.ToString(additionalInformation["SOSNumber"]);
+                            unitNo = Convert.ToString(additionalInformation["unitNo"]);
                         }
                     }
 
-                    IDMReadQuery result = new IDMReadQuery();
+                    IDMReadQuery result = new IdmManager().readQuery(new Dictionary<string, string>
+                    {
+                        ["Company"] = Company, ["ReportName"] = ReportName, ["ModuleId"] = ModuleId.ToString(), ["ActivityName"] = ActitivyTypeName,
+                        ["ServiceOrderNo"] = SONumber, ["SegmentNo"] = SOSNumber, ["UnitNo"] = unitNo, ["FileName"] = fileName
+                    }, tenantCode, configManager, ModuleId, dictionary.ContainsKey("currentUser") ? dictionary["currentUser"] : string.Empty);
                     DocumentDetails completeResult = new DocumentDetails();
                     string reportPath = string.Empty;
-                    reportPath = result.Response[0].IDMlink;
+                    reportPath = result.Response.FirstOrDefault()?.IDMlink;
                     // An entry is added only when there is a non-empty link, so the list holds at
                     // most one item for the given file name.
                     if (!string.IsNullOrEmpty(reportPath))
@@ -388,7 +395,7 @@ namespace eForms.FormTransaction
             {
                 // This logging runs before the rethrow. If logging itself throws, that exception
                 // replaces the original one.
-                if (NLogger.CheckExceptionNLog(dictionary["TenantCode"].ToString(), "api"))
+                if (NLogger.CheckExceptionNLog(dictionary["tenantCode"].ToString(), "api"))
                 {
                     // The parameters are serialised again only when the start trace did not
                     // already capture them.
@@ -399,7 +406,7 @@ namespace eForms.FormTransaction
 
                     string exceptionDetails = NLogger.GetSerializedData(ex, string.Empty, string.Empty, string.Empty, string.Empty);
 
-                    NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0), dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, string.Empty, Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), exceptionDetails);
+                    NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0), dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, string.Empty, Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), exceptionDetails);
                 }
                 throw;
             }

@@ -101,7 +101,7 @@ namespace eForms.FormTransaction
                         reportUrls = new DocumentManager(_distributedCache).GetDocumentUrls(transactionId,
                             unitNo, SONumber, SOSNumber, "", Convert.ToInt32(moduleId),
                             company, activityName, "", AppEnums.RenderReport.pdf.ToString(),
-                            tenantCode, dbHelper, configManager, defaultSetting, currentUser);
+                            tenantCode, dbHelper, configManager, defaultSetting, currentUser: currentUser);
 
                         if (reportUrls != null)
                         {
@@ -208,7 +208,7 @@ namespace eForms.FormTransaction
                         reportUrls = new DocumentManager(_distributedCache).GetDocumentUrls(transactionId,
                             unitNo, SONumber, SOSNumber, "", Convert.ToInt32(moduleId),
                             company, activityName, "", AppEnums.RenderReport.pdf.ToString(),
-                            tenantCode, dbHelper, configManager, defaultSetting, currentUser);
+                            tenantCode, dbHelper, configManager, defaultSetting, currentUser: currentUser);
 
                         if (reportUrls != null)
                         {

@@ -88,7 +88,7 @@ namespace eForms.FormTransaction
                 DBHelper dbHelperObject = new DBHelper(tenantConfig, DBHelper.DatabaseType.Character);
                 // Convert.ToInt32 of an empty moduleId throws FormatException. This can only be
                 // reached if the transaction data carries no ModuleId.
-                documentInfos = new DocumentManager(_distributedCache).GetDocumentUrls(transactionId, unitNo, serviceOrderNo, segmentNo, string.Empty, Convert.ToInt32(moduleId), company, activityTypeName, string.Empty, "all", tenantCode, dbHelperObject, configManager, defaultSetting, (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, string.Empty);
+                documentInfos = new DocumentManager(_distributedCache).GetDocumentUrls(transactionId, unitNo, serviceOrderNo, segmentNo, string.Empty, Convert.ToInt32(moduleId), company, activityTypeName, string.Empty, "all", tenantCode, dbHelperObject, configManager, defaultSetting, string.Empty, (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty);
                 if (documentInfos != null)
                 {
                     foreach (var x in documentInfos)

@@ -179,6 +179,21 @@ public class FileJobTests(WebApiFixture api)
             Assert.StartsWith(address + "/idm/items/", (string)listed["fileurl"]);
             using var client = new HttpClient();
             Assert.Equal(Photo, await client.GetByteArrayAsync((string)listed["fileurl"]));
+            // Its upload status gives that address; a file archived to DRASAVEL is not on the IDM server.
+            async Task<JArray> Status(int id, string name, string type) => (JArray)await Post("FormTransaction/GetIDMFileUploadStatus", new Dictionary<string, string>
+            {
+                ["tenantCode"] = Tenant, ["currentUser"] = "admin", ["transactionId"] = id.ToString(), ["fileName"] = name, ["fileType"] = type,
+            });
+            Assert.Equal((string)listed["fileurl"], (string)(await Status(archived.Id, "rear.png", "Image")).Single()["fileurl"]);
+            Assert.Empty(await Status(submission.Id, "notes.txt", "Document"));
+            // A signed-in user's gallery of the submission and the service order's checklist show it too.
+            var shown = (JArray)await PostAnonymous("FormTransaction/DisplayFiles", new Dictionary<string, string> { ["TransactionId"] = archived.Id.ToString(), ["TenantCode"] = Tenant, ["currentUser"] = "admin" });
+            Assert.Equal("rear.png", (string)shown.Single()["filename"]);
+            var checklist = (JArray)await Post("FormTransaction/GetChecklist", new Dictionary<string, string>
+            {
+                ["tenantCode"] = Tenant, ["currentUser"] = "admin", ["serviceOrderNo"] = "SO-6001", ["segments"] = "10", ["module"] = "1", ["company"] = "100", ["activityid"] = "10", ["fileType"] = "all", ["unitno"] = "FL-1001",
+            });
+            Assert.Contains(checklist, f => (string)f["fileurl"] == (string)listed["fileurl"] && ((string)f["galleryURL"]).Contains("ImageDisplay"));
         });
     }
 

@@ -331,11 +331,12 @@ public class FormFillingJobTests(WebApiFixture api)
         int inspection = await SaveAsync(await OpenAsync(form.TemplateId, "FL-1002", 2), 0, "FL-1002", "", "", 1, moduleId: 2);
         await Post("FormTransaction/GenerateReport", Request(inspection, 2, name.Replace(".pdf", "_I.pdf")));
         string renamed = name.Replace(".pdf", "_SO-6002.pdf");
-        await Post("FormTransaction/ReGenerateReport", new Dictionary<string, string>
+        var remade = (JArray)await Post("FormTransaction/ReGenerateReport", new Dictionary<string, string>
         {
             ["TransactionId"] = inspection.ToString(), ["TenantCode"] = Tenant, ["ModuleId"] = "2", ["TemplateProperty"] = "SONumber", ["SONumber"] = "SO-6002", ["NewFileName"] = renamed,
             ["rentalContractNo"] = "RC-5001", ["PositionNo"] = "10", ["SequenceNo"] = "1", ["SegmentNumber"] = "10", ["UnitNo"] = "FL-1002", ["UserId"] = "1",
         });
+        Assert.EndsWith("/tmp/eforms/pdf/" + renamed, (string)remade.Single()["fileurl"]);
         var regenerated = await Listed(2, inspection);
         Assert.Equal(("SO-6002", renamed), ((string)regenerated["additionalInfo"]["SONumber"], (string)regenerated["reportList"].Single()["filename"]));
         Assert.Equal("%PDF", File.ReadAllText("/tmp/eforms/pdf/" + renamed)[..4]);

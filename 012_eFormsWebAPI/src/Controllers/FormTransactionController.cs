@@ -1412,7 +1412,7 @@ namespace eForms.WebAPI.Controllers
                     NLogger.AddLogDetails((reGenerateReportData.ContainsKey("ModuleId") && reGenerateReportData["ModuleId"] != null) ? Convert.ToInt16(reGenerateReportData["ModuleId"]) : 0, reGenerateReportData["TenantCode"].ToString(), (reGenerateReportData.ContainsKey("currentUser")) ? reGenerateReportData["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
                 }
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
-                _objTransactionManager.ReGenerateReport(reGenerateReportData, _hostingEnvironment.ContentRootPath, _appConfigManager, _config);
+                UrlList = _objTransactionManager.ReGenerateReport(reGenerateReportData, _hostingEnvironment.ContentRootPath, _appConfigManager, _config);
 
                 if (isValid)
                 {

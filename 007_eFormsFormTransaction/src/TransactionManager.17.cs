@@ -287,8 +287,8 @@ namespace eForms.FormTransaction
                         throw new Exception("Cannot delete this file as upload is still not completed");
 
                     isFileExists = true;
-                    // The document-store delete runs only when IDM is enabled. Its result decides
-                    // below whether the database record is removed.
+                    // The document-store delete runs only when IDM is enabled. The file on disk and
+                    // its database record are removed below whenever the file was deleted.
                     if (IDMEnabled)
                     {
                         IdmManager idm = new IdmManager();
@@ -308,7 +308,7 @@ namespace eForms.FormTransaction
                         objHelper.GetParameter(DBParameterLocal.UserId, DeleteFileData.UserId),
                         objHelper.GetParameter(DBParameterLocal.Comments, DeleteFileData.DeleteComment)
                     };
-                    if (IDMStatus)
+                    if (IDMEnabled && IDMStatus || isFileExists)
                     {
                         objHelper.ExecuteScalar(DBPropertyLocal.DeleteFileDetails, objParams);
                         IDMStatus = true;

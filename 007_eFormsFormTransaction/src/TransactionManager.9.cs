@@ -211,11 +211,7 @@ namespace eForms.FormTransaction
                                     {
                                         while (reader.Read())
                                         {
-                                            // This overwrites fileId with the annotation id. The
-                                            // next annotation of the same file is then linked to
-                                            // that annotation id rather than to the file, so the
-                                            // order of these two saves matters.
-                                            fileId = (reader["AnnotationId"] == null ? 0 : Convert.ToInt32(reader["AnnotationId"]));
+                                            int annotationId = (reader["AnnotationId"] == null ? 0 : Convert.ToInt32(reader["AnnotationId"]));
                                         }
                                     }
                                 }

@@ -70,7 +70,7 @@ public class FileJobTests(WebApiFixture api)
         {
             FileName = f.Name, FileType = f.Type, StagingFilePath = "", QuestionId = 0, AnswerId = 0, Caption = "Caption of " + f.Name, Latitude = "50.85", Longitude = "4.35",
             CapturedDate = Now, SignerName = "", SignatureType = "",
-            lstAnnotationDetails = new[] { new { AnnotationsDetailId = "1", Comments = "Scratch", Points = "1,1;2,2" } },
+            lstAnnotationDetails = new[] { new { AnnotationsDetailId = "1", Comments = "Scratch", Points = "1,1;2,2" }, new { AnnotationsDetailId = "2", Comments = "Dent", Points = "0,1;1,0" } },
         }),
     });
 
@@ -240,6 +240,9 @@ public class FileJobTests(WebApiFixture api)
             command.Parameters.AddWithValue("@Id", fileId);
             connection.Open();
             Assert.Equal("MDS_GenericDocument-77-LATEST", (string)command.ExecuteScalar());
+            // Both marks of the photo are kept with it.
+            command.CommandText = "SELECT COUNT(*) FROM dbo.TrnAnnotationDetails WHERE FileId = @Id";
+            Assert.Equal(2, (int)command.ExecuteScalar());
         }
         // Nothing handed on for a file that is not there.
         Assert.Empty((JArray)await Post("FormTransaction/GetIDMFileUploadStatus", new Dictionary<string, string>
@@ -295,6 +298,7 @@ public class FileJobTests(WebApiFixture api)
         Assert.True(await AnnounceAsync(submission.Id, ("front.png", "Image"), ("notes.txt", "Document"), ("later.png", "Image")));
         await SendAsync(submission.Id, "front.png", Photo, 1);
         await SendAsync(submission.Id, "notes.txt", Notes, 1);
+        await SendAsync(submission.Id, "later.png", Photo, 1);
         var media = await MediaAsync(submission.Id);
         object Request(string name) => new
         {
@@ -311,6 +315,10 @@ public class FileJobTests(WebApiFixture api)
         Assert.False(File.Exists(notes));
         Assert.DoesNotContain(await MediaAsync(submission.Id), f => (string)f["filename"] == "notes.txt");
         Assert.Single(deleted);
+        // So does DeleteFile, the web page's Delete, without IDM.
+        Assert.Equal((int)media.Single(f => (string)f["filename"] == "later.png")["fileId"], (int)((JArray)await Post("FormTransaction/DeleteFile", Request("later.png"))).Single()["fileId"]);
+        Assert.False(File.Exists(submission.Folder + "/Image/later.png"));
+        Assert.DoesNotContain(await MediaAsync(submission.Id), f => (string)f["filename"] == "later.png");
 
         // The whole submission: its archived copies, its files and the transaction go.
         RunArchiveJob();

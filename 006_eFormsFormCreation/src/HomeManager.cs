@@ -1409,10 +1409,10 @@ namespace eForms.FormCreation
                             // A new report id is produced for each source report, so the copy
                             // never shares report rows with the original.
                             int reportId = repo.GetNewReportID(templateReport.TemplateReportId);
-                            // Splitting and rejoining the path with a backslash turns the last
-                            // separator into a backslash, so a stored path with forward slashes
-                            // can still be found by File.Exists on Windows.
-                            string oldReportPath = string.Format(Path.GetDirectoryName(templateReport.ReportPath) + @"\" + Path.GetFileName(templateReport.ReportPath));
+                            // Splitting and rejoining the path with the platform's separator turns
+                            // the last separator into it (a backslash on Windows), so a stored
+                            // path with forward slashes can still be found by File.Exists.
+                            string oldReportPath = string.Format(Path.GetDirectoryName(templateReport.ReportPath) + Path.DirectorySeparatorChar + Path.GetFileName(templateReport.ReportPath));
                             //Add New Report HTML
                             ReportLayoutManager reportLayoutManager = new ReportLayoutManager(_distributedCache);
                             //create report layout file here
@@ -1426,7 +1426,7 @@ namespace eForms.FormCreation
                                 // Example: location "D:/Reports", tenant "T1", new template 15,
                                 // new report 42 gives "D:/Reports/T1/15/42.html".
                                 string newReportPath = reportLocationPath + "/" + templateId.ToString() + "/" + reportId.ToString() + ".html";
-                                string reportPath = string.Format(Path.GetDirectoryName(reportLocationPath + @"\") + "/" + templateId.ToString());
+                                string reportPath = string.Format(Path.GetDirectoryName(reportLocationPath + Path.DirectorySeparatorChar) + "/" + templateId.ToString());
 
                                 // CreateDirectory is a no-op on an existing folder, but the check
                                 // keeps the call to new templates only.
@@ -1435,7 +1435,7 @@ namespace eForms.FormCreation
                                     Directory.CreateDirectory(reportPath);
                                 }
 
-                                newReportPath = string.Format(Path.GetDirectoryName(newReportPath) + @"\" + Path.GetFileName(newReportPath));
+                                newReportPath = string.Format(Path.GetDirectoryName(newReportPath) + Path.DirectorySeparatorChar + Path.GetFileName(newReportPath));
 
                                 // File.Copy without the overwrite flag throws IOException if the
                                 // target already exists, which ends the whole copy with the
@@ -1547,7 +1547,7 @@ namespace eForms.FormCreation
                         foreach (var templateReport in mstTemplateReportList)
                         {
                             int reportId = repo.GetNewReportID(templateReport.TemplateReportId);
-                            string oldReportPath = string.Format(Path.GetDirectoryName(templateReport.ReportPath) + @"\" + Path.GetFileName(templateReport.ReportPath));
+                            string oldReportPath = string.Format(Path.GetDirectoryName(templateReport.ReportPath) + Path.DirectorySeparatorChar + Path.GetFileName(templateReport.ReportPath));
                             //Add New Report HTML
                             ReportLayoutManager reportLayoutManager = new ReportLayoutManager(_distributedCache);
                             //create report layout file here
@@ -1557,13 +1557,13 @@ namespace eForms.FormCreation
                                         .Value
                                         .ToString() + "/" + templateExistList["tenantCode"].ToString();
                                 string newReportPath = reportLocationPath + "/" + templateId.ToString() + "/" + reportId.ToString() + ".html";
-                                string reportPath = string.Format(Path.GetDirectoryName(reportLocationPath + @"\") + "/" + templateId.ToString());
+                                string reportPath = string.Format(Path.GetDirectoryName(reportLocationPath + Path.DirectorySeparatorChar) + "/" + templateId.ToString());
                                 if (!Directory.Exists(reportPath))
                                 {
                                     Directory.CreateDirectory(reportPath);
                                 }
 
-                                newReportPath = string.Format(Path.GetDirectoryName(newReportPath) + @"\" + Path.GetFileName(newReportPath));
+                                newReportPath = string.Format(Path.GetDirectoryName(newReportPath) + Path.DirectorySeparatorChar + Path.GetFileName(newReportPath));
 
                                 // File.Copy does not overwrite, so an existing file at the new
                                 // report path throws here.
@@ -2048,10 +2048,10 @@ namespace eForms.FormCreation
                                         //Add New Report HTML
                                         //Save as report layout into folder and db
                                         string newReportPath = reportLocationPath + "/" + dictionary["TenantCode"].ToString();
-                                        // Appending a backslash before GetDirectoryName makes it
+                                        // Appending a separator before GetDirectoryName makes it
                                         // return the whole location path, so this is the folder
                                         // "<location>/<tenant>/<templateId>".
-                                        string reportPath = string.Format(Path.GetDirectoryName(newReportPath + @"\") + "/" + templateId.ToString());
+                                        string reportPath = string.Format(Path.GetDirectoryName(newReportPath + Path.DirectorySeparatorChar) + "/" + templateId.ToString());
 
                                         // Example: location "D:/Reports", tenant "T1", new
                                         // template 15, new report 42 gives
@@ -2063,10 +2063,10 @@ namespace eForms.FormCreation
                                             Directory.CreateDirectory(reportPath);
                                         }
 
-                                        // All forward slashes become backslashes, so the exists
-                                        // check, the move and the path saved in the database share
-                                        // one form.
-                                        fileName = string.Format(Path.GetDirectoryName(fileName) + @"\" + Path.GetFileName(fileName)).Replace(@"/", @"\");
+                                        // All forward slashes become the platform's separator
+                                        // (backslashes on Windows), so the exists check, the move
+                                        // and the path saved in the database share one form.
+                                        fileName = string.Format(Path.GetDirectoryName(fileName) + Path.DirectorySeparatorChar + Path.GetFileName(fileName)).Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
 
                                         // A file already at the target name is renamed first, not
                                         // overwritten. The backup name has the UTC date and time
@@ -2082,7 +2082,7 @@ namespace eForms.FormCreation
                                         // earlier file was moved away above, this always writes a
                                         // fresh file.
                                         System.IO.File.WriteAllText(fileName, dr["ReportHtml"].ToString());
-                                        // The stored path is the normalised backslash form built
+                                        // The stored path is the normalised form built
                                         // above, keyed by the new report id from the reader.
                                         reportLayoutManager.SaveTemplateReportHtmlPath(reader["TemplateReportId"].ToString(), fileName, dictionary["UserId"].ToString(), dictionary["TenantCode"].ToString());
                                     }

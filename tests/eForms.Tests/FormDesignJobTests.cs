@@ -218,7 +218,8 @@ public class FormDesignJobTests(WebApiFixture api)
         var export = (JObject)await Post("Home/GetTemplateDataToExport", new { TenantCode = Tenant, TemplateId = form.TemplateId.ToString() });
         // The result sets come as Table, Table1, ...; the import takes them by the names of their tables.
         string[] names = { "mstTemplateMaster", "mstTemplateActivityMappings", "mstQuestionCategory", "mstQuestion", "mstQuestionAnswerMapping", "mstTemplateReport", "mstReportLayoutConfiguration" };
-        var dataSet = new JObject(export.Properties().Select((p, i) => new JProperty(names[i], p.Value)).Append(new JProperty("ReportHtmlTable", new JArray())));
+        var reportHtml = new JArray(new JObject { ["TemplateReportId"] = (string)export.Properties().ElementAt(5).Value[0]["templateReportId"], ["ReportHtml"] = "<html>Imported</html>" });
+        var dataSet = new JObject(export.Properties().Select((p, i) => new JProperty(names[i], p.Value)).Append(new JProperty("ReportHtmlTable", reportHtml)));
         Assert.Equal(6, dataSet["mstQuestion"].Count());
 
         int imported = (int)await Post("Home/ImportExcel", new Dictionary<string, object> { ["TenantCode"] = Tenant, ["UserId"] = "admin", ["DataSet"] = dataSet.ToString() });
@@ -231,6 +232,10 @@ public class FormDesignJobTests(WebApiFixture api)
         Assert.Equal((int)tyres["questionId"], (int)wrong["parentQuestion"]);
         Assert.Equal($"{tyres["questionId"]},{wrong["questionId"]}", (string)again.Properties().ElementAt(6).Value[0]["questionIdList"]);
         Assert.Equal(name, (string)(await FormList(name)).Single(t => (int)t["templateId"] == imported)["templateName"]);
+        // The report page comes along, written under the new form's folder.
+        string reportPath = (string)(await Post("ReportLayout/GetReportLayoutList", new { tenantCode = Tenant, templateId = imported.ToString() }))["lstTempReport"].Single()["reportPath"];
+        Assert.StartsWith($"/tmp/eforms/reports/{Tenant}/{imported}/", reportPath);
+        Assert.Equal("<html>Imported</html>", File.ReadAllText(reportPath));
     }
 
     // J36

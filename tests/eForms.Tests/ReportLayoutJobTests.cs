@@ -197,7 +197,8 @@ public class ReportLayoutJobTests(WebApiFixture api)
         Assert.True(File.Exists(pdf));
         Assert.Equal("", (string)await Post("GenerateTemplateHtml", ReportKey(form.TemplateId, report + 100000)));
 
-        // A new version of the form gets its own report page, generated from the copied layout.
+        // A new version of the form gets its own copy of the report page.
+        File.AppendAllText(Path.ChangeExtension(pdf, ".html"), "<!-- edited -->");
         var response = await api.PostAsync("api/Home/AddNewVerSameTemplate", new Dictionary<string, string>
         {
             ["tenantCode"] = Tenant, ["tempId"] = form.TemplateId.ToString(), ["tempName"] = "", ["tempCode"] = "", ["userName"] = "admin", ["Culture"] = "en-US",
@@ -205,7 +206,7 @@ public class ReportLayoutJobTests(WebApiFixture api)
         response.EnsureSuccessStatusCode();
         int version2 = int.Parse(await response.Content.ReadAsStringAsync());
         string copied = (string)(await Post("GetReportLayoutList", new { tenantCode = Tenant, templateId = version2.ToString() }))["lstTempReport"].Single()["reportPath"];
-        Assert.Contains("Brake lights", File.ReadAllText(copied));
+        Assert.EndsWith("<!-- edited -->", File.ReadAllText(copied));
     }
 
     // J45

@@ -55,17 +55,18 @@ public class ReportLayoutJobTests(WebApiFixture api)
         ((JArray)await Post("GetQuestionInfoBySection", new { tenantCode = Tenant, templateId = templateId.ToString(), queCatId = sectionId.ToString() }))
         .Select(q => (int)q["questionId"]).ToArray();
 
-    /// <summary>A report of the form in the one-column layout: the first section in the header, the second in the body.</summary>
-    async Task<int> NewReport(FormDesignJobTests.Form form, string name, bool numbering = true)
+    /// <summary>A report of the form in the one-column layout (or the one given with its header and body panels): the first section
+    /// in the header, the second in the body.</summary>
+    async Task<int> NewReport(FormDesignJobTests.Form form, string name, bool numbering = true, int layout = OneColumn, int header = HeaderPanel, int body = BodyPanel)
     {
         var report = await Post("InsertReportLayout", new
         {
             TenantCode = Tenant, TemplateReportName = name, CreatedBy = "1", CreatedOn = Now, Orientation = "portrait", currentUser = "admin",
             lstRptActList = new[]
             {
-                new { TemplateId = form.TemplateId, ReportLayoutId = OneColumn, ReportPanelId = HeaderPanel, QuestionCategoryId = form.FirstSection, QuestionCategorySequence = 1,
+                new { TemplateId = form.TemplateId, ReportLayoutId = layout, ReportPanelId = header, QuestionCategoryId = form.FirstSection, QuestionCategorySequence = 1,
                       QuestionIdList = string.Join(",", await SectionQuestions(form.TemplateId, form.FirstSection)), ReportNumbering = numbering },
-                new { TemplateId = form.TemplateId, ReportLayoutId = OneColumn, ReportPanelId = BodyPanel, QuestionCategoryId = form.SecondSection, QuestionCategorySequence = 2,
+                new { TemplateId = form.TemplateId, ReportLayoutId = layout, ReportPanelId = body, QuestionCategoryId = form.SecondSection, QuestionCategorySequence = 2,
                       QuestionIdList = string.Join(",", await SectionQuestions(form.TemplateId, form.SecondSection)), ReportNumbering = numbering },
             },
         });
@@ -144,6 +145,9 @@ public class ReportLayoutJobTests(WebApiFixture api)
         Assert.Equal("Weekly report", (string)await Post("UpdateReportName", new { TenantCode = Tenant, TemplateReportId = report, ReportLayoutName = "Weekly report", ModifiedBy = "admin" }));
         Assert.Equal("Weekly report", (string)await Post("UpdateReportName", new { TenantCode = Tenant, TemplateReportId = report, ReportLayoutName = " ", ModifiedBy = "admin" }));
 
+        // Another form's id deletes nothing of the report.
+        await Post("DeleteReportLayout", new { tenantCode = Tenant, templateId = (form.TemplateId + 1).ToString(), templateReportId = report.ToString() });
+        Assert.Single((JArray)await Post("GetTempReportConfig", new { tenantCode = Tenant, templateReportId = report.ToString() }));
         Assert.Empty((JArray)await Post("DeleteReportLayout", new { tenantCode = Tenant, templateId = form.TemplateId.ToString(), templateReportId = report.ToString() }));
         Assert.Empty((await Post("GetReportLayoutList", new { tenantCode = Tenant, templateId = form.TemplateId.ToString() }))["lstTempReport"]);
     }
@@ -188,6 +192,7 @@ public class ReportLayoutJobTests(WebApiFixture api)
         html.Load(Path.ChangeExtension(pdf, ".html"));
         Assert.Contains("1. Tyres in good order?", html.GetElementbyId("HeaderPanel").InnerText);
         Assert.Contains("What is wrong?", html.GetElementbyId("HeaderPanel").InnerText);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(html.DocumentNode.InnerText, "Tyres in good order"));
         Assert.Contains("Brake lights", html.GetElementbyId("BodyPanel").InnerText);
         Assert.NotNull(html.GetElementbyId("tblSignature"));
         Assert.Equal(Path.ChangeExtension(pdf, ".html"), (string)(await Post("GetReportLayoutList", new { tenantCode = Tenant, templateId = form.TemplateId.ToString() }))["lstTempReport"].Single()["reportPath"]);
@@ -207,6 +212,15 @@ public class ReportLayoutJobTests(WebApiFixture api)
         int version2 = int.Parse(await response.Content.ReadAsStringAsync());
         string copied = (string)(await Post("GetReportLayoutList", new { tenantCode = Tenant, templateId = version2.ToString() }))["lstTempReport"].Single()["reportPath"];
         Assert.EndsWith("<!-- edited -->", File.ReadAllText(copied));
+
+        // The older route splits the header section of a two-column layout over two parts and keeps both.
+        int twoColumns = await NewReport(form, "Two-column report", layout: 2, header: 5012, body: 5013);
+        string older = (string)await Post("GenerateTemplateHtmlOld", ReportKey(form.TemplateId, twoColumns));
+        Assert.StartsWith("%PDF", File.ReadAllText(older)[..4]);
+        html.Load(Path.ChangeExtension(older, ".html"));
+        string headerText = html.GetElementbyId("HeaderLeftPanel").InnerText + html.GetElementbyId("HeaderPanel").InnerText;
+        string title = (string)((JArray)await Post("GetSection", new { tenantCode = Tenant, templateId = form.TemplateId.ToString() }))[0]["questionCategoryName"];
+        Assert.All(new[] { title, "Tyres in good order?", "What is wrong?" }, text => Assert.Contains(text, headerText));
     }
 
     // J45

@@ -669,10 +669,10 @@ namespace eForms.Data.Local
                 if (report != null)
                 {
                     report.IsDelete = true;
-                }
-                foreach (var config in _context.MstReportLayoutConfiguration.Where(x => x.TemplateReportId == templateReportId && x.IsDelete == false).ToList())
-                {
-                    config.IsDelete = true;
+                    foreach (var config in _context.MstReportLayoutConfiguration.Where(x => x.TemplateReportId == templateReportId && x.IsDelete == false).ToList())
+                    {
+                        config.IsDelete = true;
+                    }
                 }
                 _context.SaveChanges();
                 return _context.MstTemplateReport.Where(x => x.TemplateId == templateId && x.IsDelete == false)

@@ -88,6 +88,20 @@ public class ReportLayoutJobTests(WebApiFixture api)
         return stream.ToArray();
     }
 
+    /// <summary>A JPG whose JFIF header gives a density of 1 x 1 with no unit, as libjpeg and Chromium write it.</summary>
+    static byte[] Jpg(int width, int height)
+    {
+        using var bitmap = new System.Drawing.Bitmap(width, height);
+        using var stream = new MemoryStream();
+        bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+        byte[] jpg = stream.ToArray();
+        Assert.Equal("JFIF", System.Text.Encoding.ASCII.GetString(jpg, 6, 4));
+        jpg[13] = 0;
+        jpg[14] = jpg[16] = 0;
+        jpg[15] = jpg[17] = 1;
+        return jpg;
+    }
+
     // J41
     [Fact]
     public async Task Report_layouts_are_offered_and_mapped_to_the_reports_of_a_form()
@@ -318,7 +332,7 @@ public class ReportLayoutJobTests(WebApiFixture api)
             Assert.Equal((1000, 150), (banner.Width, banner.Height));
 
         var uploaded = await Json(await browser.PostAsync("ReportLayout/UploadBanner", Multipart(
-            new[] { ("TemplateReportId", reportId.ToString()), ("TemplateId", form.TemplateId.ToString()), ("TemplateName", "x") }, ("file2", Png(300, 100)))));
+            new[] { ("TemplateReportId", reportId.ToString()), ("TemplateId", form.TemplateId.ToString()), ("TemplateName", "x") }, ("file2", Jpg(300, 100)))));
         Assert.Equal(Convert.ToBase64String((byte[])await Post("GetReportBanner", new { tenantCode = Tenant, templateReportId = reportId.ToString() })), (string)uploaded["banner"]);
         Assert.Equal("\"true\"", await (await browser.PostAsync("ReportLayout/DeleteCurrentBanner", new FormUrlEncodedContent(new Dictionary<string, string> { ["reportId"] = reportId.ToString() }))).Content.ReadAsStringAsync());
         Assert.Equal("\"\"", await browser.GetStringAsync($"ReportLayout/GetReportBanner?reportId={reportId}"));
@@ -353,7 +367,7 @@ public class ReportLayoutJobTests(WebApiFixture api)
         Assert.Contains("<option value=\"WH1\"", await browser.GetStringAsync("ReportBannerConfiguration/ChangeComp?compName=100"));
         string company = Unique("W").Replace(" ", "");
         string selected = JsonConvert.SerializeObject(new[] { new { Company = company, ServiceCenter = "WH1" } });
-        var uploaded = await Json(await browser.PostAsync("ReportBannerConfiguration/UploadBanner", Multipart(new[] { ("companiesServiceCenters", selected) }, ("file2", Png(200, 80)))));
+        var uploaded = await Json(await browser.PostAsync("ReportBannerConfiguration/UploadBanner", Multipart(new[] { ("companiesServiceCenters", selected) }, ("file2", Jpg(200, 80)))));
         Assert.Equal("success", (string)uploaded["message"]);
         Assert.Equal($"\"{(string)uploaded["banner"]}\"", await browser.GetStringAsync($"ReportBannerConfiguration/GetServiceCenterBanner?selectedSC=WH1&company={company}"));
         Assert.Equal("null", await browser.GetStringAsync($"ReportBannerConfiguration/GetServiceCenterBanner?selectedSC=WH2&company={company}"));

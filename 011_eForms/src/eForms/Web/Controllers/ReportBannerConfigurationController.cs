@@ -528,7 +528,9 @@ namespace eForms.Web.Controllers
                 var destRect = new Rectangle(0, 0, width, height);
                 var destImage = new Bitmap(width, height);
 
-                destImage.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+                // A JPG without a density unit reports 0 dpi under libgdiplus: the new bitmap keeps its own 96 dpi then, as on Windows.
+                if (image.HorizontalResolution > 0 && image.VerticalResolution > 0)
+                    destImage.SetResolution(image.HorizontalResolution, image.VerticalResolution);
 
                 using (var graphics = Graphics.FromImage(destImage))
                 {

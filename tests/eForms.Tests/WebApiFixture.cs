@@ -58,6 +58,9 @@ public sealed class WebApiFixture : IDisposable
             connection.Open();
             command.ExecuteNonQuery();
         }
+        // The ids start again with the new database: report pages an earlier run left under them go (a new version's copy
+        // of a report page does not overwrite).
+        if (Directory.Exists("/tmp/eforms/reports/" + Tenant)) Directory.Delete("/tmp/eforms/reports/" + Tenant, true);
         // Production, as dotnet run starts it (no launch settings).
         Factory = new WebApplicationFactory<Startup>().WithWebHostBuilder(builder => builder.UseEnvironment("Production")
             .ConfigureAppConfiguration((_, config) => config.AddInMemoryCollection(new Dictionary<string, string>

@@ -188,8 +188,8 @@ namespace eForms.Common
         }
 
         /// <summary>
-        /// The report and gallery links to the mobile ImageDisplay page (DocumentManager, TransactionManager) pass
-        /// no key: they use the application's mobile link key (AES-256) and IV, with which that page decrypts q.
+        /// Encrypts the route values into q with the application's mobile link key (AES-256) and IV; the report and
+        /// gallery links (DocumentManager, TransactionManager) call it without a key.
         /// </summary>
         public string EncryptStringMobile(string areas, string actionName, string controllerName, object routeValues)
         {

@@ -1,7 +1,7 @@
 -- eForms seed data (T-SQL): one demo tenant (DEMO) and what its eForms database needs to sign in and show the
 -- menus: settings, cultures, interface texts, one role with every menu, the menus, and the administrator.
 -- Every connection string points at the SQL Server stand-in (stubs/SqlServer) on 127.0.0.1,14330; every outside
--- service at the stand-ins of stubs/Partners (HTTP 127.0.0.1:5090, SMTP 127.0.0.1:2525); files go under /tmp/eforms.
+-- service at the stand-ins of stubs/Partners (HTTP 127.0.0.1:5090, SMTP 127.0.0.1:25); files go under /tmp/eforms.
 -- The administrator signs in as admin / eForms#Demo1; the password is stored as GeneratePassword.Encrypt gives it.
 
 -- Tenants (central database)

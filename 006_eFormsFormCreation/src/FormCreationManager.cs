@@ -2344,8 +2344,8 @@ namespace eForms.FormCreation
                     }
                 }
 
-                // The master configuration is only checked for templates in the Activity module.
-                // Any other module returns false without a second query.
+                // The service orders' configuration is looked up (in the eInspectionPlus database, below) only
+                // for templates in the Activity module. Any other module returns false without a second query.
                 if (lstSOActivity != null && lstSOActivity.Count > 0 && moduleID == Convert.ToInt16(AppEnums.Module.Activity))
                 {
                     string commaseporatedSO = string.Join(",", new string[] { "'" + lstSOActivity + "'" });

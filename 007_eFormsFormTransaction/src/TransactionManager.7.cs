@@ -94,13 +94,13 @@ namespace eForms.FormTransaction
                     foreach (var x in documentInfos)
                     {
                         string thumbnailFileName = x.fileurl;
-                        // Paths are split on the platform's separator only. For "C:\docs\a.pdf" the last segment
-                        // is "a.pdf" and the thumbnail becomes "C:\docs\thumb_a.pdf".
+                        // Paths are split on the platform's separator only. For "/docs/a.pdf" (on Linux) the last
+                        // segment is "a.pdf" and the thumbnail becomes "/docs/thumb_a.pdf".
                         string tempext = x.fileurl.Split(Path.DirectorySeparatorChar).Last();
                         string thumbnailFilePath = "thumb_" + tempext;
                         // When the URL has no separator, or starts with one, pos is not above zero
                         // and the whole URL is kept as the folder. "a.pdf" then becomes
-                        // "a.pdf\thumb_a.pdf".
+                        // "a.pdf/thumb_a.pdf".
                         var pos = thumbnailFileName.LastIndexOf(Path.DirectorySeparatorChar);
                         if (pos > 0)
                         {

@@ -7,10 +7,6 @@ using System.Data.SqlClient;
 using System.Net;
 using eForms.Stubs.Partners;
 using eForms.WebAPI;
-using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Hosting.Server;
-using Microsoft.AspNetCore.Hosting.Server.Features;
-using Microsoft.AspNetCore.Http.Json;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -99,20 +95,12 @@ public class FileJobTests(WebApiFixture api)
 
     static readonly string[] PartnerSettings = { "IDMBaseApi", "eInspectionPlusBaseApi", "eServiceTechBaseApi", "TinyUrl" };
 
-    /// <summary>Runs body with the IDM document server, eInspectionPlus, eServiceTech and URL shortener stand-ins of
-    /// stubs/Partners on a free port (its address given), named by the tenant's settings, and IDMEnabled as told; the
-    /// seeded settings come back afterwards.</summary>
+    /// <summary>Runs body with the fixture's IDM document server, eInspectionPlus, eServiceTech and URL shortener stand-ins
+    /// (stubs/Partners, its address given) named by the tenant's settings, and IDMEnabled as told; the seeded settings come
+    /// back afterwards.</summary>
     async Task WithPartnersAsync(bool idmEnabled, Func<string, Task> body)
     {
-        var builder = WebApplication.CreateBuilder();
-        builder.Configuration["Kestrel:Endpoints:Http:Url"] = "http://127.0.0.1:0";
-        builder.Services.Configure<JsonOptions>(o => o.SerializerOptions.PropertyNamingPolicy = null);
-        var partners = builder.Build();
-        Idm.Map(partners);
-        EInspectionPlus.Map(partners);
-        Partners.Map(partners);
-        await partners.StartAsync();
-        string address = partners.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+        string address = api.PartnersAddress;
         string[] seeded = { "http://127.0.0.1:5090/idm/", "http://127.0.0.1:5090/einspection/", "http://127.0.0.1:5090/eservicetech/", "http://127.0.0.1:5090/tinyurl/?url=" };
         try
         {
@@ -124,7 +112,6 @@ public class FileJobTests(WebApiFixture api)
         {
             filling.Setting("IDMEnabled", "false");
             for (int i = 0; i < PartnerSettings.Length; i++) filling.Setting(PartnerSettings[i], seeded[i]);
-            await partners.StopAsync();
         }
     }
 
@@ -162,10 +149,10 @@ public class FileJobTests(WebApiFixture api)
         var unknown = await SendAsync(submission.Id, "other.png", Photo, 1);
         Assert.Equal((true, 0), ((bool)unknown["isCurrentChunckSaved"], (int)unknown["fileId"]));
         Assert.False(File.Exists(submission.Folder + "/Image/other.png"));
-        await filling.AssertFailsAsync("FormTransaction/SaveChunks", new Dictionary<string, object>
+        await api.AssertFailsAsync("api/FormTransaction/SaveChunks", new Dictionary<string, object>
         {
             ["tenantCode"] = Tenant, ["TransactionId"] = submission.Id, ["FileName"] = "notes.txt", ["ChunkName"] = "../notes.txt.part_1.1", ["ChunkData"] = "AA==", ["fileId"] = 0, ["isWebRequest"] = true,
-        });
+        }, await api.SignInAsAdminAsync(), "Invalid chunk name.");
 
         // With IDMEnabled the files go to the IDM document server too; the id it gives is kept with the file.
         await WithPartnersAsync(true, async address =>
@@ -232,7 +219,7 @@ public class FileJobTests(WebApiFixture api)
                 TenantCode = Tenant, OtherId = fileId, DocumentID = 77, PId = "MDS_GenericDocument-77-LATEST", UploadDateTime = Now, IsUploaded = uploaded, Status = status, FilePath = "",
             };
             Assert.Equal(fileId, (int)await PostAnonymous("FormTransaction/AcknowledgeIDMFileUploadStatus", Acknowledgement(true, " Uploaded ")));
-            await filling.AssertFailsAsync("FormTransaction/AcknowledgeIDMFileUploadStatus", Acknowledgement(false, "Failed"), signedIn: false);
+            await api.AssertFailsAsync("api/FormTransaction/AcknowledgeIDMFileUploadStatus", Acknowledgement(false, "Failed"), null, "eTools Acknowlegment Failed.");
         });
         using (var connection = new SqlConnection(api.ConnectionString("eForms")))
         using (var command = new SqlCommand("SELECT IDM_PID FROM dbo.TrnFileUploadDetails WHERE FileId = @Id", connection))
@@ -279,11 +266,7 @@ public class FileJobTests(WebApiFixture api)
         Assert.Equal(Photo, await served.Content.ReadAsByteArrayAsync());
         Assert.Equal(Notes, await (await Get((string)media[0]["fileurl"] + "&callFrom=drasavel&tenantCode=" + Tenant)).Content.ReadAsByteArrayAsync());
         Assert.True((await Get((string)front["thumbnailUrl"])).IsSuccessStatusCode);
-        // (In process, without the eHappiness audit to answer, the error comes back as the exception.)
-        HttpStatusCode missing;
-        try { missing = (await api.Client.GetAsync("api/FormTransaction/GetPublicLink?filePath=/tmp/eforms/none.png")).StatusCode; }
-        catch (Exception e) when (e is not Xunit.Sdk.XunitException) { missing = HttpStatusCode.InternalServerError; }
-        Assert.Equal(HttpStatusCode.InternalServerError, missing);
+        Assert.Equal(HttpStatusCode.InternalServerError, (await api.Client.GetAsync("api/FormTransaction/GetPublicLink?filePath=/tmp/eforms/none.png")).StatusCode);
         // A transaction that is not there, or a checksum that is nobody's, has no files; no report to download without IDM.
         Assert.Empty(await MediaAsync(999999));
         Assert.Empty(await PostAnonymous("FormTransaction/GetUploadedMediaFiles", new Dictionary<string, string> { ["TransactionId"] = "0", ["TenantCode"] = Tenant, ["TransactionChecksum"] = "nobody" }));
@@ -307,7 +290,7 @@ public class FileJobTests(WebApiFixture api)
         };
         // A file is not deleted while it is still being written (read within 2 s of its last write) ...
         string notes = submission.Folder + "/Document/notes.txt";
-        await filling.AssertFailsAsync("FormTransaction/DeleteUploadedFile", Request("notes.txt"));
+        await api.AssertFailsAsync("api/FormTransaction/DeleteUploadedFile", Request("notes.txt"), await api.SignInAsAdminAsync(), "Cancel Upload");
         // ... but once it was uploaded a while ago and read since.
         File.SetLastWriteTimeUtc(notes, DateTime.UtcNow.AddMinutes(-1));
         File.SetLastAccessTimeUtc(notes, DateTime.UtcNow);
@@ -342,7 +325,7 @@ public class FileJobTests(WebApiFixture api)
                 TenantCode = Tenant, currentUser = "admin", ModuleId = 1, TransactionId = kept.Id, UserId = 1, DeleteComment = "Wrong unit",
                 DeleteFilesList = new[] { new { FileId = fileId, FileName = name } },
             };
-            await filling.AssertFailsAsync("FormTransaction/DeleteFile", IdmRequest("later.png", 0));
+            await api.AssertFailsAsync("api/FormTransaction/DeleteFile", IdmRequest("later.png", 0), await api.SignInAsAdminAsync(), "Cannot delete this file as upload is still not completed");
             Assert.Equal((int)front["fileId"], (int)((JArray)await Post("FormTransaction/DeleteFile", IdmRequest("front.png", (int)front["fileId"]))).Single()["fileId"]);
             using var client = new HttpClient();
             Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync((string)front["fileurl"])).StatusCode);

@@ -8,10 +8,6 @@ using System.Text.RegularExpressions;
 using eForms.Stubs.Partners;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Hosting.Server;
-using Microsoft.AspNetCore.Hosting.Server.Features;
-using Microsoft.AspNetCore.Http.Json;
-using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -42,21 +38,6 @@ public class FormFillingJobTests(WebApiFixture api)
         return (await api.PostAsync("api/" + path, body, signedIn ? token : null)).StatusCode;
     }
 
-    /// <summary>The call fails: the error answer, or, in process without the eHappiness audit to answer, the exception.</summary>
-    internal async Task AssertFailsAsync(string path, object body, bool signedIn = true)
-    {
-        HttpStatusCode status;
-        try
-        {
-            status = await Status(path, body, signedIn);
-        }
-        catch (Exception e) when (e is not Xunit.Sdk.XunitException)
-        {
-            return;
-        }
-        Assert.Equal(HttpStatusCode.InternalServerError, status);
-    }
-
     static string Unique(string name) => name + " " + Guid.NewGuid().ToString("N")[..8];
 
     internal Task<FormDesignJobTests.Form> BuildFormAsync(string name) => new FormDesignJobTests(api).BuildFormAsync(Unique(name));
@@ -73,21 +54,11 @@ public class FormFillingJobTests(WebApiFixture api)
     internal void Setting(string key, string value) =>
         Sql("UPDATE dbo.MstApplicationConfiguration SET Value = @Value WHERE [Key] = @Key", ("@Value", value), ("@Key", key));
 
-    /// <summary>The eInspectionPlus and BDE integrator stand-ins of stubs/Partners on a free port, named by the tenant's settings.</summary>
-    async Task<WebApplication> StartPartnersAsync()
+    /// <summary>Names the fixture's eInspectionPlus and BDE integrator stand-ins (stubs/Partners) in the tenant's settings.</summary>
+    void UsePartners()
     {
-        var builder = WebApplication.CreateBuilder();
-        // The test's folder holds the Web API's appsettings.json, whose Kestrel endpoint would win over UseUrls.
-        builder.Configuration["Kestrel:Endpoints:Http:Url"] = "http://127.0.0.1:0";
-        builder.Services.Configure<JsonOptions>(o => o.SerializerOptions.PropertyNamingPolicy = null);
-        var partners = builder.Build();
-        EInspectionPlus.Map(partners);
-        BdeIntegrator.Map(partners);
-        await partners.StartAsync();
-        string address = partners.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
-        Setting("eInspectionPlusBaseApi", address + "/einspection/");
-        Setting("IntegratorUrl", address + "/bde/");
-        return partners;
+        Setting("eInspectionPlusBaseApi", api.PartnersAddress + "/einspection/");
+        Setting("IntegratorUrl", api.PartnersAddress + "/bde/");
     }
 
     /// <summary>A second section with questions answered from the static and dynamic data sources, a purpose and a search field.</summary>
@@ -195,7 +166,7 @@ public class FormFillingJobTests(WebApiFixture api)
     {
         var form = await BuildFormAsync("Check-out inspection");
         await AddDataSourceQuestionsAsync(form.TemplateId);
-        await using var partners = await StartPartnersAsync();
+        UsePartners();
         async Task<string> Purpose(string unit) => (string)(await Post("FormTransaction/GetDynamicTemplateData", new Dictionary<string, string>
         {
             ["tenantCode"] = Tenant, ["templateId"] = form.TemplateId.ToString(), ["company"] = "100", ["unitNo"] = unit, ["moduleId"] = "2",
@@ -277,7 +248,7 @@ public class FormFillingJobTests(WebApiFixture api)
         Assert.True((bool)(await Post("FormTransaction/SaveSignatures", Signatures(first, SignatureImage)))["signaturesSaved"]);
         Assert.True(File.Exists(Path.Combine("/tmp/eforms/signatures", first + "_Jan Peeter_1.jpg")));
         Assert.False((bool)(await Post("FormTransaction/SaveSignatures", Signatures(first, null)))["signaturesSaved"]);
-        await AssertFailsAsync("FormTransaction/SaveSignatures", Signatures(first, "not an image"));
+        await api.AssertFailsAsync("api/FormTransaction/SaveSignatures", Signatures(first, "not an image"), token, "The input is not a valid Base-64 string");
     }
 
     // J48
@@ -392,7 +363,7 @@ public class FormFillingJobTests(WebApiFixture api)
         var form = await BuildFormAsync("Unit details");
         int service = await SaveAsync(await OpenAsync(form.TemplateId, "GEN-2001"), 0, "GEN-2001", "SO-6002", "10", 1);
         int inspection = await SaveAsync(await OpenAsync(form.TemplateId, "FL-1002", 2), 0, "FL-1002", "", "", 1, moduleId: 2);
-        await using var partners = await StartPartnersAsync();
+        UsePartners();
 
         async Task<JObject> Details(int transactionId, string order, string segment)
         {
@@ -438,7 +409,7 @@ public class FormFillingJobTests(WebApiFixture api)
         Assert.Equal(HttpStatusCode.OK, (await api.PostAsync("api/FormTransaction/CheckBDE", Request("SO-6001", "10"))).StatusCode);
         Assert.Equal(HttpStatusCode.OK, (await api.PostAsync("api/FormTransaction/CheckBDE", Request("SO-6002", "10"))).StatusCode);
         // The ERP answers an unknown segment with a SOAP fault, which the caller gets as an error.
-        await AssertFailsAsync("FormTransaction/CheckBDE", Request("SO-6001", "99"), signedIn: false);
+        await api.AssertFailsAsync("api/FormTransaction/CheckBDE", Request("SO-6001", "99"), null, "Service order SO-6001 segment 99 was not");
     }
 
     // W23, W24, W25

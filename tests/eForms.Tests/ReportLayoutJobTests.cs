@@ -31,21 +31,6 @@ public class ReportLayoutJobTests(WebApiFixture api)
         return await api.PostAsync("api/ReportLayout/" + path, body, token);
     }
 
-    /// <summary>The call fails: the Web API answers 500, or (with no audit service to report to) the test server throws.</summary>
-    async Task Refused(string path, object body)
-    {
-        HttpResponseMessage response;
-        try
-        {
-            response = await Send(path, body);
-        }
-        catch (Exception e) when (e is not Xunit.Sdk.XunitException)
-        {
-            return;
-        }
-        Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
-    }
-
     static string Unique(string name) => name + " " + Guid.NewGuid().ToString("N")[..8];
 
     Task<FormDesignJobTests.Form> BuildFormAsync(string name) => new FormDesignJobTests(api).BuildFormAsync(name);
@@ -189,7 +174,7 @@ public class ReportLayoutJobTests(WebApiFixture api)
         Assert.Equal(scBanner, (byte[])await ScBanner("WH1"));
         Assert.Null(await ScBanner("WH2"));
         // A service center name that leaves the banner folder is refused.
-        await Refused("InsertReportBannerConfiguration", new { TenantCode = Tenant, Company = company, CreatedBy = "admin", Banner = scBanner, CompSCList = new[] { new { Company = company, ServiceCenter = "../x" } } });
+        await api.AssertFailsAsync("api/ReportLayout/InsertReportBannerConfiguration", new { TenantCode = Tenant, Company = company, CreatedBy = "admin", Banner = scBanner, CompSCList = new[] { new { Company = company, ServiceCenter = "../x" } } }, token, "Invalid service centre name for banner");
     }
 
     // J44

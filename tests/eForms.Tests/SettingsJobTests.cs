@@ -2,16 +2,10 @@
 // and languages, notification rules and message templates (issue 14).
 using System.Data.SqlClient;
 using System.Net;
-using eForms.Stubs.Partners;
 using eForms.WebAPI;
-using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Hosting.Server;
-using Microsoft.AspNetCore.Hosting.Server.Features;
-using Microsoft.AspNetCore.Http.Json;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
-using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -166,22 +160,8 @@ public class SettingsJobTests(WebApiFixture api)
             Assert.False(string.IsNullOrEmpty((string)error["ErrorDescription"]));
         }
 
-        // The eHappiness audit of stubs/Partners, on a free port.
-        var builder = WebApplication.CreateBuilder();
-        builder.WebHost.UseUrls("http://127.0.0.1:0");
-        builder.Services.Configure<JsonOptions>(o => o.SerializerOptions.PropertyNamingPolicy = null);
-        await using var audit = builder.Build();
-        Partners.Map(audit);
-        await audit.StartAsync();
-        string address = audit.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
-        await using (var remote = WithSettings(("DefaultSettings:eHappinessServiceUrl", address + "/ehappiness/")))
-        {
-            var response = await remote.CreateClient().PostAsync("api/AppConfig/Delete", new StringContent(JsonConvert.SerializeObject(failing), System.Text.Encoding.UTF8, "application/json"));
-            Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
-            Assert.Contains("has been logged with reference", (string)JObject.Parse(await response.Content.ReadAsStringAsync())["ErrorDescription"]);
-        }
-        var logged = JArray.Parse(await new HttpClient().GetStringAsync(address + "/ehappiness/api/Exceptionlog")).Last;
-        Assert.Equal("eForms", (string)logged["ApplicationName"]);
+        // As started: the fixture's eHappiness audit (stubs/Partners) logs the error and answers with its reference.
+        await api.AssertFailsAsync("api/AppConfig/Delete", failing, null, "Value cannot be null. (Parameter 'entity')");
     }
 
     WebApplicationFactory<Startup> WithSettings(params (string Key, string Value)[] settings) => api.Factory.WithWebHostBuilder(builder =>

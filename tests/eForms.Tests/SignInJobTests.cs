@@ -28,20 +28,12 @@ public class SignInJobTests(WebApiFixture api)
     }
 
     [Fact]
-    public async Task GenerateJwtToken_gives_a_new_token_that_opens_the_menu()
+    public async Task A_token_from_GenerateJwtToken_opens_the_seeded_menus_and_a_wrong_or_missing_one_is_401()
     {
         var user = new Dictionary<string, string> { ["UserName"] = WebApiFixture.AdminUser, ["TenantCode"] = WebApiFixture.Tenant };
         string token = JsonConvert.DeserializeObject<string>(await (await api.PostAsync("api/User/generateJwtToken", user)).Content.ReadAsStringAsync());
         var body = new Dictionary<string, string> { ["TenantCode"] = WebApiFixture.Tenant, ["EmployeeCode"] = "ADMIN", ["currentUser"] = "admin" };
-        Assert.Equal(HttpStatusCode.OK, (await api.PostAsync("api/Menu/getMenus", body, token)).StatusCode);
-        Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/Menu/getMenus", body, token + "x")).StatusCode);
-    }
-
-    [Fact]
-    public async Task GetMenus_returns_the_seeded_menus_with_a_token_and_401_without()
-    {
-        var body = new Dictionary<string, string> { ["TenantCode"] = WebApiFixture.Tenant, ["EmployeeCode"] = "ADMIN", ["currentUser"] = "admin" };
-        var response = await api.PostAsync("api/Menu/getMenus", body, await api.SignInAsAdminAsync());
+        var response = await api.PostAsync("api/Menu/getMenus", body, token);
         response.EnsureSuccessStatusCode();
         var menus = JArray.Parse(await response.Content.ReadAsStringAsync()).Select(m => (string)m["menuCode"]).ToList();
         Assert.Equal(9, menus.Count);
@@ -49,6 +41,7 @@ public class SignInJobTests(WebApiFixture api)
         Assert.Contains("Search", menus);
         Assert.Contains("Administration", menus);
 
+        Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/Menu/getMenus", body, token + "x")).StatusCode);
         Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/Menu/getMenus", body)).StatusCode);
     }
 }

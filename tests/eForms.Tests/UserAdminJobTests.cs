@@ -22,22 +22,6 @@ public class UserAdminJobTests(WebApiFixture api)
     readonly string unique = Guid.NewGuid().ToString("N")[..8];
 
 
-    /// <summary>The request fails: the Web API's error answer (500), or, where that answer can't be made because the
-    /// eHappiness audit it posts to is not running, the server's exception, which the test server hands on.</summary>
-    async Task AssertFailsAsync(string path, object body, string token)
-    {
-        HttpResponseMessage response;
-        try
-        {
-            response = await api.PostAsync(path, body, token);
-        }
-        catch (Exception e) when (e is not Xunit.Sdk.XunitException)
-        {
-            return;
-        }
-        Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
-    }
-
     /// <summary>AddUser as its caller sends it: the user and its companies and service centers as JSON strings.</summary>
     Task<JToken> AddUserAsync(string token, string userName, string employeeCode, string email, string isAzureAD = "false", int roleId = 1) =>
         api.PostJsonAsync("api/User/AddUser", new Dictionary<string, string>
@@ -52,19 +36,6 @@ public class UserAdminJobTests(WebApiFixture api)
             }),
             ["LstObject"] = JsonConvert.SerializeObject(new[] { new { Company = "100", ServiceCenter = "WH1" } }),
         }, token);
-
-    /// <summary>The newest mail to the address, once the SMTP sink holds count of them (the mail code sends asynchronously).</summary>
-    async Task<string> WaitForMailsAsync(string address, int count = 1)
-    {
-        for (int i = 0; i < 100; i++)
-        {
-            var mails = Directory.GetFiles(api.Mail.Folder, "*.eml").OrderBy(f => f).Select(File.ReadAllText)
-                .Where(m => m.Contains("X-Envelope-To: " + address, StringComparison.OrdinalIgnoreCase)).ToList();
-            if (mails.Count >= count) return mails.Last();
-            await Task.Delay(100);
-        }
-        throw new TimeoutException($"Fewer than {count} mails to {address}");
-    }
 
     Task<JToken> GetUsersAsync(string token, string search, bool isSuperAdmin = true, string sorting = null, string sortOrder = null, int pageSize = 10) =>
         api.PostJsonAsync("api/User/GetUser", new
@@ -82,7 +53,7 @@ public class UserAdminJobTests(WebApiFixture api)
         int userId = (int)added["userId"];
         Assert.True(userId > 1);
         Assert.Null((string)added["errorMsg"]); // the welcome rule and template were found
-        string mail = await WaitForMailsAsync($"u{unique}@eforms.local");
+        string mail = await api.LastMailToAsync($"u{unique}@eforms.local");
         Assert.Contains("Subject: Welcome to eForms, Employee u" + unique, mail);
         Assert.Contains("/Login/GeneratePassword?userId=3D", mail.Replace("=\r\n", "")); // quoted-printable: "=" is "=3D"
 
@@ -174,15 +145,15 @@ public class UserAdminJobTests(WebApiFixture api)
         string token = await api.SignInAsAdminAsync();
         api.StartMail();
         int userId = (int)(await AddUserAsync(token, "r" + unique, "R" + unique, $"r{unique}@eforms.local"))["userId"];
-        await WaitForMailsAsync($"r{unique}@eforms.local");
+        Assert.NotNull(await api.LastMailToAsync($"r{unique}@eforms.local"));
         var body = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = userId.ToString(), ["CurrentUser"] = "admin", ["ModuleId"] = "0" };
         var resent = await api.PostJsonAsync("api/Notification/SendNotification", body, token);
         Assert.Null((string)resent["errorMsg"]);
         Assert.Equal("r" + unique, (string)resent["userName"]);
-        Assert.Contains("Subject: Welcome to eForms, Employee r" + unique, await WaitForMailsAsync($"r{unique}@eforms.local", 2));
+        Assert.Contains("Subject: Welcome to eForms, Employee r" + unique, await api.LastMailToAsync($"r{unique}@eforms.local", 2));
 
         body["UserId"] = "32000";
-        await AssertFailsAsync("api/Notification/SendNotification", body, token);
+        await api.AssertFailsAsync("api/Notification/SendNotification", body, token, "Object reference not set to an instance of an object");
     }
 
     [Fact]
@@ -356,7 +327,7 @@ public class UserAdminJobTests(WebApiFixture api)
         var body = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["CurrentUser"] = "admin" };
         Assert.False((bool)await api.PostJsonAsync("api/User/SyncEmployeeName", body, null));
         body["TenantCode"] = "NOSUCHTENANT";
-        await AssertFailsAsync("api/User/SyncEmployeeName", body, null);
+        await api.AssertFailsAsync("api/User/SyncEmployeeName", body, null, "Object reference not set to an instance of an object");
     }
 
     [Fact]
@@ -365,7 +336,7 @@ public class UserAdminJobTests(WebApiFixture api)
         var body = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["currentUser"] = "admin", ["SearchUser"] = "j", ["FilterByRoot"] = "true" };
         Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/User/GetADUserList", body)).StatusCode);
         // LDAP (System.DirectoryServices) runs on Windows only; the look-up ends in the API's error answer.
-        await AssertFailsAsync("api/User/GetADUserList", body, await api.SignInAsAdminAsync());
+        await api.AssertFailsAsync("api/User/GetADUserList", body, await api.SignInAsAdminAsync(), "System.DirectoryServices is not supported");
     }
 
     /// <summary>The named fields of the first form of a page with their values, as the browser posts them.</summary>

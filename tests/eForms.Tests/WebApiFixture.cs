@@ -9,9 +9,14 @@ using eForms.Model.Master;
 using eForms.Stubs.Partners;
 using eForms.Stubs.SqlServer;
 using eForms.WebAPI;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http.Json;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -34,6 +39,10 @@ public sealed class WebApiFixture : IDisposable
     readonly string dataFolder = Path.Combine(Path.GetTempPath(), "eforms-tests-" + Guid.NewGuid().ToString("N"));
 
     public SqlServerStandIn Sql { get; }
+    /// <summary>The stand-ins of stubs/Partners on a free port (its address): the eHappiness audit that the Web API
+    /// reports its errors to, and the IDM, eInspectionPlus, BDE integrator, eServiceTech and URL shortener services.</summary>
+    public WebApplication PartnerStandIns { get; }
+    public string PartnersAddress { get; }
     public WebApplicationFactory<Startup> Factory { get; }
     public HttpClient Client { get; }
     readonly Lazy<WebFrontEnd> web;
@@ -61,12 +70,24 @@ public sealed class WebApiFixture : IDisposable
         // The ids start again with the new database: report pages an earlier run left under them go (a new version's copy
         // of a report page does not overwrite).
         if (Directory.Exists("/tmp/eforms/reports/" + Tenant)) Directory.Delete("/tmp/eforms/reports/" + Tenant, true);
+        var builder = WebApplication.CreateBuilder();
+        // The test's folder holds the Web API's appsettings.json, whose Kestrel endpoint would win over UseUrls.
+        builder.Configuration["Kestrel:Endpoints:Http:Url"] = "http://127.0.0.1:0";
+        builder.Services.Configure<JsonOptions>(o => o.SerializerOptions.PropertyNamingPolicy = null);
+        PartnerStandIns = builder.Build();
+        Idm.Map(PartnerStandIns);
+        EInspectionPlus.Map(PartnerStandIns);
+        BdeIntegrator.Map(PartnerStandIns);
+        Partners.Map(PartnerStandIns);
+        PartnerStandIns.StartAsync().Wait();
+        PartnersAddress = PartnerStandIns.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
         // Production, as dotnet run starts it (no launch settings).
         Factory = new WebApplicationFactory<Startup>().WithWebHostBuilder(builder => builder.UseEnvironment("Production")
             .ConfigureAppConfiguration((_, config) => config.AddInMemoryCollection(new Dictionary<string, string>
             {
                 ["DefaultSettings:DefaultConnectionString"] = ConnectionString("eFormsCentral"),
                 ["DefaultSettings:NLogConnectionString"] = ConnectionString("eFormsNLog"),
+                ["DefaultSettings:eHappinessServiceUrl"] = PartnersAddress + "/ehappiness/",
             })));
         Client = Factory.CreateClient();
         web = new Lazy<WebFrontEnd>(() => new WebFrontEnd(this));
@@ -88,15 +109,16 @@ public sealed class WebApiFixture : IDisposable
     /// <summary>Starts the SMTP sink if it is not running yet.</summary>
     public void StartMail() => _ = smtp.Value;
 
-    /// <summary>The newest mail (headers and body, as received) sent to the address; the mail code sends in the
-    /// background (SmtpClient.SendAsync), so this waits up to 10 seconds for one. Null when none came.</summary>
-    public async Task<string> LastMailToAsync(string address)
+    /// <summary>The newest mail (headers and body, as received) sent to the address, once the sink holds count of them;
+    /// the mail code sends in the background (SmtpClient.SendAsync), so this waits up to 10 seconds. Null when they did
+    /// not come.</summary>
+    public async Task<string> LastMailToAsync(string address, int count = 1)
     {
         for (int i = 0; i < 100; i++)
         {
-            string mail = Directory.GetFiles(Mail.Folder, "*.eml").OrderBy(f => f).Select(File.ReadAllText)
-                .LastOrDefault(m => m.Contains("X-Envelope-To: " + address, StringComparison.OrdinalIgnoreCase));
-            if (mail != null) return mail;
+            var mails = Directory.GetFiles(Mail.Folder, "*.eml").OrderBy(f => f).Select(File.ReadAllText)
+                .Where(m => m.Contains("X-Envelope-To: " + address, StringComparison.OrdinalIgnoreCase)).ToList();
+            if (mails.Count >= count) return mails.Last();
             await Task.Delay(100);
         }
         return null;
@@ -106,7 +128,6 @@ public sealed class WebApiFixture : IDisposable
     public string ConnectionString(string database) =>
         $"Server=127.0.0.1,{Sql.Port};Database={database};User Id=sa;Password=sa;Encrypt=False;";
 
-    /// <summary>POSTs body as JSON, with the bearer token when one is given.</summary>
     /// <summary>Posts and returns the parsed JSON answer (null for an empty one), asserting a success status.</summary>
     public async Task<JToken> PostJsonAsync(string path, object body, string token = null)
     {
@@ -116,6 +137,7 @@ public sealed class WebApiFixture : IDisposable
         return text.Length == 0 ? null : JToken.Parse(text);
     }
 
+    /// <summary>POSTs body as JSON, with the bearer token when one is given.</summary>
     public Task<HttpResponseMessage> PostAsync(string path, object body, string token = null)
     {
         var request = new HttpRequestMessage(HttpMethod.Post, path)
@@ -124,6 +146,18 @@ public sealed class WebApiFixture : IDisposable
         };
         if (token != null) request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
         return Client.SendAsync(request);
+    }
+
+    /// <summary>The route refuses the request with the Web API's error answer: 500 and the error that the eHappiness audit
+    /// logged for it (its ErrorId), of an exception whose message holds the given text.</summary>
+    public async Task AssertFailsAsync(string path, object body, string token, string message)
+    {
+        var response = await PostAsync(path, body, token);
+        Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+        int errorId = (int)JObject.Parse(await response.Content.ReadAsStringAsync())["ErrorId"];
+        using var client = new HttpClient();
+        var logged = JArray.Parse(await client.GetStringAsync(PartnersAddress + "/ehappiness/api/Exceptionlog")).Single(a => (int)a["LogID"] == errorId);
+        Assert.Contains(message, (string)logged["ErrorMessage"]);
     }
 
     /// <summary>Signs in as the web front end does: api/User/ValidateUser with {"Login": "&lt;Login as JSON&gt;"}.</summary>
@@ -147,6 +181,7 @@ public sealed class WebApiFixture : IDisposable
         if (smtp.IsValueCreated) smtp.Value.StopAsync(CancellationToken.None).Wait();
         Client.Dispose();
         Factory.Dispose();
+        PartnerStandIns.StopAsync().Wait();
         Sql.Dispose();
         SqlConnection.ClearAllPools();
         try { Directory.Delete(dataFolder, true); } catch (IOException) { }

@@ -308,9 +308,6 @@ namespace eForms.DocumentManagement
             }
             return new IDMReadQuery
             {
-                SearchQueryString = JsonConvert.SerializeObject(arguments),
-                CreatedDate = DateTime.UtcNow,
-                UserName = currentUser,
                 Response = Search(arguments, tenantCode, configManager, moduleId, currentUser)
                     .Select(d => new DownloadedDocumentDetails { FileName = d.filename, IDMlink = d.fileurl, PId = d.IDM_PID }).ToList()
             };

@@ -205,16 +205,7 @@ namespace eForms.FormTransaction
                                     
                                 };
 
-                                using (DbDataReader reader = objDbHelper.GetDataReader(DBPropertyLocal.SaveAnnotationDetails, lstextAnnotationParam))
-                                {
-                                    if (reader != null && reader.HasRows)
-                                    {
-                                        while (reader.Read())
-                                        {
-                                            int annotationId = (reader["AnnotationId"] == null ? 0 : Convert.ToInt32(reader["AnnotationId"]));
-                                        }
-                                    }
-                                }
+                                objDbHelper.ExecuteScalar(DBPropertyLocal.SaveAnnotationDetails, lstextAnnotationParam);
                             }
                         }
                     }

@@ -39,10 +39,10 @@ public sealed class WebApiFixture : IDisposable
     readonly string dataFolder = Path.Combine(Path.GetTempPath(), "eforms-tests-" + Guid.NewGuid().ToString("N"));
 
     public SqlServerStandIn Sql { get; }
-    /// <summary>The stand-ins of stubs/Partners on a free port (its address): the eHappiness audit that the Web API
+    /// <summary>The address of the stand-ins of stubs/Partners, on a free port: the eHappiness audit that the Web API
     /// reports its errors to, and the IDM, eInspectionPlus, BDE integrator, eServiceTech and URL shortener services.</summary>
-    public WebApplication PartnerStandIns { get; }
     public string PartnersAddress { get; }
+    readonly WebApplication partners;
     public WebApplicationFactory<Startup> Factory { get; }
     public HttpClient Client { get; }
     readonly Lazy<WebFrontEnd> web;
@@ -74,13 +74,13 @@ public sealed class WebApiFixture : IDisposable
         // The test's folder holds the Web API's appsettings.json, whose Kestrel endpoint would win over UseUrls.
         builder.Configuration["Kestrel:Endpoints:Http:Url"] = "http://127.0.0.1:0";
         builder.Services.Configure<JsonOptions>(o => o.SerializerOptions.PropertyNamingPolicy = null);
-        PartnerStandIns = builder.Build();
-        Idm.Map(PartnerStandIns);
-        EInspectionPlus.Map(PartnerStandIns);
-        BdeIntegrator.Map(PartnerStandIns);
-        Partners.Map(PartnerStandIns);
-        PartnerStandIns.StartAsync().Wait();
-        PartnersAddress = PartnerStandIns.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+        partners = builder.Build();
+        Idm.Map(partners);
+        EInspectionPlus.Map(partners);
+        BdeIntegrator.Map(partners);
+        Partners.Map(partners);
+        partners.StartAsync().Wait();
+        PartnersAddress = partners.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
         // Production, as dotnet run starts it (no launch settings).
         Factory = new WebApplicationFactory<Startup>().WithWebHostBuilder(builder => builder.UseEnvironment("Production")
             .ConfigureAppConfiguration((_, config) => config.AddInMemoryCollection(new Dictionary<string, string>
@@ -181,7 +181,7 @@ public sealed class WebApiFixture : IDisposable
         if (smtp.IsValueCreated) smtp.Value.StopAsync(CancellationToken.None).Wait();
         Client.Dispose();
         Factory.Dispose();
-        PartnerStandIns.StopAsync().Wait();
+        partners.StopAsync().Wait();
         Sql.Dispose();
         SqlConnection.ClearAllPools();
         try { Directory.Delete(dataFolder, true); } catch (IOException) { }

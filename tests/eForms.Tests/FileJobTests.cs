@@ -36,7 +36,7 @@ public class FileJobTests(WebApiFixture api)
     record Submission(int Id, FormDesignJobTests.Form Form, string Folder);
 
     /// <summary>A new form's service order transaction of unit FL-1001 (answered, submitted unless told), as a device
-    /// saves it; the folders of its id are emptied of what an earlier run (with its own database) left there.</summary>
+    /// saves it.</summary>
     async Task<Submission> SubmissionAsync(string name, int submitted = 1)
     {
         var form = await filling.BuildFormAsync(name);
@@ -51,11 +51,7 @@ public class FileJobTests(WebApiFixture api)
                 ["unitNo"] = "FL-1001", ["SONumber"] = "SO-6001", ["SOSNumber"] = "10", ["rentalContractNo"] = "", ["PositionNo"] = "", ["SequenceNo"] = "", ["UserName"] = "admin",
             },
         }))["TransactionId"];
-        foreach (string folder in new[] { $"/tmp/eforms/files/100/WH1/FL-1001/{id}", $"/tmp/eforms/chunks/{id}", $"/tmp/eforms/drasavel/100/WH1/FL-1001/{id}" })
-        {
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
-        }
-        return new Submission(id, form, $"/tmp/eforms/files/100/WH1/FL-1001/{id}/Files");
+        return new Submission(id, form, $"{api.FilesRoot}/files/100/WH1/FL-1001/{id}/Files");
     }
 
     /// <summary>api/FormTransaction/SaveFileUploadCommonData: the files (name, type) the device will upload.</summary>
@@ -132,7 +128,7 @@ public class FileJobTests(WebApiFixture api)
         Assert.EndsWith("/api/FormTransaction/GetPublicLink?filePath=" + photoPath, (string)photo["fileLink"]);
         Assert.Equal(Photo, File.ReadAllBytes(photoPath));
         Assert.True(File.Exists(submission.Folder + "/Image/thumb_front.png"));
-        Assert.False(Directory.Exists($"/tmp/eforms/chunks/{submission.Id}/front.png"));
+        Assert.False(Directory.Exists($"{api.FilesRoot}/chunks/{submission.Id}/front.png"));
         await SendAsync(submission.Id, "notes.txt", Notes, 1, submit: 1);
         Assert.Equal(Notes, File.ReadAllBytes(submission.Folder + "/Document/notes.txt"));
         var uploaded = (JArray)await PostAnonymous("FormTransaction/GetUploadedFilesByTransactionId", new Dictionary<string, string>
@@ -142,8 +138,8 @@ public class FileJobTests(WebApiFixture api)
         Assert.Equal(("front.png", "Caption of front.png", (int)photo["fileId"]), ((string)uploaded.Single()["fileName"], (string)uploaded.Single()["caption"], (int)uploaded.Single()["fileId"]));
         // Queued for the DRASAVEL archive of the activity, where the archive job puts them.
         RunArchiveJob();
-        Assert.Equal(Photo, File.ReadAllBytes($"/tmp/eforms/drasavel/100/WH1/FL-1001/{submission.Id}/Image/front.png"));
-        Assert.Equal(Notes, File.ReadAllBytes($"/tmp/eforms/drasavel/100/WH1/FL-1001/{submission.Id}/Document/notes.txt"));
+        Assert.Equal(Photo, File.ReadAllBytes($"{api.FilesRoot}/drasavel/100/WH1/FL-1001/{submission.Id}/Image/front.png"));
+        Assert.Equal(Notes, File.ReadAllBytes($"{api.FilesRoot}/drasavel/100/WH1/FL-1001/{submission.Id}/Document/notes.txt"));
 
         // A chunk of a file that was not announced is taken as done and kept nowhere; a chunk name with a folder is refused.
         var unknown = await SendAsync(submission.Id, "other.png", Photo, 1);
@@ -266,7 +262,7 @@ public class FileJobTests(WebApiFixture api)
         Assert.Equal(Photo, await served.Content.ReadAsByteArrayAsync());
         Assert.Equal(Notes, await (await Get((string)media[0]["fileurl"] + "&callFrom=drasavel&tenantCode=" + Tenant)).Content.ReadAsByteArrayAsync());
         Assert.True((await Get((string)front["thumbnailUrl"])).IsSuccessStatusCode);
-        Assert.Equal(HttpStatusCode.InternalServerError, (await api.Client.GetAsync("api/FormTransaction/GetPublicLink?filePath=/tmp/eforms/none.png")).StatusCode);
+        Assert.Equal(HttpStatusCode.InternalServerError, (await api.Client.GetAsync("api/FormTransaction/GetPublicLink?filePath=" + api.FilesRoot + "/none.png")).StatusCode);
         // A transaction that is not there, or a checksum that is nobody's, has no files; no report to download without IDM.
         Assert.Empty(await MediaAsync(999999));
         Assert.Empty(await PostAnonymous("FormTransaction/GetUploadedMediaFiles", new Dictionary<string, string> { ["TransactionId"] = "0", ["TenantCode"] = Tenant, ["TransactionChecksum"] = "nobody" }));
@@ -305,7 +301,7 @@ public class FileJobTests(WebApiFixture api)
 
         // The whole submission: its archived copies, its files and the transaction go.
         RunArchiveJob();
-        string archived = $"/tmp/eforms/drasavel/100/WH1/FL-1001/{submission.Id}/Image/front.png";
+        string archived = $"{api.FilesRoot}/drasavel/100/WH1/FL-1001/{submission.Id}/Image/front.png";
         Assert.True(File.Exists(archived));
         Assert.True((bool)await Post("FormTransaction/DeleteTransaction", new Dictionary<string, string> { ["tenantCode"] = Tenant, ["transactionId"] = submission.Id.ToString(), ["currentUser"] = "admin", ["moduleId"] = "1" }));
         Assert.False(File.Exists(archived));

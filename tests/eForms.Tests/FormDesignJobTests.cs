@@ -234,7 +234,7 @@ public class FormDesignJobTests(WebApiFixture api)
         Assert.Equal(name, (string)(await FormList(name)).Single(t => (int)t["templateId"] == imported)["templateName"]);
         // The report page comes along, written under the new form's folder.
         string reportPath = (string)(await Post("ReportLayout/GetReportLayoutList", new { tenantCode = Tenant, templateId = imported.ToString() }))["lstTempReport"].Single()["reportPath"];
-        Assert.StartsWith($"/tmp/eforms/reports/{Tenant}/{imported}/", reportPath);
+        Assert.StartsWith($"{api.FilesRoot}/reports/{Tenant}/{imported}/", reportPath);
         Assert.Equal("<html>Imported</html>", File.ReadAllText(reportPath));
     }
 

@@ -246,7 +246,7 @@ public class FormFillingJobTests(WebApiFixture api)
             signatures = data == null ? null : new[] { new { signerName = "Jan Peeters", signatureData = data, signatureType = "Driver", signatureDate = "2025-03-04T10:00:00" } },
         };
         Assert.True((bool)(await Post("FormTransaction/SaveSignatures", Signatures(first, SignatureImage)))["signaturesSaved"]);
-        Assert.True(File.Exists(Path.Combine("/tmp/eforms/signatures", first + "_Jan Peeter_1.jpg")));
+        Assert.True(File.Exists(Path.Combine(api.FilesRoot, "signatures", first + "_Jan Peeter_1.jpg")));
         Assert.False((bool)(await Post("FormTransaction/SaveSignatures", Signatures(first, null)))["signaturesSaved"]);
         await api.AssertFailsAsync("api/FormTransaction/SaveSignatures", Signatures(first, "not an image"), token, "The input is not a valid Base-64 string");
     }
@@ -284,8 +284,8 @@ public class FormFillingJobTests(WebApiFixture api)
             tenantCode = Tenant, positionNo = "", sequenceNo = "", IDMSession = "", currentUser = "admin", ServiceCenter = "WH1",
         };
         var made = (JArray)await Post("FormTransaction/GenerateReport", Request(transaction, 1, name));
-        Assert.EndsWith("/api/FormTransaction/GetPublicLink?filePath=/tmp/eforms/pdf/" + name, (string)made.Single()["fileurl"]);
-        Assert.Equal("%PDF", File.ReadAllText("/tmp/eforms/pdf/" + name)[..4]);
+        Assert.EndsWith("/api/FormTransaction/GetPublicLink?filePath=" + api.FilesRoot + "/pdf/" + name, (string)made.Single()["fileurl"]);
+        Assert.Equal("%PDF", File.ReadAllText(api.FilesRoot + "/pdf/" + name)[..4]);
         async Task<JToken> Listed(int moduleId, int transactionId) => (await Post("FormTransaction/GetTransactionsByUserOrEquip", new
         {
             tenantCode = Tenant, moduleId = moduleId.ToString(), company = "100", pageIndex = "1", userId = "admin", transactionStatus = "", transactionId,
@@ -307,10 +307,10 @@ public class FormFillingJobTests(WebApiFixture api)
             ["TransactionId"] = inspection.ToString(), ["TenantCode"] = Tenant, ["ModuleId"] = "2", ["TemplateProperty"] = "SONumber", ["SONumber"] = "SO-6002", ["NewFileName"] = renamed,
             ["rentalContractNo"] = "RC-5001", ["PositionNo"] = "10", ["SequenceNo"] = "1", ["SegmentNumber"] = "10", ["UnitNo"] = "FL-1002", ["UserId"] = "1",
         });
-        Assert.EndsWith("/tmp/eforms/pdf/" + renamed, (string)remade.Single()["fileurl"]);
+        Assert.EndsWith(api.FilesRoot + "/pdf/" + renamed, (string)remade.Single()["fileurl"]);
         var regenerated = await Listed(2, inspection);
         Assert.Equal(("SO-6002", renamed), ((string)regenerated["additionalInfo"]["SONumber"], (string)regenerated["reportList"].Single()["filename"]));
-        Assert.Equal("%PDF", File.ReadAllText("/tmp/eforms/pdf/" + renamed)[..4]);
+        Assert.Equal("%PDF", File.ReadAllText(api.FilesRoot + "/pdf/" + renamed)[..4]);
     }
 
     // J50

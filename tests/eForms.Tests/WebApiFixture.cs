@@ -1,5 +1,6 @@
 // Shared fixture of the Web API job tests: the SQL Server stand-in started in-process on a free port with a new data
-// folder, the seeded tenant's connection strings pointed at that port, and the Web API built over its own Startup.
+// folder, the seeded tenant's connection strings pointed at that port and its files root into that folder, and the Web
+// API built over its own Startup.
 using System.Data.SqlClient;
 using System.Net;
 using System.Net.Http.Headers;
@@ -39,6 +40,8 @@ public sealed class WebApiFixture : IDisposable
     readonly string dataFolder = Path.Combine(Path.GetTempPath(), "eforms-tests-" + Guid.NewGuid().ToString("N"));
 
     public SqlServerStandIn Sql { get; }
+    /// <summary>The files root of the tests' store, in place of the seed's /tmp/eforms.</summary>
+    public string FilesRoot { get; }
     /// <summary>The address of the stand-ins of stubs/Partners, on a free port: the eHappiness audit that the Web API
     /// reports its errors to, and the IDM, eInspectionPlus, BDE integrator, eServiceTech and URL shortener services.</summary>
     public string PartnersAddress { get; }
@@ -67,9 +70,18 @@ public sealed class WebApiFixture : IDisposable
             connection.Open();
             command.ExecuteNonQuery();
         }
-        // The ids start again with the new database: report pages an earlier run left under them go (a new version's copy
-        // of a report page does not overwrite).
-        if (Directory.Exists("/tmp/eforms/reports/" + Tenant)) Directory.Delete("/tmp/eforms/reports/" + Tenant, true);
+        // The folders the seed gives under /tmp/eforms (the demo's) moved into the data folder.
+        FilesRoot = Path.Combine(dataFolder, "eforms");
+        using (var connection = new SqlConnection(ConnectionString("eForms")))
+        using (var command = new SqlCommand("UPDATE dbo.MstApplicationConfiguration SET Value = REPLACE(Value, @seeded, @root); " +
+            "UPDATE dbo.MstDRASAVELDetails SET DRASAVELPath = REPLACE(DRASAVELPath, @seeded, @root); " +
+            "UPDATE dbo.MstActivityTypes SET DRASAVELPath = REPLACE(DRASAVELPath, @seeded, @root)", connection))
+        {
+            command.Parameters.AddWithValue("@seeded", "/tmp/eforms");
+            command.Parameters.AddWithValue("@root", FilesRoot);
+            connection.Open();
+            command.ExecuteNonQuery();
+        }
         var builder = WebApplication.CreateBuilder();
         // The test's folder holds the Web API's appsettings.json, whose Kestrel endpoint would win over UseUrls.
         builder.Configuration["Kestrel:Endpoints:Http:Url"] = "http://127.0.0.1:0";

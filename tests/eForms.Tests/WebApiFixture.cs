@@ -61,27 +61,23 @@ public sealed class WebApiFixture : IDisposable
     public WebApiFixture()
     {
         Sql = SqlServerStandIn.Start(0, dataFolder);
-        string sets = string.Join(", ", ConnStringColumns.Select(c => $"{c} = REPLACE({c}, @seeded, @started)"));
-        using (var connection = new SqlConnection(ConnectionString("eFormsCentral")))
-        using (var command = new SqlCommand($"UPDATE dbo.MstTenant SET {sets}", connection))
+        // In the statements given, @seeded becomes @started.
+        void Replace(string database, string statements, string seeded, string started)
         {
-            command.Parameters.AddWithValue("@seeded", "Server=127.0.0.1,14330;");
-            command.Parameters.AddWithValue("@started", $"Server=127.0.0.1,{Sql.Port};");
+            using var connection = new SqlConnection(ConnectionString(database));
+            using var command = new SqlCommand(statements, connection);
+            command.Parameters.AddWithValue("@seeded", seeded);
+            command.Parameters.AddWithValue("@started", started);
             connection.Open();
             command.ExecuteNonQuery();
         }
+        Replace("eFormsCentral", "UPDATE dbo.MstTenant SET " + string.Join(", ", ConnStringColumns.Select(c => $"{c} = REPLACE({c}, @seeded, @started)")),
+            "Server=127.0.0.1,14330;", $"Server=127.0.0.1,{Sql.Port};");
         // The folders the seed gives under /tmp/eforms (the demo's) moved into the data folder.
         FilesRoot = Path.Combine(dataFolder, "eforms");
-        using (var connection = new SqlConnection(ConnectionString("eForms")))
-        using (var command = new SqlCommand("UPDATE dbo.MstApplicationConfiguration SET Value = REPLACE(Value, @seeded, @root); " +
-            "UPDATE dbo.MstDRASAVELDetails SET DRASAVELPath = REPLACE(DRASAVELPath, @seeded, @root); " +
-            "UPDATE dbo.MstActivityTypes SET DRASAVELPath = REPLACE(DRASAVELPath, @seeded, @root)", connection))
-        {
-            command.Parameters.AddWithValue("@seeded", "/tmp/eforms");
-            command.Parameters.AddWithValue("@root", FilesRoot);
-            connection.Open();
-            command.ExecuteNonQuery();
-        }
+        Replace("eForms", "UPDATE dbo.MstApplicationConfiguration SET Value = REPLACE(Value, @seeded, @started); " +
+            "UPDATE dbo.MstDRASAVELDetails SET DRASAVELPath = REPLACE(DRASAVELPath, @seeded, @started); " +
+            "UPDATE dbo.MstActivityTypes SET DRASAVELPath = REPLACE(DRASAVELPath, @seeded, @started)", "/tmp/eforms", FilesRoot);
         var builder = WebApplication.CreateBuilder();
         // The test's folder holds the Web API's appsettings.json, whose Kestrel endpoint would win over UseUrls.
         builder.Configuration["Kestrel:Endpoints:Http:Url"] = "http://127.0.0.1:0";

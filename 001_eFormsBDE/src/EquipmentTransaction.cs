@@ -84,12 +84,10 @@ namespace eForms.BDE
                     {
                         isError = true
                     };
-                    // An empty response also ends up here, and XDocument.Parse throws on empty
-                    // input. So an empty reply raises an exception and does not return "failed".
-                    XDocument xml = XDocument.Parse(response);
-                    // Element only looks at the root, so the message is read only when Error or
-                    // Exception is the document's root element.
-                    ret.ErrorMessage = !response.Contains("<Error>") ? (response.Contains("<Exception>") ? xml.Element("Exception").Value : "failed") : xml.Element("Error").Value;
+                    // An empty response also ends up here; it is not parsed and gets "failed".
+                    XDocument xml = string.IsNullOrEmpty(response) ? null : XDocument.Parse(response);
+                    // The first Error or Exception element at any depth supplies the message.
+                    ret.ErrorMessage = !response.Contains("<Error>") ? (response.Contains("<Exception>") ? xml.Descendants("Exception").First().Value : "failed") : xml.Descendants("Error").First().Value;
                 }
 
                 return ret;
@@ -154,7 +152,7 @@ namespace eForms.BDE
                     {
                         isError = true
                     };
-                    XDocument xml = XDocument.Parse(response);
+                    XDocument xml = string.IsNullOrEmpty(response) ? null : XDocument.Parse(response);
                     // Unlike the transaction lookup, this searches at any depth and requires
                     // exactly one Error or Exception element, so zero or several throw. Each <br/>
                     // becomes a spaced line break.

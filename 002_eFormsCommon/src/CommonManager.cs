@@ -204,41 +204,48 @@ namespace eForms.Common
             return sb.ToString();
         }
         /// <summary>
-        /// Cached once for the process; the first caller's tenant fills it for every later tenant.
+        /// Cached for the process and reloaded when a different tenant calls.
         /// </summary>
         private static Dictionary<int, string> ModuleList;
+        private static string ModuleListTenant;
+        private static readonly object ModuleListLock = new object();
         public static string GetModuleName(int moduleId, string tenantCode)
         {
             string moduleName = "";
 
-            // An empty cache is reloaded, so a tenant with no modules queries again on each call.
-            if (ModuleList == null || ModuleList.Count() == 0)
+            lock (ModuleListLock)
             {
-                ModuleList = new Dictionary<int, string>();
-
-                using (var dr = new DBHelper(new TenantHelper().GetTenantData(tenantCode)).GetDataReader(DBPropertyLocal.GetModule, null, System.Data.CommandType.StoredProcedure))
+                // An empty cache is reloaded, so a tenant with no modules queries again on each call.
+                if (ModuleList == null || ModuleList.Count() == 0 || ModuleListTenant != tenantCode)
                 {
-                    if (dr != null)
+                    ModuleList = new Dictionary<int, string>();
+                    ModuleListTenant = null;
+
+                    using (var dr = new DBHelper(new TenantHelper().GetTenantData(tenantCode)).GetDataReader(DBPropertyLocal.GetModule, null, System.Data.CommandType.StoredProcedure))
                     {
-                        if (dr.HasRows)
+                        if (dr != null)
                         {
-                            while (dr.Read())
+                            if (dr.HasRows)
                             {
-                                // Duplicate ModuleIds are skipped; the first row wins.
-                                if (!ModuleList.ContainsKey(Convert.ToInt32(dr["ModuleId"])))
+                                while (dr.Read())
                                 {
-                                    ModuleList.Add(Convert.ToInt32(dr["ModuleId"]), Convert.ToString(dr["ModuleName"]));
+                                    // Duplicate ModuleIds are skipped; the first row wins.
+                                    if (!ModuleList.ContainsKey(Convert.ToInt32(dr["ModuleId"])))
+                                    {
+                                        ModuleList.Add(Convert.ToInt32(dr["ModuleId"]), Convert.ToString(dr["ModuleName"]));
+                                    }
                                 }
                             }
                         }
                     }
-                }
+                    ModuleListTenant = tenantCode;
 
-                // The indexer throws KeyNotFoundException when moduleId is not in the cache.
-                moduleName = ModuleList[moduleId].ToString();
+                    // The indexer throws KeyNotFoundException when moduleId is not in the cache.
+                    moduleName = ModuleList[moduleId].ToString();
+                }
+                else
+                    moduleName = ModuleList[moduleId].ToString();
             }
-            else
-                moduleName = ModuleList[moduleId].ToString();
 
             return moduleName;
         }
@@ -276,45 +283,56 @@ namespace eForms.Common
         }
 
         /// <summary>
-        /// Cached once per process and keyed only by activity number, so the first call's moduleId
-        /// and tenant fix the contents for all later calls.
+        /// Cached per process and keyed by activity number; reloaded when the moduleId or tenant
+        /// differs from the last load.
         /// </summary>
         private static Dictionary<int, string> ActivityList;
+        private static int? ActivityListModuleId;
+        private static string ActivityListTenant;
+        private static readonly object ActivityListLock = new object();
         public static string GetActivityName(int moduleId, int activityId, string tenantCode)
         {
             string activityName = "";
 
-            // Unlike ModuleList, an empty cache is kept and never reloaded.
-            if (ActivityList == null)
+            // Unlike ModuleList, an empty cache is kept and not reloaded for the same module and tenant.
+            lock (ActivityListLock)
             {
-                ActivityList = new Dictionary<int, string>();
-
-                DBHelper dbh = new DBHelper(new TenantHelper().GetTenantData(tenantCode));
-                List<System.Data.Common.DbParameter> parameters = new List<System.Data.Common.DbParameter>() { dbh.GetParameter(DBParameterLocal.ModuleId, moduleId) };
-
-                using (var dr = dbh.GetDataReader(DBPropertyLocal.GetActivity, parameters, System.Data.CommandType.StoredProcedure))
+                if (ActivityList == null || ActivityListModuleId != moduleId || ActivityListTenant != tenantCode)
                 {
-                    if (dr != null)
+                    ActivityList = new Dictionary<int, string>();
+                    ActivityListModuleId = null;
+                    ActivityListTenant = null;
+
+                    DBHelper dbh = new DBHelper(new TenantHelper().GetTenantData(tenantCode));
+                    List<System.Data.Common.DbParameter> parameters = new List<System.Data.Common.DbParameter>() { dbh.GetParameter(DBParameterLocal.ModuleId, moduleId) };
+
+                    using (var dr = dbh.GetDataReader(DBPropertyLocal.GetActivity, parameters, System.Data.CommandType.StoredProcedure))
                     {
-                        if (dr.HasRows)
+                        if (dr != null)
                         {
-                            while (dr.Read())
+                            if (dr.HasRows)
                             {
-                                // Add throws on a duplicate ActivityNo.
-                                ActivityList.Add(
-                                    Convert.ToInt32(dr["ActivityNo"]),
-                                    Convert.ToString(dr["ActivityTypeName"])
-                                );
+                                while (dr.Read())
+                                {
+                                    // Add throws on a duplicate ActivityNo.
+                                    ActivityList.Add(
+                                        Convert.ToInt32(dr["ActivityNo"]),
+                                        Convert.ToString(dr["ActivityTypeName"])
+                                    );
+                                }
                             }
                         }
                     }
-                }
 
-                // Throws KeyNotFoundException for an unknown activityId.
-                activityName = ActivityList[activityId].ToString();
+                    ActivityListModuleId = moduleId;
+                    ActivityListTenant = tenantCode;
+
+                    // Throws KeyNotFoundException for an unknown activityId.
+                    activityName = ActivityList[activityId].ToString();
+                }
+                else
+                    activityName = ActivityList[activityId].ToString();
             }
-            else
-                activityName = ActivityList[activityId].ToString();
 
             return activityName;
         }

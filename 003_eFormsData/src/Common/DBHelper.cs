@@ -239,9 +239,10 @@ namespace eForms.Data.Common
         public DbDataReader GetDataReader(string procedureName, List<DbParameter> parameters = null, CommandType commandType = CommandType.StoredProcedure)
         {
             DbDataReader reader;
+            DbConnection connection = null;
             try
             {
-                DbConnection connection = this.GetConnection();
+                connection = this.GetConnection();
                 DbCommand oCommand = this.GetCommand(connection, procedureName, commandType);
 
                 // Parameters are attached to this command, so the same DbParameter instances
@@ -255,6 +256,10 @@ namespace eForms.Data.Common
             }
             catch (Exception)
             {
+                if (connection != null)
+                {
+                    connection.Close();
+                }
                 throw;
             }
             return reader;
@@ -268,10 +273,11 @@ namespace eForms.Data.Common
         {
             DbDataReader reader;
             DataSet dataSet = new DataSet();
+            DbConnection connection = null;
 
             try
             {
-                DbConnection connection = this.GetConnection();
+                connection = this.GetConnection();
                 DbCommand oCommand = this.GetCommand(connection, procedureName, commandType);
 
                 if (parameters != null && parameters.Count > 0)
@@ -280,11 +286,18 @@ namespace eForms.Data.Common
                 }
 
                 reader = oCommand.ExecuteReader(CommandBehavior.CloseConnection);
-                dataSet.Tables.Add("Table1");
-                dataSet.Tables[0].Load(reader);
+                using (reader)
+                {
+                    dataSet.Tables.Add("Table1");
+                    dataSet.Tables[0].Load(reader);
+                }
             }
             catch (Exception)
             {
+                if (connection != null)
+                {
+                    connection.Close();
+                }
                 throw;
             }
             return dataSet;

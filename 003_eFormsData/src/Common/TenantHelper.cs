@@ -13,7 +13,7 @@ namespace eForms.Data.Common
     public sealed class TenantHelper : ITenantHelper
     {
         /// <summary>
-        /// Static and shared by all callers; reads and writes here are not under the padlock.
+        /// Static and shared by all callers; reads and writes here are taken under the padlock.
         /// </summary>
         private static Dictionary<string, TenantData> tenantDictionary = new Dictionary<string, TenantData>();
         private static TenantHelper instance = null;
@@ -42,7 +42,10 @@ namespace eForms.Data.Common
 
         public bool IsTenantExist(string tenantCode)
         {
-            return tenantDictionary.ContainsKey(tenantCode);
+            lock (padlock)
+            {
+                return tenantDictionary.ContainsKey(tenantCode);
+            }
         }
 
         public bool IsTenantNull()
@@ -59,7 +62,10 @@ namespace eForms.Data.Common
             TenantData tenantData = new TenantData();
             if (!IsTenantNull() && IsTenantExist(tenantCode))
             {
-                tenantData = tenantDictionary.GetValueOrDefault(tenantCode);
+                lock (padlock)
+                {
+                    tenantData = tenantDictionary.GetValueOrDefault(tenantCode);
+                }
             }
             else
             {
@@ -83,16 +89,19 @@ namespace eForms.Data.Common
         public bool AddTenantData(TenantData tenantData)
         {
             bool isSuccess = false;
-            if (tenantDictionary.ContainsKey(tenantData.TenantCode))
+            lock (padlock)
             {
-                tenantDictionary.Remove(tenantData.TenantCode);
-                tenantDictionary.Add(tenantData.TenantCode, tenantData);
-                isSuccess = true;
-            }
-            else
-            {
-                tenantDictionary.Add(tenantData.TenantCode, tenantData);
-                isSuccess = true;
+                if (tenantDictionary.ContainsKey(tenantData.TenantCode))
+                {
+                    tenantDictionary.Remove(tenantData.TenantCode);
+                    tenantDictionary.Add(tenantData.TenantCode, tenantData);
+                    isSuccess = true;
+                }
+                else
+                {
+                    tenantDictionary.Add(tenantData.TenantCode, tenantData);
+                    isSuccess = true;
+                }
             }
             return isSuccess;
         }

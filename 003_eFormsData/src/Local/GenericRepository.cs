@@ -267,7 +267,7 @@ namespace eForms.Data.Local
                 var ltsSerCentDetls = _context.MstCompanyAndServiceCenterDetail.Where(x => x.UserId == id).Select(c => c).ToList();
                 foreach (var item in ltsSerCentDetls)
                 {
-                    var ltsSerCentDetlsRes = _context.Set<MstCompanyAndServiceCenterDetail>().Where(x => x.UserId == item.UserId).FirstOrDefault();
+                    var ltsSerCentDetlsRes = item;
                     if (ltsSerCentDetlsRes != null)
                     {
                         ltsSerCentDetlsRes.IsDelete = true;

@@ -124,11 +124,12 @@ namespace eForms.Data.Local
         }
 
         /// <summary>
-        /// Uses whatever tenant _context is currently bound to, since SetContext is not called here
-        /// although tenantCode is passed in.
+        /// Selects the passed tenant with SetContext before reading the user's active service
+        /// centers.
         /// </summary>
         public List<ServiceCenter> GetServiceCentersByUser(int userId, string company, string tenantCode)
         {
+            SetContext(tenantCode);
             return _context.Set<MstCompanyAndServiceCenterDetail>().Where(p => p.UserId == userId && p.Company == company && p.IsDelete == false)
             .Select(m => new ServiceCenter
             {

@@ -251,6 +251,8 @@ namespace eForms.Data.Local
                 {
                     for (int i = 0; i < newOTPUserList.Count; i++)
                     {
+                        if (newOTPUserList[i].Email == null)
+                            continue;
                         MstOTPUserDetails _newMstOTPUserDetails = new MstOTPUserDetails();
                         _newMstOTPUserDetails.Email = generatePassword.Encrypt(newOTPUserList[i].Email);
                         // A null phone is stored as an empty string rather than being encrypted.
@@ -274,6 +276,8 @@ namespace eForms.Data.Local
                 {
                     for (int i = 0; i < updateOTPUserList.Count; i++)
                     {
+                        if (updateOTPUserList[i].Email == null)
+                            continue;
                         // The existing row is found by comparing stored values with a fresh
                         // encryption of the email. This only matches if Encrypt gives the same
                         // output every time for the same input.

@@ -47,6 +47,8 @@ namespace eForms.Data.Local
                             SignedOutCallbackPath = f.SignedOutCallbackPath,
                             TenantID = c.TenantId,
                             ClientID = f.ClientId,
+                            iOSRedirectURI = f.iOSRedirectURI,
+                            AndroidRequest = f.AndroidRequest,
                         }).FirstOrDefault();
             }
             catch (Exception)
@@ -75,7 +77,18 @@ namespace eForms.Data.Local
                     azure.ModifiedOn = DateTime.UtcNow;
                     _context.SaveChanges();
 
-                    MstAzureConfiguration azureConfiguration = _context.MstAzureConfiguration.FirstOrDefault(x => x.AzureId == azureADConfig.AzureID);
+                    MstAzureConfiguration azureConfiguration = _context.MstAzureConfiguration.FirstOrDefault(x => x.AzureId == azureADConfig.AzureID)
+                        ?? _context.MstAzureConfiguration.FirstOrDefault(x => x.ServiceId == azure.ServiceId);
+                    if (azureConfiguration == null)
+                    {
+                        azureConfiguration = new MstAzureConfiguration()
+                        {
+                            ServiceId = azure.ServiceId,
+                            CreatedBy = reqDictionary["CurrentUser"],
+                            CreatedOn = DateTime.UtcNow,
+                        };
+                        _context.Set<MstAzureConfiguration>().Add(azureConfiguration);
+                    }
                     if (azureConfiguration != null)
                     {
                         azureConfiguration.InstanceUrl = azureADConfig.InstanceURL;

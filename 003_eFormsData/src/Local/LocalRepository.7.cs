@@ -891,6 +891,8 @@ namespace eForms.Data.Local
                             SignedOutCallbackPath = f.SignedOutCallbackPath,
                             TenantID = c.TenantId,
                             ClientID = f.ClientId,
+                            iOSRedirectURI = f.iOSRedirectURI,
+                            AndroidRequest = f.AndroidRequest,
                         }).FirstOrDefault();
             }
             catch (Exception)

@@ -335,6 +335,7 @@ namespace eForms.Data.Local
         {
             try
             {
+                this.SetContext(tenantCode);
                 var query = _context.Set<MstTemplateReport>();
                 var template = query.Find(reportId);
                 if (template != null)
@@ -357,6 +358,7 @@ namespace eForms.Data.Local
         {
             try
             {
+                this.SetContext(tenantCode);
                 foreach(var compSC in lstCompSC)
                 {
                     var query = _context.Set<MstReportBannerConfiguration>().Where(x => x.IsDelete == false && x.Company == compSC.Company && x.ServiceCenter == compSC.ServiceCenter).FirstOrDefault();
@@ -382,6 +384,7 @@ namespace eForms.Data.Local
         {
             try
             {
+                this.SetContext(tenantCode);
                 var query = _context.Set<MstTemplateReport>();
                 var banner = query.Where(x => x.TemplateReportId == reportId && x.IsDelete == false).Select(x => x.Banner).FirstOrDefault();
 

@@ -232,7 +232,7 @@ namespace eForms.DocumentManagement
                                                     }
                                                     else if (((CQI.selectedOption is not null) && (CQI.selectedOption.Count > 0)
                                                           && (option.answerId.ToString() != CQI.selectedOption[0].key)) || CQI.selectedOption is null)
-                                                        test3.Where(x => x.Id.Contains(string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
+                                                        test3.Where(x => IsIdOrChildId(x.Id, string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
                                                                        "C",
                                                                        CQI.questionSequence, "A",
                                                                        childOptionSeqNo))).ToList().ForEach(y => y.SetAttributeValue("style", "display:none"));
@@ -352,7 +352,7 @@ namespace eForms.DocumentManagement
                                                 }
                                                 else if (((QI.selectedOption is not null) && (QI.selectedOption.Count > 0)
                                                           && (option.answerId.ToString() != QI.selectedOption[0].key)) || QI.selectedOption is null)
-                                                    test3.Where(x => x.Id.Contains(string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
+                                                    test3.Where(x => IsIdOrChildId(x.Id, string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
                                                                       "A",
                                                                       parentOptionSequence))).ToList().ForEach(y => y.SetAttributeValue("style", "display:none"));
                                             }
@@ -391,11 +391,11 @@ namespace eForms.DocumentManagement
                                                             {
                                                                 foreach (var comment in test3)
                                                                 {
-                                                                    if (testNode3.Id == (testNode3.Id + "Comments"))
+                                                                    if (comment.Id == (testNode3.Id + "Comments"))
                                                                     {
                                                                         if (QI.selectedOption is not null && QI.selectedOption[0].comment is not null && QI.selectedOption[0].comment.ToString().Trim() != "")
                                                                         {
-                                                                            testNode3.InnerHtml = System.Net.WebUtility.HtmlEncode(QI.selectedOption[0].comment.ToString());
+                                                                            comment.InnerHtml = System.Net.WebUtility.HtmlEncode(QI.selectedOption[0].comment.ToString());
                                                                         }
 
                                                                         break;
@@ -523,7 +523,7 @@ namespace eForms.DocumentManagement
                                             if (questionTitleNode != null)
                                             {
                                                 var htmlParentNode = questionTitleNode.ParentNode.ParentNode.ParentNode;
-                                                if (htmlParentNode is not null && QI.selectedOption[0] is not null && QI.selectedOption[0].rows is not null && QI.selectedOption[0].rows.Count > 0)
+                                                if (htmlParentNode is not null && QI.selectedOption is not null && QI.selectedOption.Count > 0 && QI.selectedOption[0] is not null && QI.selectedOption[0].rows is not null && QI.selectedOption[0].rows.Count > 0)
                                                 {
                                                     HtmlNode rowNode = HtmlNode.CreateNode($@"<tr></tr>");
                                                     foreach (var col in QI.selectedOption[0].rows)
@@ -584,7 +584,7 @@ namespace eForms.DocumentManagement
 
                                                                     else if (((dependentQuestion.selectedOption is not null) && (dependentQuestion.selectedOption.Count > 0)
                                                                           && (dOpt.answerId.ToString() != dependentQuestion.selectedOption[0].key)) || dependentQuestion.selectedOption is null)
-                                                                        test3.Where(x => x.Id.Contains(string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
+                                                                        test3.Where(x => IsIdOrChildId(x.Id, string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
                                                                           "A", parentOptionSequence,
                                                                           "C",
                                                                           dependentQuestion.questionSequence, "A",
@@ -1052,7 +1052,7 @@ namespace eForms.DocumentManagement
                                                                    {
                                                                        transactionId = generateReportInfo.TransactionId,
                                                                        tenantCode = tenantCode,
-                                                                       filename = generateReportInfo.FileName,
+                                                                       filename = item.PhotoName.Split('.').First(),
                                                                        type = "video",
                                                                        company = company,
                                                                        moduleId = generateReportInfo.moduleId,
@@ -1344,6 +1344,11 @@ namespace eForms.DocumentManagement
 
             return downloadUrl;
 
+        }
+
+        private static bool IsIdOrChildId(string id, string baseId)
+        {
+            return id == baseId || (id.StartsWith(baseId) && !char.IsDigit(id[baseId.Length]));
         }
     }
 }

@@ -322,7 +322,7 @@ namespace eForms.DocumentManagement
                         var fileName = Path.GetFileName(path);
                         var mmimeType = string.Empty;
                         new FileExtensionContentTypeProvider().TryGetContentType(fileName, out mmimeType);
-                        return new PhysicalFileResult(path, mmimeType);
+                        return new FileContentResult(File.ReadAllBytes(path), mmimeType);
                     }
                 }
 

@@ -99,7 +99,7 @@ namespace eForms.ErrorHandling
 					if (lstofErr != null && lstofErr.Count > 0)
 					{
 						// Get customer error.
-						res = lstofErr.Where(x => x.SystemErrorCode.Contains(exc.SystemErrorCode)).SingleOrDefault();
+						res = lstofErr.Where(x => x.SystemErrorCode.Contains(exc.SystemErrorCode != string.Empty ? exc.SystemErrorCode : "999")).SingleOrDefault();
 						if (res == null)
 						{
 							// Insert error log.

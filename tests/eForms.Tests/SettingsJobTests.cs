@@ -140,6 +140,7 @@ public class SettingsJobTests(WebApiFixture api)
         Assert.Equal(999, (int)(await api.PostJsonAsync("api/ErrorHandling/addError", Error("odd " + unique, "5550001"), token))["errorCode"]);
         Assert.Equal(888, (int)(await api.PostJsonAsync("api/ErrorHandling/addError", Error("IDMDown " + unique, "-2146232969"), token))["errorCode"]);
         Assert.Equal(3, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM dbo.TrnExceptionHandling WHERE Message LIKE @m", ("@m", "%" + unique))));
+        Assert.Equal(999, (int)(await api.PostJsonAsync("api/ErrorHandling/addError", Error("no code " + unique, ""), token))["errorCode"]);
 
         Assert.Equal("The database could not be reached. Please try again later.",
             (string)(await api.PostJsonAsync("api/ErrorHandling/GetCustomError", new { TenantCode = Tenant, SystemErrorCode = "-2146232060", CreatedBy = "admin" }))["errorDescription"]);

@@ -2130,17 +2130,15 @@ namespace eForms.FormCreation
         /// </summary>
         public static MemoryStream SaveWorkbookToMemoryStream(XLWorkbook workbook)
         {
-            using (var memoryStream = new MemoryStream())
+            var memoryStream = new MemoryStream();
+            workbook.SaveAs(memoryStream, new SaveOptions()
             {
-                workbook.SaveAs(memoryStream, new SaveOptions()
-                {
-                    EvaluateFormulasBeforeSaving = false,
-                    GenerateCalculationChain = false,
-                    ValidatePackage = false,
-                });
+                EvaluateFormulasBeforeSaving = false,
+                GenerateCalculationChain = false,
+                ValidatePackage = false,
+            });
 
-                return memoryStream;
-            }
+            return memoryStream;
         }
 
         /// <summary>

@@ -63,6 +63,7 @@ namespace eForms.FormTransaction
                 using (ms = new MemoryStream(Bytes, 0, Bytes.Length))
                 {
                     ms.Write(Bytes, 0, Bytes.Length);
+                    ms.Position = 0;
                     Image image = Image.FromStream(ms, true);
                     image.Save(path + filePathName + "_" + count + ".jpg");
                 }

@@ -416,13 +416,14 @@ public partial class TransactionManager
                             int answerId = Convert.ToInt32(item.Key.ToString().Split('-')[1]);
                             // A parent built from a purpose or rental lookup gives all its options
                             // the same AnswerId, so the dependent question attaches to every one
-                            // of them. The dependantQuestion list exists only on options from the
-                            // default path; options from the purpose and rental lookups leave it
-                            // unset.
+                            // of them. The dependantQuestion list is created on options from the
+                            // default path; options from the purpose and rental lookups get it
+                            // here when first needed.
                             for (int i = 0; i < dictQuesInfo[questionId].options.Count; i++)
                             {
                                 if (dictQuesInfo[questionId].options[i].answerId == answerId)
                                 {
+                                    dictQuesInfo[questionId].options[i].dependantQuestion ??= new List<QuestionInfo>();
                                     dictQuesInfo[questionId].options[i].dependantQuestion.Add(item.Value);
 
                                 }

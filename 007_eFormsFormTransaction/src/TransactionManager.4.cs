@@ -255,13 +255,12 @@ namespace eForms.FormTransaction
                     paramData.Add("unitNo", Convert.ToString(objPrevInfo.unitNo));
                     paramData.Add("company", Convert.ToString(objPrevInfo.company));
                     paramData.Add("IsUserMeterAuthorized", Convert.ToString(transactionInfo.IsUserMeterAuthorized));
-                    paramData.Add("EquipmentType", Convert.ToString(objPrevInfo.additionalInfo.ContainsKey("EquipmentType") ? objPrevInfo.additionalInfo["EquipmentType"] : ""));
-                    // These two keys are read without a presence check, so additional info that
-                    // lacks rentalContractNo or PositionNo throws here. EquipmentType and Customer
-                    // fall back to "".
-                    paramData.Add("rentalContractNo", Convert.ToString(objPrevInfo.additionalInfo["rentalContractNo"]));
-                    paramData.Add("rentalPositionNo", Convert.ToString(objPrevInfo.additionalInfo["PositionNo"]));
-                    paramData.Add("customerCode", Convert.ToString(objPrevInfo.additionalInfo.ContainsKey("Customer") ? objPrevInfo.additionalInfo["Customer"] : ""));
+                    paramData.Add("EquipmentType", Convert.ToString(objPrevInfo.additionalInfo?.ContainsKey("EquipmentType") == true ? objPrevInfo.additionalInfo["EquipmentType"] : ""));
+                    // Each of these keys falls back to "" when it is missing or when there is no
+                    // additional info.
+                    paramData.Add("rentalContractNo", Convert.ToString(objPrevInfo.additionalInfo?.ContainsKey("rentalContractNo") == true ? objPrevInfo.additionalInfo["rentalContractNo"] : ""));
+                    paramData.Add("rentalPositionNo", Convert.ToString(objPrevInfo.additionalInfo?.ContainsKey("PositionNo") == true ? objPrevInfo.additionalInfo["PositionNo"] : ""));
+                    paramData.Add("customerCode", Convert.ToString(objPrevInfo.additionalInfo?.ContainsKey("Customer") == true ? objPrevInfo.additionalInfo["Customer"] : ""));
                     paramData.Add("serviceOrder", Convert.ToString(objPrevInfo.serviceOrder));
                     paramData.Add("ActivityID", Convert.ToString(objPrevInfo.ActivityTypeId));
                     paramData.Add("serviceSegment", Convert.ToString(objPrevInfo.serviceSegment));

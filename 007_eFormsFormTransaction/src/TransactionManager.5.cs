@@ -156,8 +156,8 @@ namespace eForms.FormTransaction
                                                     {
                                                         DynamicDataForForm SPTable = new()
                                                         {
-                                                            key = queryArr[queryIndex],
-                                                            value = Convert.ToString(datareader[queryArr[queryIndex]])
+                                                            key = queryArr[queryIndex].Trim(),
+                                                            value = Convert.ToString(datareader[queryArr[queryIndex].Trim()])
                                                         };
                                                         lst_spTbl.Add(SPTable);
                                                     }

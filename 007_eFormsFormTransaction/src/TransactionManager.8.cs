@@ -69,8 +69,8 @@ namespace eForms.FormTransaction
                 TaskSignOffWS.ESTGetTasksSignOffListClient ESTGetTasksSignOffListProxy = new TaskSignOffWS.ESTGetTasksSignOffListClient(TaskSignOffWS.ESTGetTasksSignOffListClient.EndpointConfiguration.ESTGetTasksSignOffListSoapPort, "http://erp-host.example:8312/c4ws/services/ESTGetTasksSignOffList/PLUTO?wsdl");
                 GetESTGetTasksSignOffListRes = await ESTGetTasksSignOffListProxy.GetTasksSignOffListAsync(TasksSignOffListActivationType, GetESTGetTasksSignOffListReq);
 
-                var NotifyServiceOrderRequest = GetESTGetTasksSignOffListRes.GetTasksSignOffListResponse1.DataArea[0].JobCode;
-                var NotifyExtCustomerRequest = GetESTGetTasksSignOffListRes.GetTasksSignOffListResponse1.DataArea[0].customerName;
+                var NotifyServiceOrderRequest = GetESTGetTasksSignOffListRes.GetTasksSignOffListResponse1.DataArea?.FirstOrDefault()?.JobCode;
+                var NotifyExtCustomerRequest = GetESTGetTasksSignOffListRes.GetTasksSignOffListResponse1.DataArea?.FirstOrDefault()?.customerName;
 
                 TaskSignOffWS.GetTasksSignOffListResponseTypeESTGetTasksSignOffList[] ObjectResponseSignOffDetails = GetESTGetTasksSignOffListRes.GetTasksSignOffListResponse1.DataArea;
 

@@ -732,7 +732,7 @@ namespace eForms.Master
                             {
                                 tempSetUp.ServiceCenters.Add(new SelectListItem()
                                 {
-                                    Selected = item.ServCntr.ToString().Trim().ToLower() == notifSetUp.ServiceCenter.Trim().ToLower(),
+                                    Selected = item.ServCntr.ToString().Trim().ToLower() == (notifSetUp.ServiceCenter ?? string.Empty).Trim().ToLower(),
                                     Text = item.ServCntrDesc + " - (" + item.ServCntr.ToString() + ")",
                                     Value = item.ServCntr.ToString()
                                 });
@@ -1157,9 +1157,10 @@ namespace eForms.Master
                TrnNotifSetup result = new TrnNotifSetup();
                 LocalRepository repo = new LocalRepository(cs.SetContext(tempSetUp.TenantCode));
                 // Before the duplicate check, an empty or null Company or ServiceCenter is treated
-                // as "All". The insert further down stores the raw values, though, so an empty
-                // company is saved as empty and not as "All".
-                var isExists = repo.CheckNotifTempExists(tempSetUp.ModuleId, tempSetUp.ActionId, string.IsNullOrEmpty(tempSetUp.Company) ? "All" : tempSetUp.Company, string.IsNullOrEmpty(tempSetUp.ServiceCenter) ? "All" : tempSetUp.ServiceCenter, tempSetUp.IsDefault);
+                // as "All". The insert further down stores the raw values, so they are checked
+                // as well.
+                var isExists = repo.CheckNotifTempExists(tempSetUp.ModuleId, tempSetUp.ActionId, string.IsNullOrEmpty(tempSetUp.Company) ? "All" : tempSetUp.Company, string.IsNullOrEmpty(tempSetUp.ServiceCenter) ? "All" : tempSetUp.ServiceCenter, tempSetUp.IsDefault)
+                    ?? repo.CheckNotifTempExists(tempSetUp.ModuleId, tempSetUp.ActionId, tempSetUp.Company, tempSetUp.ServiceCenter, tempSetUp.IsDefault);
                 // A non-null result means a rule already exists for this module, action, company,
                 // service center and default flag. In that case nothing is written. The dropdowns
                 // are rebuilt so the form can be shown again, and ChkDuplicateRecord is set to

@@ -1081,7 +1081,8 @@ namespace eForms.Master
 
                 // An empty company or service centre is checked as "All", matching how default
                 // templates are stored. A non-null result means an equal template already exists.
-                var templateChk = localrepo.CheckNotifTempExists(tempSetUp.ModuleId, tempSetUp.ActionId, string.IsNullOrEmpty(tempSetUp.Company) ? "All" : tempSetUp.Company, string.IsNullOrEmpty(tempSetUp.ServiceCenter) ? "All" : tempSetUp.ServiceCenter, tempSetUp.IsDefault, tempSetUp.IsSummarized, tempSetUp.LanguageCode, tempSetUp.SendToId, tempSetUp.Type.ToLower());
+                var templateChk = localrepo.CheckNotifTempExists(tempSetUp.ModuleId, tempSetUp.ActionId, string.IsNullOrEmpty(tempSetUp.Company) ? "All" : tempSetUp.Company, string.IsNullOrEmpty(tempSetUp.ServiceCenter) ? "All" : tempSetUp.ServiceCenter, tempSetUp.IsDefault, tempSetUp.IsSummarized, tempSetUp.LanguageCode, tempSetUp.SendToId, tempSetUp.Type.ToLower())
+                    ?? localrepo.CheckNotifTempExists(tempSetUp.ModuleId, tempSetUp.ActionId, tempSetUp.Company, tempSetUp.ServiceCenter, tempSetUp.IsDefault, tempSetUp.IsSummarized, tempSetUp.LanguageCode, tempSetUp.SendToId, tempSetUp.Type.ToLower());
 
                 // On a duplicate, nothing is inserted. The form's dropdowns are rebuilt from the
                 // submitted values and returned for re-display.

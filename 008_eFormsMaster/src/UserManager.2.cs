@@ -172,7 +172,7 @@ namespace eForms.Master
                 // Mail goes through modern authentication only when IsSMTPModernAuth is "true",
                 // ignoring case. Otherwise the configuration keeps its default values, which are
                 // then passed to the sender.
-                if (lstAppConfig.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault().Value.ToLower() == "true")
+                if (lstAppConfig.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault()?.Value?.ToLower() == "true")
                 {
                     AzureADConfigurationManager azureADConfigurationManager = new AzureADConfigurationManager();
                     azureConfiguration = azureADConfigurationManager.GetAzureConfguration(dictionary["TenantCode"].ToString(), AppEnums.DefaultSMTPService);

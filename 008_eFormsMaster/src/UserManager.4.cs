@@ -416,7 +416,7 @@ namespace eForms.Master
                     string baseUrl = applicationConfigurations.Where(x => x.Key == "ForgetPasswordUrl").FirstOrDefault().Value + "?userId=" + HttpUtility.UrlEncode(generatePassword.Encrypt(esistUsr.UserId.ToString())) + "&customerCode=" + HttpUtility.UrlEncode(generatePassword.Encrypt(dictionary["TenantCode"].ToString()));
 
                     AzureConfiguration azureDet = new ();
-                    if (applicationConfigurations.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault().Value.ToLower() == "true")
+                    if (applicationConfigurations.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault()?.Value?.ToLower() == "true")
                     {
                         AzureADConfigurationManager az = new ();
                         azureDet = az.GetAzureConfguration(dictionary["TenantCode"].ToString(), AppEnums.DefaultSMTPService);

@@ -126,8 +126,8 @@ namespace eForms.Master
                     List<MstApplicationConfiguration> lstAppConfig = localRepository.GetAllAppConfigDetails(dictionary["TenantCode"].ToString());
 
                     // FirstOrDefault().Value throws NullReferenceException if the key is missing.
-                    // This method expects AdminEmailId, IsSMTPModernAuth, SMTPServer, IsSSL,
-                    // SMTPPort, SMTPAuthUser and SMTPAuthPwd to exist for the tenant.
+                    // This method expects AdminEmailId, SMTPServer, IsSSL, SMTPPort, SMTPAuthUser
+                    // and SMTPAuthPwd to exist for the tenant; a missing IsSMTPModernAuth is "false".
                     var adminEmailId_ = lstAppConfig.Where(x => x.Key == "AdminEmailId").FirstOrDefault().Value;
 
                     List<string> lstToRecipient = new List<string>();
@@ -152,7 +152,7 @@ namespace eForms.Master
                     // The comparison ignores case. Azure settings are loaded only for modern auth.
                     // Otherwise the empty AzureConfiguration passes its default ClientID, TenantID
                     // and secret to SendEmail.
-                    if (lstAppConfig.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault().Value.ToLower() == "true")
+                    if (lstAppConfig.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault()?.Value?.ToLower() == "true")
                     {
                         AzureADConfigurationManager azureADConfigurationManager = new AzureADConfigurationManager();
                         objAzureConfig_ = azureADConfigurationManager.GetAzureConfguration(dictionary["TenantCode"].ToString(), AppEnums.DefaultSMTPService);
@@ -163,7 +163,7 @@ namespace eForms.Master
                                     lstAppConfig.Where(x => x.Key == "SMTPPort").FirstOrDefault().Value, lstAppConfig.Where(x => x.Key == "SMTPAuthUser").FirstOrDefault().Value,
                                     encrypt.Decrypt(lstAppConfig.Where(x => x.Key == "SMTPAuthPwd").FirstOrDefault().Value), lstToRecipient, lstCCRecipient, subject,
                                     emailBody, adminEmailId_,
-                                    null, lstAppConfig.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault().Value, objAzureConfig_.ClientID,
+                                    null, lstAppConfig.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault()?.Value ?? "false", objAzureConfig_.ClientID,
                                     objAzureConfig_.TenantID, objAzureConfig_.ClientSecretValue);
 
                     // True means the mail call returned without throwing. Any send error is
@@ -382,7 +382,7 @@ namespace eForms.Master
                 AzureConfiguration objAzureConfig_ = new AzureConfiguration();
                 // This matches the modern-auth check in GenerateOTP. Without it, empty Azure
                 // values are passed on.
-                if (lstAppConfig.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault().Value.ToLower() == "true")
+                if (lstAppConfig.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault()?.Value?.ToLower() == "true")
                 {
                     AzureADConfigurationManager azureADConfigurationManager = new AzureADConfigurationManager();
                     objAzureConfig_ = azureADConfigurationManager.GetAzureConfguration(dictionary["TenantCode"].ToString(), AppEnums.DefaultSMTPService);

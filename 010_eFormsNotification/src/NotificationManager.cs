@@ -210,7 +210,7 @@ namespace eForms.Notification
                                         appConfigList.Where(x => x.Key == "SMTPPort").FirstOrDefault().Value,
                                         appConfigList.Where(x => x.Key == "SMTPAuthUser").FirstOrDefault().Value,
                                         passphrase, tos, ccs, subject, body, sendNotificationBy, null,
-                                        appConfigList.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault().Value, clientId, tenantId, clientSecret);
+                                        appConfigList.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault()?.Value ?? "false", clientId, tenantId, clientSecret);
                                     }
                                 }
                                 else

@@ -185,6 +185,12 @@ namespace eForms.Master
                         {
                             cDetails = null;
                         }
+                        else
+                        {
+                            // The account must be one that the OTP users screen maps to this email.
+                            var otpUserNames = localRepository.GetOTPUserByEmail(new GeneratePassword().Encrypt(login.Email), login.TenantCode).Select(o => o.UserName).ToList();
+                            cDetails = cDetails.Where(d => otpUserNames.Any(n => string.Equals(n, d.UserName, StringComparison.OrdinalIgnoreCase))).ToList();
+                        }
                     }
 
                     if (cDetails != null)
@@ -331,7 +337,7 @@ namespace eForms.Master
                    claims,
                    expires: expiry,
                    signingCredentials: creds);
-                token.Header.Add("kid", user.TenantCode + defaultSetting.Value.JwtKey);
+                token.Header.Add("kid", user.TenantCode);
                 var tokenString = new JwtSecurityTokenHandler().WriteToken(token);
                 TrnUserToken trnUserToken = new ()
                 {

@@ -68,7 +68,7 @@ namespace eForms.WebAPI
                             var securityKeys = new List<SecurityKey>();
                             if (kid != null)
                             {
-                                SymmetricSecurityKey signingKey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(kid));
+                                SymmetricSecurityKey signingKey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(kid + Configuration.GetSection("DefaultSettings")["JwtKey"]));
                                 securityKeys.Add(signingKey);
                             }
                             return securityKeys;

@@ -22,6 +22,8 @@ public class SignInJobTests(WebApiFixture api)
         var user = JObject.Parse(await (await api.SignInAsync(WebApiFixture.AdminUser, WebApiFixture.AdminPassword)).Content.ReadAsStringAsync());
         Assert.Equal("admin", (string)user["userName"]);
         Assert.False(string.IsNullOrEmpty((string)user["jwtToken"]));
+        // The token's header names the tenant only; the signing key stays on the server.
+        Assert.Equal(WebApiFixture.Tenant, new System.IdentityModel.Tokens.Jwt.JwtSecurityTokenHandler().ReadJwtToken((string)user["jwtToken"]).Header.Kid);
 
         var refused = await api.SignInAsync(WebApiFixture.AdminUser, "wrong password");
         Assert.Equal(HttpStatusCode.NoContent, refused.StatusCode);

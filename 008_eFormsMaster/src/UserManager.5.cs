@@ -46,9 +46,9 @@ namespace eForms.Master
                 {
                     #region Expression - Regular Search
                     // Any non-empty filter is matched as a substring against user name, employee
-                    // code, e-mail and time zone. This branch puts no condition on IsDelete, so
-                    // deleted users can appear in text search results.
-                    filterData = u => (u.UserName.Contains(filter) ||
+                    // code, e-mail and time zone. As in the unfiltered listing, deleted users are
+                    // excluded from text search results.
+                    filterData = u => (u.IsDelete == false || u.IsDelete == null) && (u.UserName.Contains(filter) ||
                                         u.EmployeeCode.Contains(filter) ||
                                         u.Email.Contains(filter) ||
                                         u.TimeZone.Contains(filter));
@@ -61,22 +61,22 @@ namespace eForms.Master
                     // contain that word.
                     if (filter.ToLower() == "active")
                     {
-                        filterData = u => u.IsActive == true;
+                        filterData = u => (u.IsDelete == false || u.IsDelete == null) && u.IsActive == true;
                     }
 
                     if (filter.ToLower() == "inactive")
                     {
-                        filterData = u => u.IsActive == false;
+                        filterData = u => (u.IsDelete == false || u.IsDelete == null) && u.IsActive == false;
                     }
 
                     if (filter.ToLower() == "web")
                     {
-                        filterData = u => u.MobileView == false;
+                        filterData = u => (u.IsDelete == false || u.IsDelete == null) && u.MobileView == false;
                     }
 
                     if (filter.ToLower() == "mobile")
                     {
-                        filterData = u => u.MobileView == true;
+                        filterData = u => (u.IsDelete == false || u.IsDelete == null) && u.MobileView == true;
                     }
 
                     #endregion

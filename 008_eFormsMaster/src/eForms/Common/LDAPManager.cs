@@ -110,44 +110,55 @@ namespace eForms.Common
                     authenticationEntry = new DirectoryEntry(ldapPath.Trim('/'), userName, password);
                 }
 
-                string ldapQuery = "(&(objectClass=user)(objectCategory=person)" + searchcriteria + "(!userAccountControl:1.2.840.113556.1.4.803:=2))";
-
-                DirectorySearcher searcher = new DirectorySearcher
+                DirectorySearcher searcher = null;
+                SearchResultCollection searcherResults = null;
+                try
                 {
-                    Filter = ldapQuery,
-                    SearchRoot = authenticationEntry,
-                    SearchScope = SearchScope.Subtree,
-                    PageSize = Convert.ToInt32(adUserLimit)
-                };
-                SearchResultCollection searcherResults = searcher.FindAll();
+                    string ldapQuery = "(&(objectClass=user)(objectCategory=person)" + searchcriteria + "(!userAccountControl:1.2.840.113556.1.4.803:=2))";
 
-                if (!isVerfiyAdSetup)
-                {
-                    foreach (SearchResult result in searcherResults)
+                    searcher = new DirectorySearcher
                     {
-                        DirectoryEntry userEntity = result.GetDirectoryEntry();
-                        if (userEntity.Properties["objectClass"].Contains("user") && userEntity.Properties["cn"].Count > 0)
+                        Filter = ldapQuery,
+                        SearchRoot = authenticationEntry,
+                        SearchScope = SearchScope.Subtree,
+                        PageSize = Convert.ToInt32(adUserLimit)
+                    };
+                    searcherResults = searcher.FindAll();
+
+                    if (!isVerfiyAdSetup)
+                    {
+                        foreach (SearchResult result in searcherResults)
                         {
-                            Model.Master.ADUsers ADUser = new Model.Master.ADUsers();
-
-                            if (validationType == "UserPrincipalName")
-                                ADUser.userName = Convert.ToString(userEntity.Properties["userPrincipalName"].Value);
-                            else
-                                ADUser.userName = Convert.ToString(userEntity.Properties["sAMAccountName"].Value);
-                            ADUser.fullName = Convert.ToString(userEntity.Properties["name"].Value);
-                            ADUser.emailId = Convert.ToString(userEntity.Properties["mail"].Value);
-                            ADUser.UPNUsername = Convert.ToString(userEntity.Properties["userPrincipalName"].Value);
-                            ADUser.SAMUsername = Convert.ToString(userEntity.Properties["sAMAccountName"].Value);
-
-                            if (!adUsers.Exists(p => p.userName == ADUser.userName))
+                            DirectoryEntry userEntity = result.GetDirectoryEntry();
+                            if (userEntity.Properties["objectClass"].Contains("user") && userEntity.Properties["cn"].Count > 0)
                             {
-                                adUsers.Add(ADUser);
+                                Model.Master.ADUsers ADUser = new Model.Master.ADUsers();
+
+                                if (validationType == "UserPrincipalName")
+                                    ADUser.userName = Convert.ToString(userEntity.Properties["userPrincipalName"].Value);
+                                else
+                                    ADUser.userName = Convert.ToString(userEntity.Properties["sAMAccountName"].Value);
+                                ADUser.fullName = Convert.ToString(userEntity.Properties["name"].Value);
+                                ADUser.emailId = Convert.ToString(userEntity.Properties["mail"].Value);
+                                ADUser.UPNUsername = Convert.ToString(userEntity.Properties["userPrincipalName"].Value);
+                                ADUser.SAMUsername = Convert.ToString(userEntity.Properties["sAMAccountName"].Value);
+
+                                if (!adUsers.Exists(p => p.userName == ADUser.userName))
+                                {
+                                    adUsers.Add(ADUser);
+                                }
                             }
                         }
                     }
                 }
-                searcher.Dispose();
-                authenticationEntry.Dispose();
+                finally
+                {
+                    if (searcherResults != null)
+                        searcherResults.Dispose();
+                    if (searcher != null)
+                        searcher.Dispose();
+                    authenticationEntry.Dispose();
+                }
             }
             catch (Exception)
             {

@@ -51,9 +51,9 @@ namespace eForms.Notification
                     // A null setting means no SSL; any other value must be "true" or "false" in
                     // any case, or Convert.ToBoolean throws.
                     client.EnableSsl = _email.SMTPSSLEnabled != null ? Convert.ToBoolean(_email.SMTPSSLEnabled) : false;
-                    // The port is applied only with SSL; without it SmtpClient keeps its default
-                    // port and the configured one is ignored.
-                    if (client.EnableSsl)
+                    // The configured port is applied with SSL or whenever one is set; otherwise
+                    // SmtpClient keeps its default port.
+                    if (client.EnableSsl || !string.IsNullOrEmpty(_email.SMTPPort))
                     {
                         client.Port = Convert.ToInt32(_email.SMTPPort);
                     }
@@ -105,6 +105,8 @@ namespace eForms.Notification
                     // reading them.
                     client.SendCompleted += (sender, e) =>
                     {
+                        if (e.Error != null)
+                            System.Diagnostics.Trace.TraceError("SMTP send failed: " + e.Error);
                         mail.Attachments.Clear();
                         mail.Attachments.Dispose();
                         mail.Dispose();

@@ -166,7 +166,7 @@ namespace eForms.Notification
                                             // The staging table takes recipients as one
                                             // comma-separated string. EmailGenTo is appended after
                                             // the user's address.
-                                            notifTo = notifTo + "," + notifSpecific.EmailGenTo;
+                                            notifTo = string.IsNullOrEmpty(notifTo) ? notifSpecific.EmailGenTo : notifTo + "," + notifSpecific.EmailGenTo;
                                         }
 
                                         string notifCC = "";

@@ -1071,7 +1071,7 @@ WriteAttributeValue("", 10682, Model.questionId, 10682, 17, false);
             WriteLiteral("\r\n                ");
 #nullable restore
 #line 151 "__w/eForms/eForms/Web/Areas/FormEngine/Views/Shared/Components/QuestionTypes_WebClient/Default.cshtml"
-           Write(isReadOnly == "true" ? "readonly" : "");
+           Write(isReadOnly == "true" ? "disabled" : "");
 
 #line default
 #line hidden

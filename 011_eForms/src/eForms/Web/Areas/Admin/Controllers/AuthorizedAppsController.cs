@@ -213,6 +213,7 @@ namespace eForms.Web.Areas.Admin.Controllers
         /// </summary>
         /// <param name="authApps"></param>
         [HttpPost]
+        [TypeFilter(typeof(UserRoleAuthorization), Arguments = new object[] { _menuCode, "New" })]
         public IActionResult Save(EFA authApps)
         {
             string UserSession = HttpContext.Session.GetString("eFormsUser");
@@ -342,6 +343,7 @@ namespace eForms.Web.Areas.Admin.Controllers
         }
 
         [HttpPost]
+        [TypeFilter(typeof(UserRoleAuthorization), Arguments = new object[] { _menuCode, "Edit" })]
         public IActionResult Update(EFA authApps)
         {
             string UserSession = HttpContext.Session.GetString("eFormsUser");
@@ -403,6 +405,7 @@ namespace eForms.Web.Areas.Admin.Controllers
         }
 
         [HttpPost]
+        [TypeFilter(typeof(UserRoleAuthorization), Arguments = new object[] { _menuCode, "Edit" })]
         public IActionResult Download(EFA authApps)
         {
             string UserSession = HttpContext.Session.GetString("eFormsUser");

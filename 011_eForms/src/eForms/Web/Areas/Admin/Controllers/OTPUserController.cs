@@ -114,7 +114,14 @@ namespace eForms.Web.Areas.Admin.Controllers
                 string userdet = HttpContext.Session.GetString("eFormsUser");
                 if (userdet != null)
                 {
-                    ViewData["roleAuth"] = _userCacheManager.GetUserAccessDetails(_menuCode).SingleOrDefault();
+                    RoleAuthorization roleAuth = _userCacheManager.GetUserAccessDetails(_menuCode).SingleOrDefault();
+                    ViewData["roleAuth"] = roleAuth;
+                    // Checked here and not by a filter, so that a script call without a session
+                    // still gets the session timeout answer.
+                    if (roleAuth == null || !roleAuth.View)
+                    {
+                        return Json("failure");
+                    }
                     User UserDetails = JsonConvert.DeserializeObject<User>(userdet);
                     tenantCode = UserDetails.TenantCode; currentUser = UserDetails.UserName;
                     addNLog = eForms.Logging.NLogger.CheckEnableNLog(tenantCode, "api") && NLogger.CheckUserTraceNLog(tenantCode, currentUser, LoggingConstants.CALL_FROM_AD);

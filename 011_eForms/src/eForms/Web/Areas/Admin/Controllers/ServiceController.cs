@@ -54,7 +54,7 @@ namespace eForms.Web.Areas.Admin.Controllers
                     }
                     else
                     {
-                        return LocalRedirect(myConfiguration.VdPath + _customQueryStringHelper.EncryptString("", "Index", "Login", new { customer_code = TempData["urlCustomerCode"].ToString() }));
+                        return LocalRedirect(myConfiguration.VdPath + _customQueryStringHelper.EncryptString("", "Index", "Login", new { customer_code = TempData["urlCustomerCode"]?.ToString() ?? customer_code ?? "" }));
                     }
                 }
                 catch (Exception)

@@ -1111,6 +1111,7 @@ namespace eForms.Web.Controllers
         /// <param name="user"></param>
         /// <param name="tenantCode"></param>
 
+        [NonAction]
         public void GetRoleAutorizations(int roleId, string user, string tenantCode)
         {
             try
@@ -1359,6 +1360,7 @@ namespace eForms.Web.Controllers
         /// <param name="UserName"></param>
         /// <param name="TenentCode"></param>
         /// <param name="Reason"></param>
+        [NonAction]
         public void SaveLoginLogoutDetails(string UserName, string TenentCode, string Reason)
         {
             try
@@ -1548,6 +1550,7 @@ namespace eForms.Web.Controllers
         /// <param name="objUserModel"></param>
         /// <returns></returns>
         /// 
+        [NonAction]
         public void SetUserSessionData(User objUserModel, Login login)
         {
             try

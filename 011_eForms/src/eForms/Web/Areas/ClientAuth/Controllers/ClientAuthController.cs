@@ -106,6 +106,7 @@ namespace eForms.Web.Areas.ClientAuth.Controllers
         /// This records one session event for a user and tenant and posts it to the back-end
         /// service.
         /// </summary>
+        [NonAction]
         public void SaveLoginLogoutDetails(string UserName, string TenentCode, string Reason)
         {
             try

@@ -229,8 +229,8 @@ namespace eForms.Web.Common
         }
 
         /// <summary>
-        /// Returns the menu list, cached per tenant and culture, not per user. On a miss it also
-        /// settles the session's default menu and the default menu URL.
+        /// Returns the menu list, cached per tenant, user and culture. It also settles the
+        /// session's default menu and the default menu URL when they are not yet in session.
         /// </summary>
         public List<Menu> GetMenus()
         {
@@ -241,7 +241,7 @@ namespace eForms.Web.Common
                 var tenantCode = _sessionContext.GetString("eFormsTenantCode");
                 List<Menu> menus = null;
 
-                var prevMenuRedis = _distributedCache.GetString("Menu" + tenantCode + user.Culture);
+                var prevMenuRedis = _distributedCache.GetString("Menu" + tenantCode + user.UserName + user.Culture);
                 if (string.IsNullOrEmpty(prevMenuRedis))
                 {
                     var menuApiParam = new Dictionary<string, string>();
@@ -278,16 +278,21 @@ namespace eForms.Web.Common
                         }
                     }
                     // The entry is removed before it is set, so it is fully replaced.
-                    _distributedCache.Remove("Menu" + tenantCode + user.Culture);
-                    _distributedCache.SetString("Menu" + tenantCode + user.Culture, JsonConvert.SerializeObject(menus));
+                    _distributedCache.Remove("Menu" + tenantCode + user.UserName + user.Culture);
+                    _distributedCache.SetString("Menu" + tenantCode + user.UserName + user.Culture, JsonConvert.SerializeObject(menus));
 
                     // SingleOrDefault throws if more than one menu has IsDefault set, and stores
-                    // null if none has.
-                    _sessionContext.SetString("eFormsDefaultMenuUrl", menus.Where(a => a.IsDefault).Select(a => a.Url).SingleOrDefault());
+                    // an empty string if none has.
+                    _sessionContext.SetString("eFormsDefaultMenuUrl", menus.Where(a => a.IsDefault).Select(a => a.Url).SingleOrDefault() ?? string.Empty);
                 }
                 else
                 {
                     menus = JsonConvert.DeserializeObject<List<Menu>>(prevMenuRedis);
+                    if (_sessionContext.GetString("eFormsDefaultMenuUrl") == null)
+                    {
+                        _sessionContext.SetString("eFormsDefaultMenu", menus.Where(a => a.IsDefault).Select(a => a.MenuCode).FirstOrDefault() ?? "FormManagement");
+                        _sessionContext.SetString("eFormsDefaultMenuUrl", menus.Where(a => a.IsDefault).Select(a => a.Url).FirstOrDefault() ?? string.Empty);
+                    }
                 }
 
                 return menus;

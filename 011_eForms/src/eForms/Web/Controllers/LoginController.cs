@@ -1652,7 +1652,7 @@ namespace eForms.Web.Controllers
                 
                 //The signed-in user, for SetSessionKill when the same user takes this session over from another browser
                 _distributedCache.SetString(login.TenantCode + login.UserName.ToLower(), JsonConvert.SerializeObject(objUserModel));
-                _distributedCache.Remove("Menu" + objUserModel.TenantCode + objUserModel.Culture);
+                _distributedCache.Remove("Menu" + objUserModel.TenantCode + objUserModel.UserName + objUserModel.Culture);
                 _distributedCache.Remove("RoleAuth" + objUserModel.UserName + objUserModel.TenantCode);
                 _distributedCache.Remove("AppSettings" + objUserModel.TenantCode);
                 _distributedCache.Remove("eFormsUserSCList" + objUserModel.UserName + objUserModel.TenantCode);

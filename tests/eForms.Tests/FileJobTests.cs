@@ -438,9 +438,9 @@ public class FileJobTests(WebApiFixture api)
         var files = JArray.Parse(await Form("GetFiles", new() { ["trnID"] = submission.Id.ToString() }));
         Assert.Equal(new[] { "notes.txt", "front.png" }, files.Select(f => (string)f["filename"]));
         Assert.Equal(Photo, File.ReadAllBytes(submission.Folder + "/Image/front.png"));
-        // Deleting removes the uploaded file (the page is told false whatever happens); no session, no files.
+        // Deleting removes the uploaded file and tells the page so; no session, no files.
         var front = files.Single(f => (string)f["filename"] == "front.png");
-        Assert.Equal("false", await Form("DeleteFile", new() { ["pid"] = (string)front["fileId"], ["fileName"] = "front.png", ["transactionId"] = submission.Id.ToString() }));
+        Assert.Equal("true", await Form("DeleteFile", new() { ["pid"] = (string)front["fileId"], ["fileName"] = "front.png", ["transactionId"] = submission.Id.ToString() }));
         Assert.False(File.Exists(submission.Folder + "/Image/front.png"));
         using var stranger = web.NewBrowser();
         Assert.Equal("false", await (await stranger.PostAsync("DocumentUtility/Upload", new FormUrlEncodedContent(new Dictionary<string, string>

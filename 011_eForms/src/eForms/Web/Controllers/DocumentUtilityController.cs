@@ -302,8 +302,7 @@ namespace eForms.Web.Controllers
 		[HttpPost]
         public bool DeleteFile(string pid, string fileName, string transactionId)
         {
-            // Result is never set to true, so this action returns false even after a successful
-            // delete.
+            // Result is set to true only once the backend reply has been read without an error.
             bool Result = false;
             try
             {
@@ -343,6 +342,7 @@ namespace eForms.Web.Controllers
                 // The reply is parsed as a list only to make sure it is valid JSON of that shape,
                 // and the parsed value is not used.
                 deleteFilesList = JsonConvert.DeserializeObject<List<DeleteFilesList>>(result);
+                Result = true;
 
                 if (addNLog)
                 {

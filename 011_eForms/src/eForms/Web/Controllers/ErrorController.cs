@@ -57,10 +57,13 @@ namespace eForms.Web.Controllers
                 {
                     error = JsonConvert.DeserializeObject<CustomError>(exceptionHandlerPathFeature.Error.Message!)!;
                 }
+                else if (exceptionHandlerPathFeature == null)
+                {
+                    error = new CustomError { ErrorCode = 999, ErrorDescription = "Something went wrong.Please contact system administrator." };
+                }
                 else
                 {
-                    // Reached with a null feature when the page is opened directly, and then the
-                    // Error accesses below throw NullReferenceException.
+                    // Reached only with the feature set; a page opened directly is handled above.
                     var sessionData = HttpContext.Session.GetString(CommonConstants.EFORMS_USER);
                     // tenantCode and currentUser are still empty here, so this first check covers
                     // the case with no session user.

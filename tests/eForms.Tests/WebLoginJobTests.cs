@@ -118,9 +118,9 @@ public class WebLoginJobTests(WebApiFixture api)
 
         string link = Regex.Match(Decode(await api.LastMailToAsync(email)), "href=\"([^\"]+)\"").Groups[1].Value;
         Assert.Contains(userName, await browser.GetStringAsync(new Uri(link).PathAndQuery));
-        var mismatch = await browser.GetAsync("Login/UpdateNewPassword?newPassword=New%23Pass2&confirmPassword=Other%23Pass2");
+        var mismatch = await browser.PostAsync("Login/UpdateNewPassword", new FormUrlEncodedContent(new Dictionary<string, string> { ["newPassword"] = "New#Pass2", ["confirmPassword"] = "Other#Pass2" }));
         Assert.Contains("The passwords do not match.", await browser.GetStringAsync(mismatch.Headers.Location));
-        var saved = await browser.GetAsync("Login/UpdateNewPassword?newPassword=New%23Pass2&confirmPassword=New%23Pass2");
+        var saved = await browser.PostAsync("Login/UpdateNewPassword", new FormUrlEncodedContent(new Dictionary<string, string> { ["newPassword"] = "New#Pass2", ["confirmPassword"] = "New#Pass2" }));
         Assert.Contains("Your password has been set.", await browser.GetStringAsync(saved.Headers.Location));
 
         Assert.NotEqual("/Dashboard", (await api.Web.LoginAsync(api.Web.NewBrowser(), userName, "Old#Pass1")).Headers.Location.OriginalString);

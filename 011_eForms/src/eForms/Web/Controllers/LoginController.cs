@@ -697,7 +697,7 @@ namespace eForms.Web.Controllers
         /// <param name="newPassword"></param>
         /// <param name="confirmPassword"></param>
         /// <returns></returns>
-        [Microsoft.AspNetCore.Mvc.HttpGet]
+        [Microsoft.AspNetCore.Mvc.HttpPost]
         public IActionResult UpdateNewPassword(string newPassword, string confirmPassword)
         {
             string Baseurl = config.Value.ServiceUrl;
@@ -722,7 +722,7 @@ namespace eForms.Web.Controllers
 
                     if (addNLog)
                     {
-                        methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), new object[] { newPassword, confirmPassword });
+                        methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), new object[] { string.Empty, string.Empty });
                         NLogger.AddLogDetails(0, tenantCode, TempData["UserId"] != null ? TempData["UserId"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
                     }
                 }
@@ -1081,7 +1081,7 @@ namespace eForms.Web.Controllers
                     };
 
                     using HttpClient httpClient = new(handler);
-                    httpClient.BaseAddress = new Uri(Baseurl);
+                    httpClient.BaseAddress = new Uri(config.Value.ServiceUrl);
                     httpClient.DefaultRequestHeaders.Clear();
 
                     HttpResponseMessage response;
@@ -1215,9 +1215,8 @@ namespace eForms.Web.Controllers
                     }
                 }
                 TempData["TenantCode"] = tenantCode;
-                TempData["UserId"] = user.UserId;
+                TempData.Remove("UserId");
                 TempData.Keep("TenantCode");
-                TempData.Keep("UserId");
                 return Json(user); ;
             }
             catch (Exception)
@@ -1630,7 +1629,9 @@ namespace eForms.Web.Controllers
                     this.Response.Cookies.Delete("tenantCookie");
                     CookieOptions options = new CookieOptions()
                     {
-                        Expires = DateTime.Now.AddMinutes(3600)
+                        Expires = DateTime.Now.AddMinutes(3600),
+                        HttpOnly = true,
+                        Secure = Request.IsHttps
 
                     };
 

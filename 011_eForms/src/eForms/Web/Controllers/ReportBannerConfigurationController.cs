@@ -203,6 +203,7 @@ namespace eForms.Web.Controllers
             }
         }
 
+        [TypeFilter(typeof(UserRoleAuthorization), Arguments = new object[] { "ReportLayout", "View" })]
         public IActionResult UploadBanner(string companiesServiceCenters, IFormFile file, IFormFile file2, IFormFile file3)
         {
             ReportBannerConfiguration model = new ReportBannerConfiguration();
@@ -306,6 +307,7 @@ namespace eForms.Web.Controllers
             }
         }
 
+        [TypeFilter(typeof(UserRoleAuthorization), Arguments = new object[] { "ReportLayout", "View" })]
         public JsonResult DeleteCurrentBanner(string companiesServiceCenters)
         {
             try
@@ -460,25 +462,28 @@ namespace eForms.Web.Controllers
                             {
                                 overflow = totalWidth - maxWidth;
                             }
+                            // The overflow is split equally unless a logo is too narrow to give its
+                            // share; then every logo is scaled to the banner width.
+                            bool equalSplit = (!img1UploadStatus || img1Width > overflow) && (!img2UploadStatus || img2Width > overflow) && (!img3UploadStatus || img3Width > overflow);
 
 
                             if (img1UploadStatus)
                             {
-                                int newWidth = img1Width - overflow;
+                                int newWidth = equalSplit ? img1Width - overflow : Math.Max(1, (int)((long)img1Width * maxWidth / totalWidth));
                                 img1Height = resizeLogoHeight(newWidth, img1Width, img1Height);
                                 img1Width = newWidth;
                             }
 
                             if (img2UploadStatus)
                             {
-                                int newWidth = img2Width - overflow;
+                                int newWidth = equalSplit ? img2Width - overflow : Math.Max(1, (int)((long)img2Width * maxWidth / totalWidth));
                                 img2Height = resizeLogoHeight(newWidth, img2Width, img2Height);
                                 img2Width = newWidth;
                             }
 
                             if (img3UploadStatus)
                             {
-                                int newWidth = img3Width - overflow;
+                                int newWidth = equalSplit ? img3Width - overflow : Math.Max(1, (int)((long)img3Width * maxWidth / totalWidth));
                                 img3Height = resizeLogoHeight(newWidth, img3Width, img3Height);
                                 img3Width = newWidth;
 

@@ -364,6 +364,7 @@ namespace eForms.Web.Controllers
             }
         }
 
+        [TypeFilter(typeof(UserRoleAuthorization), Arguments = new object[] { "ReportLayout", "Edit" })]
         [HttpPost]
         public IActionResult UpdateReportLayout(ReportLayoutList tempReportList, IFormFile file, IFormFile file2, IFormFile file3)
         {
@@ -549,6 +550,7 @@ namespace eForms.Web.Controllers
             return this.LocalRedirect(myConfiguration.VdPath + _customQueryStringHelper.EncryptString("", "Index", "ReportLayout", new { template_id = TempData["tempId"], template_name = TempData["tempName"] }));
         }
 
+        [TypeFilter(typeof(UserRoleAuthorization), Arguments = new object[] { "ReportLayout", "Edit" })]
         [HttpPost]
         public IActionResult UploadBanner(TemplateReport mstReport, IFormFile file, IFormFile file2, IFormFile file3)
         {
@@ -805,6 +807,7 @@ namespace eForms.Web.Controllers
             }
         }
 
+        [TypeFilter(typeof(UserRoleAuthorization), Arguments = new object[] { "ReportLayout", "View" })]
         public JsonResult RestrictReport(string reportid, bool state)
         {
             try
@@ -1048,6 +1051,7 @@ namespace eForms.Web.Controllers
             }
         }
 
+        [TypeFilter(typeof(UserRoleAuthorization), Arguments = new object[] { "ReportLayout", "Edit" })]
         public JsonResult DeleteCurrentBanner(string reportId)
         {
             try
@@ -1303,6 +1307,7 @@ namespace eForms.Web.Controllers
             }
         }
 
+        [TypeFilter(typeof(UserRoleAuthorization), Arguments = new object[] { "ReportLayout", "Edit" })]
         public JsonResult UpdateReportName(string reportId, string reportName)
         {
             string retVal = "";
@@ -1435,22 +1440,25 @@ namespace eForms.Web.Controllers
                             if (isBanner1 && isBanner2 && isBanner3) gapBetweenBanner = (imgbannerWidth - baseWidth) / 3;//devided by 3 as gap between 3 banner
                             else if (isBanner1 && isBanner2 || isBanner1 && isBanner3 || isBanner3 && isBanner2) gapBetweenBanner = (imgbannerWidth - baseWidth) / 2;
                             else if (isBanner1 || isBanner2 || isBanner3) gapBetweenBanner = imgbannerWidth - baseWidth;
+                            // The gap is split equally unless a banner is too narrow to give its
+                            // share; then every banner is scaled to the base width.
+                            bool equalSplit = (!isBanner1 || imgBanner1Width > gapBetweenBanner) && (!isBanner2 || imgBanner2Width > gapBetweenBanner) && (!isBanner3 || imgBanner3Width > gapBetweenBanner);
 
                             if (isBanner1)
                             {
-                                int imgBanner1WidthResized = imgBanner1Width - gapBetweenBanner;
+                                int imgBanner1WidthResized = equalSplit ? imgBanner1Width - gapBetweenBanner : Math.Max(1, (int)((long)imgBanner1Width * baseWidth / imgbannerWidth));
                                 imgBanner1Height = resizeLogoHeight(imgBanner1WidthResized, imgBanner1Width, imgBanner1Height);
                                 imgBanner1Width = imgBanner1WidthResized;
                             }
                             if (isBanner2)
                             {
-                                int imgBanner2WidthResized = imgBanner2Width - gapBetweenBanner;
+                                int imgBanner2WidthResized = equalSplit ? imgBanner2Width - gapBetweenBanner : Math.Max(1, (int)((long)imgBanner2Width * baseWidth / imgbannerWidth));
                                 imgBanner2Height = resizeLogoHeight(imgBanner2WidthResized, imgBanner2Width, imgBanner2Height);
                                 imgBanner2Width = imgBanner2WidthResized;
                             }
                             if (isBanner3)
                             {
-                                int imgBanner3WidthResized = imgBanner3Width - gapBetweenBanner;
+                                int imgBanner3WidthResized = equalSplit ? imgBanner3Width - gapBetweenBanner : Math.Max(1, (int)((long)imgBanner3Width * baseWidth / imgbannerWidth));
                                 imgBanner3Height = resizeLogoHeight(imgBanner3WidthResized, imgBanner3Width, imgBanner3Height);
                                 imgBanner3Width = imgBanner3WidthResized;
                             }

@@ -46,7 +46,7 @@ namespace eForms.Web.Views.Shared.Components.DeactivateServiceCenter
             {
                 // The session holds the signed-in user as JSON under "eFormsUser".
                 var user = HttpContext.Session.GetString("eFormsUser");
-                User user1 = JsonConvert.DeserializeObject<User>(user);
+                User user1 = string.IsNullOrEmpty(user) ? null : JsonConvert.DeserializeObject<User>(user);
                 var lstEmployees = new List<EmployeeSCDetails>();
                 // Without a session user, the view gets an empty list and the ViewBag values are
                 // left unset.

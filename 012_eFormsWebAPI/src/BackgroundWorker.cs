@@ -93,10 +93,10 @@ namespace eForms.WebAPI
                                     string _AnswerText = "";
                                     string _AnswerId = "";
 
-                                    // Only the first selected option is recorded, and an empty
-                                    // selection list throws; with no selection the answer id and
-                                    // text are saved as empty strings.
-                                    if (templateInfo.questionCategoryInfo[j].questionInfo[z].selectedOption != null)
+                                    // Only the first selected option is recorded; with no selection
+                                    // or an empty selection list the answer id and text are saved
+                                    // as empty strings.
+                                    if (templateInfo.questionCategoryInfo[j].questionInfo[z].selectedOption != null && templateInfo.questionCategoryInfo[j].questionInfo[z].selectedOption.Any())
                                     {
                                         _AnswerId = Convert.ToString(templateInfo.questionCategoryInfo[j].questionInfo[z].selectedOption[0].key);
                                         _AnswerText = Convert.ToString(templateInfo.questionCategoryInfo[j].questionInfo[z].selectedOption[0].value);

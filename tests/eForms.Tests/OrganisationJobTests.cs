@@ -79,7 +79,7 @@ public class OrganisationJobTests(WebApiFixture api)
         int userId = AddMappedUser("c" + unique, "100", "WH2", "WH1");
         var body = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = userId.ToString(), ["currentUser"] = "admin" };
 
-        var mappings = await api.PostJsonAsync("api/ComServCentr/GetComSerCentr", new { UserId = userId, TenantCode = Tenant, UserName = "admin" }, null);
+        var mappings = await api.PostJsonAsync("api/ComServCentr/GetComSerCentr", new { UserId = userId, TenantCode = Tenant, UserName = "admin" }, token);
         Assert.Equal(2, mappings.Count());
         Assert.Equal("100", (string)((JArray)await api.PostJsonAsync("api/ComServCentr/GetCompanyByUser", body, token)).Single()["defaultCompany"]);
 
@@ -162,7 +162,7 @@ public class OrganisationJobTests(WebApiFixture api)
         {
             new { EmployeeCode = "E2001", Company = "200", ServiceCenter = "RS1", Image = new byte[] { 1, 2, 3 }, ImagePath = "E2001.png" },
         };
-        Assert.Equal(1, (int)await api.PostJsonAsync("api/EmployeeImage/UploadImages", new { TenantCode = Tenant, User = "1", EmployeeImages = photos }, null));
+        Assert.Equal(1, (int)await api.PostJsonAsync("api/EmployeeImage/UploadImages", new { TenantCode = Tenant, User = "1", EmployeeImages = photos }, token));
         var list = new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["PageIndex"] = "1", ["PageSize"] = "10", ["SearchCriteria"] = "", ["Sorting"] = "EmployeeCode", ["SortOrder"] = "asc",
@@ -173,14 +173,14 @@ public class OrganisationJobTests(WebApiFixture api)
         Assert.Equal("admin", (string)listed["createdBy"]);
 
         photos[0] = photos[0] with { Image = new byte[] { 9, 9 }, ImagePath = "E2001b.png" };
-        Assert.Equal(1, (int)await api.PostJsonAsync("api/EmployeeImage/UploadImages", new { TenantCode = Tenant, User = "1", EmployeeImages = photos }, null));
+        Assert.Equal(1, (int)await api.PostJsonAsync("api/EmployeeImage/UploadImages", new { TenantCode = Tenant, User = "1", EmployeeImages = photos }, token));
         var byCode = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = "1", ["EmployeeCode"] = "E2001" };
         var replaced = await api.PostJsonAsync("api/EmployeeImage/GetImageByEmployeeCode", byCode, token);
         Assert.Equal(Convert.ToBase64String(new byte[] { 9, 9 }), (string)replaced["image"]);
         Assert.Equal("admin", (string)(await api.PostJsonAsync("api/EmployeeImage/GetEmployeeImages", list, token)).Single()["modifiedBy"]);
 
         var clear = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["ImageId"] = (string)replaced["imageId"], ["User"] = "1" };
-        Assert.Equal(1, (int)await api.PostJsonAsync("api/EmployeeImage/ClearImage", clear, null));
+        Assert.Equal(1, (int)await api.PostJsonAsync("api/EmployeeImage/ClearImage", clear, token));
         Assert.Equal("", (string)(await api.PostJsonAsync("api/EmployeeImage/GetImageByEmployeeCode", byCode, token))["imagePath"]);
     }
 

@@ -55,24 +55,24 @@ public class SettingsJobTests(WebApiFixture api)
     public async Task Settings_are_added_edited_grouped_and_deleted()
     {
         string key = "Test" + unique, group = "Group" + unique;
+        string token = await api.SignInAsAdminAsync();
         var added = await api.PostJsonAsync("api/AppConfig/Add", new { TenantCode = Tenant, Key = key, Value = "one", ControlType = "TextBox", GroupType = group,
-            CreatedBy = "admin", CreatedOn = DateTime.UtcNow, IsVisible = true, IsEditable = true });
+            CreatedBy = "admin", CreatedOn = DateTime.UtcNow, IsVisible = true, IsEditable = true }, token);
         Assert.True((int)added["applicationConfigurationId"] > 0);
 
-        await api.PostJsonAsync("api/AppConfig/Edit", new[] { new { TenantCode = Tenant, Key = key, Value = "two", ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow } });
+        await api.PostJsonAsync("api/AppConfig/Edit", new[] { new { TenantCode = Tenant, Key = key, Value = "two", ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow } }, token);
         Assert.Equal("two", (string)(await SettingAsync(key))["value"]);
         // With directory sign-in switched on, the directory is checked first; it can't be reached, so nothing is saved.
         await api.PostJsonAsync("api/AppConfig/Edit", new[]
         {
             new { TenantCode = Tenant, Key = "EnableADAuthentication", Value = "true", ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow },
             new { TenantCode = Tenant, Key = key, Value = "three", ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow },
-        });
+        }, token);
         Assert.Equal("two", (string)(await SettingAsync(key))["value"]);
         Assert.Equal("false", (string)(await SettingAsync("EnableADAuthentication"))["value"]);
 
-        string token = await api.SignInAsAdminAsync();
         await api.PostJsonAsync("api/AppConfig/AddSettings", new[] { new { TenantCode = Tenant, Key = key + "b", Value = "b", GroupType = group, CreatedBy = "admin" } }, token);
-        await api.PostJsonAsync("api/AppConfig/UpdateAppSettings", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["CreatedBy"] = "admin", [key + "b"] = "b2" });
+        await api.PostJsonAsync("api/AppConfig/UpdateAppSettings", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["CreatedBy"] = "admin", [key + "b"] = "b2" }, token);
         Assert.Equal("b2", (string)(await SettingAsync(key + "b"))["value"]);
         var rename = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["GroupName"] = group, ["IsDelete"] = "false", ["NewName"] = group + "x", ["ModifiedBy"] = "admin" };
         Assert.True((bool)await api.PostJsonAsync("api/AppConfig/UpdateConfigGroup", rename, token));
@@ -80,7 +80,7 @@ public class SettingsJobTests(WebApiFixture api)
         Assert.True((bool)await api.PostJsonAsync("api/AppConfig/UpdateConfigGroup", new Dictionary<string, string>(rename) { ["GroupName"] = group + "x", ["IsDelete"] = "true" }, token));
         Assert.Null((string)(await SettingAsync(key))["groupType"]);
 
-        await api.PostJsonAsync("api/AppConfig/Delete", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["AppConfigId"] = (string)added["applicationConfigurationId"], ["currentUser"] = "admin" });
+        await api.PostJsonAsync("api/AppConfig/Delete", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["AppConfigId"] = (string)added["applicationConfigurationId"], ["currentUser"] = "admin" }, token);
         Assert.Null((string)(await SettingAsync(key))["key"]);
     }
 
@@ -88,29 +88,30 @@ public class SettingsJobTests(WebApiFixture api)
     public async Task The_test_mail_reaches_the_SMTP_sink_and_a_malformed_address_fails()
     {
         api.StartMail();
+        string token = await api.SignInAsAdminAsync();
         string address = $"t{unique}@eforms.local";
         var mail = new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["isSSL"] = "false", ["From"] = "eforms@eforms.local", ["UserName"] = "eforms@eforms.local", ["Password"] = "secret",
             ["EmailId"] = address, ["Host"] = "127.0.0.1", ["Port"] = "25", ["CurrentUser"] = "admin", ["ISSMTPAuth"] = "false", ["tenantId"] = "", ["ClientId"] = "", ["ClientSecretKey"] = "",
         };
-        Assert.True((bool)await api.PostJsonAsync("api/AppConfig/TestMail", mail));
+        Assert.True((bool)await api.PostJsonAsync("api/AppConfig/TestMail", mail, token));
         string sent = await api.LastMailToAsync(address);
         Assert.Contains("Subject: Requests from eforms@eforms.local are now setup & ready to use", sent);
 
-        Assert.False((bool)await api.PostJsonAsync("api/AppConfig/TestMail", new Dictionary<string, string>(mail) { ["EmailId"] = "not an address" }));
+        Assert.False((bool)await api.PostJsonAsync("api/AppConfig/TestMail", new Dictionary<string, string>(mail) { ["EmailId"] = "not an address" }, token));
     }
 
     [Fact]
     public async Task The_Azure_AD_registration_is_saved_read_by_service_and_switches_modern_mail()
     {
-        string service = "Service" + unique;
+        string service = "Service" + unique, token = await api.SignInAsAdminAsync();
         var registration = new { ServiceID = 0, ServiceName = service, TenantName = "eforms", TenantID = "tenant-" + unique, ClientID = "client-1", ClientSecretValue = "secret-1",
             InstanceURL = "https://login.microsoftonline.com/", IsAzureAuthentication = true };
         await api.PostJsonAsync("api/AzureADConfig/UpdateAzureADConfig", new Dictionary<string, string>
         {
             ["TenantCode"] = Tenant, ["CurrentUser"] = "admin", ["AzureAdConfig"] = JsonConvert.SerializeObject(registration),
-        });
+        }, token);
         Assert.Equal("true", (string)(await SettingAsync("IsSMTPModernAuth"))["value"]);
         var saved = await api.PostJsonAsync("api/AzureADConfig/GetAzureADConfig", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["serviceID"] = service });
         Assert.Equal("client-1", (string)saved["clientID"]);
@@ -122,7 +123,7 @@ public class SettingsJobTests(WebApiFixture api)
                 ServiceID = (int)saved["serviceID"], AzureID = (int)saved["azureID"], ServiceName = service, TenantName = "eforms", TenantID = "tenant-" + unique,
                 ClientID = "client-2", ClientSecretValue = "secret-2", IsAzureAuthentication = false,
             }),
-        });
+        }, token);
         Assert.Equal("client-2", (string)(await api.PostJsonAsync("api/AzureADConfig/GetAzureADConfig", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["serviceID"] = service }))["clientID"]);
         Assert.Equal("false", (string)(await SettingAsync("IsSMTPModernAuth"))["value"]);
         Assert.Equal(HttpStatusCode.NoContent, (await api.PostAsync("api/AzureADConfig/GetAzureADConfig", new Dictionary<string, string> { ["TenantCode"] = Tenant, ["serviceID"] = "none" + unique })).StatusCode);
@@ -152,9 +153,12 @@ public class SettingsJobTests(WebApiFixture api)
     public async Task The_exception_handler_answers_with_the_tenants_message_from_the_local_table_or_the_eHappiness_audit()
     {
         var failing = new Dictionary<string, string> { ["TenantCode"] = Tenant, ["AppConfigId"] = "-1", ["currentUser"] = "admin" };
+        string token = await api.SignInAsAdminAsync();
         await using (var local = WithSettings(("DefaultSettings:ExceptionLogInLocalDB", "true")))
         {
-            var response = await local.CreateClient().PostAsync("api/AppConfig/Delete", new StringContent(JsonConvert.SerializeObject(failing), System.Text.Encoding.UTF8, "application/json"));
+            using var client = local.CreateClient();
+            client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+            var response = await client.PostAsync("api/AppConfig/Delete", new StringContent(JsonConvert.SerializeObject(failing), System.Text.Encoding.UTF8, "application/json"));
             Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             var error = JObject.Parse(await response.Content.ReadAsStringAsync());
             Assert.Equal((int)error["ErrorId"], Convert.ToInt32(Scalar("SELECT TOP 1 ErrorId FROM dbo.TrnExceptionHandling WHERE Referrer LIKE N'%/api/AppConfig/Delete' ORDER BY ExceptionHandlingId DESC")));
@@ -162,7 +166,7 @@ public class SettingsJobTests(WebApiFixture api)
         }
 
         // As started: the fixture's eHappiness audit (stubs/Partners) logs the error and answers with its reference.
-        await api.AssertFailsAsync("api/AppConfig/Delete", failing, null, "Value cannot be null. (Parameter 'entity')");
+        await api.AssertFailsAsync("api/AppConfig/Delete", failing, token, "Value cannot be null. (Parameter 'entity')");
     }
 
     WebApplicationFactory<Startup> WithSettings(params (string Key, string Value)[] settings) => api.Factory.WithWebHostBuilder(builder =>
@@ -211,7 +215,7 @@ public class SettingsJobTests(WebApiFixture api)
                 new { ResourceKey = key, ResourceValueList = new[] { "Hello", "Hallo" }, IsForMobileWeb = 1 },
                 new { ResourceKey = other, ResourceValueList = new[] { "Other", "" }, IsForMobileWeb = 0 },
             }),
-        });
+        }, token);
         Assert.Equal("3|0|0", (string)saved);
         async Task<string> TextAsync(string culture, string resourceKey) => (string)(await api.PostJsonAsync("api/Localization/GetLocalization",
             new Dictionary<string, string> { ["userCulture"] = culture, ["tenantCode"] = Tenant })).SingleOrDefault(l => (string)l["resourceKey"] == resourceKey)?["resourceValue"];

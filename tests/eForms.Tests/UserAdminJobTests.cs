@@ -290,6 +290,7 @@ public class UserAdminJobTests(WebApiFixture api)
         Assert.Equal("admin", (string)kept["userName"]);
         Assert.False((bool)kept["isActive"]);
         Assert.DoesNotContain(otpUsers, u => (string)u["email"] == second);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/OTPUser/UpdateOTPUsers", new { TenantCode = Tenant, UserName = "admin" })).StatusCode);
     }
 
     [Fact]

@@ -167,6 +167,7 @@ namespace eForms.WebAPI.Controllers
             }
             return compSCAppConViewModel;
         }
+        [Authorize]
         [HttpPost]
         [Route("Add")]
         public ApplicationConfiguration Add([FromBody] ApplicationConfiguration appConfig)
@@ -209,6 +210,7 @@ namespace eForms.WebAPI.Controllers
             return savedAppConfig;
         }
 
+        [Authorize]
         [HttpPost]
         [Route("Edit")]
         public IList<ApplicationConfiguration> Edit([FromBody] IList<ApplicationConfiguration> appConfig)
@@ -253,6 +255,7 @@ namespace eForms.WebAPI.Controllers
             return savedAppConfig;
         }
 
+        [Authorize]
         [HttpPost]
         [Route("Delete")]
         public void Delete([FromBody] Dictionary<string, string> dictionary)
@@ -335,6 +338,7 @@ namespace eForms.WebAPI.Controllers
             }
             return savedAppConfig;
         }
+        [Authorize]
         [HttpPost]
         [Route("TestMail")]
         public bool TestMail([FromBody] Dictionary<string, string> dictionary)
@@ -380,6 +384,7 @@ namespace eForms.WebAPI.Controllers
 
         }
 
+        [Authorize]
         [HttpPost]
         [Route("UpdateAppSettings")]
         public Data.Local.Models.MstCompanyAndServiceCenterDetail UpdateAppSettings([FromBody] Dictionary<string, object> dictionary)

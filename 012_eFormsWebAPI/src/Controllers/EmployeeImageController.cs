@@ -86,6 +86,7 @@ namespace eForms.WebAPI.Controllers
         /// Add Image according new model;
         /// </summary>
         [HttpPost]
+        [Authorize]
         [Route("UploadImages")]
         public int AddImage([FromBody] ImageRequestModel model)
         {
@@ -128,6 +129,7 @@ namespace eForms.WebAPI.Controllers
         /// </summary>
         /// <returns>SUCCESS OR FAIL</returns>
         [HttpPost]
+        [Authorize]
         [Route("ClearImage")]
         public int DeleteImage([FromBody] Dictionary<string, string> dictionary)
         {

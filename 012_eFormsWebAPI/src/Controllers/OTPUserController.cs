@@ -3,6 +3,7 @@ using eForms.Model.Common;
 using eForms.Model.Master;
 using eForms.Logging;
 using eForms.Master;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Options;
 using System;
@@ -50,6 +51,7 @@ namespace eForms.WebAPI.Controllers
         /// </summary>
         /// <param name="dictionary"></param>
         /// <returns></returns>
+        [Authorize]
         [HttpPost]
         [Route("GetAllOTPUser")]
         public List<OTPUserDetails> GetAllOTPUser([FromBody] Dictionary<string, string> dictionary)
@@ -90,6 +92,7 @@ namespace eForms.WebAPI.Controllers
         /// </summary>
         /// <param name="dictionary"></param>
         /// <returns></returns>
+        [Authorize]
         [HttpPost]
         [Route("UpdateOTPUsers")]
         public string UpdateOTPUsers([FromBody] Dictionary<string, object> dictionary)

@@ -41,6 +41,7 @@ namespace eForms.WebAPI.Controllers
 
         }
 
+        [Authorize]
         [HttpPost]
         [Route("UpdateAzureADConfig")]
         public void UpdateAzureADConfig([FromBody] Dictionary<string, string> reqDictionary)

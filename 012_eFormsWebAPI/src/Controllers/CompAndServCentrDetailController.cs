@@ -59,6 +59,7 @@ namespace eForms.WebAPI.Controllers
         /// </summary>
         /// <param name="user">The user<see cref="User"/></param>
         /// <returns>The <see cref="List{ComServCentr}"/></returns>
+        [Authorize]
         [HttpPost]
         [Route("GetComSerCentr")]
         public List<ComServCentr> GetComSerCentr([FromBody] User user)

@@ -9,6 +9,7 @@ using eForms.Logging;
 using Newtonsoft.Json;
 using Microsoft.AspNetCore.Mvc.ViewFeatures;
 using Microsoft.AspNetCore.Diagnostics;
+using Microsoft.AspNetCore.Authorization;
 
 namespace eForms.WebAPI.Controllers
 {
@@ -17,6 +18,7 @@ namespace eForms.WebAPI.Controllers
     /// </summary>
     [Produces("application/json")]
     [Route("api/Employee")]
+    [Authorize]
     public class EmployeeController : Controller
     {
         private EmployeeManager _employeeManager;

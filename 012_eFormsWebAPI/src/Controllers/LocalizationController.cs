@@ -106,6 +106,7 @@ namespace eForms.WebAPI.Controllers
             return loc;
         }
 
+        [Authorize]
         [HttpPost]
         [Route("Save")]
         public string Save([FromBody] Dictionary<string, object> dictionary)

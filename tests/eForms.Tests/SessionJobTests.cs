@@ -114,7 +114,7 @@ public class SessionJobTests(WebApiFixture api)
 
         // The role's authorization matrix (Web API)
         var matrix = JArray.Parse(await (await api.PostAsync("api/Role/RoleAuthorization",
-            new Dictionary<string, string> { ["RoleId"] = "1000", ["TenantCode"] = Tenant, ["currentUser"] = "designer" })).Content.ReadAsStringAsync());
+            new Dictionary<string, string> { ["RoleId"] = "1000", ["TenantCode"] = Tenant, ["currentUser"] = "designer" }, await api.SignInAsAdminAsync())).Content.ReadAsStringAsync());
         Assert.Equal(new[] { "ReportBannerConfiguration", "ReportLayout", "ReportManagement", "SubParentDashboard" },
             matrix.Select(r => (string)r["roleMenuCode"]).OrderBy(c => c));
         Assert.False((bool)matrix.Single(r => (string)r["roleMenuCode"] == "ReportLayout")["delete"]);

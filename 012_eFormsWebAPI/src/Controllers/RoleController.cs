@@ -330,6 +330,7 @@ namespace eForms.WebAPI.Controllers
             return result;
         }
 
+        [Authorize]
         [HttpPost]
         [Route("RoleAuthorization")]
         public List<RoleAuthorization> GetRoleAuthorization([FromBody] Dictionary<string, string?> dictionary)

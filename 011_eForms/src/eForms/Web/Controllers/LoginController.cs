@@ -1135,6 +1135,7 @@ namespace eForms.Web.Controllers
                     using HttpClient httpClient = new(handler);
                     string Baseurl = config.Value.ServiceUrl;
                     httpClient.BaseAddress = new Uri(Baseurl);
+                    httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", HttpContext.Session.GetString("eFormsJwtToken"));
                     HttpResponseMessage response = httpClient.PostAsync("api/Role/RoleAuthorization/", httpContent).Result;
                     if (response.IsSuccessStatusCode)
                     {

@@ -306,7 +306,7 @@ VALUES
 (N'UsrNotExistMsg', N'en-US', N'This user does not exist.', 0, '2025-01-01T00:00:00', N'system'),
 (N'outOf', N'en-US', N'of', 0, '2025-01-01T00:00:00', N'system');
 
--- Users, roles, apps (issue 13; ids 2000-2999)
+-- Users, roles, apps (ids 2000-2999)
 -- The welcome mail of a new user (NotificationManager.SendUserNotification: module 0, functional point 2 for a user
 -- who sets the password through the mailed link, 1 for a directory user), for every company and service center,
 -- sent by mail to the user. Placeholders: <%EmployeeName%>, <%UserName%>, <%Link%>.
@@ -498,7 +498,7 @@ INSERT INTO dbo.MstSearchField (SearchId, FieldName, TableCode, ColumnCodes, IsE
 VALUES (4001, N'Unit', N'UNIT', N'<%UnitNo%> - <%Description%>', 1, 1, 0),
        (4002, N'Customer', N'CUSTOMER', N'<%BusinessPartnerId%> - <%BusinessPartner%>', 1, 1, 0);
 
--- Settings, notification set-up and error texts (issue 14; ids 3000-3999)
+-- Settings, notification set-up and error texts (ids 3000-3999)
 -- The eForms module (AppEnums.Module.eForms = 0): the notification rules and templates are set up for it
 INSERT INTO dbo.MstModule (ModuleId, ModuleName, IsActive)
 VALUES (0, N'eForms', 1);
@@ -542,7 +542,7 @@ VALUES (3001, 999, N'Something went wrong. Please contact the system administrat
        (3002, 3002, N'A value the request needs is missing.', N'-2146232969'),
        (3003, 3003, N'The database could not be reached. Please try again later.', N'-2146232060');
 
--- Interface texts of the Authorized Apps and OTP Users screens (issue 13)
+-- Interface texts of the Authorized Apps and OTP Users screens
 INSERT INTO dbo.MstLocalization (ResourceKey, CultureCode, ResourceValue, IsForMobileWeb, CreatedOn, CreatedBy)
 VALUES
 (N'ClientName', N'en-US', N'Client name', 0, '2025-01-01T00:00:00', N'system'),
@@ -558,7 +558,7 @@ VALUES
 (N'UserName', N'en-US', N'User name', 0, '2025-01-01T00:00:00', N'system'),
 (N'NoRecordFound', N'en-US', N'No records found.', 0, '2025-01-01T00:00:00', N'system');
 
--- Interface texts of the dashboard and its company / service centre pickers (issue 14)
+-- Interface texts of the dashboard and its company / service centre pickers
 INSERT INTO dbo.MstLocalization (ResourceKey, CultureCode, ResourceValue, IsForMobileWeb, CreatedOn, CreatedBy)
 VALUES
 (N'Company', N'en-US', N'Company', 0, '2025-01-01T00:00:00', N'system'),
@@ -573,7 +573,7 @@ VALUES
 (N'NoEquipOfficeMsg', N'en-US', N'No equipment office found.', 0, '2025-01-01T00:00:00', N'system'),
 (N'NoMappedUserMsg', N'en-US', N'No user is mapped to this service center.', 0, '2025-01-01T00:00:00', N'system');
 
--- Report layouts (issue 16): ids as the report code knows them (layouts 4 and 5 print landscape); the HTML page of a
+-- Report layouts: ids as the report code knows them (layouts 4 and 5 print landscape); the HTML page of a
 -- layout is 012_eFormsWebAPI/wwwroot/HTMLTemplate/<ReportLayoutId>.htm, whose divs carry the names of its panels.
 -- The layout names are interface text keys.
 INSERT INTO dbo.MstReportLayout (ReportLayoutId, ReportLayoutName, ReportIconPath)
@@ -622,7 +622,7 @@ VALUES
 (N'LeftPanel', N'en-US', N'Left column', 0, '2025-01-01T00:00:00', N'system'),
 (N'RightPanel', N'en-US', N'Right column', 0, '2025-01-01T00:00:00', N'system');
 
--- Form filling (issue 17; ids 6000-6999): a search field over the eForms users (the auto-complete of a question,
+-- Form filling (ids 6000-6999): a search field over the eForms users (the auto-complete of a question,
 -- answered by eForms_SearchCustomData from the tenant's own database).
 INSERT INTO dbo.MstSearchField (SearchId, FieldName, TableCode, ColumnCodes, IsERPData, IsVisible, IsDelete)
 VALUES (6001, N'User', N'USER', N'<%UserName%> - <%EmployeeName%>', 0, 1, 0);
@@ -645,7 +645,7 @@ VALUES (6001, N'100', 1, 4001, N'Report', N'/tmp/eforms/drasavel/{company}/{serv
        (6004, N'100', 2, 4003, N'Report', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{serialnumber}/{transactionid}'),
        (6005, N'100', 5, 4004, N'Report', N'/tmp/eforms/drasavel/{company}/{servicecenter}/{unitnumber}/{transactionid}');
 
--- Uploaded files (issue 18; ids 7000-7999). The files of a transaction are put together from their chunks in the folder
+-- Uploaded files (ids 7000-7999). The files of a transaction are put together from their chunks in the folder
 -- of its activity (TransactionManager.SaveChunks, MergeChunks: <folder>/Files/<file type>); Technical Sales has none.
 UPDATE dbo.MstActivityTypes
 SET DRASAVELPath = N'/tmp/eforms/files/{company}/{servicecenter}/{unitnumber}/{transactionid}'

@@ -1,4 +1,4 @@
-// Jobs of a submission's files (issue 18): photos and files uploaded in chunks and put together in the activity's
+// Jobs of a submission's files: photos and files uploaded in chunks and put together in the activity's
 // folder, kept in the DRASAVEL archive (the eServiceJob stand-in copies them) or on the IDM document server; listing,
 // viewing and public links; deleting files and submissions; the mobile offline sync; the upload status report; the
 // background worker; and the web page of a transaction's files (DocumentUtility). Forms come from FormDesignJobTests,
@@ -114,7 +114,6 @@ public class FileJobTests(WebApiFixture api)
     /// <summary>Runs the eServiceJob stand-in once: the files queued for the DRASAVEL archive are copied there.</summary>
     int RunArchiveJob() => new EServiceJob(api.ConnectionString("eServiceJob")).RunOnce();
 
-    // J49
     [Fact]
     public async Task Photos_and_files_are_uploaded_in_chunks_put_together_and_kept()
     {
@@ -180,7 +179,7 @@ public class FileJobTests(WebApiFixture api)
         });
     }
 
-    // J49: the staging route; a web submission's files reach the IDM server at the submit; eTools acknowledges what it
+    // The staging route; a web submission's files reach the IDM server at the submit; eTools acknowledges what it
     // uploaded; documents already on the IDM server
     [Fact]
     public async Task Staged_files_web_submissions_and_etools_acknowledgements_are_recorded()
@@ -240,7 +239,6 @@ public class FileJobTests(WebApiFixture api)
         Assert.Contains(await MediaAsync(submission.Id), f => (int)f["fileId"] == bhl && (string)f["filename"] == "bhl.pdf");
     }
 
-    // J51
     [Fact]
     public async Task Files_are_listed_viewed_and_served_by_their_public_links()
     {
@@ -269,7 +267,6 @@ public class FileJobTests(WebApiFixture api)
         Assert.Empty((JArray)await Post("FormTransaction/DownloadReport", new { TransactionId = submission.Id, tenantCode = Tenant, moduleId = 1, FileType = "report", currentUser = "admin" }));
     }
 
-    // J52
     [Fact]
     public async Task Files_and_submissions_are_deleted_with_their_stored_copies()
     {
@@ -329,7 +326,6 @@ public class FileJobTests(WebApiFixture api)
         });
     }
 
-    // J53
     [Fact]
     public async Task Devices_get_forms_in_bulk_their_uploaded_files_and_the_inspection_settings()
     {
@@ -364,7 +360,6 @@ public class FileJobTests(WebApiFixture api)
         });
     }
 
-    // J56
     [Fact]
     public async Task The_upload_status_report_tells_what_reached_the_server_and_the_archive()
     {
@@ -381,7 +376,6 @@ public class FileJobTests(WebApiFixture api)
         Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/Reports/GetTransactionUploadStatus", Request(DateTime.UtcNow, DateTime.UtcNow))).StatusCode);
     }
 
-    // J57
     [Fact]
     public async Task The_background_worker_flattens_the_submissions_into_one_record_per_question()
     {

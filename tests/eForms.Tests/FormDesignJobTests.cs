@@ -92,7 +92,6 @@ public class FormDesignJobTests(WebApiFixture api)
     Task<JToken> QuestionById(int questionId) =>
         Post("FormCreation/GetQueAnsByQueId", new { tenantCode = Tenant, questionId = questionId.ToString() });
 
-    // J32
     [Fact]
     public async Task Forms_are_created_listed_and_deleted()
     {
@@ -110,7 +109,7 @@ public class FormDesignJobTests(WebApiFixture api)
         Assert.Equal(HttpStatusCode.Unauthorized, (await api.PostAsync("api/Home/InsertNewTemplate", new { templateName = name, TenantCode = Tenant })).StatusCode);
     }
 
-    // J32: new version, publish, save as a new form
+    // New version, publish, save as a new form
     [Fact]
     public async Task A_new_version_copies_the_form_with_its_dependencies_and_publishing_it_retires_the_old_one()
     {
@@ -154,7 +153,6 @@ public class FormDesignJobTests(WebApiFixture api)
         }));
     }
 
-    // J33
     [Fact]
     public async Task Forms_are_mapped_to_modules_and_activities()
     {
@@ -188,7 +186,6 @@ public class FormDesignJobTests(WebApiFixture api)
         }));
     }
 
-    // J34
     [Fact]
     public async Task Erp_pick_lists_come_from_the_erp_rows()
     {
@@ -204,7 +201,6 @@ public class FormDesignJobTests(WebApiFixture api)
             Assert.NotEmpty((JArray)await Post("Home/" + list, company));
     }
 
-    // J35
     [Fact]
     public async Task An_exported_form_imports_as_a_new_form_with_its_own_ids()
     {
@@ -238,7 +234,6 @@ public class FormDesignJobTests(WebApiFixture api)
         Assert.Equal("<html>Imported</html>", File.ReadAllText(reportPath));
     }
 
-    // J36
     [Fact]
     public async Task Designer_catalogues_offer_the_controls_validations_and_data_sources()
     {
@@ -262,7 +257,6 @@ public class FormDesignJobTests(WebApiFixture api)
         Assert.False((bool)await Post("FormCreation/CheckSOConfiguration", new { TenantCode = Tenant, templateId = unmapped }));
     }
 
-    // J37
     [Fact]
     public async Task The_form_header_is_renamed_and_described()
     {
@@ -276,7 +270,6 @@ public class FormDesignJobTests(WebApiFixture api)
         Assert.Equal((name + " 3", "Daily check"), ((string)listed["templateName"], (string)listed["tempDesc"]));
     }
 
-    // J38
     [Fact]
     public async Task Sections_are_added_renamed_described_reordered_and_deleted()
     {
@@ -303,7 +296,6 @@ public class FormDesignJobTests(WebApiFixture api)
         Assert.Equal(new[] { first, outside }, await Sections());
     }
 
-    // J39
     [Fact]
     public async Task Questions_and_answers_are_added_edited_copied_reordered_and_deleted()
     {
@@ -340,7 +332,6 @@ public class FormDesignJobTests(WebApiFixture api)
         Assert.Equal(new[] { form.Lights, form.Signature }, await Order());
     }
 
-    // J40
     [Fact]
     public async Task Child_questions_follow_the_answer_of_their_parent()
     {

@@ -1,4 +1,4 @@
-// Jobs of filling in forms (api/FormTransaction, issue 17): opening a form with its data, saving and signing it,
+// Jobs of filling in forms (api/FormTransaction): opening a form with its data, saving and signing it,
 // browsing the submissions, unit and service-order details, the ERP task sign-off look-up, and the web client
 // (Client/ClientAuth, Client/Forms/Template, Templates, EquipmentHistory). Forms are designed with FormDesignJobTests.
 using System.Data.SqlClient;
@@ -120,7 +120,6 @@ public class FormFillingJobTests(WebApiFixture api)
         question["selectedOption"] = new JArray(new JObject { ["key"] = key ?? (string)question["options"][0]["answerId"], ["value"] = value });
     }
 
-    // J46
     [Fact]
     public async Task A_form_opens_with_its_questions_its_static_and_dynamic_data_and_its_look_ups()
     {
@@ -160,7 +159,7 @@ public class FormFillingJobTests(WebApiFixture api)
         Assert.Equal(HttpStatusCode.Unauthorized, await Status("FormTransaction/GetTemplate", new { templateId = form.TemplateId.ToString(), tenantCode = Tenant }, signedIn: false));
     }
 
-    // J46: the purpose a unit's last ERP equipment transaction stands for (BDE integrator and eInspectionPlus mappings)
+    // The purpose a unit's last ERP equipment transaction stands for (BDE integrator and eInspectionPlus mappings)
     [Fact]
     public async Task The_purpose_comes_from_the_units_last_equipment_transaction_when_the_erp_decides_it()
     {
@@ -187,7 +186,7 @@ public class FormFillingJobTests(WebApiFixture api)
         Assert.Equal("Check-in", await Purpose("FL-1002"));
     }
 
-    // J46: the previous transaction of the same form, unit and service order
+    // The previous transaction of the same form, unit and service order
     [Fact]
     public async Task The_previous_transaction_is_found_for_the_same_unit_and_service_order_only()
     {
@@ -209,7 +208,6 @@ public class FormFillingJobTests(WebApiFixture api)
         Assert.Equal(0, (int)(await Previous("GEN-2001", "10"))["transactionId"]);
     }
 
-    // J47
     [Fact]
     public async Task A_filled_form_is_saved_updated_submitted_and_signed()
     {
@@ -251,7 +249,6 @@ public class FormFillingJobTests(WebApiFixture api)
         await api.AssertFailsAsync("api/FormTransaction/SaveSignatures", Signatures(first, "not an image"), token, "The input is not a valid Base-64 string");
     }
 
-    // J48
     [Fact]
     public async Task The_report_of_a_submission_is_generated_and_regenerated_as_a_pdf()
     {
@@ -313,7 +310,6 @@ public class FormFillingJobTests(WebApiFixture api)
         Assert.Equal("%PDF", File.ReadAllText(api.FilesRoot + "/pdf/" + renamed)[..4]);
     }
 
-    // J50
     [Fact]
     public async Task Submissions_are_listed_by_unit_service_order_status_and_page()
     {
@@ -356,7 +352,6 @@ public class FormFillingJobTests(WebApiFixture api)
         Assert.StartsWith("No form is available in fr-FR", (string)(await Forms("fr-FR")).Single()["responseMessage"]);
     }
 
-    // J54
     [Fact]
     public async Task Unit_and_service_order_details_come_from_the_erp_and_from_einspectionplus()
     {
@@ -392,7 +387,6 @@ public class FormFillingJobTests(WebApiFixture api)
         }
     }
 
-    // J55
     [Fact]
     public async Task The_task_sign_off_list_of_a_service_order_segment_is_asked_of_the_erp()
     {

@@ -1,4 +1,4 @@
-// Web API and web jobs of the companies, service centres, equipment offices, employees and employee photos (issue 14):
+// Web API and web jobs of the companies, service centres, equipment offices, employees and employee photos:
 // the ERP look-ups run on the ERP sample rows of stubs/SqlServer/erp (companies 100 and 200).
 using System.Data.SqlClient;
 using System.Net;

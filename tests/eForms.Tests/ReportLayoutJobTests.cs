@@ -87,7 +87,6 @@ public class ReportLayoutJobTests(WebApiFixture api)
         return jpg;
     }
 
-    // J41
     [Fact]
     public async Task Report_layouts_are_offered_and_mapped_to_the_reports_of_a_form()
     {
@@ -107,7 +106,6 @@ public class ReportLayoutJobTests(WebApiFixture api)
         Assert.Equal(new[] { "LayoutTwoColumns", "LayoutWideHeader" }, mapped.Select(l => (string)l["reportLayoutName"]));
     }
 
-    // J42
     [Fact]
     public async Task A_report_layout_is_designed_changed_renamed_and_deleted()
     {
@@ -151,7 +149,6 @@ public class ReportLayoutJobTests(WebApiFixture api)
         Assert.Empty((await Post("GetReportLayoutList", new { tenantCode = Tenant, templateId = form.TemplateId.ToString() }))["lstTempReport"]);
     }
 
-    // J43
     [Fact]
     public async Task Report_and_service_center_banners_are_stored_shown_and_deleted()
     {
@@ -177,7 +174,6 @@ public class ReportLayoutJobTests(WebApiFixture api)
         await api.AssertFailsAsync("api/ReportLayout/InsertReportBannerConfiguration", new { TenantCode = Tenant, Company = company, CreatedBy = "admin", Banner = scBanner, CompSCList = new[] { new { Company = company, ServiceCenter = "../x" } } }, token, "Invalid service centre name for banner");
     }
 
-    // J44
     [Fact]
     public async Task The_report_html_is_generated_from_the_layout_and_printed_as_a_pdf()
     {
@@ -222,7 +218,6 @@ public class ReportLayoutJobTests(WebApiFixture api)
         Assert.All(new[] { title, "Tyres in good order?", "What is wrong?" }, text => Assert.Contains(text, headerText));
     }
 
-    // J45
     [Fact]
     public async Task A_report_is_restricted_and_released()
     {

@@ -1,4 +1,4 @@
-// Session jobs of the web front end and the Web API (issue 12): taking a session over, logging out, an expired
+// Session jobs of the web front end and the Web API: taking a session over, logging out, an expired
 // session and the role filter, the side menu and its search, the error pages.
 using System.Data.SqlClient;
 using System.Net;

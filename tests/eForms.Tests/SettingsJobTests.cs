@@ -1,5 +1,5 @@
 // Web API jobs of the tenant settings, the Azure AD app registration, client errors and the log browser, translations
-// and languages, notification rules and message templates (issue 14).
+// and languages, notification rules and message templates.
 using System.Data.SqlClient;
 using System.Net;
 using eForms.WebAPI;

@@ -1,4 +1,4 @@
-// Web API jobs of the users, roles, authorized apps, OTP users and licence administration (issue 13).
+// Web API jobs of the users, roles, authorized apps, OTP users and licence administration.
 using System.Data.SqlClient;
 using System.Net;
 using System.Text.RegularExpressions;

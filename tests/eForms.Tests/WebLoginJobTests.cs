@@ -1,5 +1,5 @@
-// Sign-in jobs through the web front end: the login page with a password (issue 11), a one-time passcode, client
-// applications and a forgotten password (issue 12).
+// Sign-in jobs through the web front end: the login page with a password, a one-time passcode, client
+// applications and a forgotten password.
 using System.Data.SqlClient;
 using System.Net;
 using System.Text.RegularExpressions;

@@ -82,7 +82,7 @@ VALUES (N'100', N'JOBCODE', N'JC-4001', N'Preventive maintenance'),
 INSERT INTO dbo.EipSOConfiguration ([Key], Value)
 VALUES (N'100_service order', N'true');
 
--- Service orders of company 100 (issue 17, numbers 6000-6999): SO-6001 with two segments for FL-1001, SO-6002 for
+-- Service orders of company 100 (numbers 6000-6999): SO-6001 with two segments for FL-1001, SO-6002 for
 -- GEN-2001; the meters of those units; the inspection purposes and how the ERP's equipment transactions map to them.
 INSERT INTO dbo.ErpServiceOrder (Company, ServiceOrder, SegmentNo, UnitNo, CustomerCode, Status, CreatedOn)
 VALUES (N'100', N'SO-6001', N'10', N'FL-1001', N'C-2001', N'Open', '2025-03-03T08:00:00'),

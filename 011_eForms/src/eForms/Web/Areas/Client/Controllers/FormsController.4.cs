@@ -1,6 +1,0 @@
-namespace eForms.Web.Areas.Client.Controllers
-{
-    public partial class FormsController
-    {
-    }
-}

@@ -76,24 +76,22 @@ namespace eForms.DocumentManagement
 
                 htmlDocument.Load((reportHtmlPath) ?? "");
                 htmlDocument.OptionWriteEmptyNodes = true;
-                var test = htmlDocument.DocumentNode.SelectNodes("//input");
+                var inputNodes = htmlDocument.DocumentNode.SelectNodes("//input");
 
-                var test2 = htmlDocument.DocumentNode.SelectNodes("//textarea");
                
-                var test4 = htmlDocument.DocumentNode.SelectNodes("//img");
+                var imageNodes = htmlDocument.DocumentNode.SelectNodes("//img");
 
-                var test3 = htmlDocument.DocumentNode.SelectNodes("//label");
-                var test6 = htmlDocument.DocumentNode.SelectNodes("//div");
-                var test5 = htmlDocument.DocumentNode.SelectNodes("//span");
-                var test7 = htmlDocument.DocumentNode.SelectNodes("//table");
-                var test8 =  htmlDocument.DocumentNode.SelectNodes("//tr");
+                var labelNodes = htmlDocument.DocumentNode.SelectNodes("//label");
+                var spanNodes = htmlDocument.DocumentNode.SelectNodes("//span");
+                var tableNodes = htmlDocument.DocumentNode.SelectNodes("//table");
+                var rowNodes =  htmlDocument.DocumentNode.SelectNodes("//tr");
                 int iQuestioncount = 0;
                 int iCateCount = 0;
 
                 //to display banner on HTML
                 if (bannerData is object)
                 {
-                    foreach (var divNode in test4)
+                    foreach (var divNode in imageNodes)
                     {
                         if (divNode.Id == "banner")
                         {
@@ -102,7 +100,7 @@ namespace eForms.DocumentManagement
                         }
                     }
                 }
-                foreach (var divNode in test3)
+                foreach (var divNode in labelNodes)
                 {
                     if (divNode.Id == "header")
                     {
@@ -127,19 +125,19 @@ namespace eForms.DocumentManagement
                         //Used to remove readings from the report if the template does enough have meter section
                         if (linkedRowRemoved)
                         {
-                            if (test7.Where(x => x.GetClasses().Contains("metertable")).Count() > 0)
+                            if (tableNodes.Where(x => x.GetClasses().Contains("metertable")).Count() > 0)
                             {
                                 int meterLines = (QCI.questionInfo.Count() - 1) / 4;
                                 if(meterLines==0)
                                 {
-                                    test7.Where(x => x.GetClasses().Contains("metertable")).FirstOrDefault().SetAttributeValue("style", "display:none");
+                                    tableNodes.Where(x => x.GetClasses().Contains("metertable")).FirstOrDefault().SetAttributeValue("style", "display:none");
                                 }
                                 else
                                 {
-                                    int metertableRows = test8.Where(x => x.ParentNode.GetClasses().Contains("metertable")).Count();
+                                    int metertableRows = rowNodes.Where(x => x.ParentNode.GetClasses().Contains("metertable")).Count();
                                     for (int i = metertableRows - 1; i > meterLines; i--)
                                     {
-                                        test8.Where(x => x.ParentNode.GetClasses().Contains("metertable")).ToList()[i].SetAttributeValue("style", "display:none");
+                                        rowNodes.Where(x => x.ParentNode.GetClasses().Contains("metertable")).ToList()[i].SetAttributeValue("style", "display:none");
                                     }
                                 }
                                 meterRowRemoved = true;
@@ -159,7 +157,7 @@ namespace eForms.DocumentManagement
 
                             //Comment box.
 
-                            foreach (var divNode in test3)
+                            foreach (var divNode in labelNodes)
                             {
                                 if (divNode.Id == "A_SONumber")
                                 {
@@ -194,7 +192,7 @@ namespace eForms.DocumentManagement
                                 {
                                     childQuestionSequence++;
                                     //Child Comment box.
-                                    foreach (var divNode in test3)
+                                    foreach (var divNode in labelNodes)
                                     {
                                         if (divNode.Id == ("S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "C" + CQI.questionSequence + "Comments"))
                                         {
@@ -225,20 +223,20 @@ namespace eForms.DocumentManagement
                                                 {
                                                     if (((CQI.selectedOption is not null) && (CQI.selectedOption.Count > 0)) && CQI.selectedOption[0].key == "")
                                                     {
-                                                        test3.Where(x => x.Id.Contains(string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
+                                                        labelNodes.Where(x => x.Id.Contains(string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
                                                                                           "C",
                                                                                           CQI.questionSequence, "A",
                                                                                           childOptionSeqNo))).FirstOrDefault().InnerHtml = System.Net.WebUtility.HtmlEncode(CQI.selectedOption[0].value.ToString());
                                                     }
                                                     else if (((CQI.selectedOption is not null) && (CQI.selectedOption.Count > 0)
                                                           && (option.answerId.ToString() != CQI.selectedOption[0].key)) || CQI.selectedOption is null)
-                                                        test3.Where(x => IsIdOrChildId(x.Id, string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
+                                                        labelNodes.Where(x => IsIdOrChildId(x.Id, string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
                                                                        "C",
                                                                        CQI.questionSequence, "A",
                                                                        childOptionSeqNo))).ToList().ForEach(y => y.SetAttributeValue("style", "display:none"));
 
                                                 }
-                                                foreach (var divNode in test3)
+                                                foreach (var divNode in labelNodes)
                                                 {
                                                     if (divNode.Id == ("S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "C" + CQI.questionSequence + "A" + childOptionSeqNo))
                                                     {
@@ -253,9 +251,9 @@ namespace eForms.DocumentManagement
                                             //Checkbox
                                             else if (CQI.answerTypeId.ToLower().Trim() == "1")
                                             {
-                                                if (test is object)
+                                                if (inputNodes is object)
                                                 {
-                                                    foreach (var divNode in test)
+                                                    foreach (var divNode in inputNodes)
                                                     {
                                                         if (divNode.Id == ("S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "C" + CQI.questionSequence + "A" + childOptionSeqNo))
                                                         {
@@ -265,7 +263,7 @@ namespace eForms.DocumentManagement
                                                                 divNode.SetAttributeValue("checked", "checked");
                                                                 divNode.SetAttributeValue("style", "align:center;");
                                                             }
-                                                            foreach (var comment in test3)
+                                                            foreach (var comment in labelNodes)
                                                             {
                                                                 if (comment.Id == (divNode.Id + "Comments"))
                                                                 {
@@ -288,9 +286,9 @@ namespace eForms.DocumentManagement
                                             else if (CQI.answerTypeId.ToLower().Trim() == "4")
                                             {
                                                 //radio button
-                                                if (test is object)
+                                                if (inputNodes is object)
                                                 {
-                                                    foreach (var divNode in test)
+                                                    foreach (var divNode in inputNodes)
                                                     {
                                                         if (divNode.Id == ("S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "C" + CQI.questionSequence + "A" + childOptionSeqNo))
                                                         {
@@ -300,7 +298,7 @@ namespace eForms.DocumentManagement
                                                                 divNode.SetAttributeValue("checked", "checked");
                                                                 divNode.SetAttributeValue("style", "align:center;");
                                                             }
-                                                            foreach (var comment in test3)
+                                                            foreach (var comment in labelNodes)
                                                             {
                                                                 if (comment.Id == (divNode.Id + "Comments"))
                                                                 {
@@ -346,17 +344,17 @@ namespace eForms.DocumentManagement
                                             {
                                                 if (((QI.selectedOption is not null) && (QI.selectedOption.Count > 0)) && QI.selectedOption[0].key == "")
                                                 {
-                                                    test3.Where(x => x.Id.Contains(string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
+                                                    labelNodes.Where(x => x.Id.Contains(string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
                                                                                       "A",
                                                                                       parentOptionSequence))).FirstOrDefault().InnerHtml = System.Net.WebUtility.HtmlEncode(QI.selectedOption[0].value.ToString());
                                                 }
                                                 else if (((QI.selectedOption is not null) && (QI.selectedOption.Count > 0)
                                                           && (option.answerId.ToString() != QI.selectedOption[0].key)) || QI.selectedOption is null)
-                                                    test3.Where(x => IsIdOrChildId(x.Id, string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
+                                                    labelNodes.Where(x => IsIdOrChildId(x.Id, string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
                                                                       "A",
                                                                       parentOptionSequence))).ToList().ForEach(y => y.SetAttributeValue("style", "display:none"));
                                             }
-                                            foreach (var divNode in test3)
+                                            foreach (var divNode in labelNodes)
                                             {
                                                 if (divNode.Id == "A_SONumber")
                                                 {
@@ -377,21 +375,21 @@ namespace eForms.DocumentManagement
                                         //Checkbox
                                         else if (QI.answerTypeId.ToLower().Trim() == "1")
                                         {
-                                            if (test is not null || (test3 is not null && linkedRowRemoved))
+                                            if (inputNodes is not null || (labelNodes is not null && linkedRowRemoved))
                                             {
                                                 if ( linkedRowRemoved)
                                                 {
                                                     string removeLabelId = "";
                                                     //If the checkbox's are from Majetype/stock item, then the checkbox answers will have values like 1,2,3.
-                                                    foreach (var testNode3 in test3)
+                                                    foreach (var labelNode in labelNodes)
                                                     {
-                                                        if (testNode3.Id.Contains(string.Concat("S",QCI.questionCategorySequence , "Q" , QI.questionSequence, "A")))
+                                                        if (labelNode.Id.Contains(string.Concat("S",QCI.questionCategorySequence , "Q" , QI.questionSequence, "A")))
                                                         {
-                                                            if (QI.selectedOption is not null && QI.selectedOption.Count>0 && QI.selectedOption[0].value.ToString().ToLower() == testNode3.InnerText.ToString().ToLower())
+                                                            if (QI.selectedOption is not null && QI.selectedOption.Count>0 && QI.selectedOption[0].value.ToString().ToLower() == labelNode.InnerText.ToString().ToLower())
                                                             {
-                                                                foreach (var comment in test3)
+                                                                foreach (var comment in labelNodes)
                                                                 {
-                                                                    if (comment.Id == (testNode3.Id + "Comments"))
+                                                                    if (comment.Id == (labelNode.Id + "Comments"))
                                                                     {
                                                                         if (QI.selectedOption is not null && QI.selectedOption[0].comment is not null && QI.selectedOption[0].comment.ToString().Trim() != "")
                                                                         {
@@ -406,19 +404,19 @@ namespace eForms.DocumentManagement
                                                             {
                                                                 if (removeLabelId == "")
                                                                 {
-                                                                    removeLabelId = testNode3.Id;
+                                                                    removeLabelId = labelNode.Id;
                                                                 }
                                                             }
                                                         }
                                                     }
                                                     if (removeLabelId != "")
                                                     {
-                                                        test3.Where(x => x.Id == removeLabelId).FirstOrDefault().SetAttributeValue("style", "display:none");
+                                                        labelNodes.Where(x => x.Id == removeLabelId).FirstOrDefault().SetAttributeValue("style", "display:none");
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    foreach (var divNode in test)
+                                                    foreach (var divNode in inputNodes)
                                                     {
                                                         if (divNode.Id == ("S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "A" + parentOptionSequence))
                                                         {
@@ -428,7 +426,7 @@ namespace eForms.DocumentManagement
                                                                 divNode.SetAttributeValue("checked", "checked");
                                                                 divNode.SetAttributeValue("style", "align:center;");
                                                             }
-                                                            foreach (var comment in test3)
+                                                            foreach (var comment in labelNodes)
                                                             {
                                                                 if (comment.Id == (divNode.Id + "Comments"))
                                                                 {
@@ -454,9 +452,9 @@ namespace eForms.DocumentManagement
                                         else if (QI.answerTypeId.ToLower().Trim() == "4")
                                         {
                                             //radio button
-                                            if (test is not null)
+                                            if (inputNodes is not null)
                                             {
-                                                foreach (var divNode in test)
+                                                foreach (var divNode in inputNodes)
                                                 {
                                                     if (divNode.Id == ("S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "A" + parentOptionSequence))
                                                     {
@@ -466,7 +464,7 @@ namespace eForms.DocumentManagement
                                                             divNode.SetAttributeValue("checked", "checked");
                                                             divNode.SetAttributeValue("style", "align:center;");
                                                         }
-                                                        foreach (var comment in test3)
+                                                        foreach (var comment in labelNodes)
                                                         {
                                                             if (comment.Id == (divNode.Id + "Comments"))
                                                             {
@@ -488,7 +486,7 @@ namespace eForms.DocumentManagement
                                         }
                                         else if (QI.answerTypeId.ToLower().Trim() == "26")
                                         {
-                                            if (test7.Where(x => x.GetClasses().Contains("LinkedTable")).FirstOrDefault() is not null)
+                                            if (tableNodes.Where(x => x.GetClasses().Contains("LinkedTable")).FirstOrDefault() is not null)
                                             {
                                                 List<LinkedIds> linkedIds = null;
                                                 try
@@ -507,19 +505,19 @@ namespace eForms.DocumentManagement
                                                         string unitNoText = System.Net.WebUtility.HtmlEncode(Convert.ToString(linkedId.UnitNo));
                                                         string missingCheckbox = linkedId.IsMissing ? "<input type='checkbox' name='" + unitNoText + "' checked='checked'/>" : "<input type='checkbox' name='" + unitNoText + "'/>";
                                                         HtmlNode linkedRowNode = HtmlNode.CreateNode("<tr><td>" + linkedRow + "</td><td>" + unitNoText + "</td><td>" + System.Net.WebUtility.HtmlEncode(Convert.ToString(linkedId.SerialNo)) + "</td><td>" + System.Net.WebUtility.HtmlEncode(Convert.ToString(linkedId.Description)) + "</td><td>" + missingCheckbox + "</td><td>" + System.Net.WebUtility.HtmlEncode(Convert.ToString(linkedId.Comment)) + "</td></tr>");
-                                                        test7.Where(x => x.GetClasses().Contains("LinkedTable")).FirstOrDefault().AppendChild(linkedRowNode);
+                                                        tableNodes.Where(x => x.GetClasses().Contains("LinkedTable")).FirstOrDefault().AppendChild(linkedRowNode);
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    test7.Where(x => x.GetClasses().Contains("LinkedTable")).FirstOrDefault().LastChild.SetAttributeValue("style", "display:none");
+                                                    tableNodes.Where(x => x.GetClasses().Contains("LinkedTable")).FirstOrDefault().LastChild.SetAttributeValue("style", "display:none");
                                                 }
                                                 unitConfigRemoved = true;
                                             }
                                         }
                                         else if (QI.answerTypeId.ToLower().Trim() == "28")
                                         {
-                                            HtmlNode questionTitleNode = test5.Where(x => x.Id.Trim() == "S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "QT").FirstOrDefault();
+                                            HtmlNode questionTitleNode = spanNodes.Where(x => x.Id.Trim() == "S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "QT").FirstOrDefault();
                                             if (questionTitleNode != null)
                                             {
                                                 var htmlParentNode = questionTitleNode.ParentNode.ParentNode.ParentNode;
@@ -544,7 +542,7 @@ namespace eForms.DocumentManagement
                                                 {
                                                     dependentQuestionSequence++;
 
-                                                    foreach (var divNode in test3)
+                                                    foreach (var divNode in labelNodes)
                                                     {
                                                         if (divNode.Id == ("S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "A" + parentOptionSequence + "C" + dependentQuestion.questionSequence + "Comments"))
                                                         {
@@ -575,7 +573,7 @@ namespace eForms.DocumentManagement
                                                                 {
                                                                     if (((dependentQuestion.selectedOption is not null) && (dependentQuestion.selectedOption.Count > 0)) && dependentQuestion.selectedOption[0].key == "")
                                                                     {
-                                                                        test3.Where(x => x.Id.Contains(string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
+                                                                        labelNodes.Where(x => x.Id.Contains(string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
                                                                                           "A", parentOptionSequence,
                                                                                           "C",
                                                                                           dependentQuestion.questionSequence, "A",
@@ -584,13 +582,13 @@ namespace eForms.DocumentManagement
 
                                                                     else if (((dependentQuestion.selectedOption is not null) && (dependentQuestion.selectedOption.Count > 0)
                                                                           && (dOpt.answerId.ToString() != dependentQuestion.selectedOption[0].key)) || dependentQuestion.selectedOption is null)
-                                                                        test3.Where(x => IsIdOrChildId(x.Id, string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
+                                                                        labelNodes.Where(x => IsIdOrChildId(x.Id, string.Concat("S", QCI.questionCategorySequence, "Q", QI.questionSequence,
                                                                           "A", parentOptionSequence,
                                                                           "C",
                                                                           dependentQuestion.questionSequence, "A",
                                                                           dependentOptionSequence))).ToList().ForEach(y => y.SetAttributeValue("style", "display:none"));
                                                                 }
-                                                                foreach (var divNode in test3)
+                                                                foreach (var divNode in labelNodes)
                                                                 {
                                                                     if (divNode.Id == ("S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "A" + parentOptionSequence + "C" + dependentQuestion.questionSequence + "A" + dependentOptionSequence))
                                                                     {
@@ -606,9 +604,9 @@ namespace eForms.DocumentManagement
                                                             //Checkbox
                                                             else if (dependentQuestion.answerTypeId.ToLower().Trim() == "1")
                                                             {
-                                                                if (test is not null)
+                                                                if (inputNodes is not null)
                                                                 {
-                                                                    foreach (var divNode in test)
+                                                                    foreach (var divNode in inputNodes)
                                                                     {
                                                                         if (divNode.Id == ("S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "A" + parentOptionSequence + "C" + dependentQuestion.questionSequence + "A" + dependentOptionSequence))
                                                                         {
@@ -618,7 +616,7 @@ namespace eForms.DocumentManagement
                                                                                 divNode.SetAttributeValue("checked", "checked");
                                                                                 divNode.SetAttributeValue("style", "align:center;");
                                                                             }
-                                                                            foreach (var comment in test3)
+                                                                            foreach (var comment in labelNodes)
                                                                             {
                                                                                 if (comment.Id == (divNode.Id + "Comments"))
                                                                                 {
@@ -641,9 +639,9 @@ namespace eForms.DocumentManagement
                                                             else if (dependentQuestion.answerTypeId.ToLower().Trim() == "4")
                                                             {
                                                                 //radio button
-                                                                if (test is not null)
+                                                                if (inputNodes is not null)
                                                                 {
-                                                                    foreach (var divNode in test)
+                                                                    foreach (var divNode in inputNodes)
                                                                     {
                                                                         if (divNode.Id == ("S" + QCI.questionCategorySequence + "Q" + QI.questionSequence + "A" + parentOptionSequence + "C" + dependentQuestion.questionSequence + "A" + dependentOptionSequence))
                                                                         {
@@ -653,7 +651,7 @@ namespace eForms.DocumentManagement
                                                                                 divNode.SetAttributeValue("checked", "checked");
                                                                                 divNode.SetAttributeValue("style", "align:center;");
                                                                             }
-                                                                            foreach (var comment in test3)
+                                                                            foreach (var comment in labelNodes)
                                                                             {
                                                                                 if (comment.Id == (divNode.Id + "Comments"))
                                                                                 {
@@ -692,7 +690,7 @@ namespace eForms.DocumentManagement
                     //unit configuration
                     if (templateInfo.dynamicFieldData != null && templateInfo.dynamicFieldData.ContainsKey("UnitConfiguration"))
                     {
-                        foreach (var node in test7)
+                        foreach (var node in tableNodes)
                         {
                             if (node.Id == "tblUnitConfig")
                             {
@@ -743,18 +741,18 @@ namespace eForms.DocumentManagement
 
                     if (!meterRowRemoved)
                     {
-                        if (test7.Where(x => x.GetClasses().Contains("metertable")).FirstOrDefault() is not null)
+                        if (tableNodes.Where(x => x.GetClasses().Contains("metertable")).FirstOrDefault() is not null)
                         {
-                            test7.Where(x => x.GetClasses().Contains("metertable")).FirstOrDefault().SetAttributeValue("style", "display:none");
+                            tableNodes.Where(x => x.GetClasses().Contains("metertable")).FirstOrDefault().SetAttributeValue("style", "display:none");
                         }
                         meterRowRemoved = true;
                     }
                     if (!unitConfigRemoved)
                     {
-                        if (test7.Where(x => x.GetClasses().Contains("LinkedTable")).FirstOrDefault() is not null)
+                        if (tableNodes.Where(x => x.GetClasses().Contains("LinkedTable")).FirstOrDefault() is not null)
                         {
 
-                            test7.Where(x => x.GetClasses().Contains("LinkedTable")).FirstOrDefault().LastChild.SetAttributeValue("style", "display:none");
+                            tableNodes.Where(x => x.GetClasses().Contains("LinkedTable")).FirstOrDefault().LastChild.SetAttributeValue("style", "display:none");
                         }
                         unitConfigRemoved = true;
                     }
@@ -774,8 +772,8 @@ namespace eForms.DocumentManagement
                         float unitWidth = 80 / CQC2.Count();
 
                         HtmlNode divNode = HtmlNode.CreateNode("<div>&nbsp;</div>");
-                        var testNode = test7.Where(x => x.Id == "tblSignature").FirstOrDefault();
-                        testNode.Attributes.Add("style", "width:100%;");
+                        var signatureTable = tableNodes.Where(x => x.Id == "tblSignature").FirstOrDefault();
+                        signatureTable.Attributes.Add("style", "width:100%;");
                         HtmlAgilityPack.HtmlNode rowUnit = htmlDocument.CreateElement("tr");
                         HtmlAgilityPack.HtmlNode rowSignature = htmlDocument.CreateElement("tr");
                         HtmlAgilityPack.HtmlNode rowName = htmlDocument.CreateElement("tr");
@@ -853,10 +851,10 @@ namespace eForms.DocumentManagement
                             rowDate.ChildNodes.Append(tddatenode);
 
                         }
-                        testNode.ChildNodes.Append(rowUnit);
-                        testNode.ChildNodes.Append(rowSignature);
-                        testNode.ChildNodes.Append(rowName);
-                        testNode.ChildNodes.Append(rowDate);
+                        signatureTable.ChildNodes.Append(rowUnit);
+                        signatureTable.ChildNodes.Append(rowSignature);
+                        signatureTable.ChildNodes.Append(rowName);
+                        signatureTable.ChildNodes.Append(rowDate);
                        
                     }
                 }

@@ -757,19 +757,19 @@ namespace eForms.DocumentManagement
                         unitConfigRemoved = true;
                     }
                 }
-                QuestionCategoryInfo CQC = templateInfo.questionCategoryInfo.Where(x => x.questionInfo.Where(y => y.answerTypeId == "16").Count() > 0).FirstOrDefault();
+                QuestionCategoryInfo signatureCategory = templateInfo.questionCategoryInfo.Where(x => x.questionInfo.Where(y => y.answerTypeId == "16").Count() > 0).FirstOrDefault();
 
-                if (CQC is not null)
+                if (signatureCategory is not null)
                 {
                     configManager.GetAppConfigByKey("TemplateSignatueLocation", tenantCode, userID, (generateReportInfo is object) == true ? generateReportInfo.moduleId : 0);
                     var SignatureWidth = configManager.GetAppConfigByKey("SignatureWidth", tenantCode, userID, (generateReportInfo is object) == true ? generateReportInfo.moduleId : 0);
                     var SignatureHeight = configManager.GetAppConfigByKey("SignatureHeight", tenantCode, userID, (generateReportInfo is object) == true ? generateReportInfo.moduleId : 0);
                     trnTimeFormat = trnTimeFormat.Split(' ')[0]+" tt";
-                    var CQC2 = CQC.questionInfo.Where(x => x.IsSignLayoutVisible || signatureDetailsList.Where(s => s.questionId == x.questionId).Count() > 0);
+                    var signatureQuestions = signatureCategory.questionInfo.Where(x => x.IsSignLayoutVisible || signatureDetailsList.Where(s => s.questionId == x.questionId).Count() > 0);
 
-                    if (CQC2.Count() > 0)
+                    if (signatureQuestions.Count() > 0)
                     {
-                        float unitWidth = 80 / CQC2.Count();
+                        float unitWidth = 80 / signatureQuestions.Count();
 
                         HtmlNode divNode = HtmlNode.CreateNode("<div>&nbsp;</div>");
                         var signatureTable = tableNodes.Where(x => x.Id == "tblSignature").FirstOrDefault();
@@ -798,7 +798,7 @@ namespace eForms.DocumentManagement
                         rowSignature.ChildNodes.Append(signNode);
                         rowName.ChildNodes.Append(nameNode);
                         rowDate.ChildNodes.Append(dateNode);  
-                        foreach (var signQue in CQC2)
+                        foreach (var signQue in signatureQuestions)
                         {
                             HtmlNode tdunitnode = htmlDocument.CreateElement("td");
                             tdunitnode.Attributes.Add("style", "width:" + unitWidth + "%");
@@ -872,18 +872,18 @@ namespace eForms.DocumentManagement
 
                             while (datareader.Read())
                             {
-                                PictureInfo lstObj = new PictureInfo();
+                                PictureInfo picture = new PictureInfo();
 
-                                lstObj.PhotoId = (Convert.ToString(datareader["FileId"]));
-                                lstObj.PhotoURL = (Convert.ToString(datareader["FileStagingPath"]));
-                                lstObj.PhotoName = (Convert.ToString(datareader["FileName"]));
-                                lstObj.PhotoCaption = (Convert.ToString(datareader["Caption"]));
-                                lstObj.FileType = (Convert.ToString(datareader["FileType"]));
-                                lstObj.Height = Convert.ToDouble(String.IsNullOrEmpty(datareader["Height"].ToString()) ? "0" : datareader["Height"].ToString());
-                                lstObj.Width = Convert.ToDouble(String.IsNullOrEmpty(datareader["Width"].ToString()) ? "0" : datareader["Width"].ToString());
-                                lstObj.lstAnnotationDetails = GetAnnotations(Convert.ToInt32(datareader["FileId"]), tenantCode);
+                                picture.PhotoId = (Convert.ToString(datareader["FileId"]));
+                                picture.PhotoURL = (Convert.ToString(datareader["FileStagingPath"]));
+                                picture.PhotoName = (Convert.ToString(datareader["FileName"]));
+                                picture.PhotoCaption = (Convert.ToString(datareader["Caption"]));
+                                picture.FileType = (Convert.ToString(datareader["FileType"]));
+                                picture.Height = Convert.ToDouble(String.IsNullOrEmpty(datareader["Height"].ToString()) ? "0" : datareader["Height"].ToString());
+                                picture.Width = Convert.ToDouble(String.IsNullOrEmpty(datareader["Width"].ToString()) ? "0" : datareader["Width"].ToString());
+                                picture.lstAnnotationDetails = GetAnnotations(Convert.ToInt32(datareader["FileId"]), tenantCode);
 
-                                lstImages.Add(lstObj);
+                                lstImages.Add(picture);
 
                             }
 
@@ -1098,12 +1098,12 @@ namespace eForms.DocumentManagement
 
                 }
                 var stream = new MemoryStream();
-                var contentType = string.Empty;
+                var htmlContent = string.Empty;
                 try
                 {
                     htmlDocument.Save(stream);
                     stream.Position = 0;
-                    contentType = new StreamReader(stream).ReadToEnd();
+                    htmlContent = new StreamReader(stream).ReadToEnd();
                 }
                 catch (Exception e) { throw; }
                 finally
@@ -1129,7 +1129,7 @@ namespace eForms.DocumentManagement
                         Objects = {
                                         new ObjectSettings() {
                                             PagesCount = true,
-                                            HtmlContent = contentType,
+                                            HtmlContent = htmlContent,
                                             WebSettings = { DefaultEncoding = "utf-8"},
                                             FooterSettings = { FontSize = 9, Center = "Transaction Id: "+generateReportInfo.TransactionId, Right = "Page [page] of [toPage]",Line = true, Spacing = 2.812 }
                                             }
@@ -1153,7 +1153,7 @@ namespace eForms.DocumentManagement
                             Objects = {
                                         new ObjectSettings() {
                                             PagesCount = true,
-                                            HtmlContent = contentType,
+                                            HtmlContent = htmlContent,
                                             WebSettings = { DefaultEncoding = "utf-8"},
                                             FooterSettings = { FontSize = 9, Center = "Transaction Id: "+generateReportInfo.TransactionId, Right = "Page [page] of [toPage]",Line = true, Spacing = 2.812 }
                                             }
@@ -1175,7 +1175,7 @@ namespace eForms.DocumentManagement
                             Objects = {
                                         new ObjectSettings() {
                                             PagesCount = true,
-                                            HtmlContent = contentType,
+                                            HtmlContent = htmlContent,
                                             WebSettings = { DefaultEncoding = "utf-8"},
                                             FooterSettings = { FontSize = 9, Center = "Transaction Id: "+generateReportInfo.TransactionId, Right = "Page [page] of [toPage]",Line = true, Spacing = 2.812 }
                                             }
@@ -1193,7 +1193,7 @@ namespace eForms.DocumentManagement
                 }
                 else
                 {
-                    pdfByteArray = idmManager.getPdfBytes(tenantCode,configManager,contentType,generateReportInfo.TransactionId.ToString(),userID, (generateReportInfo is object) == true ? generateReportInfo.moduleId : 0);
+                    pdfByteArray = idmManager.getPdfBytes(tenantCode,configManager,htmlContent,generateReportInfo.TransactionId.ToString(),userID, (generateReportInfo is object) == true ? generateReportInfo.moduleId : 0);
                 }
 
                 string offlineServerIDMKey = string.Empty;

@@ -28,7 +28,7 @@ namespace eForms.DocumentManagement
         public Dictionary<string, double> SetImageHW(double w, double h, bool isannotation, bool isimageresizeflag, string orientation, int targetWidth, int targetHeight, int annotationHeight)
         {
             // The returned dictionary always holds exactly the keys "width" and "height".
-            Dictionary<string, double> dtReturn = new Dictionary<string, double>();
+            Dictionary<string, double> dimensions = new Dictionary<string, double>();
             try
             {
                 // Computed before w or h are overwritten so both clamping steps keep the source
@@ -73,8 +73,8 @@ namespace eForms.DocumentManagement
                     // enlarged.
                     if (w <= width && h <= height)
                     {
-                        dtReturn.Add("width", w);
-                        dtReturn.Add("height", h);
+                        dimensions.Add("width", w);
+                        dimensions.Add("height", h);
                     }
                     else
                     {
@@ -95,28 +95,28 @@ namespace eForms.DocumentManagement
                             h = height;
                             w = (double)aspectRatio * h;
                         }
-                        dtReturn.Add("width", w);
-                        dtReturn.Add("height", h);
+                        dimensions.Add("width", w);
+                        dimensions.Add("height", h);
                     }
                 }
                 else if (w > width)
                 {
                     w = width;
                     h = w / (double)aspectRatio;
-                    dtReturn.Add("width", w);
-                    dtReturn.Add("height", h);
+                    dimensions.Add("width", w);
+                    dimensions.Add("height", h);
                 }
                 else
                 {
-                    dtReturn.Add("width", w);
-                    dtReturn.Add("height", h);
+                    dimensions.Add("width", w);
+                    dimensions.Add("height", h);
                 }
             }
             catch (Exception)
             {
                 throw;
             }
-            return dtReturn;
+            return dimensions;
         }
         #endregion
 

@@ -183,12 +183,12 @@ namespace eForms.DocumentManagement
             }
 
 
-            bool bt = Convert.ToBoolean(configManager.GetAppConfigByKey("CreatePdfRemotely", tenantCode, userId, moduleId).Value);
+            bool createPdfRemotely = Convert.ToBoolean(configManager.GetAppConfigByKey("CreatePdfRemotely", tenantCode, userId, moduleId).Value);
 
             byte[] byteArr = null;
             IdmManager idmManager = new IdmManager();
            
-            if (!bt)
+            if (!createPdfRemotely)
             {
                 byteArr = ((BasicConverter)converter).Convert(doc);
             }
@@ -428,7 +428,7 @@ namespace eForms.DocumentManagement
 
                 DataTable objCategory = new DataView(ds.Tables[0]).ToTable(true, new string[] { "QuestionCategoryId" });
 
-                string[] tempQ1 = {
+                string[] questionPropertyColumns = {
                     "Q_AllowComment",
                     "Q_MandateComment",
                     "Q_AllowPhoto",
@@ -440,7 +440,7 @@ namespace eForms.DocumentManagement
                     "MandateSignatureName"
                 };
 
-                string[] tempQ2 = {
+                string[] answerPropertyColumns = {
                    "QAM_AllowComment",
                     "QAM_MandateComment",
                     "QAM_AllowPhoto",
@@ -505,7 +505,7 @@ namespace eForms.DocumentManagement
                             option.key = Convert.ToString(objAnswer.Rows[k]["AnswerText"]);
                             option.dependantQuestion = new List<QuestionInfo>();
                             option.validation = new Dictionary<string, string>();
-                            foreach (var temp in tempQ2)
+                            foreach (var temp in answerPropertyColumns)
                             {
                                 if (temp.Contains("DynamicDataSourceMasterName") || temp.Contains("AutopopulateFiledName") || temp.Contains("StaticDataSourceName"))
                                 {
@@ -519,7 +519,7 @@ namespace eForms.DocumentManagement
                             lstoptions.Add(option);
                         }
                         questionInfo.options = lstoptions;
-                        foreach (var temp in tempQ1)
+                        foreach (var temp in questionPropertyColumns)
                         {
                             questionInfo.properties.Add(temp.Replace("Q_", ""), objAnswer.Rows[0][temp].ToString());
                         }

@@ -49,12 +49,12 @@ namespace eForms.DocumentManagement
                 String queCell = "";
                 string parentQDivStyle = "";
                 // The filter is built by concatenating the raw QuestionID into the expression, so
-                // QALIST holds every answer row of this question in table order. Its position
+                // answerRows holds every answer row of this question in table order. Its position
                 // drives the "A" suffix of each option id.
-                DataView ALLOPT = new DataView(queAnsTbl) { RowFilter = string.Format("QuestionId = " + queRow["QuestionID"].ToString()) };
+                DataView answerView = new DataView(queAnsTbl) { RowFilter = string.Format("QuestionId = " + queRow["QuestionID"].ToString()) };
 
-                DataTable QALIST = ALLOPT.ToTable();
-                int optCount = QALIST.Rows.Count;
+                DataTable answerRows = answerView.ToTable();
+                int optCount = answerRows.Rows.Count;
 
                 // parent question
                 if (!string.IsNullOrEmpty(Convert.ToString(queRow["ParentQuestion"])) && Convert.ToInt32(queRow["ParentQuestion"]) > 0)
@@ -150,31 +150,31 @@ namespace eForms.DocumentManagement
                                 // all stay empty. The option is still emitted, but it is blank.
                                 if (parentOpt.Count() > 0)
                                 {
-                                    string pAnsQuestinID = Convert.ToString(queRow["ParentQuestion"]);
+                                    string parentQuestionId = Convert.ToString(queRow["ParentQuestion"]);
                                     string pAnswer = Convert.ToString(queRow["ParentAnswer"]);
                                     // get question sequence
 
                                     parentQAnswerSequence = parentOpt.FirstOrDefault()["Sequence"].ToString();
-                                    var ALLOPT2 = new DataView(queAnsTbl) { RowFilter = string.Format("QuestionId = " + pAnsQuestinID) };
-                                    DataTable QALIST2 = ALLOPT2.ToTable();
+                                    var parentAnswerView = new DataView(queAnsTbl) { RowFilter = string.Format("QuestionId = " + parentQuestionId) };
+                                    DataTable parentAnswerRows = parentAnswerView.ToTable();
 
-                                    // opsSeq is the 1-based position of the parent answer among
+                                    // parentAnswerPosition is the 1-based position of the parent answer among
                                     // the parent question's rows. It defaults to 1 when the answer
                                     // is not found.
-                                    int opsSeq = 1;
-                                    int opts2Cnt = QALIST2.Rows.Count;
+                                    int parentAnswerPosition = 1;
+                                    int opts2Cnt = parentAnswerRows.Rows.Count;
                                     for (int opsNo = 0; opsNo < opts2Cnt; opsNo++)
                                     {
-                                        if (pAnswer == Convert.ToString(QALIST2.Rows[opsNo]["AnswerId"]))
+                                        if (pAnswer == Convert.ToString(parentAnswerRows.Rows[opsNo]["AnswerId"]))
                                         {
-                                            opsSeq = opsNo + 1;
+                                            parentAnswerPosition = opsNo + 1;
                                             break;
                                         }
                                     }
-                                    // Example: QCSequence 2, parent answer Sequence 3, opsSeq 1,
+                                    // Example: QCSequence 2, parent answer Sequence 3, parentAnswerPosition 1,
                                     // own Sequence 4, second option gives "S2Q3A1C4A2".
-                                    optionHtmlId = "S" + queRow["QCSequence"].ToString() + "Q" + parentQAnswerSequence + "A" + opsSeq.ToString() + "C" + queRow["Sequence"].ToString() + "A" + (i + 1).ToString();
-                                    optionText = QALIST.Rows[i]["AnswerText"].ToString();
+                                    optionHtmlId = "S" + queRow["QCSequence"].ToString() + "Q" + parentQAnswerSequence + "A" + parentAnswerPosition.ToString() + "C" + queRow["Sequence"].ToString() + "A" + (i + 1).ToString();
+                                    optionText = answerRows.Rows[i]["AnswerText"].ToString();
                                     // All options of one question share this name, so radio inputs
                                     // of the same question form a single group.
                                     optionName = "S" + queRow["QCSequence"].ToString() + "Q" + queRow["Sequence"].ToString();
@@ -191,14 +191,14 @@ namespace eForms.DocumentManagement
                                 // Example: QCSequence 2, parent Sequence 3, own Sequence 4, first
                                 // option gives "S2Q3C4A1".
                                 optionHtmlId = "S" + queRow["QCSequence"].ToString() + "Q" + parentQuestionSeq + "C" + queRow["Sequence"].ToString() + "A" + (i + 1).ToString(); ;
-                                optionText = QALIST.Rows[i]["AnswerText"].ToString();
+                                optionText = answerRows.Rows[i]["AnswerText"].ToString();
                                 optionName = "S" + queRow["QCSequence"].ToString() + "Q" + queRow["Sequence"].ToString();
                             }
                             else
                             { //simple question
                                 // Example: QCSequence 2, Sequence 5, third option gives "S2Q5A3".
                                 optionHtmlId = "S" + queRow["QCSequence"].ToString() + "Q" + queRow["Sequence"].ToString() + "A" + (i + 1).ToString();
-                                optionText = QALIST.Rows[i]["AnswerText"].ToString();
+                                optionText = answerRows.Rows[i]["AnswerText"].ToString();
                                 optionName = "S" + queRow["QCSequence"].ToString() + "Q" + queRow["Sequence"].ToString();
                             }
 

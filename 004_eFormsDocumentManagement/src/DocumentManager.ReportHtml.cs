@@ -91,15 +91,15 @@ namespace eForms.DocumentManagement
                     // reads "metersection". If the procedure returns no rows, this indexing
                     // throws.
                     int iSMeter = dsHTMLReport.Tables[0].Rows[dsHTMLReport.Tables[0].Rows.Count - 1]["QuestionText"].ToString().Trim() == "metersection" ? 1 : 0;
-                    HtmlNode tmpHNode = null;
+                    HtmlNode sectionTable = null;
                     if (iSMeter == 1)
                     {
-                        tmpHNode = createMeterTable(doc, TemplateLayoutData.Tables[0].Rows[i], dsHTMLReport.Tables[0], lstLocals, isReportNumbering, indNum);
+                        sectionTable = createMeterTable(doc, TemplateLayoutData.Tables[0].Rows[i], dsHTMLReport.Tables[0], lstLocals, isReportNumbering, indNum);
                         indNum++;
                     }
                     else if (TemplateLayoutData.Tables[0].Rows[i]["ReportPanelName"].ToString() == "HeaderPanel")
                     {
-                        tmpHNode = createHeaderTable(doc, TemplateLayoutData.Tables[0].Rows[i], dsHTMLReport.Tables[0], lstLocals, dBHelper, isReportNumbering, indNum, isFirstSection);
+                        sectionTable = createHeaderTable(doc, TemplateLayoutData.Tables[0].Rows[i], dsHTMLReport.Tables[0], lstLocals, dBHelper, isReportNumbering, indNum, isFirstSection);
                         // The running question number moves on by the number of distinct questions
                         // in the section, so the next section continues the sequence. A meter
                         // section only moves it on by one, because each of its rows is numbered
@@ -109,7 +109,7 @@ namespace eForms.DocumentManagement
                     }
                     else
                     {
-                        tmpHNode = createTable(doc, TemplateLayoutData.Tables[0].Rows[i], dsHTMLReport.Tables[0], lstLocals, dBHelper, isReportNumbering, indNum, isFirstSection);
+                        sectionTable = createTable(doc, TemplateLayoutData.Tables[0].Rows[i], dsHTMLReport.Tables[0], lstLocals, dBHelper, isReportNumbering, indNum, isFirstSection);
                         indNum += tbodyCount;
                         isFirstSection = false;
                     }
@@ -121,7 +121,7 @@ namespace eForms.DocumentManagement
 
                     if (currentNode != null)
                     {
-                        currentNode.AppendChild(tmpHNode);
+                        currentNode.AppendChild(sectionTable);
                     }
 
                     // GetElementbyId finds the row only after a first section has appended it to
@@ -237,22 +237,22 @@ namespace eForms.DocumentManagement
 
                 for (int sectionRows = 0; sectionRows < quesTable.Rows.Count; sectionRows++)
                 {
-                    bool linkIndentity = false;
+                    bool isLinkedId = false;
                     bool repeater = false;
                     bool hasParent = false;
-                    bool selfReferenceAllowed = false;
-                    List<string> repetedCategory = new List<string>();
+                    bool hasParentAnswer = false;
+                    List<string> repeaterQuestions = new List<string>();
                     List<HtmlNode> hNodeList = new List<HtmlNode>();
 
                     if (quesTable.Rows[sectionRows]["AnswerTypeId"].ToString() == "26")
                     {
-                        linkIndentity = true;
+                        isLinkedId = true;
                     }
 
                     if (quesTable.Rows[sectionRows]["AnswerTypeId"].ToString() == "28")
                     {
                         repeater = true;
-                        repetedCategory = getRepeaterQuestions(Convert.ToInt32(quesTable.Rows[sectionRows]["QuestionId"]), dBHelper);
+                        repeaterQuestions = getRepeaterQuestions(Convert.ToInt32(quesTable.Rows[sectionRows]["QuestionId"]), dBHelper);
                     }
 
                     if (!String.IsNullOrEmpty(Convert.ToString(quesTable.Rows[sectionRows]["ParentQuestion"])) && Convert.ToInt32(quesTable.Rows[sectionRows]["ParentQuestion"]) > 0)
@@ -265,23 +265,23 @@ namespace eForms.DocumentManagement
                     // here even when ParentQuestion is set.
                     if (!String.IsNullOrEmpty(Convert.ToString(quesTable.Rows[sectionRows]["ParentAnswer"])) && Convert.ToInt32(quesTable.Rows[sectionRows]["ParentAnswer"]) > 0)
                     {
-                        selfReferenceAllowed = true;
+                        hasParentAnswer = true;
                         hasParent = false;
                     }
 
                     // Only top-level questions get an id of the form 'Parent_<QuestionId>'. Child
                     // rows are left without an id.
-                    string strHtmlContent = ((!hasParent && !selfReferenceAllowed) ? ("<tr id = 'Parent_" + quesTable.Rows[sectionRows]["QuestionId"].ToString() + "'>") : ("<tr>"));
+                    string strHtmlContent = ((!hasParent && !hasParentAnswer) ? ("<tr id = 'Parent_" + quesTable.Rows[sectionRows]["QuestionId"].ToString() + "'>") : ("<tr>"));
 
                     // The assignment inside the argument moves the running number forward before
                     // each question. The first question in a section therefore gets the number
                     // passed in plus one.
-                    strHtmlContent += createQuestionCell(queAnsTable, indNum = indNum + 1, quesTable.Rows[sectionRows], reportNumbering, Convert.ToBoolean(panelRow["isAnsSame"]), linkIndentity, repeater, false, lstLocals, repetedCategory);
+                    strHtmlContent += createQuestionCell(queAnsTable, indNum = indNum + 1, quesTable.Rows[sectionRows], reportNumbering, Convert.ToBoolean(panelRow["isAnsSame"]), isLinkedId, repeater, false, lstLocals, repeaterQuestions);
                     strHtmlContent += "</tr>";
 
                     if (Convert.ToBoolean(quesTable.Rows[sectionRows]["Q_AllowComment"].ToString()))
                     {
-                        hNodeList = createQuestionComments(queAnsTable, quesTable.Rows[sectionRows], linkIndentity, repeater, false, lstLocals);
+                        hNodeList = createQuestionComments(queAnsTable, quesTable.Rows[sectionRows], isLinkedId, repeater, false, lstLocals);
                     }
 
                     if (Convert.ToBoolean(panelRow["isAnsSame"]) && !isAnsTypeAdded)
@@ -373,8 +373,8 @@ namespace eForms.DocumentManagement
 
                         if (i < totalRows)
                         {
-                            int haedIndNum = i + 1;
-                            rowData += createQuestionCell(queAnsTable, haedIndNum, quesTable.Rows[i], reportNumbering, Convert.ToBoolean(panelRow["isAnsSame"]), false, false, false, lstLocals, null, queWidth, ansWidth);
+                            int questionNumber = i + 1;
+                            rowData += createQuestionCell(queAnsTable, questionNumber, quesTable.Rows[i], reportNumbering, Convert.ToBoolean(panelRow["isAnsSame"]), false, false, false, lstLocals, null, queWidth, ansWidth);
                         }
                         else
                         {
@@ -408,7 +408,7 @@ namespace eForms.DocumentManagement
                 List<HtmlNode> listHtmlNode = new List<HtmlNode>();
 
                 bool hasParent = false;
-                bool selfReferenceAllowed = false;
+                bool hasParentAnswer = false;
 
                 string queSeqNum = "";
 
@@ -432,13 +432,13 @@ namespace eForms.DocumentManagement
 
                 if (!String.IsNullOrEmpty(Convert.ToString(queRow["ParentAnswer"])) && Convert.ToInt32(queRow["ParentAnswer"]) > 0)
                 {
-                    selfReferenceAllowed = true;
+                    hasParentAnswer = true;
                     hasParent = false;
                 }
 
                 string strHtmlContent;
                 
-                if (selfReferenceAllowed)
+                if (hasParentAnswer)
                 {
                     classname = "ml-2";
                     string pQueSeqNum = "";

@@ -38,11 +38,11 @@ namespace eForms.DocumentManagement
                 // anything is written.
                 int templateLayType = Convert.ToInt32(TemplateLayoutData.Tables[0].Rows[0]["ReportLayoutId"].ToString());
                 bool IsNumbering = false;
-                String templatId = CommonManager.RemoveInvalidChar(templateReportInfo["templateId"]);
+                String templateId = CommonManager.RemoveInvalidChar(templateReportInfo["templateId"]);
 
                 // Numbering is decided once for the whole template. When it is on, question labels
                 // get a running number that carries on across all sections (see qCount).
-                IsNumbering = IsReportNumbering(templatId, System.Convert.ToString(templateLayType), tenantCode);
+                IsNumbering = IsReportNumbering(templateId, System.Convert.ToString(templateLayType), tenantCode);
                 // The base page is picked by layout id, so "<id>.htm" must exist under
                 // wwwroot/HTMLTemplate for every layout id that can be passed in.
                 doc.Load(rootPath+"/wwwroot/HTMLTemplate/" + templateLayType + ".htm");
@@ -69,7 +69,7 @@ namespace eForms.DocumentManagement
                 {
                     List<System.Data.Common.DbParameter> isSOFieldparameterList = new List<System.Data.Common.DbParameter>
                     {
-                        dBHelper.GetParameter(DBParameterLocal.TemplateId, (templatId)),
+                        dBHelper.GetParameter(DBParameterLocal.TemplateId, (templateId)),
                         dBHelper.GetParameter(DBParameterLocal.QuestionCategoryId, (TemplateLayoutData.Tables[0].Rows[i]["QuestionCategoryId"].ToString())),
                         dBHelper.GetParameter(DBParameterLocal.ReportLayoutId, (templateLayType)),
                         dBHelper.GetParameter(DBParameterLocal.TemplateReportId, (templateReportInfo["templateReportId"].ToString())),
@@ -98,7 +98,7 @@ namespace eForms.DocumentManagement
 
                     List<System.Data.Common.DbParameter> parameterList = new List<System.Data.Common.DbParameter>
                     {
-                        dBHelper.GetParameter(DBParameterLocal.TemplateId, (templatId )),
+                        dBHelper.GetParameter(DBParameterLocal.TemplateId, (templateId )),
                         dBHelper.GetParameter(DBParameterLocal.QuestionCategoryId, (TemplateLayoutData.Tables[0].Rows[i]["QuestionCategoryId"].ToString())),
                         dBHelper.GetParameter(DBParameterLocal.ReportLayoutId, (templateLayType)),
                         dBHelper.GetParameter(DBParameterLocal.TemplateReportId, (templateReportInfo["templateReportId"].ToString())),
@@ -147,7 +147,7 @@ namespace eForms.DocumentManagement
                     // answer rows.
                     DataView view = new DataView(templateSectionInfo.Tables[0]);
                     DataTable distinctValues = view.ToTable(true, "QuestionID");
-                    int Iq = 0;
+                    int questionsInColumn = 0;
                     int columnCount = 0;
                     // For the header panel, columnCount is how many questions fit in one column.
                     // Layout 4 splits into three columns and the others into two. For example, 7
@@ -223,7 +223,7 @@ namespace eForms.DocumentManagement
                             isRepeaterSection = true;
                             repeaterSection = getRepeaterQuestions(Convert.ToInt32(templateSectionInfo.Tables[0].Rows[sectionRows]["QuestionId"]), dBHelper);
                         }
-                        String nQuestioncount = "";
+                        String commentRowsHtml = "";
                         DataView dView = new DataView(templateSectionInfo.Tables[0]);
                         // The filter is built by concatenation, so QuestionID must be numeric.
                         dView.RowFilter = string.Format("QuestionID = " + templateSectionInfo.Tables[0].Rows[sectionRows]["QuestionID"].ToString());
@@ -231,11 +231,11 @@ namespace eForms.DocumentManagement
                         // The number of answer rows for this question. The inner loop consumes
                         // exactly this many rows.
                         int answerCount = dtAnswercount.Rows.Count;
-                        // Header panel overflow: once Iq questions have filled a column, the table
+                        // Header panel overflow: once questionsInColumn questions have filled a column, the table
                         // so far is closed into sbTableP1 (left), then the next one into sbTableP2
                         // (centre). After that, the rest stays in sbTable for the panel itself.
                         // The answer header placeholder is dropped from the split part.
-                        if (TemplateLayoutData.Tables[0].Rows[i]["ReportPanelName"].ToString() == "HeaderPanel" && Iq > columnCount - 1)
+                        if (TemplateLayoutData.Tables[0].Rows[i]["ReportPanelName"].ToString() == "HeaderPanel" && questionsInColumn > columnCount - 1)
                         {
                             sbTable.Replace("[AnswerHeaders]", "");
                             if (sbTableP1.ToString() == "")
@@ -258,7 +258,7 @@ namespace eForms.DocumentManagement
                                 sbTable.Append("<tr><td></td><td>&nbsp;</td></tr>");
                                 sbTable.AppendLine();
                             }
-                            Iq = 0;
+                            questionsInColumn = 0;
                         }
                         qCount++;
                         bool childQuestion = false;
@@ -325,7 +325,7 @@ namespace eForms.DocumentManagement
                             }
                             sbTable.Append("<div class='row mr-2'>");
                             #region QuestionComment
-                            // The question comment row is collected in nQuestioncount and only
+                            // The question comment row is collected in commentRowsHtml and only
                             // appended after the question's row is closed, so it renders beneath
                             // the answers.
                             if (Convert.ToBoolean(templateSectionInfo.Tables[0].Rows[sectionRows]["Q_AllowComment"].ToString()))
@@ -361,17 +361,17 @@ namespace eForms.DocumentManagement
                                                 break;
                                             }
                                         }
-                                        nQuestioncount = nQuestioncount + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span style='margin-left:10px;'>Question Comment: </span></div>   <div class='row m-0 mb-1'><div style='margin-left:10px;'><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + ParAns2Seq + "A" + anshNo + "C" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "Comments'/></div></div></td></tr>";
+                                        commentRowsHtml = commentRowsHtml + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span style='margin-left:10px;'>Question Comment: </span></div>   <div class='row m-0 mb-1'><div style='margin-left:10px;'><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + ParAns2Seq + "A" + anshNo + "C" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "Comments'/></div></div></td></tr>";
                                     }
                                 }
                                 else if (childQuestion)
                                 {
                                     string ParAns = templateSectionInfo.Tables[0].Select().Where(x => Convert.ToInt32(x["QuestionId"]) == Convert.ToInt32(templateSectionInfo.Tables[0].Rows[sectionRows]["ParentQuestion"])).First()["Sequence"].ToString();
-                                    nQuestioncount = nQuestioncount + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span style='margin-left:10px;'>Question Comment: </span></div>   <div class='row m-0 mb-1'><div style='margin-left:10px;'><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + ParAns.ToString() + "C" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "Comments'/></div></div></td></tr>";
+                                    commentRowsHtml = commentRowsHtml + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span style='margin-left:10px;'>Question Comment: </span></div>   <div class='row m-0 mb-1'><div style='margin-left:10px;'><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + ParAns.ToString() + "C" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "Comments'/></div></div></td></tr>";
                                 }
                                 else
                                 {
-                                    nQuestioncount = nQuestioncount + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span>Question Comment: </span></div>   <div class='row m-0 mb-1'><div><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "Comments'/></div></div>";
+                                    commentRowsHtml = commentRowsHtml + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span>Question Comment: </span></div>   <div class='row m-0 mb-1'><div><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "Comments'/></div></div>";
                                 }
                             }
                             #endregion
@@ -644,9 +644,9 @@ namespace eForms.DocumentManagement
                                     string[] arrAutopopulate = autopopulate.Split(',');
                                     string st = "<table id='tblUnitConfig' frame='box' border='1' style=' width: 95%; margin: auto;'><tbody><tr><td>Sr No</td>";
                                     string col = "";
-                                    for (int sortarr = 0; sortarr < arrAutopopulate.Length; sortarr++)
+                                    for (int fieldIndex = 0; fieldIndex < arrAutopopulate.Length; fieldIndex++)
                                     {
-                                        col = col + "<td>" + arrAutopopulate[sortarr].Trim() + "</td>";
+                                        col = col + "<td>" + arrAutopopulate[fieldIndex].Trim() + "</td>";
                                     }
                                     string l = "</tr></tbody></table>";
                                     sbTable.Append(st + col + l);
@@ -759,7 +759,7 @@ namespace eForms.DocumentManagement
                                                     break;
                                                 }
                                             }
-                                            nQuestioncount = nQuestioncount + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span style='margin-left:10px;'>Answer Comment for " + templateSectionInfo.Tables[0].Rows[sectionRows]["AnswerText"].ToString() + ": </span></div>   <div class='row m-0 mb-1'><div style='margin-left:10px;'><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + ParAns2Seq + "A" + anshNo + "C" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "A" + (ans + 1) + "Comments'/></div></div></td></tr>";
+                                            commentRowsHtml = commentRowsHtml + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span style='margin-left:10px;'>Answer Comment for " + templateSectionInfo.Tables[0].Rows[sectionRows]["AnswerText"].ToString() + ": </span></div>   <div class='row m-0 mb-1'><div style='margin-left:10px;'><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + ParAns2Seq + "A" + anshNo + "C" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "A" + (ans + 1) + "Comments'/></div></div></td></tr>";
                                         }
                                     }
                                     else if (childQuestion)
@@ -770,18 +770,18 @@ namespace eForms.DocumentManagement
                                         // question, so this check always holds here.
                                         if (templateSectionInfo.Tables[0].Rows[sectionRows]["ParentQuestion"].ToString().Length > 0)
                                         {
-                                            nQuestioncount = nQuestioncount + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span style='margin-left:10px;'>Answer Comment for " + templateSectionInfo.Tables[0].Rows[sectionRows]["AnswerText"].ToString() + ": </span></div>   <div class='row m-0 mb-1'><div style='margin-left:10px;'><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + ParAns + "C" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "A" + (ans + 1) + "Comments'/></div></div></td></tr>";
+                                            commentRowsHtml = commentRowsHtml + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span style='margin-left:10px;'>Answer Comment for " + templateSectionInfo.Tables[0].Rows[sectionRows]["AnswerText"].ToString() + ": </span></div>   <div class='row m-0 mb-1'><div style='margin-left:10px;'><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + ParAns + "C" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "A" + (ans + 1) + "Comments'/></div></div></td></tr>";
                                         }
                                     }
                                     else if ((Convert.ToInt32(templateSectionInfo.Tables[0].Rows[sectionRows]["AnswerTypeId"].ToString()) == 4) || (Convert.ToInt32(templateSectionInfo.Tables[0].Rows[sectionRows]["AnswerTypeId"].ToString()) == 1))//Multiple Choice
                                     {
-                                        nQuestioncount = nQuestioncount + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span>Answer Comment for " + templateSectionInfo.Tables[0].Rows[sectionRows]["AnswerText"].ToString() + ": </span><div>   </div>   </div>   <div class='row m-0 mb-1'><div><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "A" + (ans + 1) + "Comments'/></div></div>";
+                                        commentRowsHtml = commentRowsHtml + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span>Answer Comment for " + templateSectionInfo.Tables[0].Rows[sectionRows]["AnswerText"].ToString() + ": </span><div>   </div>   </div>   <div class='row m-0 mb-1'><div><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "A" + (ans + 1) + "Comments'/></div></div>";
                                     }
                                     else
                                     {
                                         if (Convert.ToBoolean(templateSectionInfo.Tables[0].Rows[sectionRows]["QAM_AllowComment"].ToString()))
                                         {
-                                            nQuestioncount = nQuestioncount + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span>Answer Comment for " + templateSectionInfo.Tables[0].Rows[sectionRows]["AnswerText"].ToString() + ": </span><div>   </div>   </div>   <div class='row m-0 mb-1'><div><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "A" + (ans + 1) + "Comments'/></div></div>";
+                                            commentRowsHtml = commentRowsHtml + "<tr style='background: #efefef; padding: 10px; margin: -15px;'><td style = 'padding: 10px;' colspan='2'><div class='row m-0 mb-1'><span>Answer Comment for " + templateSectionInfo.Tables[0].Rows[sectionRows]["AnswerText"].ToString() + ": </span><div>   </div>   </div>   <div class='row m-0 mb-1'><div><label id='S" + templateSectionInfo.Tables[0].Rows[sectionRows]["QCSequence"].ToString() + "Q" + templateSectionInfo.Tables[0].Rows[sectionRows]["Sequence"].ToString() + "A" + (ans + 1) + "Comments'/></div></div>";
                                         }
                                     }
                                 }
@@ -813,7 +813,7 @@ namespace eForms.DocumentManagement
                         {
                             sbTable.Append("</tr>");
                             sbTable.AppendLine();
-                            sbTable.Append(nQuestioncount);
+                            sbTable.Append(commentRowsHtml);
                             // The service order row is added once per page, after the last row of
                             // the first non-meter, non-unit section that reaches its end. It is
                             // added only when the first pass found a mandated SO segment.
@@ -825,9 +825,9 @@ namespace eForms.DocumentManagement
                             }
                         }
                         sbTable.AppendLine();
-                        // Iq counts questions placed in the current header column and is reset at
+                        // questionsInColumn counts questions placed in the current header column and is reset at
                         // each split.
-                        Iq++;
+                        questionsInColumn++;
                     }
                     if (isMeterSection)
                     {
@@ -880,8 +880,8 @@ namespace eForms.DocumentManagement
                 // up per tenant, user and module. moduleId defaults to 0 when it is missing or
                 // null.
                 _directoryPath = configManager.GetAppConfigByKey("TemplateReportHtmlLocation", tenantCode, templateReportInfo["userId"].ToString(), (templateReportInfo.ContainsKey("moduleId") && templateReportInfo["moduleId"] != null) ? Convert.ToInt16(templateReportInfo["moduleId"]) : 0).Value.ToString() + "/" + tenantCode;
-                _filePath = _directoryPath + "/" + templatId + "/" + templateReportInfo["templateReportId"].ToString() + ".html";
-                _templateSpecificDirectoryPath = _directoryPath + "/" + templatId;
+                _filePath = _directoryPath + "/" + templateId + "/" + templateReportInfo["templateReportId"].ToString() + ".html";
+                _templateSpecificDirectoryPath = _directoryPath + "/" + templateId;
                 DirectoryFileManager directoryFileManager = new DirectoryFileManager();
                 directoryFileManager._filePath = _templateSpecificDirectoryPath;
                 // The template folder must exist before Save, which writes the file directly to

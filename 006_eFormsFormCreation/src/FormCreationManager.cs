@@ -106,11 +106,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), answerType);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, answerType.TenantCode, answerType.currentUser != null ? answerType.currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 // The error is logged and then rethrown unchanged, so callers still see the
                 // original exception.
@@ -176,11 +176,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), answerType);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, answerType.TenantCode, answerType.currentUser != null ? answerType.currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -212,18 +212,18 @@ namespace eForms.FormCreation
                 TemplateDesign tempDesign = new TemplateDesign();
 
                 int addQuestionID = 0;
-                int ansParam = 0;
+                int matrixQuestionId = 0;
                 int parQueId = 0;
                 for (int i = 0; i < lstQuestion.Count(); i++)
                 {
-                    // ansParam carries over between iterations: once a saved question comes back
+                    // matrixQuestionId carries over between iterations: once a saved question comes back
                     // with an answer of type 15, every later question in the same batch is stored
                     // with that question's new id as its parent. Until then, each question keeps
                     // the ParentQuestion it arrived with. So the order of listQuestion matters:
                     // the type 15 question must come before its child rows.
-                    if (ansParam != 0)
+                    if (matrixQuestionId != 0)
                     {
-                        parQueId = ansParam;
+                        parQueId = matrixQuestionId;
                     }
                     else
                     {
@@ -415,7 +415,7 @@ namespace eForms.FormCreation
                                         // incoming id. Child rows saved later in this call can
                                         // then point at a parent that had no id when the request
                                         // was built.
-                                        ansParam = addQuestionID;
+                                        matrixQuestionId = addQuestionID;
                                     }
                                     lstAnswer.Add(addAnswer);
                                     // The list is reassigned on every row, so the question ends up
@@ -530,11 +530,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), templateDesign);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, templateDesign.TenantCode, templateDesign.currentUser != null ? templateDesign.currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -944,11 +944,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), listAnsIn, listQuestions);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tenantCode, currentUser, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -1009,11 +1009,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod());
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, TenantCode, currentUser, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -1077,11 +1077,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), TempId, TempDesc);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, TenantCode, ModifiedBy != null ? ModifiedBy : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -1145,11 +1145,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), answerType);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, answerType.TenantCode, answerType.currentUser != null ? answerType.currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -1209,11 +1209,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), tempDesign);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tempDesign.TenantCode, tempDesign.currentUser != null ? tempDesign.currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -1277,11 +1277,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), queCat);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, queCat.TenantCode, queCat.currentUser != null ? queCat.currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -1350,11 +1350,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), QueCategory);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, QueCategory.TenantCode, QueCategory.currentUser != null ? QueCategory.currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -1414,11 +1414,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), QuestionCategoryId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, TenantCode, currentUser, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -1727,11 +1727,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), queId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tenantCode, currentUser, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }                
                 throw;
             }
@@ -1938,11 +1938,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), tempId, sectionId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(moduleId, tenantCode, currentUser, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }                
                 throw;
             }
@@ -2029,11 +2029,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), tempId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tenantCode, currentUser, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -2117,11 +2117,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod());
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tenantCode, currentUser, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -2185,11 +2185,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod());
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tenantCode, currentUser, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }                
                 throw;
             }
@@ -2257,11 +2257,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod());
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tenantCode, currentUser, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }                
                 throw;
             }
@@ -2387,11 +2387,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), TempId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(moduleId, TenantCode, currentUser ?? string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }                
                 throw;
             }
@@ -2455,11 +2455,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), TempId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, TenantCode, ModifiedBy != null ? ModifiedBy : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -2518,11 +2518,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), secId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tenantCode, currentUser != null ? currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -2583,11 +2583,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), queCat);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, queCat.TenantCode, queCat.currentUser != null ? queCat.currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -2651,11 +2651,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), templateId, sectionId, parentQueId, moduleId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tenantCode, currentUser != null ? currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -2714,11 +2714,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), parentQueId, moduleId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tenantCode, currentUser != null ? currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -2789,11 +2789,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), AnswerTypeId, ModuleId, TemplateId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, TenantCode, currentUser != null ? currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -2857,11 +2857,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), lstQuestionCategory);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, lstQuestionCategory[0].TenantCode, currentUser != null ? currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -3032,11 +3032,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), sourceQueId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tenantCode, currentUser != null ? currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message),
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }
@@ -3098,11 +3098,11 @@ namespace eForms.FormCreation
                     {
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), parentAnsId);
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails(0, tenantCode, currentUser != null ? currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                         LoggingConstants.MSG_METHOD_EXCEPTION, source,
                         methodInput, string.Empty, Convert.ToString(ex.Message), 
-                        Convert.ToString(ex.StackTrace), stackTrace);
+                        Convert.ToString(ex.StackTrace), serializedData);
                 }
                 throw;
             }

@@ -107,10 +107,10 @@ namespace eForms.FormCreation
                             // An unpublished template gets this year-one date, not null, because
                             // publishDate is set on every row. Callers must compare with it to
                             // detect "not published".
-                            DateTime dummy = Convert.ToDateTime("01/01/0001");
+                            DateTime unpublishedDate = Convert.ToDateTime("01/01/0001");
                             if (string.IsNullOrEmpty(Convert.ToString(reader["PublishDate"])))
                             {
-                                templateInfo.publishDate = dummy;
+                                templateInfo.publishDate = unpublishedDate;
                             }
                             else
                             {

@@ -139,28 +139,28 @@ namespace eForms.FormCreation
 
                 // The columns are added without a type, so their values are sent as strings and
                 // the procedure's table type must accept that conversion.
-                DataTable tblTmp = new DataTable();
+                DataTable templateReportTable = new DataTable();
 
-                tblTmp.Columns.Add("TemplateReportId");
-                tblTmp.Columns.Add("TemplateId");
-                tblTmp.Columns.Add("ReportLayoutId");
+                templateReportTable.Columns.Add("TemplateReportId");
+                templateReportTable.Columns.Add("TemplateId");
+                templateReportTable.Columns.Add("ReportLayoutId");
 
                 // An empty input list still sends an empty table, and the procedure decides what
                 // that means for the existing mappings.
                 foreach (TemplateReport s in lstTemplateReport.lstTemplateReport)
                 {
-                    DataRow row = tblTmp.NewRow();
+                    DataRow row = templateReportTable.NewRow();
                     row["TemplateReportId"] = s.TemplateReportId;
                     row["TemplateId"] = s.TemplateId;
                     row["ReportLayoutId"] = s.ReportLayoutId;
-                    tblTmp.Rows.Add(row);
+                    templateReportTable.Rows.Add(row);
                 }
 
                 // Client parameters initialization
                 List<DbParameter> dbParams = new List<DbParameter>
                 {
                     dbtemplate.GetParameter(DBParameterLocal.TemplateId, lstTemplateReport.TemplateId),
-                    dbtemplate.GetParameter(DBParameterLocal.tblTemplateReport, tblTmp)
+                    dbtemplate.GetParameter(DBParameterLocal.tblTemplateReport, templateReportTable)
                 };
                 // SP call
                 using (DbDataReader drtemplate = dbtemplate.GetDataReader(DBPropertyLocal.SaveTemplateReportLayoutMapping, dbParams, CommandType.StoredProcedure))
@@ -264,8 +264,8 @@ namespace eForms.FormCreation
         /// </summary>
         public string GenerateTemplateHtml(Dictionary<string, string> templateReportInfo, string rootPath, string tenantCode, AppConfigManager configManager, char copyHtml = 'N', string culture = "en-US",bool isReportNumbering = false)
         {
-            string Html = "";
-            string imageDocPath = "";
+            string htmlFilePath = "";
+            string previewPdfPath = "";
             try
             {
                 tenantHelper = new TenantHelper();
@@ -282,19 +282,19 @@ namespace eForms.FormCreation
                 // generated or saved and an empty string is returned.
                 if (dataSetReportLayout.Tables[0].Rows.Count > 0)
                 {
-                    DocumentManager objDynamicEngine = new DocumentManager(_distributedCache);
-                    Html = objDynamicEngine.GenerateTemplateHtml(templateReportInfo, dataSetReportLayout, rootPath, tenantCode, dbtemplate, configManager, culture);
+                    DocumentManager documentManager = new DocumentManager(_distributedCache);
+                    htmlFilePath = documentManager.GenerateTemplateHtml(templateReportInfo, dataSetReportLayout, rootPath, tenantCode, dbtemplate, configManager, culture);
 
                     // The HTML is saved before the preview is attempted, so it persists even if
                     // preview rendering throws.
-                    SaveTemplateReportHtmlPath(templateReportInfo["templateReportId"].ToString(), Html, templateReportInfo["userId"].ToString(), tenantCode);
+                    SaveTemplateReportHtmlPath(templateReportInfo["templateReportId"].ToString(), htmlFilePath, templateReportInfo["userId"].ToString(), tenantCode);
 
                     //if copyHtml is 'Y' do not generate html now for pdf
                     if (copyHtml == 'N')
                     {
                         // A missing or null moduleId defaults to 0. A non-numeric value, or one
                         // outside the Int16 range, throws.
-                        imageDocPath = objDynamicEngine.PreviewHtmlPdf(templateReportInfo["templateId"].ToString(), templateReportInfo["templateReportId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["ReportLayoutId"].ToString(), configManager.GetAppConfigByKey("TemplateReportHtmlLocation", tenantCode, templateReportInfo["userId"].ToString(), (!templateReportInfo.ContainsKey("moduleId") || (templateReportInfo["moduleId"] == null) ? 0 : Convert.ToInt16(templateReportInfo["moduleId"]))).Value.ToString(), configManager, tenantCode, dbtemplate, templateReportInfo["userId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["Orientation"].ToString(), (!templateReportInfo.ContainsKey("moduleId") || (templateReportInfo["moduleId"] == null) ? 0 : Convert.ToInt16(templateReportInfo["moduleId"])));
+                        previewPdfPath = documentManager.PreviewHtmlPdf(templateReportInfo["templateId"].ToString(), templateReportInfo["templateReportId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["ReportLayoutId"].ToString(), configManager.GetAppConfigByKey("TemplateReportHtmlLocation", tenantCode, templateReportInfo["userId"].ToString(), (!templateReportInfo.ContainsKey("moduleId") || (templateReportInfo["moduleId"] == null) ? 0 : Convert.ToInt16(templateReportInfo["moduleId"]))).Value.ToString(), configManager, tenantCode, dbtemplate, templateReportInfo["userId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["Orientation"].ToString(), (!templateReportInfo.ContainsKey("moduleId") || (templateReportInfo["moduleId"] == null) ? 0 : Convert.ToInt16(templateReportInfo["moduleId"])));
                     }
                 }
 
@@ -304,7 +304,7 @@ namespace eForms.FormCreation
                 throw;
             }
             // This is empty whenever no preview was produced.
-            return imageDocPath;
+            return previewPdfPath;
         }
 
 
@@ -314,8 +314,8 @@ namespace eForms.FormCreation
         /// </summary>
         public string GenerateReportHtml(Dictionary<string, string> templateReportInfo, string rootPath, string tenantCode, AppConfigManager configManager, char copyHtml = 'N', string culture = "en-US",bool isReportNumbering = false)
         {
-            string Html = "";
-            string imageDocPath = "";
+            string htmlFilePath = "";
+            string previewPdfPath = "";
             try
             {
                 tenantHelper = new TenantHelper();
@@ -331,11 +331,11 @@ namespace eForms.FormCreation
                 if (dataSetReportLayout.Tables[0].Rows.Count > 0)
                 {
 
-                    DocumentManager objDynamicEngine = new DocumentManager(_distributedCache);
-                    Html = objDynamicEngine.GenerateReportHtml(templateReportInfo, dataSetReportLayout, rootPath, tenantCode, dbtemplate, configManager, culture,isReportNumbering);
+                    DocumentManager documentManager = new DocumentManager(_distributedCache);
+                    htmlFilePath = documentManager.GenerateReportHtml(templateReportInfo, dataSetReportLayout, rootPath, tenantCode, dbtemplate, configManager, culture,isReportNumbering);
 
                     // As above, the HTML is persisted even if the preview step later fails.
-                    SaveTemplateReportHtmlPath(templateReportInfo["templateReportId"].ToString(), Html, templateReportInfo["userId"].ToString(), tenantCode);
+                    SaveTemplateReportHtmlPath(templateReportInfo["templateReportId"].ToString(), htmlFilePath, templateReportInfo["userId"].ToString(), tenantCode);
 
                     //if copyHtml is 'Y' do not generate html now for pdf
                     if (copyHtml == 'N')
@@ -343,7 +343,7 @@ namespace eForms.FormCreation
                         // Unlike the template variant, this call reads "currentUser" from the
                         // dictionary for the configuration lookup, so that key must be present or
                         // a KeyNotFoundException is raised.
-                        imageDocPath = objDynamicEngine.PreviewHtmlPdf(templateReportInfo["templateId"].ToString(), templateReportInfo["templateReportId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["ReportLayoutId"].ToString(), configManager.GetAppConfigByKey("TemplateReportHtmlLocation", tenantCode, templateReportInfo["currentUser"], (!templateReportInfo.ContainsKey("moduleId") || (templateReportInfo["moduleId"] == null) ? 0 : Convert.ToInt16(templateReportInfo["moduleId"]))).Value.ToString(), configManager, tenantCode, dbtemplate, templateReportInfo["userId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["Orientation"].ToString());
+                        previewPdfPath = documentManager.PreviewHtmlPdf(templateReportInfo["templateId"].ToString(), templateReportInfo["templateReportId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["ReportLayoutId"].ToString(), configManager.GetAppConfigByKey("TemplateReportHtmlLocation", tenantCode, templateReportInfo["currentUser"], (!templateReportInfo.ContainsKey("moduleId") || (templateReportInfo["moduleId"] == null) ? 0 : Convert.ToInt16(templateReportInfo["moduleId"]))).Value.ToString(), configManager, tenantCode, dbtemplate, templateReportInfo["userId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["Orientation"].ToString());
                     }
 
                 }
@@ -353,7 +353,7 @@ namespace eForms.FormCreation
             {
                 throw;
             }
-            return imageDocPath;
+            return previewPdfPath;
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace eForms.FormCreation
         /// </summary>
         public string PreviewReport(Dictionary<string, string> templateReportInfo, string rootPath, string tenantCode, AppConfigManager configManager)
         {
-            string imageDocPath = "";
+            string previewPdfPath = "";
             try
             {
                 tenantHelper = new TenantHelper();
@@ -378,8 +378,8 @@ namespace eForms.FormCreation
                 // Returns an empty string when the pair has no configuration row.
                 if (dataSetReportLayout.Tables[0].Rows.Count > 0)
                 {
-                    DocumentManager objDynamicEngine = new DocumentManager(_distributedCache);
-                    imageDocPath = objDynamicEngine.PreviewHtmlPdf(templateReportInfo["templateId"].ToString(), templateReportInfo["templateReportId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["ReportLayoutId"].ToString(), configManager.GetAppConfigByKey("TemplateReportHtmlLocation", tenantCode, templateReportInfo["userId"].ToString(), (!templateReportInfo.ContainsKey("moduleId") || (templateReportInfo["moduleId"] == null) ? 0 : Convert.ToInt16(templateReportInfo["moduleId"]))).Value.ToString(), configManager, tenantCode, dbtemplate, templateReportInfo["userId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["Orientation"].ToString());
+                    DocumentManager documentManager = new DocumentManager(_distributedCache);
+                    previewPdfPath = documentManager.PreviewHtmlPdf(templateReportInfo["templateId"].ToString(), templateReportInfo["templateReportId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["ReportLayoutId"].ToString(), configManager.GetAppConfigByKey("TemplateReportHtmlLocation", tenantCode, templateReportInfo["userId"].ToString(), (!templateReportInfo.ContainsKey("moduleId") || (templateReportInfo["moduleId"] == null) ? 0 : Convert.ToInt16(templateReportInfo["moduleId"]))).Value.ToString(), configManager, tenantCode, dbtemplate, templateReportInfo["userId"].ToString(), dataSetReportLayout.Tables[0].Rows[0]["Orientation"].ToString());
 
                 }
 
@@ -388,7 +388,7 @@ namespace eForms.FormCreation
             {
                 throw;
             }
-            return imageDocPath;
+            return previewPdfPath;
         }
 
         /// <summary>
@@ -398,8 +398,8 @@ namespace eForms.FormCreation
         {
             try
             {
-                LocalRepository dapper = new LocalRepository(cs.SetContext(tenantCode));
-                return dapper.GetReportBanner(reportId, tenantCode);
+                LocalRepository localRepository = new LocalRepository(cs.SetContext(tenantCode));
+                return localRepository.GetReportBanner(reportId, tenantCode);
             }
             catch (Exception)
             {
@@ -410,8 +410,8 @@ namespace eForms.FormCreation
         {
             try
             {
-                LocalRepository dapper = new LocalRepository(cs.SetContext(tenantCode));
-                return dapper.GetServiceCenterBanner(company, selectedSC, tenantCode);
+                LocalRepository localRepository = new LocalRepository(cs.SetContext(tenantCode));
+                return localRepository.GetServiceCenterBanner(company, selectedSC, tenantCode);
             }
             catch (Exception)
             {
@@ -422,8 +422,8 @@ namespace eForms.FormCreation
         {
             try
             {
-                LocalRepository dapper = new LocalRepository(cs.SetContext(tenantCode));
-                return dapper.DeleteReportBanner(reportId, tenantCode);
+                LocalRepository localRepository = new LocalRepository(cs.SetContext(tenantCode));
+                return localRepository.DeleteReportBanner(reportId, tenantCode);
             }
             catch (Exception)
             {
@@ -439,8 +439,8 @@ namespace eForms.FormCreation
             try
             {
                 List<CompanyServiceCentre> compSCLst = JsonConvert.DeserializeObject<List<CompanyServiceCentre>>(compSCList);
-                LocalRepository dapper = new LocalRepository(cs.SetContext(tenantCode));
-                return dapper.DeleteCurrentBannerForSC(compSCLst, tenantCode, userId);
+                LocalRepository localRepository = new LocalRepository(cs.SetContext(tenantCode));
+                return localRepository.DeleteCurrentBannerForSC(compSCLst, tenantCode, userId);
             }
             catch (Exception)
             {
@@ -454,9 +454,9 @@ namespace eForms.FormCreation
         {
             try
             {
-                LocalRepository dapper = new LocalRepository(new ConnectionSetting().SetContext(tenantCode));
+                LocalRepository localRepository = new LocalRepository(new ConnectionSetting().SetContext(tenantCode));
 
-                return dapper.RestrictReport(tmpRptId, state, tenantCode);
+                return localRepository.RestrictReport(tmpRptId, state, tenantCode);
             }
             catch (Exception)
             {
@@ -468,9 +468,9 @@ namespace eForms.FormCreation
         {
             try
             {
-                LocalRepository dapper = new LocalRepository(new ConnectionSetting().SetContext(tenantCode));
+                LocalRepository localRepository = new LocalRepository(new ConnectionSetting().SetContext(tenantCode));
 
-                return dapper.IsReportRestricted(tmpRptId, tenantCode);
+                return localRepository.IsReportRestricted(tmpRptId, tenantCode);
             }
             catch (Exception)
             {
@@ -610,8 +610,8 @@ namespace eForms.FormCreation
                 File.WriteAllBytes(jpgPath, mstTempRpt.Banner);
                 mstTempRpt.BannerPath = filePath + "/" + Convert.ToString(mstTempRpt.TemplateReportId) + ".jpg";
 
-                LocalRepository dapper = new LocalRepository(new ConnectionSetting().SetContext(mstTempRpt.TenantCode));
-                return dapper.UploadBanner(mstTempRpt);
+                LocalRepository localRepository = new LocalRepository(new ConnectionSetting().SetContext(mstTempRpt.TenantCode));
+                return localRepository.UploadBanner(mstTempRpt);
             }
             catch (Exception)
             {
@@ -647,7 +647,7 @@ namespace eForms.FormCreation
             try
             {
                 tenantHelper = new TenantHelper();
-                LocalRepository dapper = new LocalRepository(cs.SetContext(tenantCode));
+                LocalRepository localRepository = new LocalRepository(cs.SetContext(tenantCode));
 
                 DBHelper dbTemplateLayouts = new DBHelper(tenantHelper.GetTenantData(tenantCode), DBHelper.DatabaseType.Common);
                 using (DbDataReader drTmpLayouts = dbTemplateLayouts.GetDataReader(DBPropertyLocal.GetAllReportLayout, null, CommandType.StoredProcedure))
@@ -668,14 +668,14 @@ namespace eForms.FormCreation
 
                 // Editing is flagged only when the template is unpublished and already has at
                 // least one report layout.
-                int count = dapper.getReportLayoutCount(templateId);
-                if (!dapper.isTemplatePublished(templateId) && count > 0)
+                int count = localRepository.getReportLayoutCount(templateId);
+                if (!localRepository.isTemplatePublished(templateId) && count > 0)
                 {
                     response.isEditPop = true;
                 }
 
                 int queCatId = 0;
-                var sectionsList = dapper.GetSection(templateId, tenantCode);
+                var sectionsList = localRepository.GetSection(templateId, tenantCode);
                 // Only the first section's questions are loaded up front. With no sections, the
                 // question list keeps its default.
                 if (sectionsList.Count > 0)
@@ -696,7 +696,7 @@ namespace eForms.FormCreation
                 if (reportId != 0)
                 {
                     response.TemplateRptId = reportId;
-                    var tempRpt = dapper.GetReportSettings(reportId);
+                    var tempRpt = localRepository.GetReportSettings(reportId);
                     // An unknown report id still sets TemplateRptId but leaves the other report
                     // fields unset.
                     if (tempRpt != null)
@@ -709,7 +709,7 @@ namespace eForms.FormCreation
                         response.IsReportNumbering = tempRpt.ReportNumbering;
                         response.BannerData = tempRpt.Banner;
 
-                        var tmpLayoutConfigs = dapper.GetTempReportConfig(reportId);
+                        var tmpLayoutConfigs = localRepository.GetTempReportConfig(reportId);
                         foreach (var tempConfig in tmpLayoutConfigs)
                         {
                             var layoutConfig = JsonConvert.DeserializeObject<ReportLayoutConfiguration>(JsonConvert.SerializeObject(tempConfig));
@@ -718,7 +718,7 @@ namespace eForms.FormCreation
 
                         // Panels are looked up by the layout stored on the report, not by any
                         // layout passed in.
-                        var panels = dapper.GetPanelsByLayoutId(response.ReportLayoutId, tenantCode);
+                        var panels = localRepository.GetPanelsByLayoutId(response.ReportLayoutId, tenantCode);
                         foreach (var panel in panels)
                         {
                             var pan = new Panel()
@@ -749,8 +749,8 @@ namespace eForms.FormCreation
             try
             {
                 var response = new List<QuestionInfo>();
-                LocalRepository dapper = new LocalRepository(cs.SetContext(tenantCode));
-                var result = dapper.GetQuestionsBySection(templateId, queCatId, tenantCode);
+                LocalRepository localRepository = new LocalRepository(cs.SetContext(tenantCode));
+                var result = localRepository.GetQuestionsBySection(templateId, queCatId, tenantCode);
                 foreach (var ques in result)
                 {
                     var questionInfo = new QuestionInfo()
@@ -789,7 +789,7 @@ namespace eForms.FormCreation
                         }
                     }
                     // This queries the database once per question.
-                    var answers = dapper.GetAnswerByQuestion(ques.QuestionId,tenantCode);
+                    var answers = localRepository.GetAnswerByQuestion(ques.QuestionId,tenantCode);
                     questionInfo.options = new List<Option>();
                     foreach (var answer in answers)
                     {
@@ -826,8 +826,8 @@ namespace eForms.FormCreation
             try
             {
                 var response = new List<QuestionInfo>();
-                LocalRepository dapper = new LocalRepository(cs.SetContext(tenantCode));
-                var result = dapper.GetQuestions(templateId, tenantCode);
+                LocalRepository localRepository = new LocalRepository(cs.SetContext(tenantCode));
+                var result = localRepository.GetQuestions(templateId, tenantCode);
                 foreach (var ques in result)
                 {
                     var questionInfo = new QuestionInfo()
@@ -861,7 +861,7 @@ namespace eForms.FormCreation
                             questionInfo.repeaterQuestions.Add((repQuestionInfo));
                         }
                     }
-                    var answers = dapper.GetAnswerByQuestion(ques.QuestionId,tenantCode);
+                    var answers = localRepository.GetAnswerByQuestion(ques.QuestionId,tenantCode);
                     questionInfo.options = new List<Option>();
                     foreach (var answer in answers)
                     {

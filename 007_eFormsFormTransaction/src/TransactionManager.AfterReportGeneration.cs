@@ -109,12 +109,12 @@ namespace eForms.FormTransaction
                 {
                     using (var client = new System.Net.Http.HttpClient(handler))
                     {
-                        DirectoryFileManager readDataFromHttpClient = new DirectoryFileManager();
-                        readDataFromHttpClient._httpUrl = eInspetionBaseApi;
+                        DirectoryFileManager uriBuilder = new DirectoryFileManager();
+                        uriBuilder._httpUrl = eInspetionBaseApi;
                         // The base address is built from the configured API root, and the relative
                         // path "User/Authenticate/" is resolved against it. The root's trailing
                         // slash therefore decides whether its last segment is kept.
-                        client.BaseAddress = readDataFromHttpClient.createUri();
+                        client.BaseAddress = uriBuilder.createUri();
 
                         client.DefaultRequestHeaders.Clear();
                         // The call blocks on the async request with .Result. Any other exception
@@ -193,12 +193,12 @@ namespace eForms.FormTransaction
                         // address come from configuration for each call.
                         headerParameters.Add("eInspPlusJWTToken", Convert.ToString(inspectionPlusParameters["eInspPlusJWTToken"]));
 
-                        var requestInsp = Common.RestClient.MakeInspectionRequestPost(Newtonsoft.Json.JsonConvert.SerializeObject(dictionary), headerParameters);
+                        var replyJson = Common.RestClient.MakeInspectionRequestPost(Newtonsoft.Json.JsonConvert.SerializeObject(dictionary), headerParameters);
                         // The service reply is a JSON string literal, so it is deserialised before
                         // comparing. For example, the body "\"Success\"" becomes Success, and any
                         // other text yields false.
-                        var response1 = Newtonsoft.Json.JsonConvert.DeserializeObject<string>(requestInsp);
-                        if (response1 == "Success")
+                        var replyStatus = Newtonsoft.Json.JsonConvert.DeserializeObject<string>(replyJson);
+                        if (replyStatus == "Success")
                         {
                             response = true;
                         }

@@ -154,9 +154,9 @@ namespace eForms.FormTransaction
                 fileChunk = chunkDetails.ChunkName.Substring(chunkDetails.ChunkName.IndexOf(searchPattern) + searchPattern.Length);
                 int totalparts = 0;
                 int currentPart = 0;
-                var chunnkfile = fileChunk.Split('.');
-                currentPart = Convert.ToInt32(chunnkfile[0].ToString());
-                totalparts = Convert.ToInt32(chunnkfile[1].ToString());
+                var partNumbers = fileChunk.Split('.');
+                currentPart = Convert.ToInt32(partNumbers[0].ToString());
+                totalparts = Convert.ToInt32(partNumbers[1].ToString());
                 if (fileCountBeforeSave + 1 == totalparts)
                 {
                     string partFileSearchPattern = System.IO.Path.GetFileName(filename) + searchPattern + "*";
@@ -174,8 +174,8 @@ namespace eForms.FormTransaction
                             sortedfile.FileOrder = currentPart;
                             SortedFiles.Add(sortedfile);
                         }
-                        List<SortedFile> sorteddirectories = SortedFiles.OrderBy(s => s.FileOrder).ToList();
-                        MergeChunks(directoryFileName, chunkDetails, sorteddirectories, activateFilePath, configManager, defaultSetting, chunkLocationDomain.Value, chunkLocationUsername.Value, password);
+                        List<SortedFile> sortedParts = SortedFiles.OrderBy(s => s.FileOrder).ToList();
+                        MergeChunks(directoryFileName, chunkDetails, sortedParts, activateFilePath, configManager, defaultSetting, chunkLocationDomain.Value, chunkLocationUsername.Value, password);
                     }
                 }
                 if (isEnableNLog)
@@ -200,7 +200,7 @@ namespace eForms.FormTransaction
         }
         public ChunkDetails SaveChunks(ChunkDetails chunkDetails, AppConfigManager configManager, IOptions<DefaultSetting> defaultSetting)
         {
-            ChunkDetails isChunkSaved = new ChunkDetails();
+            ChunkDetails savedChunk = new ChunkDetails();
             try
             {
                 bool isEnableNLog = NLogger.CheckEnableNLog(chunkDetails.tenantCode, "api") && NLogger.CheckUserTraceNLog(chunkDetails.tenantCode, chunkDetails.currentUser != null ? chunkDetails.currentUser : string.Empty, LoggingConstants.CALL_FROM_COMMON);
@@ -348,9 +348,9 @@ namespace eForms.FormTransaction
                     fileChunk = chunkDetails.ChunkName.Substring(chunkDetails.ChunkName.IndexOf(searchPattern) + searchPattern.Length);
                     int totalparts = 0;
                     int currentPart = 0;
-                    var chunnkfile = fileChunk.Split('.');
-                    currentPart = Convert.ToInt32(chunnkfile[0].ToString());
-                    totalparts = Convert.ToInt32(chunnkfile[1].ToString());
+                    var partNumbers = fileChunk.Split('.');
+                    currentPart = Convert.ToInt32(partNumbers[0].ToString());
+                    totalparts = Convert.ToInt32(partNumbers[1].ToString());
                     if (fileCountBeforeSave + 1 == totalparts)
                     {
                         string partFileSearchPattern = System.IO.Path.GetFileName(filename) + searchPattern + "*";
@@ -368,9 +368,9 @@ namespace eForms.FormTransaction
                                 sortedfile.FileOrder = currentPart;
                                 SortedFiles.Add(sortedfile);
                             }
-                            List<SortedFile> sorteddirectories = SortedFiles.OrderBy(s => s.FileOrder).ToList();
-                            isChunkSaved = MergeChunks(directoryFileName, chunkDetails, sorteddirectories, activateFilePath, configManager, defaultSetting, chunkLocationDomain.Value, chunkLocationUsername.Value, password);
-                            if (isChunkSaved != null)
+                            List<SortedFile> sortedParts = SortedFiles.OrderBy(s => s.FileOrder).ToList();
+                            savedChunk = MergeChunks(directoryFileName, chunkDetails, sortedParts, activateFilePath, configManager, defaultSetting, chunkLocationDomain.Value, chunkLocationUsername.Value, password);
+                            if (savedChunk != null)
                                 Directory.Delete(directoryFileName, true);
                         }
                     }
@@ -378,12 +378,12 @@ namespace eForms.FormTransaction
                 else
                 {
                     isCurrentChunckSaved = true;
-                    isChunkSaved.fileId = fileType.FileId;
+                    savedChunk.fileId = fileType.FileId;
                 }
-                isChunkSaved.TransactionId = chunkDetails.TransactionId;
-                isChunkSaved.FileName = chunkDetails.FileName;
-                isChunkSaved.ChunkName = chunkDetails.ChunkName;
-                isChunkSaved.isCurrentChunckSaved = isCurrentChunckSaved;
+                savedChunk.TransactionId = chunkDetails.TransactionId;
+                savedChunk.FileName = chunkDetails.FileName;
+                savedChunk.ChunkName = chunkDetails.ChunkName;
+                savedChunk.isCurrentChunckSaved = isCurrentChunckSaved;
                 if (isEnableNLog)
                 {
                     NLogger.AddLogDetails(chunkDetails?.ModuleId ?? 0, chunkDetails.tenantCode, chunkDetails.currentUser != null ? chunkDetails.currentUser : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
@@ -405,7 +405,7 @@ namespace eForms.FormTransaction
                 }
                 throw;
             }
-            return isChunkSaved;
+            return savedChunk;
         }
     }
 }

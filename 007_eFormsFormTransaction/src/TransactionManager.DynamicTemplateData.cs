@@ -389,14 +389,14 @@ namespace eForms.FormTransaction
                                 // list under the field name.
                                 if (ds.Tables[0].Rows[i]["FieldName"].ToString().ToLower().Trim() == "employee" && dynamicInfo.ContainsKey("company"))
                                 {
-                                    List<DbParameter> EmpList = new List<DbParameter>();
+                                    List<DbParameter> employeeParameters = new List<DbParameter>();
                                     if (Convert.ToInt32(dynamicInfo["moduleId"]) == (int)FormType.Inspection)
                                     {
-                                        EmpList = new()
+                                        employeeParameters = new()
                                         {
                                             dbHelperLocal.GetParameter(DBParameterLocal.Company,dynamicInfo["company"].ToString()),
                                         };
-                                        using (DbDataReader employeeInformationDataReader = dbHelperLocal.GetDataReader(DBPropertyLocal.GetEmployeeListInsp, EmpList, CommandType.StoredProcedure))
+                                        using (DbDataReader employeeInformationDataReader = dbHelperLocal.GetDataReader(DBPropertyLocal.GetEmployeeListInsp, employeeParameters, CommandType.StoredProcedure))
                                         {
                                             if (employeeInformationDataReader != null && employeeInformationDataReader.HasRows)
                                             {
@@ -412,11 +412,11 @@ namespace eForms.FormTransaction
                                     }
                                     if (Convert.ToInt32(dynamicInfo["moduleId"]) == (int)FormType.Service)
                                     {
-                                        EmpList = new()
+                                        employeeParameters = new()
                                         {
                                             dbHelperEServices.GetParameter(DBParameterLocal.Company,dynamicInfo["company"].ToString()),
                                         };
-                                        using (DbDataReader objTechDataReader = dbHelperEServices.GetDataReader(DBPropertyLocal.GetEmployeeListServiceTech, EmpList, CommandType.StoredProcedure))
+                                        using (DbDataReader objTechDataReader = dbHelperEServices.GetDataReader(DBPropertyLocal.GetEmployeeListServiceTech, employeeParameters, CommandType.StoredProcedure))
                                         {
                                             if (objTechDataReader != null && objTechDataReader.HasRows)
                                             {
@@ -432,11 +432,11 @@ namespace eForms.FormTransaction
                                     }
                                     if (Convert.ToInt32(dynamicInfo["moduleId"]) == (int)FormType.ELogistics)
                                     {
-                                        EmpList = new()
+                                        employeeParameters = new()
                                         {
                                             dbHelperRentalE2E.GetParameter(DBParameterLocal.Company,dynamicInfo["company"].ToString()),
                                         };
-                                        using (DbDataReader elogisticsTechDataReader = dbHelperRentalE2E.GetDataReader(DBPropertyLocal.GetEmployeeListELogistics, EmpList, CommandType.StoredProcedure))
+                                        using (DbDataReader elogisticsTechDataReader = dbHelperRentalE2E.GetDataReader(DBPropertyLocal.GetEmployeeListELogistics, employeeParameters, CommandType.StoredProcedure))
                                         {
                                             if (elogisticsTechDataReader != null && elogisticsTechDataReader.HasRows)
                                             {
@@ -594,7 +594,7 @@ namespace eForms.FormTransaction
                                 }
                                 else if (ds.Tables[0].Rows[i]["FieldName"].ToString().ToLower().Trim() == "rentalreturndate")
                                 {
-                                    GetRentalSalesOrderResponse EstOr = null;
+                                    GetRentalSalesOrderResponse rentalOrderHistory = null;
                                     try
                                     {
                                         // Reading a key that is not present in dynamicInfo throws
@@ -605,15 +605,15 @@ namespace eForms.FormTransaction
                                         {
                                             MstApplicationConfiguration intUrl = localRepository.GetAppSettingByKey("IntegratorUrl", tenantCode);
                                             EquipmentTransaction objEquipmentTransactionDetails = new EquipmentTransaction();
-                                            EstOr = objEquipmentTransactionDetails.GetRentalOrderHistory(dynamicInfo["company"].ToString(), intUrl.Value, dynamicInfo["unitNo"].ToString(), dynamicInfo["rentalContractNo"].ToString(), dynamicInfo["rentalPositionNo"].ToString(), dynamicInfo["customerCode"].ToString());
+                                            rentalOrderHistory = objEquipmentTransactionDetails.GetRentalOrderHistory(dynamicInfo["company"].ToString(), intUrl.Value, dynamicInfo["unitNo"].ToString(), dynamicInfo["rentalContractNo"].ToString(), dynamicInfo["rentalPositionNo"].ToString(), dynamicInfo["customerCode"].ToString());
                                         }
-                                        if (EstOr != null && EstOr.ESAOrderHistory != null && EstOr.ESAOrderHistory.rentalContract != null)
+                                        if (rentalOrderHistory != null && rentalOrderHistory.ESAOrderHistory != null && rentalOrderHistory.ESAOrderHistory.rentalContract != null)
                                         {
                                             DynamicData.key = ds.Tables[0].Rows[i]["FieldName"].ToString();
                                             // Stored as a DateTime, not a string. The empty-result
                                             // path stores "", so consumers must accept either
                                             // type.
-                                            DynamicData.value = Convert.ToDateTime(EstOr.ESAOrderHistory.rentalContract.endDate);
+                                            DynamicData.value = Convert.ToDateTime(rentalOrderHistory.ESAOrderHistory.rentalContract.endDate);
                                         }
                                         else
                                         {
@@ -959,19 +959,19 @@ namespace eForms.FormTransaction
                                 else if (ds.Tables[0].Rows[i]["FieldName"].ToString().ToLower().Trim() == "shipfrom")
                                 {
                                     string ShipFromAddress = string.Empty;
-                                    getEquipmentTransactionDetailsResponse EstOrShipFrom = null;
+                                    getEquipmentTransactionDetailsResponse shipFromTransactions = null;
                                     try
                                     {
                                         MstApplicationConfiguration intUrl = localRepository.GetAppSettingByKey("IntegratorUrl", tenantCode);
                                         EquipmentTransaction objEquipmentTransactionDetails = new EquipmentTransaction();
-                                        EstOrShipFrom = objEquipmentTransactionDetails.GetEquipmentTransactionDetails(dynamicInfo["company"].ToString(), intUrl.Value, dynamicInfo["unitNo"].ToString());
-                                        if (EstOrShipFrom != null && EstOrShipFrom.INSPEquipmentTransaction != null && EstOrShipFrom.INSPEquipmentTransaction.Count > 0)
+                                        shipFromTransactions = objEquipmentTransactionDetails.GetEquipmentTransactionDetails(dynamicInfo["company"].ToString(), intUrl.Value, dynamicInfo["unitNo"].ToString());
+                                        if (shipFromTransactions != null && shipFromTransactions.INSPEquipmentTransaction != null && shipFromTransactions.INSPEquipmentTransaction.Count > 0)
                                         {
                                             // An empty transaction yields an empty address and
                                             // skips the address lookup. Otherwise the address code
                                             // is kept as the value unless the ERP lookup finds a
                                             // row to format with SetAddress.
-                                            ShipFromAddress = EstOrShipFrom.INSPEquipmentTransaction[0].EquipmentTransaction.ToString() == "" ? "" : EstOrShipFrom.INSPEquipmentTransaction[0].ShipFromAddress.ToString();
+                                            ShipFromAddress = shipFromTransactions.INSPEquipmentTransaction[0].EquipmentTransaction.ToString() == "" ? "" : shipFromTransactions.INSPEquipmentTransaction[0].ShipFromAddress.ToString();
                                             if (ShipFromAddress != null && ShipFromAddress != "")
                                             {
                                                 List<DbParameter> parametersErp1 = new()
@@ -1002,17 +1002,17 @@ namespace eForms.FormTransaction
                                 else if (ds.Tables[0].Rows[i]["FieldName"].ToString().ToLower().Trim() == "shipto")
                                 {
                                     string ShipToAddress = string.Empty;
-                                    getEquipmentTransactionDetailsResponse EstOrShipTo = null;
+                                    getEquipmentTransactionDetailsResponse shipToTransactions = null;
                                     try
                                     {
                                         MstApplicationConfiguration intUrl = localRepository.GetAppSettingByKey("IntegratorUrl", tenantCode);
                                         EquipmentTransaction objEquipmentTransactionDetails = new EquipmentTransaction();
-                                        EstOrShipTo = objEquipmentTransactionDetails.GetEquipmentTransactionDetails(dynamicInfo["company"].ToString(), intUrl.Value, dynamicInfo["unitNo"].ToString());
-                                        if (EstOrShipTo != null && EstOrShipTo.INSPEquipmentTransaction != null && EstOrShipTo.INSPEquipmentTransaction.Count > 0)
+                                        shipToTransactions = objEquipmentTransactionDetails.GetEquipmentTransactionDetails(dynamicInfo["company"].ToString(), intUrl.Value, dynamicInfo["unitNo"].ToString());
+                                        if (shipToTransactions != null && shipToTransactions.INSPEquipmentTransaction != null && shipToTransactions.INSPEquipmentTransaction.Count > 0)
                                         {
                                             // Same rule as ship-from, reading the ShipToAddress of
                                             // the first transaction.
-                                            ShipToAddress = EstOrShipTo.INSPEquipmentTransaction[0].EquipmentTransaction.ToString() == "" ? "" : EstOrShipTo.INSPEquipmentTransaction[0].ShipToAddress.ToString();
+                                            ShipToAddress = shipToTransactions.INSPEquipmentTransaction[0].EquipmentTransaction.ToString() == "" ? "" : shipToTransactions.INSPEquipmentTransaction[0].ShipToAddress.ToString();
                                             if (ShipToAddress != null && ShipToAddress != "")
                                             {
                                                 List<DbParameter> parametersErp1 = new()
@@ -1081,17 +1081,17 @@ namespace eForms.FormTransaction
                                 else if (ds.Tables[0].Rows[i]["FieldName"].ToString().ToLower().Trim() == "rentalsubtype" &&
                                     dynamicInfo["rentalContractNo"] != null && dynamicInfo["rentalContractNo"].ToString() != "")
                                 {
-                                    DataSet dscheckIfIsseAdditional = null;
+                                    DataSet dsRentalSubType = null;
                                     string rentalSubType = string.Empty;
                                     List<DbParameter> parametersErp = new()
                                     {
                                         dbHelperERP.GetParameter(DBParameter.Company,dynamicInfo["company"].ToString()),
                                         dbHelperERP.GetParameter(DBParameter.RentalContractNo,dynamicInfo["rentalContractNo"].ToString())
                                     };
-                                    dscheckIfIsseAdditional = dbHelperERP.GetDataSets(DBProperty.GetRentalSubTypeInfo, parametersErp, CommandType.StoredProcedure);
-                                    if (dscheckIfIsseAdditional != null && dscheckIfIsseAdditional.Tables[0] != null && dscheckIfIsseAdditional.Tables[0].Rows.Count > 0)
+                                    dsRentalSubType = dbHelperERP.GetDataSets(DBProperty.GetRentalSubTypeInfo, parametersErp, CommandType.StoredProcedure);
+                                    if (dsRentalSubType != null && dsRentalSubType.Tables[0] != null && dsRentalSubType.Tables[0].Rows.Count > 0)
                                     {
-                                        rentalSubType = dscheckIfIsseAdditional.Tables[0].Rows[0]["RentalSubType"].ToString();
+                                        rentalSubType = dsRentalSubType.Tables[0].Rows[0]["RentalSubType"].ToString();
                                     }
                                     DynamicData.key = ds.Tables[0].Rows[i]["FieldName"].ToString();
                                     DynamicData.value = rentalSubType;
@@ -1117,7 +1117,7 @@ namespace eForms.FormTransaction
                             {
                                 var transactionType = String.Empty;
                                 var erpPurpose = string.Empty;
-                                getEquipmentTransactionDetailsResponse EstOrcs = null;
+                                getEquipmentTransactionDetailsResponse equipmentTransactions = null;
                                 try
                                 {
                                     string isPurposeFromERP = (localRepository.GetAppSettingByKey("IsPurposeFromERP", tenantCode)).Value;
@@ -1128,13 +1128,13 @@ namespace eForms.FormTransaction
                                     {
                                         MstApplicationConfiguration intUrl = localRepository.GetAppSettingByKey("IntegratorUrl", tenantCode);
                                         EquipmentTransaction objEquipmentTransactionDetails = new EquipmentTransaction();
-                                        EstOrcs = objEquipmentTransactionDetails.GetEquipmentTransactionDetails(dynamicInfo["company"].ToString(), intUrl.Value, dynamicInfo["unitNo"].ToString());
-                                        if (EstOrcs != null && EstOrcs.INSPEquipmentTransaction != null && EstOrcs.INSPEquipmentTransaction.Count > 0)
+                                        equipmentTransactions = objEquipmentTransactionDetails.GetEquipmentTransactionDetails(dynamicInfo["company"].ToString(), intUrl.Value, dynamicInfo["unitNo"].ToString());
+                                        if (equipmentTransactions != null && equipmentTransactions.INSPEquipmentTransaction != null && equipmentTransactions.INSPEquipmentTransaction.Count > 0)
                                         {
                                             // An empty transaction becomes "NoTransaction", so a
                                             // mapping row configured for that value can still
                                             // supply a purpose.
-                                            erpPurpose = EstOrcs.INSPEquipmentTransaction[0].EquipmentTransaction.ToString() == "" ? "NoTransaction" : EstOrcs.INSPEquipmentTransaction[0].EquipmentTransaction.ToString();
+                                            erpPurpose = equipmentTransactions.INSPEquipmentTransaction[0].EquipmentTransaction.ToString() == "" ? "NoTransaction" : equipmentTransactions.INSPEquipmentTransaction[0].EquipmentTransaction.ToString();
                                         }
                                         else
                                         {
@@ -1552,9 +1552,9 @@ namespace eForms.FormTransaction
                     dynamicInfo
                         });
                     }
-                    string stackTrace = NLogger.GetSerializedData(ex, "", "", "", "");
+                    string serializedData = NLogger.GetSerializedData(ex, "", "", "", "");
                     NLogger.AddLogDetails((!dynamicInfo.ContainsKey("moduleId") || dynamicInfo["moduleId"] == null) ? (Int16)0 : Convert.ToInt16(dynamicInfo["moduleId"]), dynamicInfo["tenantCode"].ToString(), dynamicInfo.ContainsKey("currentUser") ? dynamicInfo["currentUser"].ToString() : string.Empty,
-                                               (MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name), LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, "", Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), stackTrace);
+                                               (MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name), LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, "", Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), serializedData);
                 }
                 // Rethrows with the original stack after logging, so callers still see the
                 // failure.

@@ -211,7 +211,7 @@ namespace eForms.FormTransaction
                     }
 
                     //This code is used for check whether all the files captured are uploaded
-                    bool y = Convert.ToBoolean(configManager.GetAppConfigByKey(
+                    bool uploadDocViaETools = Convert.ToBoolean(configManager.GetAppConfigByKey(
                 "UploadDocViaETools",
                 fileCommonData.tenantCode,
                 fileCommonData.currentUser != null ? fileCommonData.currentUser : string.Empty,
@@ -357,20 +357,20 @@ namespace eForms.FormTransaction
 
                         string filepath = string.Empty;
                         LocalRepository lRepo = new LocalRepository(new ConnectionSetting().SetContext(fileCommonData.tenantCode));
-                        Data.Local.Models.MstActivityTypes dt = new Data.Local.Models.MstActivityTypes();
+                        Data.Local.Models.MstActivityTypes activity = new Data.Local.Models.MstActivityTypes();
                         // The activity is matched on both module and activity type. If no activity
-                        // matches, dt is null and the DRASAVELPath check below throws
+                        // matches, activity is null and the DRASAVELPath check below throws
                         // NullReferenceException.
-                        dt = lRepo.GetAllActivities().Where(x => x.ModuleId == Convert.ToInt16(moduleId) && x.ActivityTypeId == activityId).FirstOrDefault();
+                        activity = lRepo.GetAllActivities().Where(x => x.ModuleId == Convert.ToInt16(moduleId) && x.ActivityTypeId == activityId).FirstOrDefault();
 
                         // Placeholder replacement is case-sensitive and uses literal fallback
                         // words for empty values. For example, "{company}/{servicecenter}" with an
                         // empty Company and ServiceCenter "SC1" becomes "Company/SC1". When
                         // DRASAVELPath is empty, filepath stays empty and the report goes to a path
                         // starting with "\Files\".
-                        if (!string.IsNullOrEmpty(dt.DRASAVELPath))
+                        if (!string.IsNullOrEmpty(activity.DRASAVELPath))
                         {
-                            filepath = dt.DRASAVELPath;
+                            filepath = activity.DRASAVELPath;
 
                             if (string.IsNullOrEmpty(Company))
                             {
@@ -449,10 +449,10 @@ namespace eForms.FormTransaction
                             isFullAttachmentsUploaded = true;
                         }
 
-                        // The "y" flag read above from the UploadDocViaETools setting decides this
+                        // The flag read above from the UploadDocViaETools setting decides this
                         // branch. When the setting is false, each report link is shortened and its
                         // push notification is sent here. When it is true, this step is skipped.
-                        if (!y)
+                        if (!uploadDocViaETools)
                         {
                             string tinyURL = Convert.ToString(configManager.GetAppConfigByKey(
                                 "TinyUrl",
@@ -605,7 +605,7 @@ namespace eForms.FormTransaction
                             // although the transaction data was still loaded.
                             if (Convert.ToBoolean(appConfigDataIdmEnabled.Value))
                             {
-                                if (Convert.ToBoolean(y))
+                                if (uploadDocViaETools)
                                 {
                                     List<eForms.Model.IDM.IdmAtrributes> _idmMainAttributes = idmManager.getMainAttributesMapping(fileCommonData.tenantCode, fileCommonData.ModuleId, false, RentalContractNo);
 
@@ -638,8 +638,8 @@ namespace eForms.FormTransaction
                                     // uploaded again on each submit, with no per-file skip.
                                     for (int j = 0; j < lstfiledetails.Count(); j++)
                                     {
-                                        string filetobyte = GetMediaToByteArray(lstfiledetails[j].FileStagingPath);
-                                        outputResult = idmManager.uploadFileToIDM(fileCommonData.TransactionId, UnitNo, SONumber, SOSNumber, RentalContractNo, positionNo, SOSNumber, fileCommonData.ModuleId, lstfiledetails[j].FileName, filetobyte, Company, ActivityTypeName, templateInfo.templateName, objDbHelper, fileCommonData.tenantCode, configManager, ReportName, SerialNo, fileCommonData.IsSerialNoCheckIn, "", false, false, IDMSession);
+                                        string fileBase64 = ReadFileAsBase64(lstfiledetails[j].FileStagingPath);
+                                        outputResult = idmManager.uploadFileToIDM(fileCommonData.TransactionId, UnitNo, SONumber, SOSNumber, RentalContractNo, positionNo, SOSNumber, fileCommonData.ModuleId, lstfiledetails[j].FileName, fileBase64, Company, ActivityTypeName, templateInfo.templateName, objDbHelper, fileCommonData.tenantCode, configManager, ReportName, SerialNo, fileCommonData.IsSerialNoCheckIn, "", false, false, IDMSession);
 
                                         if (outputResult != null)
                                         {

@@ -93,20 +93,20 @@ namespace eForms.FormTransaction
                 {
                     foreach (var x in documentInfos)
                     {
-                        string thumbnailFileName = x.fileurl;
+                        string thumbnailFolder = x.fileurl;
                         // Paths are split on the platform's separator only. For "/docs/a.pdf" (on Linux) the last
                         // segment is "a.pdf" and the thumbnail becomes "/docs/thumb_a.pdf".
                         string tempext = x.fileurl.Split(Path.DirectorySeparatorChar).Last();
-                        string thumbnailFilePath = "thumb_" + tempext;
+                        string thumbnailName = "thumb_" + tempext;
                         // When the URL has no separator, or starts with one, pos is not above zero
                         // and the whole URL is kept as the folder. "a.pdf" then becomes
                         // "a.pdf/thumb_a.pdf".
-                        var pos = thumbnailFileName.LastIndexOf(Path.DirectorySeparatorChar);
+                        var pos = thumbnailFolder.LastIndexOf(Path.DirectorySeparatorChar);
                         if (pos > 0)
                         {
-                            thumbnailFileName = thumbnailFileName.Substring(0, pos);
+                            thumbnailFolder = thumbnailFolder.Substring(0, pos);
                         }
-                        x.thumbnailUrl = thumbnailFileName + Path.DirectorySeparatorChar + thumbnailFilePath;
+                        x.thumbnailUrl = thumbnailFolder + Path.DirectorySeparatorChar + thumbnailName;
                         // Only the text before the first dot is kept, so "scan.v2.pdf" gives
                         // "scan", not "scan.v2".
                         x.filenameWOExt = x.filename.Split('.').First();

@@ -49,7 +49,7 @@ namespace eForms.FormTransaction
             bool isReportGenerated = false;
             try
             {
-                int invalidFileExtFileId = 0;
+                int stagedFileId = 0;
                 string FileType = string.Empty;
                 Dictionary<string, object> dictInfo = new Dictionary<string, object>();
                 dictInfo = GetTransactionDataByTrnId(chunkDetails.TransactionId, chunkDetails.tenantCode);
@@ -146,7 +146,7 @@ namespace eForms.FormTransaction
                 #endregion
 
                 #endregion
-                DocumentManager objGetReportNumber = new DocumentManager(_distributedCache);
+                DocumentManager documentManager = new DocumentManager(_distributedCache);
                 List<byte> allFilesStream = new List<byte>();
                 string fileBase64ContentString = "";
                 double imageHeight = 0;
@@ -212,7 +212,7 @@ namespace eForms.FormTransaction
                                 // Template report names are looked up by template, company and
                                 // service centre. An empty result gives the eTools send an empty
                                 // report name and makes the direct IDM loop upload nothing.
-                                DataSet reportFileName = dbHelper.GetDataSet(DBPropertyLocal.GetReportHtmlPathByTemplateId, parameters, CommandType.StoredProcedure);
+                                DataSet templateReports = dbHelper.GetDataSet(DBPropertyLocal.GetReportHtmlPathByTemplateId, parameters, CommandType.StoredProcedure);
 
 
                                 // With eTools enabled, the PDF is staged and sent to the document
@@ -229,10 +229,10 @@ namespace eForms.FormTransaction
                                         // The staging file id is kept here so later sends can use
                                         // it. If staging returned no rows, it stays 0 and
                                         // mergeStatus.fileId is 0.
-                                        invalidFileExtFileId = mergeStatus.fileId;
+                                        stagedFileId = mergeStatus.fileId;
                                     }
                                     else
-                                        mergeStatus.fileId = invalidFileExtFileId;
+                                        mergeStatus.fileId = stagedFileId;
                                     mergeStatus.TransactionId = chunkDetails.TransactionId;
                                     mergeStatus.FileName = chunkDetails.FileName;
                                     mergeStatus.ChunkName = chunkDetails.ChunkName;
@@ -244,11 +244,11 @@ namespace eForms.FormTransaction
                                     {
                                         var idmAttributes = idmMgr.getMainAttributesMapping(chunkDetails.tenantCode,
                                         chunkDetails.ModuleId, false, rentalContractNo);
-                                        var documentId = idmMgr.SendFileToEServiceJob(idmAttributes, invalidFileExtFileId,
+                                        var documentId = idmMgr.SendFileToEServiceJob(idmAttributes, stagedFileId,
                                         chunkDetails.FileName, savePath, moduleId, chunkDetails.TransactionId,
                                         SONO, SegmentNo, company, ActivityTypeName, createdBy, configManager, defaultSetting,
                                         unitNo, chunkDetails.tenantCode, rentalContractNo, sequenceNo, positionNo, IDMSession, SerialNo, (moduleId == (int)Modules.Service
-                                        && activityTypeId == (int)ActivityTypes.TechnicalSales) && string.IsNullOrEmpty(unitNo) ? "true" : "false", chunkDetails.IDM_PID, templateInformation.templateName, reportFileName.Tables[0].Rows.Count > 0 ? reportFileName.Tables[0].Rows[0]["TemplateReportName"].ToString() : String.Empty);
+                                        && activityTypeId == (int)ActivityTypes.TechnicalSales) && string.IsNullOrEmpty(unitNo) ? "true" : "false", chunkDetails.IDM_PID, templateInformation.templateName, templateReports.Tables[0].Rows.Count > 0 ? templateReports.Tables[0].Rows[0]["TemplateReportName"].ToString() : String.Empty);
 
                                         UpdateDocumentId(documentId, chunkDetails.FileName, chunkDetails.TransactionId, chunkDetails.tenantCode);
                                     }
@@ -260,13 +260,13 @@ namespace eForms.FormTransaction
                                 }
                                 else
                                 {
-                                    if (reportFileName.Tables[0].Rows.Count > 0)
+                                    if (templateReports.Tables[0].Rows.Count > 0)
                                     {
-                                        for (int j = 0; j <= reportFileName.Tables[0].Rows.Count - 1; j++)
+                                        for (int j = 0; j <= templateReports.Tables[0].Rows.Count - 1; j++)
                                         {
                                             reportHTMLInfo.Add(idmMgr.uploadFileToIDM(chunkDetails.TransactionId, unitNo, SONO,
                                                 SegmentNo, rentalContractNo, positionNo, sequenceNo, moduleId, chunkDetails.FileName,
-                                                fileBase64ContentString, company, ActivityTypeName, templateInformation.templateName, dbHelper, chunkDetails.tenantCode, configManager, reportFileName.Tables[0].Rows[j]["TemplateReportName"].ToString(),
+                                                fileBase64ContentString, company, ActivityTypeName, templateInformation.templateName, dbHelper, chunkDetails.tenantCode, configManager, templateReports.Tables[0].Rows[j]["TemplateReportName"].ToString(),
                                                 SerialNo, (moduleId == (int)Modules.Service && activityTypeId == (int)ActivityTypes.TechnicalSales) && string.IsNullOrEmpty(unitNo) ? "true" : "false", "", true, chunkDetails.isSales, IDMSession));
 
                                             // Names are joined with "#$!" as the separator, which
@@ -292,10 +292,10 @@ namespace eForms.FormTransaction
                                 if (FileTransaction != null && FileTransaction.Count > 0)
                                 {
                                     mergeStatus.fileId = Convert.ToInt32(FileTransaction["FileId"]);
-                                    invalidFileExtFileId = mergeStatus.fileId;
+                                    stagedFileId = mergeStatus.fileId;
                                 }
                                 else
-                                    mergeStatus.fileId = invalidFileExtFileId;
+                                    mergeStatus.fileId = stagedFileId;
                                 mergeStatus.TransactionId = chunkDetails.TransactionId;
                                 mergeStatus.FileName = chunkDetails.FileName;
                                 mergeStatus.ChunkName = chunkDetails.ChunkName;
@@ -305,10 +305,10 @@ namespace eForms.FormTransaction
                                     DrasavelManager objBHelper = new DrasavelManager();
                                     var repo = new LocalRepository(new ConnectionSetting().SetContext(chunkDetails.tenantCode));
                                     MstDRASAVELDetails drasavelData = repo.GetDRASAVELDetailsByCompModuleActType(company, moduleId.ToString(), activityTypeId.ToString(), "Report", chunkDetails.tenantCode);
-                                    string getDrasavelPath = objGetReportNumber.curateDRASAVELPath(drasavelData.DRASAVELPath, company, ServiceCenterCode, unitNo, SerialNo, TransactionId);
-                                    var documentId = objBHelper.SendFileToEServiceJob(chunkDetails.tenantCode, invalidFileExtFileId,
+                                    string getDrasavelPath = documentManager.curateDRASAVELPath(drasavelData.DRASAVELPath, company, ServiceCenterCode, unitNo, SerialNo, TransactionId);
+                                    var documentId = objBHelper.SendFileToEServiceJob(chunkDetails.tenantCode, stagedFileId,
                                     chunkDetails.FileName, savePath, chunkDetails.TransactionId, getDrasavelPath);
-                                    objGetReportNumber.UpdateDrasavelPath(getDrasavelPath, TransactionId, chunkDetails.FileName, chunkDetails.tenantCode);
+                                    documentManager.UpdateDrasavelPath(getDrasavelPath, TransactionId, chunkDetails.FileName, chunkDetails.tenantCode);
                                     UpdateDocumentId(documentId, chunkDetails.FileName, chunkDetails.TransactionId, chunkDetails.tenantCode);
                                 }
                                 isReportGenerated = true;
@@ -455,15 +455,15 @@ namespace eForms.FormTransaction
 
                     if (FileTransaction != null && FileTransaction.Count > 0)
                     {
-                        string signatureDetails = defaultSetting.Value.ServiceUrl;
+                        string serviceUrl = defaultSetting.Value.ServiceUrl;
                         // The stored path is appended to the public link as is, with no URL
                         // encoding.
-                        mergeStatus.FileLink = signatureDetails + "/api/FormTransaction/GetPublicLink?filePath=" + savePath + Path.DirectorySeparatorChar + storedFileName;
+                        mergeStatus.FileLink = serviceUrl + "/api/FormTransaction/GetPublicLink?filePath=" + savePath + Path.DirectorySeparatorChar + storedFileName;
                         mergeStatus.fileId = Convert.ToInt32(FileTransaction["FileId"]);
-                        invalidFileExtFileId = mergeStatus.fileId;
+                        stagedFileId = mergeStatus.fileId;
                     }
                     else
-                        mergeStatus.fileId = invalidFileExtFileId;
+                        mergeStatus.fileId = stagedFileId;
                     mergeStatus.TransactionId = chunkDetails.TransactionId;
                     mergeStatus.FileName = chunkDetails.FileName;
                     mergeStatus.ChunkName = chunkDetails.ChunkName;
@@ -543,7 +543,7 @@ namespace eForms.FormTransaction
                                     {
                                         var idmAttributes = idmMgr.getMainAttributesMapping(chunkDetails.tenantCode,
                                         chunkDetails.ModuleId, chunkDetails.isSales, rentalContractNo);
-                                        var generatedDocumentId = idmMgr.SendFileToEServiceJob(idmAttributes, invalidFileExtFileId,
+                                        var generatedDocumentId = idmMgr.SendFileToEServiceJob(idmAttributes, stagedFileId,
                                         chunkDetails.FileName, savePath, moduleId, chunkDetails.TransactionId,
                                         SONO, SegmentNo, company, ActivityTypeName, userid, configManager, defaultSetting,
                                         unitNo, chunkDetails.tenantCode, rentalContractNo, sequenceNo, positionNo, IDMSession, SerialNo, (moduleId == (int)Modules.Service
@@ -556,7 +556,7 @@ namespace eForms.FormTransaction
                                         {
                                             var idmAttributes = idmMgr.getMainAttributesMapping(chunkDetails.tenantCode, moduleId,
                                               chunkDetails.isSales, rentalContractNo);
-                                            var generatedDocumentId = idmMgr.SendFileToEServiceJob(idmAttributes, invalidFileExtFileId,
+                                            var generatedDocumentId = idmMgr.SendFileToEServiceJob(idmAttributes, stagedFileId,
                                             chunkDetails.FileName, savePath, moduleId, chunkDetails.TransactionId,
                                             SONO, SegmentNo, company, ActivityTypeName, userid, configManager, defaultSetting,
                                             unitNo, chunkDetails.tenantCode, rentalContractNo, sequenceNo, positionNo, IDMSession, SerialNo, (moduleId == (int)Modules.Service
@@ -588,7 +588,7 @@ namespace eForms.FormTransaction
                                 {
                                     mergeStatus.IDM_PID = idmUrlInfo.IDM_PID;
                                     mergeStatus.isFileUploadComplete = true;
-                                    UpdateIdmPIDInFileTransaction(chunkDetails.TransactionId, invalidFileExtFileId, idmUrlInfo.IDM_PID, chunkDetails.tenantCode);
+                                    UpdateIdmPIDInFileTransaction(chunkDetails.TransactionId, stagedFileId, idmUrlInfo.IDM_PID, chunkDetails.tenantCode);
                                 }
                                 #endregion
                             }
@@ -606,10 +606,10 @@ namespace eForms.FormTransaction
                             // company, service centre, unit, serial and transaction, and the
                             // result is stored before the document id is updated.
                             MstDRASAVELDetails drasavelData = repo.GetDRASAVELDetailsByCompModuleActType(company, moduleId.ToString(), activityTypeId.ToString(), FileType, chunkDetails.tenantCode);
-                            string getDrasavelPath = objGetReportNumber.curateDRASAVELPath(drasavelData.DRASAVELPath, company, ServiceCenterCode, unitNo, SerialNo, TransactionId);
-                            var documentId = objBHelper.SendFileToEServiceJob(chunkDetails.tenantCode, invalidFileExtFileId,
+                            string getDrasavelPath = documentManager.curateDRASAVELPath(drasavelData.DRASAVELPath, company, ServiceCenterCode, unitNo, SerialNo, TransactionId);
+                            var documentId = objBHelper.SendFileToEServiceJob(chunkDetails.tenantCode, stagedFileId,
                                 chunkDetails.FileName, savePath, chunkDetails.TransactionId, getDrasavelPath);
-                            objGetReportNumber.UpdateDrasavelPath(getDrasavelPath, TransactionId, chunkDetails.FileName, chunkDetails.tenantCode);
+                            documentManager.UpdateDrasavelPath(getDrasavelPath, TransactionId, chunkDetails.FileName, chunkDetails.tenantCode);
                             UpdateDocumentId(documentId, chunkDetails.FileName, chunkDetails.TransactionId, chunkDetails.tenantCode);
                         }
                     }

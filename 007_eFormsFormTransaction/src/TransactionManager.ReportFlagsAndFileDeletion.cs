@@ -363,13 +363,13 @@ namespace eForms.FormTransaction
                     if(!string.IsNullOrEmpty(fileInfo.StagingFilePath))
                     {
                         var lastModifiedTime = File.GetLastWriteTime(fileInfo.StagingFilePath);
-                        var currentTime = File.GetLastAccessTime(fileInfo.StagingFilePath);
+                        var lastAccessTime = File.GetLastAccessTime(fileInfo.StagingFilePath);
                         
                         // Both timestamps are cut to whole milliseconds by formatting and
                         // re-parsing. A file last read within 2000 ms of its last write counts as
                         // still being uploaded, and the whole request aborts with "Cancel Upload".
                         // Files handled earlier in the loop stay deleted and recorded.
-                        if ((DateTime.Parse(currentTime.ToString(spec)) - DateTime.Parse(lastModifiedTime.ToString(spec))).TotalMilliseconds <= 2000)
+                        if ((DateTime.Parse(lastAccessTime.ToString(spec)) - DateTime.Parse(lastModifiedTime.ToString(spec))).TotalMilliseconds <= 2000)
                             throw new Exception("Cancel Upload");
                     }   
                     // The existence check keeps File.Delete from running on a missing path.

@@ -28,11 +28,7 @@ using System.Data.Common;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging;
 using System.Reflection;
-using ssl = System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
-using ssl2 = System.ServiceModel.Security;
-using sslssl = Microsoft.AspNetCore.Http;
-using slssl = System.Security.Authentication;
 using Microsoft.Extensions.DependencyInjection;
 using eForms.BDE;
 using eForms.Master;
@@ -372,15 +368,15 @@ namespace eForms.FormTransaction
                 {
                     // A signature without image data still gets a database record, stored with a
                     // null location id.
-                    string locationId= null;
+                    string signatureFileName= null;
                     //save the file to location
                     if (sig.signatureData != null && sig.signatureData != "")
                     {
-                        locationId = objPictureManager.SaveSignatureFile(templateSignatureInfo.transactionId, sig.signerName, sig.signatureData, tenantCode,
+                        signatureFileName = objPictureManager.SaveSignatureFile(templateSignatureInfo.transactionId, sig.signerName, sig.signatureData, tenantCode,
                              configManager, templateSignatureInfo.currentUser == null ? string.Empty : templateSignatureInfo.currentUser, templateSignatureInfo.ModuleId);
                     }
                     //save db entry
-                    DBResult = objPictureManager.SaveSignatureInfoInDB(templateSignatureInfo.transactionId, templateSignatureInfo.company, sig.signatureType, sig.signerName, locationId, Convert.ToDateTime(sig.signatureDate), templateSignatureInfo.userId, dbHelperLocal);
+                    DBResult = objPictureManager.SaveSignatureInfoInDB(templateSignatureInfo.transactionId, templateSignatureInfo.company, sig.signatureType, sig.signerName, signatureFileName, Convert.ToDateTime(sig.signatureDate), templateSignatureInfo.userId, dbHelperLocal);
 
                     // Processing stops at the first failed record. Files and records already saved
                     // for earlier signatures are kept.

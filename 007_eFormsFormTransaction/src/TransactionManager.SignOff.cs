@@ -42,7 +42,7 @@ namespace eForms.FormTransaction
                 TaskSignOffWS.GetTasksSignOffListRequest GetESTGetTasksSignOffListRequest = new TaskSignOffWS.GetTasksSignOffListRequest();
                 // The request's DataArea is an array, but this call always sends exactly one
                 // entry, the order segment built above.
-                TaskSignOffWS.GetTasksSignOffListRequestTypeESTGetTasksSignOffList[] InputDataArea1 = new TaskSignOffWS.GetTasksSignOffListRequestTypeESTGetTasksSignOffList[1];
+                TaskSignOffWS.GetTasksSignOffListRequestTypeESTGetTasksSignOffList[] dataAreaEntries = new TaskSignOffWS.GetTasksSignOffListRequestTypeESTGetTasksSignOffList[1];
                 TaskSignOffWS.GetTasksSignOffListResponseTypeESTGetTasksSignOffList[] ObjectResponseTasksSignOffList = new TaskSignOffWS.GetTasksSignOffListResponseTypeESTGetTasksSignOffList[1];
                 TaskSignOffWS.ActivationType TasksSignOffListActivationType = new TaskSignOffWS.ActivationType();
 
@@ -59,9 +59,9 @@ namespace eForms.FormTransaction
                 InputDataArea.estLang = dictionary["estLang"];
                 // Slot 0 is the only slot; DataArea must be assigned this filled array, not the
                 // bare object.
-                InputDataArea1[0] = InputDataArea;
+                dataAreaEntries[0] = InputDataArea;
                 GetESTGetTasksSignOffListReq.ControlArea = GetESTGetTasksSignOffListReqControlArea;
-                GetESTGetTasksSignOffListReq.DataArea = InputDataArea1;
+                GetESTGetTasksSignOffListReq.DataArea = dataAreaEntries;
 
                 TaskSignOffWS.GetTasksSignOffListResponse GetESTGetTasksSignOffListRes = new TaskSignOffWS.GetTasksSignOffListResponse();
                 // The client is bound to the SOAP port configuration and given an explicit
@@ -81,75 +81,75 @@ namespace eForms.FormTransaction
                 if (ObjectResponseSignOffDetails != null && ObjectResponseSignOffDetails.Length > 0)
                 {
                     TS_Header header = new TS_Header();
-                    TaskSignOffWS.GetTasksSignOffListResponseTypeESTGetTasksSignOffList objresObjectResponseSignOffDetails = ObjectResponseSignOffDetails[0];
-                    header.SERVICE_ORDER = objresObjectResponseSignOffDetails.orderNumber;
+                    TaskSignOffWS.GetTasksSignOffListResponseTypeESTGetTasksSignOffList signOffEntry = ObjectResponseSignOffDetails[0];
+                    header.SERVICE_ORDER = signOffEntry.orderNumber;
                     // Convert.ToInt32 turns a null string into 0 but throws FormatException on
                     // non-numeric text, so a malformed segment number aborts the whole mapping.
-                    header.SEG_NO = Convert.ToInt32(objresObjectResponseSignOffDetails.segmentNo);
-                    header.SERVICE_TYPE = objresObjectResponseSignOffDetails.serviceType;
-                    header.SERIAL_NUM = objresObjectResponseSignOffDetails.serailNo;
-                    header.COMP_CLASS = objresObjectResponseSignOffDetails.compClass;
-                    header.CUSTOMER_CODE = objresObjectResponseSignOffDetails.customerCode;
-                    header.JOB_CODE = objresObjectResponseSignOffDetails.JobCode;
-                    header.MODEL_NUM = objresObjectResponseSignOffDetails.modelEquipment;
-                    header.UNIT_NO = objresObjectResponseSignOffDetails.unit;
-                    header.METER_1 = Convert.ToDouble(objresObjectResponseSignOffDetails.meter1);
-                    header.JOB_DESCRIPTION = objresObjectResponseSignOffDetails.jobDescription;
-                    header.CONTACT_NAME = objresObjectResponseSignOffDetails.contactName;
-                    header.CUSTOMER_PO = objresObjectResponseSignOffDetails.customerPO;
-                    header.REFERENCE_NUM = objresObjectResponseSignOffDetails.referenceNo;
-                    header.CUSTOMER_NAME = objresObjectResponseSignOffDetails.customerName;
-                    header.WORKSITE_ADDR_1 = objresObjectResponseSignOffDetails.workSite1;
-                    header.WORKSITE_ADDR_2 = objresObjectResponseSignOffDetails.workSite2;
-                    header.WORKSITE_ADDR_3 = objresObjectResponseSignOffDetails.workSite3;
-                    header.WORKSITE_ADDR_4 = objresObjectResponseSignOffDetails.workSite4;
-                    header.WORKSITE_ADDR_5 = objresObjectResponseSignOffDetails.workSite5;
-                    header.WORKSITE_ADDR_6 = objresObjectResponseSignOffDetails.workSite6;
+                    header.SEG_NO = Convert.ToInt32(signOffEntry.segmentNo);
+                    header.SERVICE_TYPE = signOffEntry.serviceType;
+                    header.SERIAL_NUM = signOffEntry.serailNo;
+                    header.COMP_CLASS = signOffEntry.compClass;
+                    header.CUSTOMER_CODE = signOffEntry.customerCode;
+                    header.JOB_CODE = signOffEntry.JobCode;
+                    header.MODEL_NUM = signOffEntry.modelEquipment;
+                    header.UNIT_NO = signOffEntry.unit;
+                    header.METER_1 = Convert.ToDouble(signOffEntry.meter1);
+                    header.JOB_DESCRIPTION = signOffEntry.jobDescription;
+                    header.CONTACT_NAME = signOffEntry.contactName;
+                    header.CUSTOMER_PO = signOffEntry.customerPO;
+                    header.REFERENCE_NUM = signOffEntry.referenceNo;
+                    header.CUSTOMER_NAME = signOffEntry.customerName;
+                    header.WORKSITE_ADDR_1 = signOffEntry.workSite1;
+                    header.WORKSITE_ADDR_2 = signOffEntry.workSite2;
+                    header.WORKSITE_ADDR_3 = signOffEntry.workSite3;
+                    header.WORKSITE_ADDR_4 = signOffEntry.workSite4;
+                    header.WORKSITE_ADDR_5 = signOffEntry.workSite5;
+                    header.WORKSITE_ADDR_6 = signOffEntry.workSite6;
                     var segmentText = "segmentText";
                     if (segmentText.Contains("c1"))
                     {
-                        header.COMPLAINT = getTextFromArrayCompaint(objresObjectResponseSignOffDetails.complaint);
+                        header.COMPLAINT = getTextFromArrayCompaint(signOffEntry.complaint);
                     }
                     if (segmentText.Contains("c2"))
                     {
-                        header.CAUSE = getTextFromArrayCause(objresObjectResponseSignOffDetails.cause);
+                        header.CAUSE = getTextFromArrayCause(signOffEntry.cause);
                     }
                     if (segmentText.Contains("c3"))
                     {
-                        header.CORRECTION = getTextFromArrayCorrection(objresObjectResponseSignOffDetails.correction);
+                        header.CORRECTION = getTextFromArrayCorrection(signOffEntry.correction);
                     }
                     if (segmentText.Contains("c4"))
                     {
-                        header.COVERAGE = getTextFromArrayCoverage(objresObjectResponseSignOffDetails.coverage);
+                        header.COVERAGE = getTextFromArrayCoverage(signOffEntry.coverage);
                     }
                     // The invoice-to lines are copied as separate fields, in the same order the
                     // service returns them.
-                    header.INVOICE_TO_1 = objresObjectResponseSignOffDetails.invTo1;
-                    header.INVOICE_TO_2 = objresObjectResponseSignOffDetails.invTo2;
-                    header.INVOICE_TO_3 = objresObjectResponseSignOffDetails.invTo3;
-                    header.INVOICE_TO_4 = objresObjectResponseSignOffDetails.invTo4;
-                    header.INVOICE_TO_5 = objresObjectResponseSignOffDetails.invTo5;
+                    header.INVOICE_TO_1 = signOffEntry.invTo1;
+                    header.INVOICE_TO_2 = signOffEntry.invTo2;
+                    header.INVOICE_TO_3 = signOffEntry.invTo3;
+                    header.INVOICE_TO_4 = signOffEntry.invTo4;
+                    header.INVOICE_TO_5 = signOffEntry.invTo5;
 
                     objSignoffDetails.HEADER = header;
                     TS_ListBody objSignoffDetailsContent = new TS_ListBody();
                     // Parts, tasks and others each fall back to an empty array rather than null,
                     // so consumers of CONTENT can iterate without null checks.
-                    if (objresObjectResponseSignOffDetails.Parts != null && objresObjectResponseSignOffDetails.Parts.Length > 0)
+                    if (signOffEntry.Parts != null && signOffEntry.Parts.Length > 0)
                     {
-                        TS_Parts[] tsPartsArray = new TS_Parts[objresObjectResponseSignOffDetails.Parts.Length];
-                        for (int l = 0; l < objresObjectResponseSignOffDetails.Parts.Length; l++)
+                        TS_Parts[] tsPartsArray = new TS_Parts[signOffEntry.Parts.Length];
+                        for (int l = 0; l < signOffEntry.Parts.Length; l++)
                         {
                             tsPartsArray[l] = new TS_Parts();
                             // Each numeric part field is converted the same way as the meter. A
                             // null amount, price or quantity becomes 0, and non-numeric text
                             // throws.
-                            tsPartsArray[l].PARTS_AMOUNT = Convert.ToDouble(objresObjectResponseSignOffDetails.Parts[l].partsAmt);
-                            tsPartsArray[l].PARTS_CORE_CHARGE = Convert.ToDouble(objresObjectResponseSignOffDetails.Parts[l].partsCoreCharge);
-                            tsPartsArray[l].PARTS_DESC = objresObjectResponseSignOffDetails.Parts[l].partsDesc;
-                            tsPartsArray[l].PARTS_DIS_AMT = Convert.ToDouble(objresObjectResponseSignOffDetails.Parts[l].partsDiscountAmt);
-                            tsPartsArray[l].PARTS_ITEM = objresObjectResponseSignOffDetails.Parts[l].partsItem;
-                            tsPartsArray[l].PARTS_PRICE = Convert.ToDouble(objresObjectResponseSignOffDetails.Parts[l].partsPrice);
-                            tsPartsArray[l].PARTS_QTY = Convert.ToDouble(objresObjectResponseSignOffDetails.Parts[l].partsQty);
+                            tsPartsArray[l].PARTS_AMOUNT = Convert.ToDouble(signOffEntry.Parts[l].partsAmt);
+                            tsPartsArray[l].PARTS_CORE_CHARGE = Convert.ToDouble(signOffEntry.Parts[l].partsCoreCharge);
+                            tsPartsArray[l].PARTS_DESC = signOffEntry.Parts[l].partsDesc;
+                            tsPartsArray[l].PARTS_DIS_AMT = Convert.ToDouble(signOffEntry.Parts[l].partsDiscountAmt);
+                            tsPartsArray[l].PARTS_ITEM = signOffEntry.Parts[l].partsItem;
+                            tsPartsArray[l].PARTS_PRICE = Convert.ToDouble(signOffEntry.Parts[l].partsPrice);
+                            tsPartsArray[l].PARTS_QTY = Convert.ToDouble(signOffEntry.Parts[l].partsQty);
                         }
 
                         objSignoffDetailsContent.PARTS = tsPartsArray;
@@ -160,18 +160,18 @@ namespace eForms.FormTransaction
                         objSignoffDetailsContent.PARTS = new TS_Parts[0];
                     }
 
-                    if (objresObjectResponseSignOffDetails.Task != null && objresObjectResponseSignOffDetails.Task.Length > 0)
+                    if (signOffEntry.Task != null && signOffEntry.Task.Length > 0)
                     {
-                        TS_Tasks[] tsTasksArray = new TS_Tasks[objresObjectResponseSignOffDetails.Task.Length];
-                        for (int t = 0; t < objresObjectResponseSignOffDetails.Task.Length; t++)
+                        TS_Tasks[] tsTasksArray = new TS_Tasks[signOffEntry.Task.Length];
+                        for (int t = 0; t < signOffEntry.Task.Length; t++)
                         {
                             tsTasksArray[t] = new TS_Tasks();
-                            tsTasksArray[t].WORK_DATE = objresObjectResponseSignOffDetails.Task[t].workDate;
-                            tsTasksArray[t].TASK_DESC = objresObjectResponseSignOffDetails.Task[t].description;
+                            tsTasksArray[t].WORK_DATE = signOffEntry.Task[t].workDate;
+                            tsTasksArray[t].TASK_DESC = signOffEntry.Task[t].description;
                             // Hours spent are stored as text, so no arithmetic is done on them
                             // here.
-                            tsTasksArray[t].HRS_SPENT = objresObjectResponseSignOffDetails.Task[t].hoursSpent.ToString();
-                            tsTasksArray[t].TASK_CODE = objresObjectResponseSignOffDetails.Task[t].taskCode;
+                            tsTasksArray[t].HRS_SPENT = signOffEntry.Task[t].hoursSpent.ToString();
+                            tsTasksArray[t].TASK_CODE = signOffEntry.Task[t].taskCode;
                         }
 
                         objSignoffDetailsContent.TASKS = tsTasksArray;
@@ -181,17 +181,17 @@ namespace eForms.FormTransaction
                         objSignoffDetailsContent.TASKS = new TS_Tasks[0];
                     }
 
-                    if (objresObjectResponseSignOffDetails.Others != null && objresObjectResponseSignOffDetails.Others.Length > 0)
+                    if (signOffEntry.Others != null && signOffEntry.Others.Length > 0)
                     {
-                        TS_Others[] tsOthersArray = new TS_Others[objresObjectResponseSignOffDetails.Others.Length];
-                        for (int o = 0; o < objresObjectResponseSignOffDetails.Others.Length; o++)
+                        TS_Others[] tsOthersArray = new TS_Others[signOffEntry.Others.Length];
+                        for (int o = 0; o < signOffEntry.Others.Length; o++)
                         {
                             tsOthersArray[o] = new TS_Others();
-                            tsOthersArray[o].COST_COMP = objresObjectResponseSignOffDetails.Others[o].costComponent;
-                            tsOthersArray[o].OTHERS_DESC = objresObjectResponseSignOffDetails.Others[o].otherDescription;
+                            tsOthersArray[o].COST_COMP = signOffEntry.Others[o].costComponent;
+                            tsOthersArray[o].OTHERS_DESC = signOffEntry.Others[o].otherDescription;
                             // Only the quantity is numeric; the cost component and description
                             // pass through unchanged.
-                            tsOthersArray[o].OTHERS_QTY = Convert.ToDouble(objresObjectResponseSignOffDetails.Others[o].quantity);
+                            tsOthersArray[o].OTHERS_QTY = Convert.ToDouble(signOffEntry.Others[o].quantity);
                         }
 
                         objSignoffDetailsContent.OTHERS = tsOthersArray;
@@ -335,7 +335,7 @@ namespace eForms.FormTransaction
                             source, methodInput, "", "", "", "");
                 }
 
-                int iRetuenTRNFileId = 0;
+                int trnFileId = 0;
                 tenantHelper = new eForms.Data.Common.TenantHelper();
                 // Each tenant has its own PostgreSQL connection data, resolved from the tenant
                 // code on every call.
@@ -357,7 +357,7 @@ namespace eForms.FormTransaction
                         // If several rows come back, only the last row's TrnFileId is returned.
                         while (reader.Read())
                         {
-                            iRetuenTRNFileId = reader["TrnFileId"] == null ? 0 : Convert.ToInt32(reader["TrnFileId"]);
+                            trnFileId = reader["TrnFileId"] == null ? 0 : Convert.ToInt32(reader["TrnFileId"]);
                         }
                     }
                 }
@@ -368,7 +368,7 @@ namespace eForms.FormTransaction
                  dictionary.ContainsKey("currentUser") == true && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, eForms.Logging.LoggingConstants.MSG_METHOD_END,
                  source, "", "", "", "", "");
                 }
-                return iRetuenTRNFileId;
+                return trnFileId;
             }
             catch (Exception ex)
             {

@@ -70,16 +70,16 @@ namespace eForms.FormTransaction
                             if (!(string.IsNullOrEmpty(Convert.ToString(dbDataReader["IDM_PID"]))
                                   && string.IsNullOrEmpty(Convert.ToString(dbDataReader["FileStagingPath"]))))
                             {
-                                Model.FormEngine.FileDetails fileDetails1 = new Model.FormEngine.FileDetails();
-                                fileDetails1.FileType = Convert.ToString(dbDataReader["FileType"]);
-                                fileDetails1.SignerName = Convert.ToString(dbDataReader["SignerName"]);
-                                fileDetails1.SignatureType = Convert.ToString(dbDataReader["SignatureType"]);
-                                fileDetails1.IDM_PID = Convert.ToString(dbDataReader["IDM_PID"]);
-                                fileDetails1.FileId = Convert.ToInt32(dbDataReader["FileId"]);
-                                fileDetails1.StagingFilePath = Convert.ToString(dbDataReader["FileStagingPath"]);
-                                fileDetails1.DRASAVELPath = Convert.ToString(dbDataReader["DRASAVELPath"]);
+                                Model.FormEngine.FileDetails fileDetail = new Model.FormEngine.FileDetails();
+                                fileDetail.FileType = Convert.ToString(dbDataReader["FileType"]);
+                                fileDetail.SignerName = Convert.ToString(dbDataReader["SignerName"]);
+                                fileDetail.SignatureType = Convert.ToString(dbDataReader["SignatureType"]);
+                                fileDetail.IDM_PID = Convert.ToString(dbDataReader["IDM_PID"]);
+                                fileDetail.FileId = Convert.ToInt32(dbDataReader["FileId"]);
+                                fileDetail.StagingFilePath = Convert.ToString(dbDataReader["FileStagingPath"]);
+                                fileDetail.DRASAVELPath = Convert.ToString(dbDataReader["DRASAVELPath"]);
 
-                                fileDetails.Add(fileDetails1);
+                                fileDetails.Add(fileDetail);
                             }
                         }
                     }

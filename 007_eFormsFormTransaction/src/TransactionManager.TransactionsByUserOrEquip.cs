@@ -226,22 +226,22 @@ namespace eForms.FormTransaction
                                     // their own AdditionalInfo values. The comparison uses the
                                     // unquoted number, so it matches the raw SONumber and not the
                                     // quoted form sent to the ERP database.
-                                    var list = transactionHistoryList.transactionHistory.Where(e => (e.additionalInfo.ContainsKey("SONumber") && e.additionalInfo["SONumber"] != null && e.additionalInfo["SONumber"].ToString() == ServiceOrderDetails.Tables[0].Rows[i]["ServiceOrderNo"].ToString())).FirstOrDefault();
+                                    var matchingHistory = transactionHistoryList.transactionHistory.Where(e => (e.additionalInfo.ContainsKey("SONumber") && e.additionalInfo["SONumber"] != null && e.additionalInfo["SONumber"].ToString() == ServiceOrderDetails.Tables[0].Rows[i]["ServiceOrderNo"].ToString())).FirstOrDefault();
 
-                                    if (list != null)
+                                    if (matchingHistory != null)
                                     {
                                         // Existing keys are overwritten and missing ones are
                                         // added, so an SOCreationDate or SOStatus already stored
                                         // in AdditionalInfo is replaced by the ERP value.
-                                        if (list.additionalInfo.ContainsKey("SOCreationDate"))
-                                            list.additionalInfo["SOCreationDate"] = Convert.ToDateTime(ServiceOrderDetails.Tables[0].Rows[i]["CreatedOn"].ToString());
+                                        if (matchingHistory.additionalInfo.ContainsKey("SOCreationDate"))
+                                            matchingHistory.additionalInfo["SOCreationDate"] = Convert.ToDateTime(ServiceOrderDetails.Tables[0].Rows[i]["CreatedOn"].ToString());
                                         else
-                                            list.additionalInfo.Add("SOCreationDate", Convert.ToDateTime(ServiceOrderDetails.Tables[0].Rows[i]["CreatedOn"].ToString()));
+                                            matchingHistory.additionalInfo.Add("SOCreationDate", Convert.ToDateTime(ServiceOrderDetails.Tables[0].Rows[i]["CreatedOn"].ToString()));
 
-                                        if (list.additionalInfo.ContainsKey("SOStatus"))
-                                            list.additionalInfo["SOStatus"] = ServiceOrderDetails.Tables[0].Rows[i]["ServiceOrderStatus"].ToString();
+                                        if (matchingHistory.additionalInfo.ContainsKey("SOStatus"))
+                                            matchingHistory.additionalInfo["SOStatus"] = ServiceOrderDetails.Tables[0].Rows[i]["ServiceOrderStatus"].ToString();
                                         else
-                                            list.additionalInfo.Add("SOStatus", ServiceOrderDetails.Tables[0].Rows[i]["ServiceOrderStatus"].ToString());
+                                            matchingHistory.additionalInfo.Add("SOStatus", ServiceOrderDetails.Tables[0].Rows[i]["ServiceOrderStatus"].ToString());
                                     }
                                 }
                             }

@@ -321,10 +321,10 @@ namespace eForms.FormTransaction
                 // This reads Tables[0] without checking that dataSet is null or has no tables.
                 if (dataSet.Tables[0] != null && dataSet.Tables[0].Rows.Count > 0)
                 {
-                    StaticDataForForm obj2 = null;
+                    StaticDataForForm staticItem = null;
                     for (int index = 0; index <= dataSet.Tables[0].Rows.Count - 1; index++)
                     {
-                        obj2 = new StaticDataForForm();
+                        staticItem = new StaticDataForForm();
                         List<StaticDataForForm> FormStaticData = new List<StaticDataForForm>();
 
                         #region 
@@ -340,10 +340,10 @@ namespace eForms.FormTransaction
                             {
                                 while (dr.Read())
                                 {
-                                    obj2 = new StaticDataForForm();
-                                    obj2.key = Convert.ToString(dr["Key"]);
-                                    obj2.value = Convert.ToString(dr["Value"]);
-                                    FormStaticData.Add(obj2);
+                                    staticItem = new StaticDataForForm();
+                                    staticItem.key = Convert.ToString(dr["Key"]);
+                                    staticItem.value = Convert.ToString(dr["Value"]);
+                                    FormStaticData.Add(staticItem);
                                 }
                             }
                         }
@@ -398,9 +398,9 @@ namespace eForms.FormTransaction
                 // Plain concatenation, so TinyURL must already end in the query part the shortener
                 // expects. strURL is appended as is, without URL encoding.
                 String httpURL = TinyURL + strURL;
-                DirectoryFileManager objThread = new DirectoryFileManager();
-                objThread._httpUrl = httpURL;
-                var webrequest = objThread.createWebRequest();
+                DirectoryFileManager requestFactory = new DirectoryFileManager();
+                requestFactory._httpUrl = httpURL;
+                var webrequest = requestFactory.createWebRequest();
                 webrequest.Method = "GET";
 
                 // A non-success status makes GetResponse throw a WebException, which goes to the
@@ -544,7 +544,7 @@ namespace eForms.FormTransaction
         /// <returns></returns>
         public FileDetails GetFileType(int transactionId, string fileName, string tenantCode)
         {
-            FileDetails ud = new FileDetails();
+            FileDetails fileDetails = new FileDetails();
             try
             {
                 tenantHelper = new TenantHelper();
@@ -559,29 +559,29 @@ namespace eForms.FormTransaction
                     {
                         while (dr.Read())
                         {
-                            ud.FileType = Convert.ToString(dr["FileType"]);
-                            ud.SignerName = Convert.ToString(dr["SignerName"]);
-                            ud.SignatureType = Convert.ToString(dr["SignatureType"]);
+                            fileDetails.FileType = Convert.ToString(dr["FileType"]);
+                            fileDetails.SignerName = Convert.ToString(dr["SignerName"]);
+                            fileDetails.SignatureType = Convert.ToString(dr["SignatureType"]);
                             // Documents and reports carry no capture date, so CapturedDate stays
                             // at its default for them. For every other file type it must convert
                             // to a date, or this throws.
-                            if (!(ud.FileType == "Document" || ud.FileType == "Report"))
+                            if (!(fileDetails.FileType == "Document" || fileDetails.FileType == "Report"))
                             {
-                                ud.CapturedDate = Convert.ToDateTime(dr["CapturedDate"]);
+                                fileDetails.CapturedDate = Convert.ToDateTime(dr["CapturedDate"]);
                             }
 
-                            ud.IDM_PID = Convert.ToString(dr["IDM_PID"]);
-                            ud.FileId = Convert.ToInt32(dr["FileId"]);
-                            ud.StagingFilePath = Convert.ToString(dr["FileStagingPath"]);
+                            fileDetails.IDM_PID = Convert.ToString(dr["IDM_PID"]);
+                            fileDetails.FileId = Convert.ToInt32(dr["FileId"]);
+                            fileDetails.StagingFilePath = Convert.ToString(dr["FileStagingPath"]);
                             // eToolsId and IDMUploadStatus must not be DBNull. Convert throws
                             // InvalidCastException on DBNull for these types.
-                            ud.eToolsId = Convert.ToInt32(dr["eToolsId"]);
-                            ud.IDMUploadStatus = Convert.ToBoolean(dr["IDMUploadStatus"]);
+                            fileDetails.eToolsId = Convert.ToInt32(dr["eToolsId"]);
+                            fileDetails.IDMUploadStatus = Convert.ToBoolean(dr["IDMUploadStatus"]);
                         }
                     }
                 }
 
-                return ud;
+                return fileDetails;
             }
             catch (Exception)
             {

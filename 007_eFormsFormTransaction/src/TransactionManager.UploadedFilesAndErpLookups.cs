@@ -278,7 +278,7 @@ namespace eForms.FormTransaction
                 // empty.
                 if (ds != null && ds.Tables[0].Rows.Count > 0 && ds.Tables[0].Rows[0]["FileStagingPath"] != null)
                 {
-                    filestring = GetMediaToByteArray(ds.Tables[0].Rows[0]["FileStagingPath"].ToString()!);
+                    filestring = ReadFileAsBase64(ds.Tables[0].Rows[0]["FileStagingPath"].ToString()!);
                 }
 
             }
@@ -293,7 +293,7 @@ namespace eForms.FormTransaction
         /// Reads the whole file into memory and encodes it. Base64 output is about 4/3 of the
         /// input, so 3 bytes become 4 characters and a 300 KB photo becomes about 400 KB of text.
         /// </summary>
-        private static string GetMediaToByteArray(string filePath)
+        private static string ReadFileAsBase64(string filePath)
         {
             string returnFile = "";
             // A missing file gives an empty string rather than an exception. A file deleted from
@@ -311,7 +311,7 @@ namespace eForms.FormTransaction
         public bool AcknowledgeFileDeletedStatus(string fileId, string tenantCode)
         {
             DataSet? ds;
-            bool deletedStausStatus = false;
+            bool isDeleted = false;
             try
             {
                 tenantHelper = new TenantHelper();
@@ -327,7 +327,7 @@ namespace eForms.FormTransaction
                 {
                     // Convert.ToBoolean on a string accepts only "True" or "False", in any case. A
                     // status stored as "1" or "0" throws FormatException.
-                    deletedStausStatus = Convert.ToBoolean(ds.Tables[0].Rows[0]["Status"].ToString());
+                    isDeleted = Convert.ToBoolean(ds.Tables[0].Rows[0]["Status"].ToString());
 
                 }
 
@@ -336,7 +336,7 @@ namespace eForms.FormTransaction
             {
                 throw;
             }
-            return deletedStausStatus;
+            return isDeleted;
         }
 
         /// <summary>

@@ -38,12 +38,12 @@ namespace eForms.Common
         {
             try
             {
-                var objMenues = new List<Menu>();
+                var menus = new List<Menu>();
 
                 // Only active menus are requested; the null argument and the record count are
                 // passed through to the repository and the count is not used here.
-                var objLERRet = this.objMenu.Get(tenantCode,null,out int recordCount, t => t.IsActive);
-                IEnumerable<MstMenu> lst = objLERRet.AsQueryable();
+                var activeMenus = this.objMenu.Get(tenantCode,null,out int recordCount, t => t.IsActive);
+                IEnumerable<MstMenu> lst = activeMenus.AsQueryable();
                 if (lst != null)
                 {
                     // Items are ordered by SortOrder so parents and children appear in display
@@ -64,11 +64,11 @@ namespace eForms.Common
                         objMenu.IsActive = item.IsActive;
                         objMenu.IsDefaultPage = item.IsDefaultPage;
                         objMenu.IsDefaultSelected = item.IsDefaultSelected;
-                        objMenues.Add(objMenu);
+                        menus.Add(objMenu);
                     }
                 }
                 // Returns an empty list, never null, when the tenant has no active menus.
-                return objMenues;
+                return menus;
             }
             catch(Exception)
             {

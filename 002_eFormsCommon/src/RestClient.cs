@@ -38,13 +38,13 @@ namespace eForms.Common
                 if (!string.IsNullOrEmpty(PostData))
                 {
                     UTF8Encoding encoding = new UTF8Encoding();
-                    Byte[] byte1 = Encoding.GetEncoding("UTF-8").GetBytes(PostData);
+                    Byte[] postBytes = Encoding.GetEncoding("UTF-8").GetBytes(PostData);
                     // The length must be the UTF-8 byte count, not the character count, since
                     // characters outside ASCII take more than one byte.
-                    request.ContentLength = byte1.Length;
+                    request.ContentLength = postBytes.Length;
                     using (Stream writeStream = request.GetRequestStream())
                     {
-                        writeStream.Write(byte1, 0, byte1.Length);
+                        writeStream.Write(postBytes, 0, postBytes.Length);
                     }
                 }
                 using (HttpWebResponse HttpResponse = (HttpWebResponse)request.GetResponse())

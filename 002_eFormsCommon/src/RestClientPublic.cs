@@ -141,13 +141,13 @@ namespace eForms.Common
                 if (!string.IsNullOrEmpty(PostData))
                 {
                     UTF8Encoding encoding = new UTF8Encoding();
-                    Byte[] byte1 = Encoding.GetEncoding("UTF-8").GetBytes(PostData);
+                    Byte[] postBytes = Encoding.GetEncoding("UTF-8").GetBytes(PostData);
                     // Content-Length must match the UTF-8 byte count written below or the request
                     // is rejected.
-                    request.ContentLength = byte1.Length;
+                    request.ContentLength = postBytes.Length;
                     using (Stream writeStream =   request.GetRequestStream())
                     {
-                        writeStream.Write(byte1, 0, byte1.Length);
+                        writeStream.Write(postBytes, 0, postBytes.Length);
                     }
                 }
 

@@ -456,11 +456,11 @@ namespace eForms.Master
                 // but the value is not, so "True" skips the check and is later stored as "false"
                 // by the switch below. SingleOrDefault throws if the list holds that key twice,
                 // and the catch block then logs the exception and rethrows it.
-                var isAdAuthentication = appConfig.Where(a => a.Key.ToLower() == "enableadauthentication").SingleOrDefault();
+                var adAuthenticationSetting = appConfig.Where(a => a.Key.ToLower() == "enableadauthentication").SingleOrDefault();
                 bool isAdValid = true;
                 // The check runs on the submitted values before anything is written. This means a
                 // directory setup that fails the lookup leaves every stored setting unchanged.
-                if (isAdAuthentication != null && isAdAuthentication.Value == "true")
+                if (adAuthenticationSetting != null && adAuthenticationSetting.Value == "true")
                 {
                     Dictionary<string, string> adUserDict = new Dictionary<string, string>();
                     adUserDict.Add("TenantCode", tenantCode);
@@ -492,7 +492,7 @@ namespace eForms.Master
                 // lookup succeeded. It also happens when that entry is present with any value
                 // other than "true", because isAdValid stays true in that case. Only a failed
                 // lookup skips the save.
-                if (isAdAuthentication == null || isAdValid)
+                if (adAuthenticationSetting == null || isAdValid)
                 {
                     GeneratePassword generatePassword = new GeneratePassword();
                     foreach (var item in appConfig)

@@ -200,17 +200,17 @@ namespace eForms.Master
                 }
                 Data.Common.ConnectionSetting cSetting = new Data.Common.ConnectionSetting();
                 
-                List<Data.Local.Models.MstCompanyAndServiceCenterDetail> CmpSerEmpty = new List<Data.Local.Models.MstCompanyAndServiceCenterDetail>();
+                List<Data.Local.Models.MstCompanyAndServiceCenterDetail> userCompServCenters = new List<Data.Local.Models.MstCompanyAndServiceCenterDetail>();
                 List<Model.Common.ServiceCenter> lstCmpSer = new List<Model.Common.ServiceCenter>();
-                CmpSerEmpty = new Data.Local.LocalRepository(cSetting.SetContext(dictionary["TenantCode"])).GetServiceCenterList(Convert.ToInt32(dictionary["UserId"]));
-                List<string> comp = CmpSerEmpty.Select(m => m.Company).Distinct().ToList();
+                userCompServCenters = new Data.Local.LocalRepository(cSetting.SetContext(dictionary["TenantCode"])).GetServiceCenterList(Convert.ToInt32(dictionary["UserId"]));
+                List<string> comp = userCompServCenters.Select(m => m.Company).Distinct().ToList();
                 Common.CommonManager commonManager = new Common.CommonManager();
                 string serVal = string.Empty;
-                if (CmpSerEmpty != null && CmpSerEmpty.Count() > 0)
+                if (userCompServCenters != null && userCompServCenters.Count() > 0)
                 {
                     for (int i = 0; i < comp.Count; i++)
                     {
-                        List<Data.Local.Models.MstCompanyAndServiceCenterDetail> tmp = CmpSerEmpty.Where(m => m.Company == comp[i]).ToList();
+                        List<Data.Local.Models.MstCompanyAndServiceCenterDetail> tmp = userCompServCenters.Where(m => m.Company == comp[i]).ToList();
                         for (int j = 0; j < tmp.Count; j++)
                         {
                             serVal = serVal + "'" + tmp[j].ServiceCenter.Replace("'", "''") + "',";

@@ -242,9 +242,9 @@ namespace eForms.Master
                     // every field from the incoming item.
                     empImage = new MstEmployeeImage();
                     //check if image is present for the employee code in mstemployeeimage
-                    IEnumerable<MstEmployeeImage> employeeImageCount = _repoEmpImage.GetWithFilter(tenantCode, x => x.EmployeeCode == element.EmployeeCode);
+                    IEnumerable<MstEmployeeImage> existingImages = _repoEmpImage.GetWithFilter(tenantCode, x => x.EmployeeCode == element.EmployeeCode);
                     //if not found create a new entity
-                    if (employeeImageCount.Count() == 0)
+                    if (existingImages.Count() == 0)
                     {
                         
                         empImage.ImageData = element.Image;
@@ -265,7 +265,7 @@ namespace eForms.Master
                     else
                     {
                         //if found update the entity
-                        empImage = employeeImageCount.SingleOrDefault();
+                        empImage = existingImages.SingleOrDefault();
                         empImage.ImageData = element.Image;
                         empImage.ImagePath = element.ImagePath;
                         empImage.IsActive = true;

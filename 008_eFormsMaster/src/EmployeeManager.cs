@@ -91,7 +91,7 @@ namespace eForms.Master
                     {
                         for (int i = 0; i < outputDataSet.Tables[0].Rows.Count; i++)
                         {
-                            var empolyeeData = new EmployeeMain
+                            var employeeData = new EmployeeMain
                             {
                                 EmployeeCode = outputDataSet.Tables[0].Rows[i].Field<string>("EmployeeCode"),
                                 EmployeeName = outputDataSet.Tables[0].Rows[i].Field<string>("EmployeeName"),
@@ -99,7 +99,7 @@ namespace eForms.Master
                                 TotalCount = outputDataSet.Tables[0].Rows[i].Field<int>("TotalCount"),
 
                             };
-                            employee.Add(empolyeeData);
+                            employee.Add(employeeData);
                         }
                     }
                 }

@@ -231,8 +231,8 @@ namespace eForms.Master
                     {
                         // Culture codes and column names are compared case-insensitively after
                         // trimming, so " EN " matches "en".
-                        var firstLocalizationIntem = result.Where(x => x.Text.ToLower().Trim() == item.CultureCode.ToLower().Trim()).FirstOrDefault();
-                        if (firstLocalizationIntem != null && !string.IsNullOrEmpty(firstLocalizationIntem.Value))
+                        var firstLocalizationItem = result.Where(x => x.Text.ToLower().Trim() == item.CultureCode.ToLower().Trim()).FirstOrDefault();
+                        if (firstLocalizationItem != null && !string.IsNullOrEmpty(firstLocalizationItem.Value))
                         {
                             cultureCodes.Add(item.CultureDesc);
                         }
@@ -300,7 +300,7 @@ namespace eForms.Master
                 string resourceKeyString = string.Join('|', deleted);
 
                 DBHelper helper = new DBHelper(new TenantHelper().GetTenantData(tenantCode), DBHelper.DatabaseType.Local);
-                int inertedCount = 0;
+                int insertedCount = 0;
                 int updatedCount = 0;
                 int deletedCount = 0;
 
@@ -347,7 +347,7 @@ namespace eForms.Master
                                     // Every batch returns its own inserted, updated and deleted
                                     // counts. They are added up across all batches and all three
                                     // passes.
-                                    inertedCount = inertedCount + Convert.ToInt32(dataReader["inserted"].ToString());
+                                    insertedCount = insertedCount + Convert.ToInt32(dataReader["inserted"].ToString());
                                     updatedCount = updatedCount + Convert.ToInt32(dataReader["updated"].ToString());
                                     deletedCount = deletedCount + Convert.ToInt32(dataReader["deleted"].ToString());
                                 }
@@ -385,7 +385,7 @@ namespace eForms.Master
                                 while (dataReader.Read())
                                 {
 
-                                    inertedCount = inertedCount + Convert.ToInt32(dataReader["inserted"].ToString());
+                                    insertedCount = insertedCount + Convert.ToInt32(dataReader["inserted"].ToString());
                                     updatedCount = updatedCount + Convert.ToInt32(dataReader["updated"].ToString());
                                     deletedCount = deletedCount + Convert.ToInt32(dataReader["deleted"].ToString());
                                 }
@@ -414,7 +414,7 @@ namespace eForms.Master
                             while (dataReader.Read())
                             {
 
-                                inertedCount = inertedCount + Convert.ToInt32(dataReader["inserted"].ToString());
+                                insertedCount = insertedCount + Convert.ToInt32(dataReader["inserted"].ToString());
                                 updatedCount = updatedCount + Convert.ToInt32(dataReader["updated"].ToString());
                                 deletedCount = deletedCount + Convert.ToInt32(dataReader["deleted"].ToString());
                             }
@@ -424,12 +424,12 @@ namespace eForms.Master
 
                 // The result is "inserted|updated|deleted", for example "12|3|1". Callers split it
                 // on '|'.
-                string upadateDetails = inertedCount.ToString() + "|" + updatedCount.ToString() + "|" + deletedCount.ToString();
+                string updateDetails = insertedCount.ToString() + "|" + updatedCount.ToString() + "|" + deletedCount.ToString();
                 if (addNLog)
                 {
                     NLogger.AddLogDetails(0, tenantCode, userName ?? string.Empty, MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
-                return upadateDetails;
+                return updateDetails;
             }
             catch (Exception ex)
             {
@@ -478,7 +478,7 @@ namespace eForms.Master
                 // KeyNotFoundException is thrown and logged.
                 string tenantCode = dictionary["TenantCode"].ToString();
                 string userName = dictionary["InsertedBy"].ToString();
-                int inertedCount = 0;
+                int insertedCount = 0;
                 int updatedCount = 0;
                 int deletedCount = 0;
                 //deserialize localization master data
@@ -514,7 +514,7 @@ namespace eForms.Master
                         {
                             while (dataReader.Read())
                             {
-                                inertedCount = inertedCount + Convert.ToInt32(dataReader["inserted"].ToString());
+                                insertedCount = insertedCount + Convert.ToInt32(dataReader["inserted"].ToString());
                                 updatedCount = updatedCount + Convert.ToInt32(dataReader["updated"].ToString());
                                 deletedCount = deletedCount + Convert.ToInt32(dataReader["deleted"].ToString());
                             }
@@ -522,12 +522,12 @@ namespace eForms.Master
                     }
                 }
 
-                string upadateDetails = inertedCount.ToString() + "|" + updatedCount.ToString() + "|" + deletedCount.ToString();
+                string updateDetails = insertedCount.ToString() + "|" + updatedCount.ToString() + "|" + deletedCount.ToString();
                 if (addNLog)
                 {
                     NLogger.AddLogDetails(0, dictionary["TenantCode"].ToString(), dictionary.ContainsKey("InsertedBy") ? dictionary["InsertedBy"].ToString() : string.Empty, MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
-                return upadateDetails;
+                return updateDetails;
             }
             catch (Exception ex)
             {
@@ -769,10 +769,10 @@ namespace eForms.Master
                             // ResourceValues arrive as one '|'-joined string per key. Split always
                             // returns at least one element, so an empty column gives a list with
                             // one empty entry.
-                            string[] milikarv = dataReader["ResourceValues"].ToString().Split('|');
-                            if (milikarv.Length != 0)
+                            string[] resourceValues = dataReader["ResourceValues"].ToString().Split('|');
+                            if (resourceValues.Length != 0)
                             {
-                                localization.ResourceValueList = milikarv.ToList();
+                                localization.ResourceValueList = resourceValues.ToList();
                             }
 
                             // IsForMobileWeb must be numeric. A DBNull here throws.

@@ -451,11 +451,11 @@ namespace eForms.Master
                                 // trimmed code and description of the current center, and the
                                 // whole list is then appended, so entries can repeat across
                                 // iterations.
-                                List<ServiceCenter> tempServiceCenterList_1 = tempServiceCenter.Where(m => m.ServCntr.Trim() == listCompSC[i].ServiceCenter.Trim() && m.Company == listCompSC[i].Company).ToList();
-                                if (tempServiceCenterList_1.Count() > 0)
+                                List<ServiceCenter> currentServiceCenters = tempServiceCenter.Where(m => m.ServCntr.Trim() == listCompSC[i].ServiceCenter.Trim() && m.Company == listCompSC[i].Company).ToList();
+                                if (currentServiceCenters.Count() > 0)
                                 {
-                                    tempServiceCenter[0].ServCntr = tempServiceCenterList_1[0].ServCntr.Trim();
-                                    tempServiceCenter[0].ServCntrDesc = tempServiceCenterList_1[0].ServCntrDesc.Trim();
+                                    tempServiceCenter[0].ServCntr = currentServiceCenters[0].ServCntr.Trim();
+                                    tempServiceCenter[0].ServCntrDesc = currentServiceCenters[0].ServCntrDesc.Trim();
                                 }
                             }
 
@@ -706,11 +706,11 @@ namespace eForms.Master
                                 List<ServiceCenter> tempServiceCenter = commonManager.GetServiceCenterList(dictionary, 0);
                                 if (tempServiceCenter != null && tempServiceCenter.Count > 0)
                                 {
-                                    List<ServiceCenter> tempServiceCenterList_1 = tempServiceCenter.Where(m => m.ServCntr.Trim() == listCompSC[i].ServiceCenter.Trim() && m.Company == listCompSC[i].Company).ToList();
-                                    if (tempServiceCenterList_1.Count() > 0)
+                                    List<ServiceCenter> currentServiceCenters = tempServiceCenter.Where(m => m.ServCntr.Trim() == listCompSC[i].ServiceCenter.Trim() && m.Company == listCompSC[i].Company).ToList();
+                                    if (currentServiceCenters.Count() > 0)
                                     {
-                                        tempServiceCenter[0].ServCntr = tempServiceCenterList_1[0].ServCntr.Trim();
-                                        tempServiceCenter[0].ServCntrDesc = tempServiceCenterList_1[0].ServCntrDesc.Trim();
+                                        tempServiceCenter[0].ServCntr = currentServiceCenters[0].ServCntr.Trim();
+                                        tempServiceCenter[0].ServCntrDesc = currentServiceCenters[0].ServCntrDesc.Trim();
                                         // The service center code is compared with the stored
                                         // company, not the stored service center. Final selection
                                         // is decided again below by the trimmed, case-insensitive
@@ -1066,11 +1066,11 @@ namespace eForms.Master
                         List<ServiceCenter> tempServiceCenter = commonManager.GetServiceCenterList(dictionary, 0);
                         if (tempServiceCenter != null && tempServiceCenter.Count > 0)
                         {
-                            List<ServiceCenter> tempServiceCenterList_1 = tempServiceCenter.Where(m => m.ServCntr.Trim() == listCompSC[i].ServiceCenter.Trim() && m.Company == listCompSC[i].Company).ToList();
-                            if (tempServiceCenterList_1.Count() > 0)
+                            List<ServiceCenter> currentServiceCenters = tempServiceCenter.Where(m => m.ServCntr.Trim() == listCompSC[i].ServiceCenter.Trim() && m.Company == listCompSC[i].Company).ToList();
+                            if (currentServiceCenters.Count() > 0)
                             {
-                                tempServiceCenter[0].ServCntr = tempServiceCenterList_1[0].ServCntr.Trim();
-                                tempServiceCenter[0].ServCntrDesc = tempServiceCenterList_1[0].ServCntrDesc.Trim();
+                                tempServiceCenter[0].ServCntr = currentServiceCenters[0].ServCntr.Trim();
+                                tempServiceCenter[0].ServCntrDesc = currentServiceCenters[0].ServCntrDesc.Trim();
                             }
                         }
 
@@ -1159,13 +1159,13 @@ namespace eForms.Master
                 // Before the duplicate check, an empty or null Company or ServiceCenter is treated
                 // as "All". The insert further down stores the raw values, so they are checked
                 // as well.
-                var isExists = repo.CheckNotifTempExists(tempSetUp.ModuleId, tempSetUp.ActionId, string.IsNullOrEmpty(tempSetUp.Company) ? "All" : tempSetUp.Company, string.IsNullOrEmpty(tempSetUp.ServiceCenter) ? "All" : tempSetUp.ServiceCenter, tempSetUp.IsDefault)
+                var existingSetUp = repo.CheckNotifTempExists(tempSetUp.ModuleId, tempSetUp.ActionId, string.IsNullOrEmpty(tempSetUp.Company) ? "All" : tempSetUp.Company, string.IsNullOrEmpty(tempSetUp.ServiceCenter) ? "All" : tempSetUp.ServiceCenter, tempSetUp.IsDefault)
                     ?? repo.CheckNotifTempExists(tempSetUp.ModuleId, tempSetUp.ActionId, tempSetUp.Company, tempSetUp.ServiceCenter, tempSetUp.IsDefault);
                 // A non-null result means a rule already exists for this module, action, company,
                 // service center and default flag. In that case nothing is written. The dropdowns
                 // are rebuilt so the form can be shown again, and ChkDuplicateRecord is set to
                 // flag the clash.
-                if (isExists != null)
+                if (existingSetUp != null)
                 {
                     // All modules are listed here, not only "eforms" as in Add and Edit.
                     List<MstModule> modules = repo.GetModules();
@@ -1257,11 +1257,11 @@ namespace eForms.Master
                                 List<ServiceCenter> tempServiceCenter = commonManager.GetServiceCenterList(dictionary, 0);
                                 if (tempServiceCenter != null && tempServiceCenter.Count > 0)
                                 {
-                                    List<ServiceCenter> tempServiceCenterList_1 = tempServiceCenter.Where(m => m.ServCntr.Trim() == listCompSC[i].ServiceCenter.Trim() && m.Company == listCompSC[i].Company).ToList();
-                                    if (tempServiceCenterList_1.Count() > 0)
+                                    List<ServiceCenter> currentServiceCenters = tempServiceCenter.Where(m => m.ServCntr.Trim() == listCompSC[i].ServiceCenter.Trim() && m.Company == listCompSC[i].Company).ToList();
+                                    if (currentServiceCenters.Count() > 0)
                                     {
-                                        tempServiceCenter[0].ServCntr = tempServiceCenterList_1[0].ServCntr.Trim();
-                                        tempServiceCenter[0].ServCntrDesc = tempServiceCenterList_1[0].ServCntrDesc.Trim();
+                                        tempServiceCenter[0].ServCntr = currentServiceCenters[0].ServCntr.Trim();
+                                        tempServiceCenter[0].ServCntrDesc = currentServiceCenters[0].ServCntrDesc.Trim();
                                         // Company is compared with the service center code. The
                                         // real selection is set below from
                                         // tempSetUp.ServiceCenter.

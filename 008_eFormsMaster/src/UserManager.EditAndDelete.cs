@@ -89,21 +89,21 @@ namespace eForms.Master
                 // replaces them rather than merging with them. An empty LstObject leaves the user
                 // with no assignments.
                 objLocalRepo.DeleteCompServiceCenterDetailsOfUser(dbUser.UserId, user.TenantCode);
-                MstCompanyAndServiceCenterDetail objDec = new MstCompanyAndServiceCenterDetail();
+                MstCompanyAndServiceCenterDetail compServiceCenterDetail = new MstCompanyAndServiceCenterDetail();
                 foreach (CompanyServiceCentre item in objCompanyServiceCentre)
                 {
-                    objDec.UserId = dbUser.UserId;
-                    objDec.Company = item.Company;
-                    objDec.ServiceCenter = item.ServiceCenter;
+                    compServiceCenterDetail.UserId = dbUser.UserId;
+                    compServiceCenterDetail.Company = item.Company;
+                    compServiceCenterDetail.ServiceCenter = item.ServiceCenter;
                     // Every row gets the same default company and service centre, taken from the
                     // user record rather than from the list item.
-                    objDec.DefaultCompany = user.DefaultCompany;
-                    objDec.DefaultServiceCenter = user.DefaultServCenter;
-                    objDec.ModifiedBy = user.ModifiedBy;
+                    compServiceCenterDetail.DefaultCompany = user.DefaultCompany;
+                    compServiceCenterDetail.DefaultServiceCenter = user.DefaultServCenter;
+                    compServiceCenterDetail.ModifiedBy = user.ModifiedBy;
                     // The rows use the ModifiedOn sent by the caller, while the user row itself is
                     // stamped with the server's UTC time.
-                    objDec.ModifiedOn = user.ModifiedOn;
-                    objLocalRepo.UpdateCompServiceCenterDetails(objDec, user.TenantCode);
+                    compServiceCenterDetail.ModifiedOn = user.ModifiedOn;
+                    objLocalRepo.UpdateCompServiceCenterDetails(compServiceCenterDetail, user.TenantCode);
                 }
                 // The caller gets back the values the repository returned, not the ones it sent.
                 // This means any changes made while storing, such as ModifiedOn or the defaulted
@@ -190,8 +190,8 @@ namespace eForms.Master
                 // The plain password in the caller's dictionary is overwritten with its encrypted
                 // form before the dictionary is handed to the repository. The caller's copy no
                 // longer holds the plain text afterwards.
-                string encryptedDate = (p.Encrypt(dictionary["NewPassword"]));
-                dictionary["NewPassword"] = encryptedDate;
+                string encryptedPassword = (p.Encrypt(dictionary["NewPassword"]));
+                dictionary["NewPassword"] = encryptedPassword;
                 LocalRepository objLocalRepo = new Data.Local.LocalRepository(cs.SetContext(dictionary["TenantCode"].ToString()));
                 objLocalRepo.UpdateNewPassword(dictionary);
             }

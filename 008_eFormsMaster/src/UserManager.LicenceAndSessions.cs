@@ -182,7 +182,7 @@ namespace eForms.Master
                     // tenant.
                     predicate = PredicateBuilder.And(PredicateBuilder.True<MstUser>(), d => d.IsDelete == false && d.UserName == log.UserName);
 
-                    LocalRepository localrealrep = new LocalRepository(cs.SetContext(log.TenantCode));
+                    LocalRepository localRepository = new LocalRepository(cs.SetContext(log.TenantCode));
 
                     IEnumerable<MstUser> objentity;
                     objentity = _repoUser.GetWithFilter(log.TenantCode, predicate);
@@ -196,9 +196,9 @@ namespace eForms.Master
                         {
                             // RoleName is read from this role without a null check, so a user
                             // whose role id has no role row causes an exception.
-                            MstRole roleEntity = localrealrep.GetRoleOnlyById(objValue.RoleId, log.TenantCode);
+                            MstRole roleEntity = localRepository.GetRoleOnlyById(objValue.RoleId, log.TenantCode);
 
-                            var objCompanyServiceList = localrealrep.GetbyParameters(objValue.UserId, log.TenantCode);
+                            var objCompanyServiceList = localRepository.GetbyParameters(objValue.UserId, log.TenantCode);
 
                             if (objValue.UserName != null)
                             {
@@ -432,41 +432,41 @@ namespace eForms.Master
                 // an empty UserDetails, not null, so callers must check UserId or UserName.
                 objusr = objuser.FirstOrDefault();
                 User objUserDetails = new User();
-                UserDetails objUserDateils = new UserDetails();
+                UserDetails userDetails = new UserDetails();
                 if (objusr != null)
                 {
-                    objUserDateils.UserId = objusr.UserId;
-                    objUserDateils.UserName = objusr.UserName;
-                    objUserDateils.EmployeeCode = objusr.EmployeeCode;
-                    objUserDateils.EmployeeCode = objusr.EmployeeCode;
-                    objUserDateils.RoleId = objusr.RoleId;
-                    objUserDateils.Culture = objusr.Culture;
-                    objUserDateils.TimeZone = objusr.TimeZone;
-                    objUserDateils.EmpCompany = objusr.EmpCompany;
-                    objUserDateils.EmployeeName = objusr.EmployeeName;
-                    objUserDateils.TechnicianType = objusr.TechnicianType;
-                    objUserDateils.Email = objusr.Email;
-                    objUserDateils.IsActive = objusr.IsActive;
+                    userDetails.UserId = objusr.UserId;
+                    userDetails.UserName = objusr.UserName;
+                    userDetails.EmployeeCode = objusr.EmployeeCode;
+                    userDetails.EmployeeCode = objusr.EmployeeCode;
+                    userDetails.RoleId = objusr.RoleId;
+                    userDetails.Culture = objusr.Culture;
+                    userDetails.TimeZone = objusr.TimeZone;
+                    userDetails.EmpCompany = objusr.EmpCompany;
+                    userDetails.EmployeeName = objusr.EmployeeName;
+                    userDetails.TechnicianType = objusr.TechnicianType;
+                    userDetails.Email = objusr.Email;
+                    userDetails.IsActive = objusr.IsActive;
                     // Only the fields copied here reach the caller. Any other column of the user
                     // row is left at its default value.
-                    objUserDateils.IxberiaDistributerId = objusr.IxberiaDistributerId;
-                    objUserDateils.IxberiaUserId = objusr.IxberiaUserId;
-                    objUserDateils.MobileView = objusr.MobileView;
-                    objUserDateils.MobileDeviceToken = objusr.MobileDeviceToken;
-                    objUserDateils.MobileDeviceType = objusr.MobileDeviceType;
-                    objUserDateils.LastActivityDate = objusr.LastActivityDate;
-                    objUserDateils.CreatedOn = objusr.CreatedOn;
-                    objUserDateils.CreatedBy = objusr.CreatedBy;
-                    objUserDateils.ModifiedOn = objusr.ModifiedOn;
-                    objUserDateils.ModifiedBy = objusr.ModifiedBy;
-                    objUserDateils.Shift = objusr.Shift;
-                    objUserDateils.DefaultMenu = objusr.DefaultMenu;
+                    userDetails.IxberiaDistributerId = objusr.IxberiaDistributerId;
+                    userDetails.IxberiaUserId = objusr.IxberiaUserId;
+                    userDetails.MobileView = objusr.MobileView;
+                    userDetails.MobileDeviceToken = objusr.MobileDeviceToken;
+                    userDetails.MobileDeviceType = objusr.MobileDeviceType;
+                    userDetails.LastActivityDate = objusr.LastActivityDate;
+                    userDetails.CreatedOn = objusr.CreatedOn;
+                    userDetails.CreatedBy = objusr.CreatedBy;
+                    userDetails.ModifiedOn = objusr.ModifiedOn;
+                    userDetails.ModifiedBy = objusr.ModifiedBy;
+                    userDetails.Shift = objusr.Shift;
+                    userDetails.DefaultMenu = objusr.DefaultMenu;
                 }
                 if (logContent)
                 {
                     NLogger.AddLogDetails(0, dictionary["TenantCode"], (dictionary.ContainsKey("UserName") && dictionary["UserName"] != null) ? dictionary["UserName"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
-                return objUserDateils;
+                return userDetails;
             }
             catch (Exception ex)
             {

@@ -59,7 +59,7 @@ namespace eForms.Master
                 User user = null;
                 LocalRepository localRepository = new LocalRepository(this.cs.SetContext(login.TenantCode));
                 List<MstApplicationConfiguration> configDetails = localRepository.GetAllAppConfigDetails(login.TenantCode);
-                string azureActDir = configDetails.SingleOrDefault(x => x.Key.Trim() == "EnableADAuthentication").Value;
+                string enableADAuthentication = configDetails.SingleOrDefault(x => x.Key.Trim() == "EnableADAuthentication").Value;
                 string validationtype = Convert.ToString(configDetails.SingleOrDefault(x => x.Key.ToLower().Trim() == "validationtype").Value.ToLower());
                 string IsEnableazureAD = Convert.ToString(configDetails.Where(x => x.Key == "EnableAzureADAuthentication").FirstOrDefault().Value);
                 Expression<Func<MstUser, bool>> filter = c => true;
@@ -70,7 +70,7 @@ namespace eForms.Master
                 }
                 else
                 {
-                    if (azureActDir == "true" || azureActDir == "1")
+                    if (enableADAuthentication == "true" || enableADAuthentication == "1")
                     {
                         if (configDetails.SingleOrDefault(x => x.Key.ToLower().Trim() == "validationtype").Value.ToLower() == "userprincipalname")
                         {
@@ -111,7 +111,7 @@ namespace eForms.Master
                 if (cDetails != null && cDetails.Count() > 0)
                 {
                     int userId;
-                    if (azureActDir == "true" || azureActDir == "1")
+                    if (enableADAuthentication == "true" || enableADAuthentication == "1")
                     {
                         if (validationtype == "userprincipalname")
                         {
@@ -129,7 +129,7 @@ namespace eForms.Master
 
                     if (login.OTP == null)
                     {
-                        if ((azureActDir == "true" || azureActDir == "1") && userId != 0)
+                        if ((enableADAuthentication == "true" || enableADAuthentication == "1") && userId != 0)
                         {
                             try
                             {
@@ -150,13 +150,13 @@ namespace eForms.Master
                         }
                         else if (IsEnableazureAD.ToLower() == "true" && Convert.ToString(isSuperAdmin ?? "false").ToLower() != "true")
                         {
-                            var dd = string.Empty;
+                            var tokenUserName = string.Empty;
                             SecurityToken validatedToken = this.ValidateAzureJwtToken(login);
                             if (validatedToken != null)
                             {
-                                dd = ((JwtSecurityToken)validatedToken).Payload["preferred_username"].ToString();
+                                tokenUserName = ((JwtSecurityToken)validatedToken).Payload["preferred_username"].ToString();
 
-                                if (string.Equals(dd, userDetails.UserName, StringComparison.OrdinalIgnoreCase) && string.Equals(dd, login.UserName, StringComparison.OrdinalIgnoreCase))
+                                if (string.Equals(tokenUserName, userDetails.UserName, StringComparison.OrdinalIgnoreCase) && string.Equals(tokenUserName, login.UserName, StringComparison.OrdinalIgnoreCase))
                                 {
                                     /* do nothing*/
                                 }
@@ -400,26 +400,26 @@ namespace eForms.Master
             try
             {
                 LocalRepository localRepository = new LocalRepository(this.cs.SetContext(dictionary["TenantCode"].ToString()));
-                var esistUsr = localRepository.GetUserByUserName(dictionary["UserName"].ToString(), dictionary["TenantCode"].ToString()).FirstOrDefault(x => x.IsADUser == false && x.IsAzureADUser == false);
+                var existingUser = localRepository.GetUserByUserName(dictionary["UserName"].ToString(), dictionary["TenantCode"].ToString()).FirstOrDefault(x => x.IsADUser == false && x.IsAzureADUser == false);
                 GeneratePassword generatePassword = new GeneratePassword();
                 UserDetails userDetails = new ()
                 {
                     UserExists = true
                 };
-                if (esistUsr != null)
+                if (existingUser != null)
                 {
-                    userDetails.UserName = esistUsr.UserName;
-                    userDetails.EmployeeCode = esistUsr.EmployeeCode;
-                    userDetails.EmployeeName = esistUsr.EmployeeName;
-                    var civ = localRepository.GetComServByUser(esistUsr.UserId, dictionary["TenantCode"].ToString()).ToList();
-                    var defaultCompany = civ.Count < 1 ? string.Empty : civ[0].DefaultCompany;
-                    var defaultServiceCenter = civ.Count < 1 ? string.Empty : civ[0].DefaultServiceCenter;
+                    userDetails.UserName = existingUser.UserName;
+                    userDetails.EmployeeCode = existingUser.EmployeeCode;
+                    userDetails.EmployeeName = existingUser.EmployeeName;
+                    var userCompServCenters = localRepository.GetComServByUser(existingUser.UserId, dictionary["TenantCode"].ToString()).ToList();
+                    var defaultCompany = userCompServCenters.Count < 1 ? string.Empty : userCompServCenters[0].DefaultCompany;
+                    var defaultServiceCenter = userCompServCenters.Count < 1 ? string.Empty : userCompServCenters[0].DefaultServiceCenter;
                     userDetails.DefaultCompany = defaultCompany;
                     userDetails.DefaultServCenter = defaultServiceCenter;
-                    userDetails.Email = esistUsr.Email;
-                    userDetails.TimeZone = esistUsr.TimeZone;
+                    userDetails.Email = existingUser.Email;
+                    userDetails.TimeZone = existingUser.TimeZone;
                     List<MstApplicationConfiguration> applicationConfigurations = localRepository.GetAllAppConfigDetails(dictionary["TenantCode"].ToString());
-                    string baseUrl = applicationConfigurations.Where(x => x.Key == "ForgetPasswordUrl").FirstOrDefault().Value + "?userId=" + HttpUtility.UrlEncode(generatePassword.Encrypt(esistUsr.UserId.ToString())) + "&customerCode=" + HttpUtility.UrlEncode(generatePassword.Encrypt(dictionary["TenantCode"].ToString()));
+                    string baseUrl = applicationConfigurations.Where(x => x.Key == "ForgetPasswordUrl").FirstOrDefault().Value + "?userId=" + HttpUtility.UrlEncode(generatePassword.Encrypt(existingUser.UserId.ToString())) + "&customerCode=" + HttpUtility.UrlEncode(generatePassword.Encrypt(dictionary["TenantCode"].ToString()));
 
                     AzureConfiguration azureDet = new ();
                     if (applicationConfigurations.Where(x => x.Key == "IsSMTPModernAuth").FirstOrDefault()?.Value?.ToLower() == "true")
@@ -441,7 +441,7 @@ namespace eForms.Master
                         baseUrl,
                         string.Empty,
                         applicationConfigurations.Where(x => x.Key == "ForgotLinkExpHrs").FirstOrDefault().Value);
-                    userDetails.UserId = esistUsr.UserId;
+                    userDetails.UserId = existingUser.UserId;
                     localRepository.UpdateForgotPwdLinkDate(dictionary["UserName"].ToString(), dictionary["TenantCode"].ToString());
                     userDetails.ErrorMsg = string.Empty;
                 }

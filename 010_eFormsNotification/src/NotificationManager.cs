@@ -354,8 +354,8 @@ namespace eForms.Notification
         {
             try
             {
-                LocalRepository notificationManagementManagementRepo = new(cs.SetContext(tenantCode));
-                return notificationManagementManagementRepo.GetNotifSetup(fuctionalPointNo, moduleId);
+                LocalRepository notificationManagementRepo = new(cs.SetContext(tenantCode));
+                return notificationManagementRepo.GetNotifSetup(fuctionalPointNo, moduleId);
             }
             catch (Exception e)
             {

@@ -64,10 +64,10 @@ namespace eForms.Data.Common
             ConnectionSetting conSetting = new ConnectionSetting();
             Local.LocalRepository objRep = new Local.LocalRepository(conSetting.SetContext(tenant.TenantCode));
 
-            var configValue = objRep.GetAppConfigDetails("eFormSuffix", tenant.TenantCode);
-            var configValue2 = objRep.GetAppConfigDetails("eServiceTechSuffix", tenant.TenantCode);
-            var configValue3 = objRep.GetAppConfigDetails("eInspPlusSuffix", tenant.TenantCode);
-            var configValue4 = objRep.GetAppConfigDetails("eLogisticsSuffix", tenant.TenantCode);
+            var eFormsSuffix = objRep.GetAppConfigDetails("eFormSuffix", tenant.TenantCode);
+            var eServiceTechSuffix = objRep.GetAppConfigDetails("eServiceTechSuffix", tenant.TenantCode);
+            var eInspPlusSuffix = objRep.GetAppConfigDetails("eInspPlusSuffix", tenant.TenantCode);
+            var eLogisticsSuffix = objRep.GetAppConfigDetails("eLogisticsSuffix", tenant.TenantCode);
 
 
             // Any type not matched below, including local, falls through to the tenant's eForms
@@ -75,39 +75,39 @@ namespace eForms.Data.Common
             if (type == DatabaseType.ERP)
             {
                 this.ConnectionString = tenant.ERPConnString;
-                ERP.DBProperty objERP = new ERP.DBProperty(tenant.ExtendDbOwner, tenant.ExtendDbProvider,  configValue.Value);
+                ERP.DBProperty objERP = new ERP.DBProperty(tenant.ExtendDbOwner, tenant.ExtendDbProvider,  eFormsSuffix.Value);
             }
             else if (type == DatabaseType.eservicejob)
             {
                 this.ConnectionString = tenant.eServiceJobConnString;
-                Local.DBPropertyLocal objEservicejob = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, configValue.Value, configValue3.Value, configValue2.Value);
+                Local.DBPropertyLocal objEservicejob = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, eFormsSuffix.Value, eInspPlusSuffix.Value, eServiceTechSuffix.Value);
             }
             else if (type == DatabaseType.eInspectionPlus)
             {
                 this.ConnectionString = tenant.eInspectionPlusConnString;
-                Local.DBPropertyLocal objEservicejob = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, configValue.Value, configValue3.Value, configValue2.Value);
+                Local.DBPropertyLocal objEservicejob = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, eFormsSuffix.Value, eInspPlusSuffix.Value, eServiceTechSuffix.Value);
             }
             else if (type == DatabaseType.nLog)
             {
                 this.ConnectionString = tenant.eFormsNLogConnString;
-                Local.DBPropertyLocal objNLog = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, configValue.Value, configValue3.Value, configValue2.Value);
+                Local.DBPropertyLocal objNLog = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, eFormsSuffix.Value, eInspPlusSuffix.Value, eServiceTechSuffix.Value);
 
             }
             else if (type == DatabaseType.eservicetech)
             {
                 this.ConnectionString = tenant.eServiceTechConnString;
-                Local.DBPropertyLocal objEserviceTech = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, configValue.Value, configValue3.Value, configValue2.Value);
+                Local.DBPropertyLocal objEserviceTech = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, eFormsSuffix.Value, eInspPlusSuffix.Value, eServiceTechSuffix.Value);
             }
             else if (type == DatabaseType.eLogistics)
             {
                 // eLogistics uses the same connection string as eservicetech.
                 this.ConnectionString = tenant.eServiceTechConnString;
-                Local.DBPropertyLocal objEserviceTech = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, configValue.Value, configValue3.Value, configValue2.Value);
+                Local.DBPropertyLocal objEserviceTech = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, eFormsSuffix.Value, eInspPlusSuffix.Value, eServiceTechSuffix.Value);
             }
             else
             {
                 this.ConnectionString = tenant.eFormsConnString;
-                Local.DBPropertyLocal objLocal = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, configValue.Value, configValue3.Value, configValue2.Value);
+                Local.DBPropertyLocal objLocal = new Local.DBPropertyLocal(tenant.LocalDbOwner, tenant.LocalDbProvider, eFormsSuffix.Value, eInspPlusSuffix.Value, eServiceTechSuffix.Value);
             }
         }
 

@@ -325,18 +325,18 @@ namespace eForms.Data.Local
                         string[] strKey = delKeys[i].Split("|");
                         // The email half is encrypted before comparison, so that it matches the
                         // stored encrypted value.
-                        var _mstOTPUserDetailsDel2 = _context.MstOTPUserDetails.Where(x => x.Email == generatePassword.Encrypt(strKey[0])
+                        var matchingUsers = _context.MstOTPUserDetails.Where(x => x.Email == generatePassword.Encrypt(strKey[0])
                         && x.UserName == strKey[1])
                             .ToList();
-                        if (_mstOTPUserDetailsDel2 != null)
+                        if (matchingUsers != null)
                         {
-                            _context.Set<MstOTPUserDetails>().RemoveRange(_mstOTPUserDetailsDel2);
+                            _context.Set<MstOTPUserDetails>().RemoveRange(matchingUsers);
                             // Changes are saved once per key, so keys processed before a failure
                             // stay deleted.
                             _context.SaveChanges();
                             // del counts rows actually removed, and one key can remove more than
                             // one row.
-                            del = del + _mstOTPUserDetailsDel2.Count;
+                            del = del + matchingUsers.Count;
                         }
                     }
                 }

@@ -266,7 +266,7 @@ namespace eForms.Data.Local
             {
                 int tempId = reportLayoutList.lstRptActList.Select(b => b.TemplateId).FirstOrDefault();
                 int templateRptId = reportLayoutList.TemplateReportId;
-                bool reporteNumbering = reportLayoutList.lstRptActList.Select(b => b.ReportNumbering).FirstOrDefault();
+                bool reportNumbering = reportLayoutList.lstRptActList.Select(b => b.ReportNumbering).FirstOrDefault();
                 int reportLayoutId = reportLayoutList.lstRptActList.Select(b => b.ReportLayoutId).FirstOrDefault();
                 var queryActConfig = _context.MstReportLayoutConfiguration.Where(c => c.TemplateId == tempId && c.TemplateReportId == templateRptId &&
                       c.IsDelete == false).ToList();
@@ -311,7 +311,7 @@ namespace eForms.Data.Local
                     .FirstOrDefault();
                 if (template != null)
                 {
-                    template.ReportNumbering = reporteNumbering;
+                    template.ReportNumbering = reportNumbering;
                     template.ReportLayoutId = reportLayoutId;
                     template.Orientation = reportLayoutList.Orientation;
                     _context.SaveChanges();

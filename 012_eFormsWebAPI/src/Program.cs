@@ -13,13 +13,13 @@ namespace eForms.WebAPI
         {
             var webHost = CreateWebHostBuilder(args).Build();
             // A background thread does not keep the process alive once the web host stops.
-            var thread = new Thread(new ParameterizedThreadStart(CounterHandlerAsync)) { IsBackground = true };
+            var thread = new Thread(new ParameterizedThreadStart(RunBackgroundWorker)) { IsBackground = true };
             // The thread gets the built host's service provider, so it starts only after Build.
             thread.Start(webHost.Services);
             webHost.Run();
         }
 
-        private static void CounterHandlerAsync(object obj)
+        private static void RunBackgroundWorker(object obj)
         {
             // Checks that the argument is an IServiceProvider, throwing otherwise, then gets the
             // BackgroundWorker from it and flattens the stored submissions once. A failure is

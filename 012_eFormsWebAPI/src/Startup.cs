@@ -278,17 +278,17 @@ namespace eForms.WebAPI
 
                                 CustomError response = new CustomError();
                                 string auditLogJson = JsonConvert.SerializeObject(exception);
-                                StringContent cont = new StringContent(auditLogJson, Encoding.UTF8, "application/json");
+                                StringContent auditContent = new StringContent(auditLogJson, Encoding.UTF8, "application/json");
                                 using var httpClientHandler = new HttpClientHandler();
                                 using (var client = new HttpClient(httpClientHandler))
                                 {
                                     var baseaddress = defaultSetting.Value.eHappinessServiceUrl;
                                     client.BaseAddress = new Uri(baseaddress);
                                     client.DefaultRequestHeaders.Clear();
-                                    HttpResponseMessage response1 = client.PostAsync("/api/Exceptionlog/Add/eServiceXappsAudit", cont).Result;
-                                    if (response1.IsSuccessStatusCode)
+                                    HttpResponseMessage auditResponse = client.PostAsync("/api/Exceptionlog/Add/eServiceXappsAudit", auditContent).Result;
+                                    if (auditResponse.IsSuccessStatusCode)
                                     {
-                                        string result = response1.Content.ReadAsStringAsync().Result;
+                                        string result = auditResponse.Content.ReadAsStringAsync().Result;
                                         response = JsonConvert.DeserializeObject<CustomError>(result);
                                         await context.Response.WriteAsync(JsonConvert.SerializeObject(response));
                                     }

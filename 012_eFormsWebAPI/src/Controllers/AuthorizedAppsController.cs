@@ -35,7 +35,7 @@ namespace eForms.WebAPI.Controllers
         [Route("GetAuthorizedAppsList")]
         public List<AuthorizedApps> GetAuthorizedAppsList([FromBody] Dictionary<string, object> dictionary)
         {
-            List<AuthorizedApps> retrivedAuthorizedApps = null;
+            List<AuthorizedApps> retrievedAuthorizedApps = null;
             MasterRequest masterRequest = JsonConvert.DeserializeObject<MasterRequest>(dictionary["MasterRequest"].ToString());
 
             try
@@ -55,7 +55,7 @@ namespace eForms.WebAPI.Controllers
                         methodInput);
                 }
 
-                retrivedAuthorizedApps = _objAuthorizedAppsManager.GetAuthorizedAppsList(dictionary);
+                retrievedAuthorizedApps = _objAuthorizedAppsManager.GetAuthorizedAppsList(dictionary);
 
                 if (loggingEnabled)
                 {
@@ -92,7 +92,7 @@ namespace eForms.WebAPI.Controllers
             }
 
 
-            return retrivedAuthorizedApps;
+            return retrievedAuthorizedApps;
         }
 
         [Authorize]
@@ -220,7 +220,7 @@ namespace eForms.WebAPI.Controllers
         [Route("Edit")]
         public AuthorizedApps Edit([FromBody] Dictionary<string, string> dictionary)
         {
-            AuthorizedApps objSectionEdited = null;
+            AuthorizedApps editedApp = null;
             try
             {
                 bool loggingEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
@@ -235,7 +235,7 @@ namespace eForms.WebAPI.Controllers
                        source,
                        methodInput);
                 }
-                objSectionEdited = _objAuthorizedAppsManager.Edit(dictionary);
+                editedApp = _objAuthorizedAppsManager.Edit(dictionary);
                 if (loggingEnabled)
                 {
                     NLogger.AddLogDetails(dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0,
@@ -269,7 +269,7 @@ namespace eForms.WebAPI.Controllers
                 }
                 throw;
             }
-            return objSectionEdited;
+            return editedApp;
         }
 
         [Authorize]

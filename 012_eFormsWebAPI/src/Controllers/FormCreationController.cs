@@ -669,7 +669,7 @@ namespace eForms.WebAPI.Controllers
         [HttpPost("GetAutoPopulateField")]
         public List<DynamicDataSourceFieldMap> GetAutoPopulateField([FromBody] Dictionary<string, string> dictionary)
         {
-            List<DynamicDataSourceFieldMap> retuenAutoPopulateField = null;
+            List<DynamicDataSourceFieldMap> autoPopulateFields = null;
             try
             {
                 bool isLogEnabled = NLogger.CheckEnableNLog(Convert.ToString(dictionary["tenantCode"]), "api") && NLogger.CheckUserTraceNLog(Convert.ToString(dictionary["tenantCode"]), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? Convert.ToString(dictionary["currentUser"]) : string.Empty, LoggingConstants.CALL_FROM_COMMON);
@@ -679,7 +679,7 @@ namespace eForms.WebAPI.Controllers
                     NLogger.AddLogDetails(dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0, Convert.ToString(dictionary["tenantCode"]), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? Convert.ToString(dictionary["currentUser"]) : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
                 _objFormCreationManager = new FormCreationManager(_distributedCache);
-                retuenAutoPopulateField = _objFormCreationManager.GetAutoPopulateField(Convert.ToInt32(dictionary["dynamicDSId"]), Convert.ToInt32(dictionary["answerTypeId"]), dictionary["tenantCode"], dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? Convert.ToString(dictionary["currentUser"]) : string.Empty);
+                autoPopulateFields = _objFormCreationManager.GetAutoPopulateField(Convert.ToInt32(dictionary["dynamicDSId"]), Convert.ToInt32(dictionary["answerTypeId"]), dictionary["tenantCode"], dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? Convert.ToString(dictionary["currentUser"]) : string.Empty);
                 if (isLogEnabled)
                 {
                     NLogger.AddLogDetails(dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0, Convert.ToString(dictionary["tenantCode"]), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? Convert.ToString(dictionary["currentUser"]) : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
@@ -698,7 +698,7 @@ namespace eForms.WebAPI.Controllers
                 }
                 throw;
             }
-            return retuenAutoPopulateField;
+            return autoPopulateFields;
         }
 
         [Authorize]

@@ -99,8 +99,8 @@ namespace eForms.WebAPI.Controllers
             TemplateInfo templateInfo = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(template["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(template["tenantCode"].ToString(), (template.ContainsKey("currentUser")) ? template["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(template["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(template["tenantCode"].ToString(), (template.ContainsKey("currentUser")) ? template["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), template);
                     NLogger.AddLogDetails((template.ContainsKey("moduleId") && template["moduleId"] != null) ? Convert.ToInt16(template["moduleId"]) : 0, template["tenantCode"].ToString(), (template.ContainsKey("currentUser") ? template["currentUser"].ToString() : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -109,7 +109,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 templateInfo = _objTransactionManager.GetTemplate(template, template["tenantCode"], false);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((template.ContainsKey("moduleId") && template["moduleId"] != null) ? Convert.ToInt16(template["moduleId"]) : 0, template["tenantCode"].ToString(), (template.ContainsKey("currentUser") ? template["currentUser"].ToString() : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -149,8 +149,8 @@ namespace eForms.WebAPI.Controllers
             Dictionary<string, int> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(templateTransactionInfo.tenantCode, "api") && NLogger.CheckUserTraceNLog(templateTransactionInfo.tenantCode, (templateTransactionInfo.currentUser != null ? templateTransactionInfo.currentUser : string.Empty ?? (templateTransactionInfo.currentUser != null ? templateTransactionInfo.currentUser : string.Empty) ?? string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(templateTransactionInfo.tenantCode, "api") && NLogger.CheckUserTraceNLog(templateTransactionInfo.tenantCode, (templateTransactionInfo.currentUser != null ? templateTransactionInfo.currentUser : string.Empty ?? (templateTransactionInfo.currentUser != null ? templateTransactionInfo.currentUser : string.Empty) ?? string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), templateTransactionInfo);
                     NLogger.AddLogDetails((templateTransactionInfo != null ? templateTransactionInfo.moduleId : 0), templateTransactionInfo.tenantCode, (templateTransactionInfo.currentUser != null ? templateTransactionInfo.currentUser : string.Empty ?? (templateTransactionInfo.currentUser != null ? templateTransactionInfo.currentUser : string.Empty) ?? string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -159,7 +159,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.SaveTransactionData(templateTransactionInfo, templateTransactionInfo.tenantCode, _hostingEnvironment.ContentRootPath);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((templateTransactionInfo != null ? templateTransactionInfo.moduleId : 0), templateTransactionInfo.tenantCode, (templateTransactionInfo.currentUser != null ? templateTransactionInfo.currentUser : string.Empty ?? (templateTransactionInfo.currentUser != null ? templateTransactionInfo.currentUser : string.Empty) ?? string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -188,8 +188,8 @@ namespace eForms.WebAPI.Controllers
             Dictionary<string, bool> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(templateSignatureInfo.tenantCode, "api") && NLogger.CheckUserTraceNLog(templateSignatureInfo.tenantCode, (templateSignatureInfo.currentUser != null ? templateSignatureInfo.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(templateSignatureInfo.tenantCode, "api") && NLogger.CheckUserTraceNLog(templateSignatureInfo.tenantCode, (templateSignatureInfo.currentUser != null ? templateSignatureInfo.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), templateSignatureInfo);
                     NLogger.AddLogDetails((templateSignatureInfo != null ? templateSignatureInfo.ModuleId : 0), templateSignatureInfo.tenantCode, (templateSignatureInfo.currentUser != null ? templateSignatureInfo.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -198,7 +198,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.SaveSignatures(templateSignatureInfo, templateSignatureInfo.tenantCode, _appConfigManager);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((templateSignatureInfo != null ? templateSignatureInfo.ModuleId : 0), templateSignatureInfo.tenantCode, (templateSignatureInfo.currentUser != null ? templateSignatureInfo.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -236,8 +236,8 @@ namespace eForms.WebAPI.Controllers
             List<DownloadUrl> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(generateReportInfo.tenantCode, "api") && NLogger.CheckUserTraceNLog(generateReportInfo.tenantCode, (generateReportInfo.currentUser != null ? generateReportInfo.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(generateReportInfo.tenantCode, "api") && NLogger.CheckUserTraceNLog(generateReportInfo.tenantCode, (generateReportInfo.currentUser != null ? generateReportInfo.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), generateReportInfo);
                     NLogger.AddLogDetails((generateReportInfo != null ? generateReportInfo.moduleId : 0), generateReportInfo.tenantCode, (generateReportInfo.currentUser != null ? generateReportInfo.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -245,7 +245,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GenerateReport(generateReportInfo, generateReportInfo.tenantCode, _hostingEnvironment.ContentRootPath, _appConfigManager, null, _config, false);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((generateReportInfo != null ? generateReportInfo.moduleId : 0), generateReportInfo.tenantCode, (generateReportInfo.currentUser != null ? generateReportInfo.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -274,8 +274,8 @@ namespace eForms.WebAPI.Controllers
             PreviousTransactionInfo result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(transactionInfo.tenantCode, "api") && NLogger.CheckUserTraceNLog(transactionInfo.tenantCode, (transactionInfo.currentUser != null ? transactionInfo.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(transactionInfo.tenantCode, "api") && NLogger.CheckUserTraceNLog(transactionInfo.tenantCode, (transactionInfo.currentUser != null ? transactionInfo.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), transactionInfo);
                     NLogger.AddLogDetails((transactionInfo != null ? transactionInfo.moduleId : 0), transactionInfo.tenantCode, (transactionInfo.currentUser != null ? transactionInfo.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -283,7 +283,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetPreviousTransaction(transactionInfo, transactionInfo.tenantCode);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((transactionInfo != null ? transactionInfo.moduleId : 0), transactionInfo.tenantCode, (transactionInfo.currentUser != null ? transactionInfo.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -325,8 +325,8 @@ namespace eForms.WebAPI.Controllers
             Dictionary<string, List<DynamicDataForForm>> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(dynamicInfo["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dynamicInfo["tenantCode"].ToString(), (dynamicInfo.ContainsKey("currentUser")) ? dynamicInfo["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(dynamicInfo["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dynamicInfo["tenantCode"].ToString(), (dynamicInfo.ContainsKey("currentUser")) ? dynamicInfo["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), dynamicInfo);
                     NLogger.AddLogDetails((dynamicInfo.ContainsKey("moduleId") && dynamicInfo["moduleId"] != null) ? Convert.ToInt16(dynamicInfo["moduleId"]) : 0, dynamicInfo["tenantCode"].ToString(), dynamicInfo["tenantCode"].ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -335,7 +335,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetDynamicTemplateData(dynamicInfo, dynamicInfo["tenantCode"], false);
                 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((dynamicInfo.ContainsKey("moduleId") && dynamicInfo["moduleId"] != null) ? Convert.ToInt16(dynamicInfo["moduleId"]) : 0, dynamicInfo["tenantCode"].ToString(), (dynamicInfo.ContainsKey("currentUser")) ? dynamicInfo["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -364,8 +364,8 @@ namespace eForms.WebAPI.Controllers
             List<DynamicDataForForm> lstResult = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(unitConfig["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(unitConfig["tenantCode"].ToString(), (unitConfig.ContainsKey("currentUser")) ? unitConfig["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(unitConfig["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(unitConfig["tenantCode"].ToString(), (unitConfig.ContainsKey("currentUser")) ? unitConfig["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), unitConfig);
                     NLogger.AddLogDetails((unitConfig.ContainsKey("moduleId") && unitConfig["moduleId"] != null) ? Convert.ToInt16(unitConfig["moduleId"]) : 0, unitConfig["tenantCode"].ToString(), unitConfig["tenantCode"].ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -374,7 +374,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 lstResult = _objTransactionManager.GetUnitConfigurationData(unitConfig);
                 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((unitConfig.ContainsKey("moduleId") && unitConfig["moduleId"] != null) ? Convert.ToInt16(unitConfig["moduleId"]) : 0, unitConfig["tenantCode"].ToString(), (unitConfig.ContainsKey("currentUser")) ? unitConfig["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -418,8 +418,8 @@ namespace eForms.WebAPI.Controllers
             TransactionHistoryList result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(transactionHistoryRequest["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(transactionHistoryRequest["tenantCode"].ToString(), (transactionHistoryRequest["currentUser"].ToString()), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(transactionHistoryRequest["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(transactionHistoryRequest["tenantCode"].ToString(), (transactionHistoryRequest["currentUser"].ToString()), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), transactionHistoryRequest);
                     NLogger.AddLogDetails((transactionHistoryRequest.ContainsKey("moduleId") && transactionHistoryRequest["moduleId"] != null) ? Convert.ToInt16(transactionHistoryRequest["moduleId"]) : 0, transactionHistoryRequest["tenantCode"].ToString(), transactionHistoryRequest["tenantCode"].ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -428,7 +428,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetTemplateTransactionHistory(transactionHistoryRequest, transactionHistoryRequest["tenantCode"]);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((transactionHistoryRequest.ContainsKey("moduleId") && transactionHistoryRequest["moduleId"] != null) ? Convert.ToInt16(transactionHistoryRequest["moduleId"]) : 0, transactionHistoryRequest["tenantCode"].ToString(), transactionHistoryRequest["currentUser"].ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -462,8 +462,8 @@ namespace eForms.WebAPI.Controllers
             TemplateInfo result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(transactionDataRequest["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(transactionDataRequest["tenantCode"].ToString(), (transactionDataRequest["currentUser"].ToString()), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(transactionDataRequest["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(transactionDataRequest["tenantCode"].ToString(), (transactionDataRequest["currentUser"].ToString()), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), transactionDataRequest);
                     NLogger.AddLogDetails((transactionDataRequest.ContainsKey("moduleId") && transactionDataRequest["moduleId"] != null) ? Convert.ToInt16(transactionDataRequest["moduleId"]) : 0, transactionDataRequest["tenantCode"].ToString(), (transactionDataRequest["currentUser"].ToString()), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -472,7 +472,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetTransactionData(transactionDataRequest, transactionDataRequest["tenantCode"]);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((transactionDataRequest.ContainsKey("moduleId") && transactionDataRequest["moduleId"] != null) ? Convert.ToInt16(transactionDataRequest["moduleId"]) : 0, transactionDataRequest["tenantCode"].ToString(), transactionDataRequest["currentUser"].ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -508,8 +508,8 @@ namespace eForms.WebAPI.Controllers
             List<DownloadUrl> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(searchDocumentRequest.tenantCode, "api") && NLogger.CheckUserTraceNLog(searchDocumentRequest.tenantCode, (searchDocumentRequest.currentUser != null ? searchDocumentRequest.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(searchDocumentRequest.tenantCode, "api") && NLogger.CheckUserTraceNLog(searchDocumentRequest.tenantCode, (searchDocumentRequest.currentUser != null ? searchDocumentRequest.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), searchDocumentRequest);
                     NLogger.AddLogDetails((searchDocumentRequest != null ? Convert.ToInt16(searchDocumentRequest.moduleId) : 0), searchDocumentRequest.tenantCode, (searchDocumentRequest.currentUser != null ? searchDocumentRequest.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -517,7 +517,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.DownloadReport(searchDocumentRequest, searchDocumentRequest.tenantCode, _appConfigManager, _config);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((searchDocumentRequest != null ? Convert.ToInt16(searchDocumentRequest.moduleId) : 0), searchDocumentRequest.tenantCode, (searchDocumentRequest.currentUser != null ? searchDocumentRequest.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -545,8 +545,8 @@ namespace eForms.WebAPI.Controllers
             List<DownloadUrl> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -554,7 +554,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.DisplayFiles(dictionary, Convert.ToInt32(dictionary["TransactionId"]), Convert.ToString(dictionary["TenantCode"]), _appConfigManager, _config);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -582,8 +582,8 @@ namespace eForms.WebAPI.Controllers
             List<DownloadUrl> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -591,7 +591,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetUploadedMediaFiles(dictionary, Convert.ToInt32(dictionary["TransactionId"]), Convert.ToString(dictionary["TenantCode"]), dictionary.ContainsKey("ShowReport") ? Convert.ToBoolean(dictionary["ShowReport"]) : false, dictionary.ContainsKey("TransactionChecksum") ? Convert.ToString(dictionary["TransactionChecksum"]) : "",_appConfigManager, _config);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -635,8 +635,8 @@ namespace eForms.WebAPI.Controllers
             List<Model.FormEngine.Template> lstResult = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(searchTemplate.tenantCode, "api") && NLogger.CheckUserTraceNLog(searchTemplate.tenantCode, (searchTemplate.currentUser != null ? searchTemplate.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(searchTemplate.tenantCode, "api") && NLogger.CheckUserTraceNLog(searchTemplate.tenantCode, (searchTemplate.currentUser != null ? searchTemplate.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), searchTemplate);
                     NLogger.AddLogDetails(Convert.ToInt16(searchTemplate?.moduleId), searchTemplate.tenantCode, (searchTemplate.currentUser != null ? searchTemplate.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -644,7 +644,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 lstResult = _objTransactionManager.GetTemplateList(searchTemplate, searchTemplate.tenantCode, _appConfigManager);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails(Convert.ToInt16(searchTemplate?.moduleId), searchTemplate.tenantCode, (searchTemplate.currentUser != null ? searchTemplate.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -681,8 +681,8 @@ namespace eForms.WebAPI.Controllers
             int result = 0;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -690,7 +690,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.SaveIDMBHLFilePath(dictionary);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -729,8 +729,8 @@ namespace eForms.WebAPI.Controllers
             List<DownloadUrl> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(checklistRequest["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(checklistRequest["tenantCode"].ToString(), (checklistRequest.ContainsKey("currentUser")) ? checklistRequest["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(checklistRequest["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(checklistRequest["tenantCode"].ToString(), (checklistRequest.ContainsKey("currentUser")) ? checklistRequest["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), checklistRequest);
                     NLogger.AddLogDetails((checklistRequest.ContainsKey("moduleId") && checklistRequest["moduleId"] != null) ? Convert.ToInt16(checklistRequest["moduleId"]) : 0, checklistRequest["tenantCode"].ToString(), (checklistRequest.ContainsKey("currentUser")) ? checklistRequest["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -738,7 +738,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetChecklist(checklistRequest, checklistRequest["tenantCode"],_appConfigManager, _config);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((checklistRequest.ContainsKey("moduleId") && checklistRequest["moduleId"] != null) ? Convert.ToInt16(checklistRequest["moduleId"]) : 0, checklistRequest["tenantCode"].ToString(), (checklistRequest.ContainsKey("currentUser")) ? checklistRequest["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -772,8 +772,8 @@ namespace eForms.WebAPI.Controllers
             bool result = false;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(fileCommonData.tenantCode, "api") && NLogger.CheckUserTraceNLog(fileCommonData.tenantCode, (fileCommonData.currentUser != null ? fileCommonData.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(fileCommonData.tenantCode, "api") && NLogger.CheckUserTraceNLog(fileCommonData.tenantCode, (fileCommonData.currentUser != null ? fileCommonData.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), fileCommonData);
                     NLogger.AddLogDetails((fileCommonData != null ? fileCommonData.ModuleId : 0), fileCommonData.tenantCode, (fileCommonData.currentUser != null ? fileCommonData.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -781,7 +781,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.SaveFileUploadCommonData(fileCommonData, _appConfigManager, _config);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((fileCommonData != null ? fileCommonData.ModuleId : 0), fileCommonData.tenantCode, (fileCommonData.currentUser != null ? fileCommonData.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -814,8 +814,8 @@ namespace eForms.WebAPI.Controllers
             chunk.ChunkData = "Chunk data received";
             try
             {
-                var isValid = NLogger.CheckEnableNLog(chunkDetails.tenantCode, "api") && NLogger.CheckUserTraceNLog(chunkDetails.tenantCode, (chunkDetails.currentUser != null ? chunkDetails.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(chunkDetails.tenantCode, "api") && NLogger.CheckUserTraceNLog(chunkDetails.tenantCode, (chunkDetails.currentUser != null ? chunkDetails.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), chunk);
                     NLogger.AddLogDetails((chunkDetails != null ? chunkDetails.ModuleId : 0), chunkDetails.tenantCode, (chunkDetails.currentUser != null ? chunkDetails.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -824,7 +824,7 @@ namespace eForms.WebAPI.Controllers
                 chunkDetails.ChunkData = receivedChunkData;
                 result = _objTransactionManager.SaveChunkOnStaging(chunkDetails, _appConfigManager, _config);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((chunkDetails != null ? chunkDetails.ModuleId : 0), chunkDetails.tenantCode, (chunkDetails.currentUser != null ? chunkDetails.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -861,8 +861,8 @@ namespace eForms.WebAPI.Controllers
             List<DownloadUrl> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(dictionary["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(dictionary["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -870,7 +870,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetIDMFileUploadStatus(dictionary, Convert.ToInt32(dictionary["transactionId"]), Convert.ToString(dictionary["fileName"]), Convert.ToString(dictionary["fileType"]), Convert.ToString(dictionary["tenantCode"]),_appConfigManager, _config);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -905,8 +905,8 @@ namespace eForms.WebAPI.Controllers
             int result = 0;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(documentDetails.TenantCode, "api") && NLogger.CheckUserTraceNLog(documentDetails.TenantCode, (documentDetails.currentUser != null ? documentDetails.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(documentDetails.TenantCode, "api") && NLogger.CheckUserTraceNLog(documentDetails.TenantCode, (documentDetails.currentUser != null ? documentDetails.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), documentDetails);
                     NLogger.AddLogDetails((documentDetails != null ? documentDetails.ModuleId : 0), documentDetails.TenantCode, (documentDetails.currentUser != null ? documentDetails.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -914,7 +914,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.AcknowledgeIDMFileUploadStatus(documentDetails, _appConfigManager, _config);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((documentDetails != null ? documentDetails.ModuleId : 0), documentDetails.TenantCode, (documentDetails.currentUser != null ? documentDetails.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -950,8 +950,8 @@ namespace eForms.WebAPI.Controllers
             Dictionary<string, List<StaticDataForForm>> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(staticInfo["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(staticInfo["tenantCode"].ToString(), (staticInfo.ContainsKey("currentUser")) ? staticInfo["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(staticInfo["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(staticInfo["tenantCode"].ToString(), (staticInfo.ContainsKey("currentUser")) ? staticInfo["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), staticInfo);
                     NLogger.AddLogDetails((staticInfo.ContainsKey("moduleId") && staticInfo["moduleId"] != null) ? Convert.ToInt16(staticInfo["moduleId"]) : 0, staticInfo["tenantCode"].ToString(), (staticInfo.ContainsKey("currentUser")) ? staticInfo["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -960,7 +960,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetStaticTemplateData(staticInfo, staticInfo["tenantCode"]);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((staticInfo.ContainsKey("moduleId") && staticInfo["moduleId"] != null) ? Convert.ToInt16(staticInfo["moduleId"]) : 0, staticInfo["tenantCode"].ToString(), (staticInfo.ContainsKey("currentUser")) ? staticInfo["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -993,8 +993,8 @@ namespace eForms.WebAPI.Controllers
             ActionResult result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(tenantCode, "api") && NLogger.CheckUserTraceNLog(tenantCode, currentCustomer, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(tenantCode, "api") && NLogger.CheckUserTraceNLog(tenantCode, currentCustomer, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), filePath, callFrom);
                     NLogger.AddLogDetails(0, tenantCode, currentCustomer, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1002,7 +1002,7 @@ namespace eForms.WebAPI.Controllers
                 DocumentManager _objDocumentManager = new DocumentManager(_distributedCache);
                 result = _objDocumentManager.GetPublicLink(filePath, callFrom, tenantCode);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails(0, tenantCode, currentCustomer, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1031,8 +1031,8 @@ namespace eForms.WebAPI.Controllers
             List<ActivityType> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(dictionary["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(dictionary["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1040,7 +1040,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetActivities(dictionary);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1075,8 +1075,8 @@ namespace eForms.WebAPI.Controllers
             System.Collections.Generic.List<TemplateListActivity> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(searchTemplate.tenantCode, "api") && NLogger.CheckUserTraceNLog(searchTemplate.tenantCode, (searchTemplate.currentUser != null ? searchTemplate.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(searchTemplate.tenantCode, "api") && NLogger.CheckUserTraceNLog(searchTemplate.tenantCode, (searchTemplate.currentUser != null ? searchTemplate.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), searchTemplate);
                     NLogger.AddLogDetails(Convert.ToInt16(searchTemplate.moduleId), searchTemplate.tenantCode, (searchTemplate.currentUser != null ? searchTemplate.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1084,7 +1084,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetTemplateDataListForOffline(searchTemplate, searchTemplate.tenantCode, _appConfigManager);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails(Convert.ToInt16(searchTemplate.moduleId), searchTemplate.tenantCode, (searchTemplate.currentUser != null ? searchTemplate.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1120,8 +1120,8 @@ namespace eForms.WebAPI.Controllers
             Dictionary<string, object> result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(lstSearchTemplate[0].tenantCode, "api") && NLogger.CheckUserTraceNLog(lstSearchTemplate[0].tenantCode, (lstSearchTemplate[0].currentUser != null ? lstSearchTemplate[0].currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(lstSearchTemplate[0].tenantCode, "api") && NLogger.CheckUserTraceNLog(lstSearchTemplate[0].tenantCode, (lstSearchTemplate[0].currentUser != null ? lstSearchTemplate[0].currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), lstSearchTemplate);
                     NLogger.AddLogDetails(Convert.ToInt16(lstSearchTemplate[0].moduleId), lstSearchTemplate[0].tenantCode, (lstSearchTemplate[0].currentUser != null ? lstSearchTemplate[0].currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1129,7 +1129,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetOfflineTemplateData(lstSearchTemplate, lstSearchTemplate[0].tenantCode, _config, _appConfigManager);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails(Convert.ToInt16(lstSearchTemplate[0].moduleId), lstSearchTemplate[0].tenantCode, (lstSearchTemplate[0].currentUser != null ? lstSearchTemplate[0].currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1158,8 +1158,8 @@ namespace eForms.WebAPI.Controllers
             TransactionHistoryList result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(transactionRequest.tenantCode, "api") && NLogger.CheckUserTraceNLog(transactionRequest.tenantCode, (transactionRequest.currentUser != null ? transactionRequest.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(transactionRequest.tenantCode, "api") && NLogger.CheckUserTraceNLog(transactionRequest.tenantCode, (transactionRequest.currentUser != null ? transactionRequest.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), transactionRequest);
                     NLogger.AddLogDetails(Convert.ToInt16(transactionRequest.moduleId), transactionRequest.tenantCode, (transactionRequest.currentUser != null ? transactionRequest.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1167,7 +1167,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetTransactionsByUserOrEquip(transactionRequest, _appConfigManager, _config, transactionRequest.currentUser != null ? transactionRequest.currentUser : string.Empty);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails(Convert.ToInt16(transactionRequest.moduleId), transactionRequest.tenantCode, (transactionRequest.currentUser != null ? transactionRequest.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1196,8 +1196,8 @@ namespace eForms.WebAPI.Controllers
             bool result = false;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(dictionary["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(dictionary["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1205,7 +1205,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.DeleteTransaction(dictionary, _appConfigManager);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["tenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1234,8 +1234,8 @@ namespace eForms.WebAPI.Controllers
             TransactionHistoryList result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(transactionRequest.TenantCode, "api") && NLogger.CheckUserTraceNLog(transactionRequest.TenantCode, (transactionRequest.currentUser != null ? transactionRequest.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(transactionRequest.TenantCode, "api") && NLogger.CheckUserTraceNLog(transactionRequest.TenantCode, (transactionRequest.currentUser != null ? transactionRequest.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), transactionRequest);
                     NLogger.AddLogDetails(Convert.ToInt16(transactionRequest.ModuleId), transactionRequest.TenantCode, (transactionRequest.currentUser != null ? transactionRequest.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1243,7 +1243,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetTransactionsHistoryByUserOrEquip(transactionRequest, _appConfigManager, _config, transactionRequest.currentUser != null ? transactionRequest.currentUser : string.Empty);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails(Convert.ToInt16(transactionRequest.ModuleId), transactionRequest.TenantCode, (transactionRequest.currentUser != null ? transactionRequest.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1276,8 +1276,8 @@ namespace eForms.WebAPI.Controllers
             ChunkDetails chunk = new ChunkDetails();
             try
             {
-                var isValid = NLogger.CheckEnableNLog(chunkDetails.tenantCode, "api") && NLogger.CheckUserTraceNLog(chunkDetails.tenantCode, (chunkDetails.currentUser != null ? chunkDetails.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(chunkDetails.tenantCode, "api") && NLogger.CheckUserTraceNLog(chunkDetails.tenantCode, (chunkDetails.currentUser != null ? chunkDetails.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), chunkDetails.FileName, chunkDetails.ChunkName, chunkDetails?.QuestionId, chunkDetails?.TransactionId, chunkDetails.isSubmitEvent, chunkDetails.isFileUploadComplete, chunkDetails.IDM_PID, chunkDetails?.fileId, chunkDetails.isCurrentChunckSaved);
                     NLogger.AddLogDetails((chunkDetails != null ? chunkDetails.ModuleId : 0), chunkDetails.tenantCode, (chunkDetails.currentUser != null ? chunkDetails.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1285,7 +1285,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 chunk = _objTransactionManager.SaveChunks(chunkDetails, _appConfigManager, _config);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((chunkDetails != null ? chunkDetails.ModuleId : 0), chunkDetails.tenantCode, (chunkDetails.currentUser != null ? chunkDetails.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1322,8 +1322,8 @@ namespace eForms.WebAPI.Controllers
             List<DeleteFilesList> result;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(DeleteFileData.TenantCode, "api") && NLogger.CheckUserTraceNLog(DeleteFileData.TenantCode, (DeleteFileData.currentUser != null ? DeleteFileData.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(DeleteFileData.TenantCode, "api") && NLogger.CheckUserTraceNLog(DeleteFileData.TenantCode, (DeleteFileData.currentUser != null ? DeleteFileData.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), DeleteFileData);
                     NLogger.AddLogDetails((DeleteFileData != null ? DeleteFileData.ModuleId : 0), DeleteFileData.TenantCode, (DeleteFileData.currentUser != null ? DeleteFileData.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1331,7 +1331,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.DeleteFile(DeleteFileData, _appConfigManager);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((DeleteFileData != null ? DeleteFileData.ModuleId : 0), DeleteFileData.TenantCode, (DeleteFileData.currentUser != null ? DeleteFileData.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1367,8 +1367,8 @@ namespace eForms.WebAPI.Controllers
             List<DeleteFilesList> result;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(DeleteFileData.TenantCode, "api") && NLogger.CheckUserTraceNLog(DeleteFileData.TenantCode, (DeleteFileData.currentUser != null ? DeleteFileData.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(DeleteFileData.TenantCode, "api") && NLogger.CheckUserTraceNLog(DeleteFileData.TenantCode, (DeleteFileData.currentUser != null ? DeleteFileData.currentUser : string.Empty), LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), DeleteFileData);
                     NLogger.AddLogDetails((DeleteFileData != null ? DeleteFileData.ModuleId : 0), DeleteFileData.TenantCode, (DeleteFileData.currentUser != null ? DeleteFileData.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1376,7 +1376,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.DeleteUploadedFile(DeleteFileData, _appConfigManager);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((DeleteFileData != null ? DeleteFileData.ModuleId : 0), DeleteFileData.TenantCode, (DeleteFileData.currentUser != null ? DeleteFileData.currentUser : string.Empty), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1405,8 +1405,8 @@ namespace eForms.WebAPI.Controllers
             List<DownloadUrl> UrlList = new();
             try
             {
-                var isValid = NLogger.CheckEnableNLog(reGenerateReportData["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(reGenerateReportData["TenantCode"].ToString(), (reGenerateReportData.ContainsKey("currentUser")) ? reGenerateReportData["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(reGenerateReportData["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(reGenerateReportData["TenantCode"].ToString(), (reGenerateReportData.ContainsKey("currentUser")) ? reGenerateReportData["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), reGenerateReportData);
                     NLogger.AddLogDetails((reGenerateReportData.ContainsKey("ModuleId") && reGenerateReportData["ModuleId"] != null) ? Convert.ToInt16(reGenerateReportData["ModuleId"]) : 0, reGenerateReportData["TenantCode"].ToString(), (reGenerateReportData.ContainsKey("currentUser")) ? reGenerateReportData["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1414,7 +1414,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 UrlList = _objTransactionManager.ReGenerateReport(reGenerateReportData, _hostingEnvironment.ContentRootPath, _appConfigManager, _config);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((reGenerateReportData.ContainsKey("ModuleId") && reGenerateReportData["ModuleId"] != null) ? Convert.ToInt16(reGenerateReportData["ModuleId"]) : 0, reGenerateReportData["TenantCode"].ToString(), (reGenerateReportData.ContainsKey("currentUser")) ? reGenerateReportData["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1442,8 +1442,8 @@ namespace eForms.WebAPI.Controllers
             string result = string.Empty;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(urls["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(urls["tenantCode"].ToString(), (urls.ContainsKey("currentUser")) ? urls["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(urls["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(urls["tenantCode"].ToString(), (urls.ContainsKey("currentUser")) ? urls["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), urls);
                     NLogger.AddLogDetails((urls.ContainsKey("moduleId") && urls["moduleId"] != null) ? Convert.ToInt16(urls["moduleId"]) : 0, urls["tenantCode"].ToString(), (urls.ContainsKey("currentUser")) ? urls["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1451,7 +1451,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.ShrinkURL(urls["tenantCode"].ToString(), (urls.ContainsKey("currentUser")) ? urls["currentUser"].ToString() : string.Empty, (urls.ContainsKey("moduleId") && urls["moduleId"] != null) ? Convert.ToInt16(urls["moduleId"]) : 0, urls["TinyURL"], urls["strURL"], _appConfigManager, false);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((urls.ContainsKey("moduleId") && urls["moduleId"] != null) ? Convert.ToInt16(urls["moduleId"]) : 0, urls["tenantCode"].ToString(), (urls.ContainsKey("currentUser")) ? urls["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1479,8 +1479,8 @@ namespace eForms.WebAPI.Controllers
             EquipmentsRentalsLists result = null;
             try
             {
-                var isValid = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1489,7 +1489,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 result = _objTransactionManager.GetUnitConfigurationDetails(Convert.ToInt32(dictionary["TransactionId"]), Convert.ToString(dictionary["TenantCode"]), Convert.ToString(dictionary["SegmentNo"]), Convert.ToString(dictionary["SONo"]), _appConfigManager, _config);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null) ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), (dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null) ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }
@@ -1517,8 +1517,8 @@ namespace eForms.WebAPI.Controllers
         {
             try
             {
-                var isValid = NLogger.CheckEnableNLog(request["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(request["tenantCode"].ToString(), (request.ContainsKey("currentUser")) ? request["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isValid)
+                var isTraceEnabled = NLogger.CheckEnableNLog(request["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(request["tenantCode"].ToString(), (request.ContainsKey("currentUser")) ? request["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), request);
                     NLogger.AddLogDetails((request.ContainsKey("moduleId") && request["moduleId"] != null) ? Convert.ToInt16(request["moduleId"]) : 0, request["tenantCode"].ToString(), (request.ContainsKey("currentUser")) ? request["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput);
@@ -1527,7 +1527,7 @@ namespace eForms.WebAPI.Controllers
                 _objTransactionManager = new TransactionManager(_hostingEnvironment);
                 var result = _objTransactionManager.GetAutoFieldData(request["key"], request["company"], Convert.ToInt32(request["searchId"]), Convert.ToInt32(request["pageSize"]), request["tenantCode"]);
 
-                if (isValid)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((request.ContainsKey("moduleId") && request["moduleId"] != null) ? Convert.ToInt16(request["moduleId"]) : 0, request["tenantCode"].ToString(), (request.ContainsKey("currentUser")) ? request["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source);
                 }

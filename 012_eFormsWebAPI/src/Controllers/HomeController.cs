@@ -139,13 +139,13 @@ namespace eForms.WebAPI.Controllers
         /// To Getfirst Section Id of a template
         /// </summary>
         /// <param name="dictionary">The Dictionary contains TemplateId and TenantCode</param>
-        /// <returns>firstSectionIdList</returns>
+        /// <returns>firstSection</returns>
         [Authorize]
         [HttpPost]
         [Route("GetFirstSectionId")]
         public QuestionCategory GetFirstSectionId([FromBody] Dictionary<string, string> dictionary)
         {
-            QuestionCategory firstSectionIdList = null;
+            QuestionCategory firstSection = null;
             try
             {
 
@@ -157,7 +157,7 @@ namespace eForms.WebAPI.Controllers
 
                 }
                 _objHomeManager = new HomeManager(_hostingEnvironment, _distributedCache);
-                firstSectionIdList = _objHomeManager.GetFirstSectionId(Convert.ToInt32(dictionary["templateId"]), dictionary["tenantCode"]);
+                firstSection = _objHomeManager.GetFirstSectionId(Convert.ToInt32(dictionary["templateId"]), dictionary["tenantCode"]);
                 if (enableNLog)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null ? 0 : Convert.ToInt16(dictionary["moduleId"])), dictionary["tenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
@@ -177,7 +177,7 @@ namespace eForms.WebAPI.Controllers
                 }
                 throw;
             }
-            return firstSectionIdList;
+            return firstSection;
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace eForms.WebAPI.Controllers
         {
             try
             {
-                UserDetails UPNList = new UserDetails();
+                UserDetails userDetails = new UserDetails();
 
                 bool logEnable = NLogger.CheckEnableNLog(reqDictionary["TenantCode"], "api") && NLogger.CheckUserTraceNLog(reqDictionary["TenantCode"], reqDictionary["CurrentUser"], LoggingConstants.CALL_FROM_COMMON);                
                 if (logEnable)
@@ -53,14 +53,14 @@ namespace eForms.WebAPI.Controllers
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), new object[] { reqDictionary });
                     NLogger.AddLogDetails(reqDictionary.ContainsKey("ModuleId") && reqDictionary["ModuleId"] != null ? Convert.ToInt16(reqDictionary["ModuleId"]) : 0, reqDictionary["TenantCode"], reqDictionary["CurrentUser"], MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
-                UPNList = _userManager.ResendNotification(reqDictionary);
+                userDetails = _userManager.ResendNotification(reqDictionary);
 
                 if (logEnable)
                 {
                     NLogger.AddLogDetails(reqDictionary.ContainsKey("ModuleId") && reqDictionary["ModuleId"] != null ? Convert.ToInt16(reqDictionary["ModuleId"]) : 0, reqDictionary["TenantCode"].ToString(), reqDictionary.ContainsKey("CurrentUser") && reqDictionary["CurrentUser"] != null ? reqDictionary["CurrentUser"].ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
 
-                return UPNList;
+                return userDetails;
 
             }
             catch (Exception exception)

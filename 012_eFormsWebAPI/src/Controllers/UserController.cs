@@ -71,8 +71,8 @@ namespace eForms.WebAPI.Controllers
             List<UserDetails> response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(req.TenantCode, "api") && NLogger.CheckUserTraceNLog(req.TenantCode, req.currentUser != null ? req.currentUser : string.Empty, LoggingConstants.CALL_FROM_COMMON);
-                if (isCallFromApi)
+                bool isTraceEnabled = NLogger.CheckEnableNLog(req.TenantCode, "api") && NLogger.CheckUserTraceNLog(req.TenantCode, req.currentUser != null ? req.currentUser : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), req);
                     NLogger.AddLogDetails((req != null ? req.ModuleId : 0), req.TenantCode, req.currentUser != null ? req.currentUser : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
@@ -80,7 +80,7 @@ namespace eForms.WebAPI.Controllers
                 response = _userManager.GetAllUsers(req.TenantCode, req.PageIndex, req.PageSize, req.SearchCriteria,
                     req.Sorting, req.SortOrder, Convert.ToBoolean(req.IsSuperAdmin), req.currentUser);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((req != null ? req.ModuleId : 0), req.TenantCode, req.currentUser != null ? req.currentUser : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -112,16 +112,16 @@ namespace eForms.WebAPI.Controllers
             User response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"], "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"], "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, string.Concat(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name, ".", System.Reflection.MethodBase.GetCurrentMethod().Name), LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.GetUserById(Convert.ToInt32(dictionary["UserId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, dictionary["CheckUserPrincipleFlag"]);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, string.Concat(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name, ".", System.Reflection.MethodBase.GetCurrentMethod().Name), LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -153,16 +153,16 @@ namespace eForms.WebAPI.Controllers
             User response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.Add(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -194,16 +194,16 @@ namespace eForms.WebAPI.Controllers
             User response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.Edit(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -234,16 +234,16 @@ namespace eForms.WebAPI.Controllers
         {
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["tenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["tenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["tenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["tenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
                 _userManager.DeleteUser(Convert.ToInt32(dictionary["userId"]), dictionary["tenantCode"],
                     dictionary["DeleteDate"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["tenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -302,16 +302,16 @@ namespace eForms.WebAPI.Controllers
             Login login = JsonConvert.DeserializeObject<Login>(dictionary["Login"].ToString());
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(login.TenantCode, "api") && NLogger.CheckUserTraceNLog(login.TenantCode, login.UserName != null ? login.UserName : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(login.TenantCode, "api") && NLogger.CheckUserTraceNLog(login.TenantCode, login.UserName != null ? login.UserName : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), login.UserName);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), login.TenantCode, login.UserName != null ? login.UserName : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.ValidateUser(login, _defaultSetting);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), login.TenantCode, login.UserName != null ? login.UserName : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -342,9 +342,9 @@ namespace eForms.WebAPI.Controllers
             string response = "";
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(user.TenantCode, "api") && NLogger.CheckUserTraceNLog(user.TenantCode, user.currentUser != null ? user.currentUser : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(user.TenantCode, "api") && NLogger.CheckUserTraceNLog(user.TenantCode, user.currentUser != null ? user.currentUser : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), user);
                     NLogger.AddLogDetails((user == null || user.ModuleId == null) ? 0 : Convert.ToInt16(user.ModuleId), user.TenantCode, user.currentUser != null ? user.currentUser : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
@@ -352,7 +352,7 @@ namespace eForms.WebAPI.Controllers
 
                 response = _userManager.GenerateJwtToken(user, _defaultSetting);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((user == null || user.ModuleId == null) ? 0 : Convert.ToInt16(user.ModuleId), user.TenantCode, user.currentUser != null ? user.currentUser : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -384,15 +384,15 @@ namespace eForms.WebAPI.Controllers
             List<CSSIxberiaDistributor> response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
                 response = _userManager.GetIxberiaDistributors(Convert.ToString(dictionary["TenantCode"]));
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -424,15 +424,15 @@ namespace eForms.WebAPI.Controllers
             List<Culture> response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
                 response = _userManager.GetCulture(Convert.ToString(dictionary["TenantCode"]));
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -461,16 +461,16 @@ namespace eForms.WebAPI.Controllers
         {
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), WithoutPasswords(dictionary));
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 _userManager.UpdateNewPassword(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -503,16 +503,16 @@ namespace eForms.WebAPI.Controllers
             List<ADUsers> response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.GetADUserList(dictionary, dictionary["TenantCode"].ToString(), dictionary["currentUser"].ToString());
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -544,15 +544,15 @@ namespace eForms.WebAPI.Controllers
             bool response = false;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
                 response = _userManager.CheckDuplicateUser(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -584,15 +584,15 @@ namespace eForms.WebAPI.Controllers
             bool response = false;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
                 response = _userManager.CheckDuplicateEmp(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -624,15 +624,15 @@ namespace eForms.WebAPI.Controllers
             bool response = false;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
                 response = _userManager.CheckDuplicateEmail(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -664,15 +664,15 @@ namespace eForms.WebAPI.Controllers
             User response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
                 response = _userManager.GetCultureForUser(Convert.ToInt32(dictionary["UserId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -704,16 +704,16 @@ namespace eForms.WebAPI.Controllers
             UserDetails response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.GenerateLinkForgotPassword(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -745,9 +745,9 @@ namespace eForms.WebAPI.Controllers
             User response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), WithoutPasswords(dictionary));
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
@@ -755,7 +755,7 @@ namespace eForms.WebAPI.Controllers
 
 
                 response = _userManager.ChangePassword(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -787,16 +787,16 @@ namespace eForms.WebAPI.Controllers
             string response = "";
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.ValidateLic(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -828,15 +828,15 @@ namespace eForms.WebAPI.Controllers
             List<User> response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
                 response = _userManager.GetUserNames(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -867,16 +867,16 @@ namespace eForms.WebAPI.Controllers
             User response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary["ClientId"]);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.Authenticate(dictionary, _defaultSetting);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -907,16 +907,16 @@ namespace eForms.WebAPI.Controllers
             int response = 0;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(sessionData.TenantCode, "api") && NLogger.CheckUserTraceNLog(sessionData.TenantCode, sessionData.UserName != null ? sessionData.UserName : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(sessionData.TenantCode, "api") && NLogger.CheckUserTraceNLog(sessionData.TenantCode, sessionData.UserName != null ? sessionData.UserName : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), sessionData);
                     NLogger.AddLogDetails((sessionData != null ? sessionData.ModuleId : 0), sessionData.TenantCode, sessionData.UserName != null ? sessionData.UserName : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.InsertSessionData(sessionData);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((sessionData != null ? sessionData.ModuleId : 0), sessionData.TenantCode, sessionData.UserName != null ? sessionData.UserName : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -947,16 +947,16 @@ namespace eForms.WebAPI.Controllers
             int response = 0;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.CheckLoginExist(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -987,16 +987,16 @@ namespace eForms.WebAPI.Controllers
             UserDetails response = null;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.GetUserByUserName(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("UserName") && dictionary["UserName"] != null ? dictionary["UserName"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -1028,16 +1028,16 @@ namespace eForms.WebAPI.Controllers
             bool response = false;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.GenerateOTP(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
@@ -1089,16 +1089,16 @@ namespace eForms.WebAPI.Controllers
             bool response = false;
             try
             {
-                bool isCallFromApi = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_AD);
+                bool isTraceEnabled = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("currentUser") && dictionary["currentUser"] != null ? dictionary["currentUser"].ToString() : string.Empty, LoggingConstants.CALL_FROM_AD);
 
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), dictionary);
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"].ToString(), dictionary.ContainsKey("CurrentUser") && dictionary["CurrentUser"] != null ? dictionary["CurrentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
                 }
 
                 response = _userManager.SyncEmpName(dictionary);
-                if (isCallFromApi)
+                if (isTraceEnabled)
                 {
                     NLogger.AddLogDetails((!dictionary.ContainsKey("moduleId") || dictionary["moduleId"] == null) ? 0 : Convert.ToInt16(dictionary["moduleId"]), dictionary["TenantCode"], dictionary.ContainsKey("CurrentUser") && dictionary["CurrentUser"] != null ? dictionary["CurrentUser"].ToString() : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }

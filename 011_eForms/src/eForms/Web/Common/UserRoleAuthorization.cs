@@ -112,7 +112,7 @@ namespace eForms.Web.Common
                         {
                             result = new RedirectToActionResult("Access", "Error", new { area = "" });
                         }
-                        string last_accessed_url = ((Microsoft.AspNetCore.Mvc.Controller)controller).TempData["urlCustomerCode"] != null ? ((Microsoft.AspNetCore.Mvc.Controller)controller).TempData["urlCustomerCode"].ToString() : string.Empty;
+                        string urlCustomerCode = ((Microsoft.AspNetCore.Mvc.Controller)controller).TempData["urlCustomerCode"] != null ? ((Microsoft.AspNetCore.Mvc.Controller)controller).TempData["urlCustomerCode"].ToString() : string.Empty;
                     }
 
                 }

@@ -102,10 +102,10 @@ namespace eForms.Web.Controllers
 
                             string jsonData1 = JsonConvert.SerializeObject(details1);
 
-                            StringContent queryString = new StringContent(jsonData1, Encoding.UTF8, "application/json");
+                            StringContent requestContent = new StringContent(jsonData1, Encoding.UTF8, "application/json");
                             // Blocks on the call. A failed status skips the setup check and goes
                             // straight to the challenge.
-                            HttpResponseMessage responseMessage = client.PostAsync("api/AppConfig/GetConfigLocalizeValues/", queryString).Result;
+                            HttpResponseMessage responseMessage = client.PostAsync("api/AppConfig/GetConfigLocalizeValues/", requestContent).Result;
                             if (responseMessage.IsSuccessStatusCode)
                             {
                                 var responseContent = responseMessage.Content.ReadAsStringAsync().Result;

@@ -82,13 +82,13 @@ namespace eForms.Web.Controllers
                             NLogger.AddLogDetails(0, tenantCode, currentUser, MethodInfo.GetCurrentMethod()!.DeclaringType!.Name + "." + MethodInfo.GetCurrentMethod()!.Name, LoggingConstants.MSG_METHOD_EXCEPTION, exceptionHandlerPathFeature.Error.Source, string.Empty, string.Empty, Convert.ToString(exceptionHandlerPathFeature.Error.Message), Convert.ToString(exceptionHandlerPathFeature.Error.StackTrace), s);
                         }
 
-                        ExceptionHandling errorCodereq = new ExceptionHandling();
-                        errorCodereq.CreatedBy = (userDetails.UserName);
+                        ExceptionHandling errorCodeRequest = new ExceptionHandling();
+                        errorCodeRequest.CreatedBy = (userDetails.UserName);
                         // The backend looks up the message to show by the exception's HResult,
                         // shown as a decimal string.
-                        errorCodereq.SystemErrorCode = (exceptionHandlerPathFeature.Error.HResult.ToString());
-                        errorCodereq.TenantCode = (userDetails.TenantCode);
-                        var json = JsonConvert.SerializeObject(errorCodereq);
+                        errorCodeRequest.SystemErrorCode = (exceptionHandlerPathFeature.Error.HResult.ToString());
+                        errorCodeRequest.TenantCode = (userDetails.TenantCode);
+                        var json = JsonConvert.SerializeObject(errorCodeRequest);
                         RestClient apiCaller = new RestClient(httpContextAccessor);
                         var result = apiCaller.MakeRequestPost(json, "api/ErrorHandling/GetCustomError");                        
                         error = JsonConvert.DeserializeObject<CustomError>(result);

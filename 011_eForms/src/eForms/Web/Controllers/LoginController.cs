@@ -1247,9 +1247,9 @@ namespace eForms.Web.Controllers
                 TempData["UserId"] = System.Web.HttpUtility.UrlDecode(gp.Decrypt(userId));
                 TempData.Keep("TenantCode");
                 TempData.Keep("UserId");
-                Dictionary<string, string> q = new Dictionary<string, string>();
-                q.Add("TenantCode", gp.Decrypt(customerCode));
-                q.Add("UserId", gp.Decrypt(userId));
+                Dictionary<string, string> requestData = new Dictionary<string, string>();
+                requestData.Add("TenantCode", gp.Decrypt(customerCode));
+                requestData.Add("UserId", gp.Decrypt(userId));
                 UserDetails userdetail = new UserDetails();
                 RestClient restClient;
                 using (var handler = new HttpClientHandler())
@@ -1263,7 +1263,7 @@ namespace eForms.Web.Controllers
                     httpClient.BaseAddress = new Uri(Baseurl);
                     httpClient.DefaultRequestHeaders.Clear();
 
-                    var dataContainer = JsonConvert.SerializeObject(q);
+                    var dataContainer = JsonConvert.SerializeObject(requestData);
                     var httpContent = new StringContent(dataContainer, Encoding.UTF8, "application/json");
                     HttpResponseMessage response = httpClient.PostAsync("api/User/GetCultureForUser", httpContent).Result;
 
@@ -1274,9 +1274,9 @@ namespace eForms.Web.Controllers
                         userdetail.TenantCode = gp.Decrypt(customerCode);
                         HttpContext.Session.SetString("eFormsUser", JsonConvert.SerializeObject(userdetail));
                         HttpContext.Session.SetString("eFormsUserCulture", userdetail.Culture);
-                        q.Remove("UserId");
-                        q.Add("UserCulture", userdetail.Culture);
-                        var dataContainer1 = JsonConvert.SerializeObject(q);
+                        requestData.Remove("UserId");
+                        requestData.Add("UserCulture", userdetail.Culture);
+                        var dataContainer1 = JsonConvert.SerializeObject(requestData);
                         var httpContent1 = new StringContent(dataContainer1, Encoding.UTF8, "application/json");
                         HttpResponseMessage response1 = httpClient.PostAsync("api/AppConfig/GetConfigLocalizeValues/", httpContent1).Result;
 

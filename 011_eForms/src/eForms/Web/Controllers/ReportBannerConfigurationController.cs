@@ -73,10 +73,10 @@ namespace eForms.Web.Controllers
             {
                 ReportBannerConfiguration model = new ReportBannerConfiguration();
 
-                var strCulture = HttpContext.Session.GetString("eFormsUser");
-                if (strCulture != null)
+                var userJson = HttpContext.Session.GetString("eFormsUser");
+                if (userJson != null)
                 {
-                    User user = JsonConvert.DeserializeObject<User>(strCulture);
+                    User user = JsonConvert.DeserializeObject<User>(userJson);
                     if (user != null)
                     {
                         tenantCode = user.TenantCode;
@@ -131,10 +131,10 @@ namespace eForms.Web.Controllers
         {
             try
             {
-                var strCulture = HttpContext.Session.GetString("eFormsUser");
-                if (strCulture != null)
+                var userJson = HttpContext.Session.GetString("eFormsUser");
+                if (userJson != null)
                 {
-                    User user = JsonConvert.DeserializeObject<User>(strCulture);
+                    User user = JsonConvert.DeserializeObject<User>(userJson);
                     if (user != null)
                     {
                         this.user = user;
@@ -210,10 +210,10 @@ namespace eForms.Web.Controllers
             try
             {
                 List<CompanyServiceCentre> compSCList = JsonConvert.DeserializeObject<List<CompanyServiceCentre>>(companiesServiceCenters);
-                var strCulture = HttpContext.Session.GetString("eFormsUser");
-                if (strCulture != null)
+                var userJson = HttpContext.Session.GetString("eFormsUser");
+                if (userJson != null)
                 {
-                    User user = JsonConvert.DeserializeObject<User>(strCulture);
+                    User user = JsonConvert.DeserializeObject<User>(userJson);
                     if (user != null)
                     {
                         this.user = user;
@@ -312,10 +312,10 @@ namespace eForms.Web.Controllers
         {
             try
             {
-                var strCulture = HttpContext.Session.GetString("eFormsUser");
-                if (strCulture != null)
+                var userJson = HttpContext.Session.GetString("eFormsUser");
+                if (userJson != null)
                 {
-                    User user = JsonConvert.DeserializeObject<User>(strCulture);
+                    User user = JsonConvert.DeserializeObject<User>(userJson);
                     if (user != null)
                     {
                         this.user = user;

@@ -296,8 +296,8 @@ namespace eForms.Web.Controllers
                                     try
                                     {
                                         // get the default image
-                                        string compareWith = _environment.WebRootFileProvider.GetFileInfo("images/reportLayout/BaseBanner.png")?.PhysicalPath;
-                                        Image baseImage = Image.FromFile(compareWith);
+                                        string baseBannerPath = _environment.WebRootFileProvider.GetFileInfo("images/reportLayout/BaseBanner.png")?.PhysicalPath;
+                                        Image baseImage = Image.FromFile(baseBannerPath);
 
                                         Image imgBanner = createBanner(baseImage, file, file2, file3);
 
@@ -414,8 +414,8 @@ namespace eForms.Web.Controllers
                                     try
                                     {
                                         // get the default image
-                                        string compareWith = _environment.WebRootFileProvider.GetFileInfo("images/reportLayout/BaseBanner.png")?.PhysicalPath;
-                                        Image baseImage = Image.FromFile(compareWith);
+                                        string baseBannerPath = _environment.WebRootFileProvider.GetFileInfo("images/reportLayout/BaseBanner.png")?.PhysicalPath;
+                                        Image baseImage = Image.FromFile(baseBannerPath);
                                         Image imgBanner = createBanner(baseImage, file, file2, file3);
 
                                         imgBanner.Save(ms, imgBanner.RawFormat);
@@ -564,8 +564,8 @@ namespace eForms.Web.Controllers
 
                     if (loggedUser != null)
                     {
-                        string compareWith = _environment.WebRootFileProvider.GetFileInfo("images/reportLayout/BaseBanner.png")?.PhysicalPath;
-                        Image baseImage = Image.FromFile(compareWith);
+                        string baseBannerPath = _environment.WebRootFileProvider.GetFileInfo("images/reportLayout/BaseBanner.png")?.PhysicalPath;
+                        Image baseImage = Image.FromFile(baseBannerPath);
 
                         user = loggedUser;
 
@@ -1311,9 +1311,9 @@ namespace eForms.Web.Controllers
         public JsonResult UpdateReportName(string reportId, string reportName)
         {
             string retVal = "";
-            TemplateReport temptReport = new TemplateReport();
-            temptReport.TemplateReportId = Convert.ToInt32(reportId);
-            temptReport.ReportLayoutName = reportName;
+            TemplateReport templateReport = new TemplateReport();
+            templateReport.TemplateReportId = Convert.ToInt32(reportId);
+            templateReport.ReportLayoutName = reportName;
 
             try
             {
@@ -1339,11 +1339,11 @@ namespace eForms.Web.Controllers
                         Baseurl = myConfiguration.ServiceUrl.ToString();
                         ViewData["ServiceUrl"] = this.Baseurl;
 
-                        temptReport.TenantCode = loggedUser.TenantCode;
-                        temptReport.currentUser = loggedUser.UserName;
-                        temptReport.ModifiedBy = loggedUser.UserId.ToString();
+                        templateReport.TenantCode = loggedUser.TenantCode;
+                        templateReport.currentUser = loggedUser.UserName;
+                        templateReport.ModifiedBy = loggedUser.UserId.ToString();
 
-                        string strDictionary = JsonConvert.SerializeObject(temptReport);
+                        string strDictionary = JsonConvert.SerializeObject(templateReport);
 
                         RestClient restClient = new RestClient(httpContextAccessor);
                         var data = restClient.MakeRequestPost(strDictionary, "api/ReportLayout/UpdateReportName/", 100);

@@ -115,7 +115,7 @@ namespace eForms.Web.Areas.ClientAuth.Controllers
                 UserSessionDetails userSession = new UserSessionDetails();
                 // The remote address is parsed back from its own text form. A missing remote
                 // address makes ToString throw here, before any data is sent.
-                System.Net.IPAddress strIPAddr = System.Net.IPAddress.Parse(this.HttpContext.Connection.RemoteIpAddress.ToString());
+                System.Net.IPAddress remoteIpAddress = System.Net.IPAddress.Parse(this.HttpContext.Connection.RemoteIpAddress.ToString());
                 HttpRequest request = _httpContextAccessor.HttpContext.Request;
                 string _hostName = request.Host.Host;
 
@@ -131,7 +131,7 @@ namespace eForms.Web.Areas.ClientAuth.Controllers
                     {
                         _browser = "Browser Name- [" + browserDetails.Name + "], Version- [" + browserDetails.Version + "], OS- [" + browserDetails.OS + "], Device Type- [" + browserDetails.DeviceType + "]";
                     }
-                    userSession.LoginIPAddr = Convert.ToString((object)strIPAddr);
+                    userSession.LoginIPAddr = Convert.ToString((object)remoteIpAddress);
                     // This hash is taken from the connection object, not from a cookie, so it is
                     // the same for every request that reuses the connection.
                     userSession.CookieHash = Convert.ToInt32(this.Request.HttpContext.Connection.GetHashCode());
@@ -142,7 +142,7 @@ namespace eForms.Web.Areas.ClientAuth.Controllers
                 if (Reason == "logout" || Reason == "sessionkilled")
                 {
 
-                    userSession.LogoutIPAddr = Convert.ToString((object)strIPAddr);
+                    userSession.LogoutIPAddr = Convert.ToString((object)remoteIpAddress);
                     userSession.Reason = Reason;
                     userSession.LogoutHostName = _hostName;
 

@@ -643,7 +643,7 @@ namespace eForms.FormTransaction
                         reportInfo.ServiceCenter = ServiceCenterCode;
                         reportHTMLInfo = GenerateReport(reportInfo, chunkDetails.tenantCode, drasavelBasePath + Path.DirectorySeparatorChar + "Files" + Path.DirectorySeparatorChar,
                         configManager, chunkDetails, defaultSetting, false);
-                        UpdateReportGeneratedFlag(TransactionId, 1, chunkDetails.tenantCode);
+                        UpdateReportGeneratedFlag(TransactionId, (int)Enums.ReportGenerateStatus.GENERATED, chunkDetails.tenantCode);
                         AfterReportGenerationProcess(chunkDetails.TransactionId, reportInfo, chunkDetails, configManager,
                         reportHTMLInfo, userId, defaultSetting, Convert.ToString(dictInfo["UserName"]));
                     }

@@ -571,7 +571,7 @@ namespace eForms.Master
                 }
 
                 // Send-to entries 5 and 6 are never offered in the template forms.
-                var sendTos = localrepo.GetSendToList().Where(x => x.SendToId != 5 && x.SendToId != 6).ToList();
+                var sendTos = localrepo.GetSendToList().Where(x => x.SendToId != (int)AppEnums.NotifSendTo.GeneralTo && x.SendToId != (int)AppEnums.NotifSendTo.GeneralCc).ToList();
                 if (sendTos != null && sendTos.Count() > 0)
                 {
                     foreach (var sendto in sendTos)
@@ -762,7 +762,7 @@ namespace eForms.Master
                         }
                     }
 
-                    var sendTos = localrepo.GetSendToList().Where(x => x.SendToId != 5 && x.SendToId != 6).ToList();
+                    var sendTos = localrepo.GetSendToList().Where(x => x.SendToId != (int)AppEnums.NotifSendTo.GeneralTo && x.SendToId != (int)AppEnums.NotifSendTo.GeneralCc).ToList();
                     if (sendTos != null && sendTos.Count() > 0)
                     {
                         foreach (var sendto in sendTos)
@@ -1228,7 +1228,7 @@ namespace eForms.Master
                         }
                     }
 
-                    var sendTos = localrepo.GetSendToList().Where(x => x.SendToId != 5 && x.SendToId != 6).ToList();
+                    var sendTos = localrepo.GetSendToList().Where(x => x.SendToId != (int)AppEnums.NotifSendTo.GeneralTo && x.SendToId != (int)AppEnums.NotifSendTo.GeneralCc).ToList();
                     if (sendTos != null && sendTos.Count() > 0)
                     {
                         foreach (var sendto in sendTos)

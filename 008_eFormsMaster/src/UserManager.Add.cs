@@ -149,15 +149,15 @@ namespace eForms.Master
                 // IsAzureAD "true" gives 4, and IsAD "false" with IsAzureAD "false" gives 2.
                 if (isAD == "true")
                 {
-                    notificationType = 1;
+                    notificationType = (int)AppEnums.FunctionalPoints.ADUserRegistration;
                 }
                 if (isAzureAD == "true")
                 {
-                    notificationType = 4;
+                    notificationType = (int)AppEnums.FunctionalPoints.AzureADUserRegistration;
                 }
                 else if (isAD != "true")
                 {
-                    notificationType = 2;
+                    notificationType = (int)AppEnums.FunctionalPoints.UserRegistration;
                 }
 
                 // Directory users get no link. Other users get the callback URL with their UserId

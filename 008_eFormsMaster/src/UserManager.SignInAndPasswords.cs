@@ -429,7 +429,7 @@ namespace eForms.Master
                     }
 
                     userDetails = new NotificationManager().SendUserNotification(
-                        3,
+                        (int)AppEnums.FunctionalPoints.PasswordReset,
                         0,
                         defaultCompany,
                         defaultServiceCenter,

@@ -41,11 +41,11 @@ namespace eForms.DocumentManagement
     {
         public DownloadUrl CreatePDF(TemplateInfo templateInfo, Dictionary<string, string> additinalInfo, string company, string activityTypeName, GenerateReportInfo generateReportInfo, List<SignatureDetails> signatureDetailsList, string tenantCode, string rootPath, DBHelper dBHelper, AppConfigManager configManager, string reportHtmlPath, byte[] bannerData, string templateReportName, string reportLayoutId, ChunkDetails chunkDetails, IOptions<DefaultSetting> defaultSetting, string trnDateFormat, string trnTimeFormat, string trnTimeZone, string userID,string activityId, bool isReportRegeneration = false, bool isOffline = false, string idmSession = "", string orientation = "portrait")
         {
-            bool methodCallEnabled = NLogger.CheckEnableNLog(tenantCode, "api") && NLogger.CheckUserTraceNLog(tenantCode, userID != null ? userID : string.Empty, LoggingConstants.CALL_FROM_COMMON.ToString());
+            bool methodCallEnabled = NLogger.CheckEnableNLog(tenantCode, "api") && NLogger.CheckUserTraceNLog(tenantCode, userID != null ? userID : string.Empty, LoggingConstants.CALL_FROM_COMMON);
             if (methodCallEnabled == true)
             {
                methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), new object[] { templateInfo, additinalInfo, company, activityTypeName, generateReportInfo, signatureDetailsList });
-                NLogger.AddLogDetails((generateReportInfo is object) == true ? generateReportInfo.moduleId : 0, tenantCode, userID != null ? userID : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START.ToString(), source, methodInput, "", "", "");
+                NLogger.AddLogDetails((generateReportInfo is object) == true ? generateReportInfo.moduleId : 0, tenantCode, userID != null ? userID : string.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "");
             }
             HtmlAgilityPack.HtmlDocument htmlDocument = new HtmlDocument();
             configManager.GetAppConfigByKey("ShortDateFormat", tenantCode, userID, (generateReportInfo is object) == true ? generateReportInfo.moduleId : 0);
@@ -1322,7 +1322,7 @@ namespace eForms.DocumentManagement
                 }
                 if (methodCallEnabled)
                 {
-                    NLogger.AddLogDetails((generateReportInfo is object) == true ? generateReportInfo.moduleId : 0, tenantCode, userID != null ? userID : String.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END.ToString(), source, "", "", "", "", "");
+                    NLogger.AddLogDetails((generateReportInfo is object) == true ? generateReportInfo.moduleId : 0, tenantCode, userID != null ? userID : String.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
 
                 }
             }
@@ -1335,7 +1335,7 @@ namespace eForms.DocumentManagement
                            methodInput = NLogger.GetMethodParameters(System.Reflection.MethodBase.GetCurrentMethod(), new object[] { templateInfo, additinalInfo, company, activityTypeName, generateReportInfo, signatureDetailsList });
                     }
                     string serializedObject = NLogger.GetSerializedData(ex, "","", "", "");
-                    NLogger.AddLogDetails((generateReportInfo is object) == true ? generateReportInfo.moduleId : 0, tenantCode, userID != null ? userID : String.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_EXCEPTION.ToString(), source, methodInput, "", Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), serializedObject);
+                    NLogger.AddLogDetails((generateReportInfo is object) == true ? generateReportInfo.moduleId : 0, tenantCode, userID != null ? userID : String.Empty, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, "", Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), serializedObject);
                 }
                 throw;
             }

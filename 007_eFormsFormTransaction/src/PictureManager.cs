@@ -87,7 +87,7 @@ namespace eForms.FormTransaction
                 dBHelper.GetParameter(DBParameterLocal.SignatureType,signatureType),
                 dBHelper.GetParameter(DBParameterLocal.SignerName,signerName),
                 dBHelper.GetParameter(DBParameterLocal.SignatureUrl,signatureUrl),
-                dBHelper.GetParameter(DBParameterLocal.SignatureDate,Convert.ToDateTime(signatureDate)),
+                dBHelper.GetParameter(DBParameterLocal.SignatureDate,signatureDate),
                 dBHelper.GetParameter(DBParameterLocal.QuestionId,Convert.ToInt32(questionId)),
                 dBHelper.GetParameter(DBParameterLocal.AnswerId,Convert.ToInt32(answerId)),
                 dBHelper.GetParameter(DBParameterLocal.CreatedBy,userId),

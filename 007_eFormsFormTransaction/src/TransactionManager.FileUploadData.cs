@@ -145,9 +145,6 @@ namespace eForms.FormTransaction
                     // row throws. The same totals and media summary are sent with every row.
                     for (int j = 0; j < fileCommonData.lstFileDetails.Count(); j++)
                     {
-                        // This line assigns the value to itself and has no effect on what is
-                        // saved.
-                        fileCommonData.lstFileDetails[j].CapturedDate = fileCommonData.lstFileDetails[j].CapturedDate;
                         
                         List<DbParameter> lstExistingParam = new List<DbParameter>
                         {
@@ -538,10 +535,6 @@ namespace eForms.FormTransaction
                                     }
                                 }
                                 templateInfo = (TemplateInfo)transactionData["templateInfo"];
-                                if (templateInfo != null)
-                                {
-                                    _ = Convert.ToInt32(templateInfo.TransactionId);
-                                }
                                 if (additionalInfoData.Count > 0)
                                 {
                                     if (additionalInfoData.ContainsKey("SONumber"))

@@ -248,7 +248,6 @@ public partial class TransactionManager
                                 Option option = new Option();
 
                                 option.answerId = Convert.ToInt32(answerBasedOnQuestionTable.Rows[cntAnswer]["AnswerId"]);
-                                option.answerId = Convert.ToInt32(answerBasedOnQuestionTable.Rows[cntAnswer]["AnswerId"]);
                                 option.key = Convert.ToString(answerBasedOnQuestionTable.Rows[cntAnswer]["AnswerText"]);
                                 option.dependantQuestion = new List<QuestionInfo>();
                                 option.validation = new Dictionary<string, string>();

@@ -55,9 +55,9 @@ namespace eForms.WebAPI
                     {
                         templateInfo = new TemplateInfo();
                         _objTransactionManager = new TransactionManager(_hostingEnvironment);
-                        Dictionary<string,object> transactionDetails = _objTransactionManager.GetTransactionDataByTrnId(Convert.ToInt32(transactionIdList[i]),tenantCode);
+                        Dictionary<string,object> transactionDetails = _objTransactionManager.GetTransactionDataByTrnId(transactionIdList[i],tenantCode);
 
-                        int _TransactionId = Convert.ToInt32(transactionIdList[i]);
+                        int _TransactionId = transactionIdList[i];
                         string _Company = string.Empty;
                         string _ServiceCenterCode = string.Empty;
                         string _ActivityTypeId = string.Empty;

@@ -267,10 +267,9 @@ namespace eForms.Data.Local
                 var ltsSerCentDetls = _context.MstCompanyAndServiceCenterDetail.Where(x => x.UserId == id).Select(c => c).ToList();
                 foreach (var item in ltsSerCentDetls)
                 {
-                    var ltsSerCentDetlsRes = item;
-                    if (ltsSerCentDetlsRes != null)
+                    if (item != null)
                     {
-                        ltsSerCentDetlsRes.IsDelete = true;
+                        item.IsDelete = true;
                     }
                 }
                 _context.SaveChanges();

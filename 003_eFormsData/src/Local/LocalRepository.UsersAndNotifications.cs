@@ -95,10 +95,9 @@ namespace eForms.Data.Local
                 // still flagged as deleted.
                 foreach (var item in _context.MstCompanyAndServiceCenterDetail.Where(x => x.UserId == id).Select(c => c).ToList())
                 {
-                    var compService = item;
-                    if (compService != null)
+                    if (item != null)
                     {
-                        compService.IsDelete = true;
+                        item.IsDelete = true;
                     }
                 }
                 _context.SaveChanges();

@@ -392,12 +392,12 @@ namespace eForms.WebAPI.Controllers
             Data.Local.Models.MstCompanyAndServiceCenterDetail savedAppConfig = null;
             try
             {
-                bool isEnableUserTrace = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("CreatedBy") && dictionary["CreatedBy"] != null ? (dictionary["CreatedBy"]).ToString() : string.Empty.ToString(), LoggingConstants.CALL_FROM_COMMON);
+                bool isEnableUserTrace = NLogger.CheckEnableNLog(dictionary["TenantCode"].ToString(), "api") && NLogger.CheckUserTraceNLog(dictionary["TenantCode"].ToString(), dictionary.ContainsKey("CreatedBy") && dictionary["CreatedBy"] != null ? (dictionary["CreatedBy"]).ToString() : string.Empty, LoggingConstants.CALL_FROM_COMMON);
                 if (isEnableUserTrace)
 
                 {
                     methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), dictionary);
-                    NLogger.AddLogDetails(dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), dictionary.ContainsKey("CreatedBy") && dictionary["CreatedBy"] != null ? (dictionary["CreatedBy"]).ToString() : string.Empty.ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
+                    NLogger.AddLogDetails(dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), dictionary.ContainsKey("CreatedBy") && dictionary["CreatedBy"] != null ? (dictionary["CreatedBy"]).ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                             LoggingConstants.MSG_METHOD_START, source, methodInput);
                 }
 
@@ -406,7 +406,7 @@ namespace eForms.WebAPI.Controllers
                 //NLOG CODE
                 if (isEnableUserTrace)
                 {
-                    NLogger.AddLogDetails(dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), dictionary.ContainsKey("CreatedBy") && dictionary["CreatedBy"] != null ? (dictionary["CreatedBy"]).ToString() : string.Empty.ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
+                    NLogger.AddLogDetails(dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), dictionary.ContainsKey("CreatedBy") && dictionary["CreatedBy"] != null ? (dictionary["CreatedBy"]).ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                 LoggingConstants.MSG_METHOD_END, source);
                 }
 
@@ -420,7 +420,7 @@ namespace eForms.WebAPI.Controllers
                         methodInput = NLogger.GetMethodParameters(MethodBase.GetCurrentMethod(), dictionary);
                     }
                     string serializedEx = NLogger.GetSerializedData(ex);
-                    NLogger.AddLogDetails(dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), dictionary.ContainsKey("CreatedBy") && dictionary["CreatedBy"] != null ? (dictionary["CreatedBy"]).ToString() : string.Empty.ToString(), MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
+                    NLogger.AddLogDetails(dictionary.ContainsKey("moduleId") && dictionary["moduleId"] != null ? Convert.ToInt16(dictionary["moduleId"]) : 0, dictionary["TenantCode"].ToString(), dictionary.ContainsKey("CreatedBy") && dictionary["CreatedBy"] != null ? (dictionary["CreatedBy"]).ToString() : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                        LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, exceptionMessage: Convert.ToString(ex.Message), exceptionStackTrace: Convert.ToString(ex.StackTrace), exceptionObj: serializedEx);
                 }
                 throw;

@@ -1321,7 +1321,7 @@ namespace eForms.Web.Controllers
 
                 if (HttpContext.Session.GetString("eFormsIsSuperAdmin") != null)
                 {
-                    isSuperAdmin = HttpContext.Session.GetString("eFormsIsSuperAdmin").ToLower().ToString();
+                    isSuperAdmin = HttpContext.Session.GetString("eFormsIsSuperAdmin").ToLower();
                 }
 
                 SaveLoginLogoutDetails(Convert.ToString(TempData["UserName"]), urlCustCode, "logout");
@@ -1472,8 +1472,7 @@ namespace eForms.Web.Controllers
                     if (response.IsSuccessStatusCode)
                     {
                         var resContent = response.Content.ReadAsStringAsync().Result;
-                        resContent.ToString();
-                        if (Convert.ToString(resContent) == "1")
+                        if (resContent == "1")
                         {
                             IsExist = true;
                         }

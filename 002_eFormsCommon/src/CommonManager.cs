@@ -239,12 +239,10 @@ namespace eForms.Common
                         }
                     }
                     ModuleListTenant = tenantCode;
-
-                    // The indexer throws KeyNotFoundException when moduleId is not in the cache.
-                    moduleName = ModuleList[moduleId].ToString();
                 }
-                else
-                    moduleName = ModuleList[moduleId].ToString();
+
+                // The indexer throws KeyNotFoundException when moduleId is not in the cache.
+                moduleName = ModuleList[moduleId].ToString();
             }
 
             return moduleName;
@@ -326,12 +324,10 @@ namespace eForms.Common
 
                     ActivityListModuleId = moduleId;
                     ActivityListTenant = tenantCode;
-
-                    // Throws KeyNotFoundException for an unknown activityId.
-                    activityName = ActivityList[activityId].ToString();
                 }
-                else
-                    activityName = ActivityList[activityId].ToString();
+
+                // Throws KeyNotFoundException for an unknown activityId.
+                activityName = ActivityList[activityId].ToString();
             }
 
             return activityName;

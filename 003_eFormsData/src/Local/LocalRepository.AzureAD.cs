@@ -89,22 +89,19 @@ namespace eForms.Data.Local
                         };
                         _context.Set<MstAzureConfiguration>().Add(azureConfiguration);
                     }
-                    if (azureConfiguration != null)
-                    {
-                        azureConfiguration.InstanceUrl = azureADConfig.InstanceURL;
-                        azureConfiguration.DomainName = azureADConfig.DomainName;
-                        azureConfiguration.ApplicationName = azureADConfig.ApplicationName;
-                        azureConfiguration.ClientId = azureADConfig.ClientID;
-                        azureConfiguration.ClientSecretId = azureADConfig.ClientSecretID;
-                        azureConfiguration.ClientSecreatValue = azureADConfig.ClientSecretValue;
-                        azureConfiguration.CallbackPath = azureADConfig.CallbackPath;
-                        azureConfiguration.SignedOutCallbackPath = azureADConfig.SignedOutCallbackPath;
-                        azureConfiguration.ModifiedBy = reqDictionary["CurrentUser"];
-                        azureConfiguration.ModifiedOn = DateTime.UtcNow;
-                        azureConfiguration.iOSRedirectURI = azureADConfig.iOSRedirectURI;
-                        azureConfiguration.AndroidRequest = azureADConfig.AndroidRequest;
-                        _context.SaveChanges();
-                    }
+                    azureConfiguration.InstanceUrl = azureADConfig.InstanceURL;
+                    azureConfiguration.DomainName = azureADConfig.DomainName;
+                    azureConfiguration.ApplicationName = azureADConfig.ApplicationName;
+                    azureConfiguration.ClientId = azureADConfig.ClientID;
+                    azureConfiguration.ClientSecretId = azureADConfig.ClientSecretID;
+                    azureConfiguration.ClientSecreatValue = azureADConfig.ClientSecretValue;
+                    azureConfiguration.CallbackPath = azureADConfig.CallbackPath;
+                    azureConfiguration.SignedOutCallbackPath = azureADConfig.SignedOutCallbackPath;
+                    azureConfiguration.ModifiedBy = reqDictionary["CurrentUser"];
+                    azureConfiguration.ModifiedOn = DateTime.UtcNow;
+                    azureConfiguration.iOSRedirectURI = azureADConfig.iOSRedirectURI;
+                    azureConfiguration.AndroidRequest = azureADConfig.AndroidRequest;
+                    _context.SaveChanges();
                 }
                 else
                 {

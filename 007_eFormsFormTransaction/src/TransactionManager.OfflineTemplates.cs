@@ -272,10 +272,10 @@ namespace eForms.FormTransaction
                                     templateReport.Orientation = ds.Tables[0].Rows[i]["Orientation"].ToString();
                                     // The stored path is appended to the public-link URL as is,
                                     // without URL encoding.
-                                    templateReport.ReportUrl = host + "/api/FormTransaction/GetPublicLink?filePath=" + Convert.ToString(ds.Tables[0].Rows[i]["ReportPath"].ToString());
+                                    templateReport.ReportUrl = host + "/api/FormTransaction/GetPublicLink?filePath=" + ds.Tables[0].Rows[i]["ReportPath"].ToString();
                                     if (ds.Tables[0].Rows[i]["BannerPath"] != null && ds.Tables[0].Rows[i]["BannerPath"] != DBNull.Value)
                                     {
-                                        templateReport.BannerUrl = host + "/api/FormTransaction/GetPublicLink?filePath=" + Convert.ToString(ds.Tables[0].Rows[i]["BannerPath"].ToString());
+                                        templateReport.BannerUrl = host + "/api/FormTransaction/GetPublicLink?filePath=" + ds.Tables[0].Rows[i]["BannerPath"].ToString();
                                     }
                                     else
                                     {

@@ -130,7 +130,7 @@ namespace eForms.FormTransaction
                         // signatures come back from this call.
                         if (dsFiles.Tables[0].Rows[i]["FileType"].ToString()?.ToLower() == "video" || dsFiles.Tables[0].Rows[i]["FileType"].ToString()?.ToLower() == "image" || dsFiles.Tables[0].Rows[i]["FileType"].ToString()?.ToLower() == "signature")
                         {
-                            string fileLink = serviceURL + "/api/FormTransaction/GetPublicLink?filePath=" + Convert.ToString(dsFiles.Tables[0].Rows[i]["FileStagingPath"].ToString());
+                            string fileLink = serviceURL + "/api/FormTransaction/GetPublicLink?filePath=" + dsFiles.Tables[0].Rows[i]["FileStagingPath"].ToString();
 
                             string thumbnailUrl = "";
                             // Only videos get a placeholder thumbnail. Images and signatures keep

@@ -179,10 +179,9 @@ namespace eForms.Web.Controllers
                     Login login = new Login();
                     login.UserName = User.Identity.Name;
                     login.TenantCode = tenantCode;
-                    login.azureAdToken = accessToken;
-
-                    // The Login object goes into route values, so the token travels in the
-                    // redirect URL's query string.
+                    // The token goes to Login through TempData, so it stays out of the redirect
+                    // URL's query string, which carries the rest of the Login object.
+                    TempData["azureAdToken"] = accessToken;
                     return RedirectToAction("Login", "Login", login);
                 }
                 else

@@ -357,6 +357,7 @@ namespace eForms.Web.Controllers
                 string Baseurl = config.Value.ServiceUrl;
                 string VdPath = config.Value.VdPath;
 
+                login.azureAdToken ??= TempData["azureAdToken"]?.ToString();
                 TempData.Clear();
                 TempData["UserName"] = login.UserName;
                 TempData["Pwd"] = login.Password;

@@ -7,14 +7,19 @@ using System.ComponentModel;
 namespace eForms.DocumentManagement
 {
     /// <summary>
-    /// Holds a Windows logon token for the given account. Dispose releases the token; until then it
-    /// can be passed to WindowsIdentity.RunImpersonated.
+    /// Logs on the given account and impersonates it on the calling thread, so the file work inside
+    /// the using block runs as that account. Dispose reverts to the process identity and releases
+    /// the token.
     /// </summary>
     public class Impersonator : IDisposable
     {
         public SafeAccessTokenHandle safeAccessTokenHandle; 
         [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
         public static extern bool LogonUser(String lpszUsername, String lpszDomain, String lpszPassword, int dwLogonType, int dwLogonProvider, out SafeAccessTokenHandle phToken);
+        [DllImport("advapi32.dll", SetLastError = true)]
+        private static extern bool ImpersonateLoggedOnUser(SafeAccessTokenHandle hToken);
+        [DllImport("advapi32.dll", SetLastError = true)]
+        private static extern bool RevertToSelf();
 
         public Impersonator(string domainName, string userName, string password)
         {
@@ -54,11 +59,19 @@ namespace eForms.DocumentManagement
             );
             // retrieving current user based on current execution scope, 
             user = WindowsIdentity.GetCurrent().Name;
+            if (!ImpersonateLoggedOnUser(safeAccessTokenHandle))
+            {
+                throw new Win32Exception(Marshal.GetLastWin32Error());
+            }
         }
 
         public void Dispose()
         {
-            // Null-conditional because a failed logon throws before the handle may be set.
+            // The handle is set only where the logon was made, and a failed logon throws before then.
+            if (safeAccessTokenHandle != null)
+            {
+                RevertToSelf();
+            }
             safeAccessTokenHandle?.Dispose();
         }
     }

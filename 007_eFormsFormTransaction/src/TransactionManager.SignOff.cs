@@ -31,7 +31,7 @@ namespace eForms.FormTransaction
 {
     public partial class TransactionManager
     {
-        public async Task GetSignOffDetails(Dictionary<string, string> dictionary)
+        public async Task<SignOffDetails> GetSignOffDetails(Dictionary<string, string> dictionary)
         {
             try
             {
@@ -105,7 +105,8 @@ namespace eForms.FormTransaction
                     header.WORKSITE_ADDR_4 = signOffEntry.workSite4;
                     header.WORKSITE_ADDR_5 = signOffEntry.workSite5;
                     header.WORKSITE_ADDR_6 = signOffEntry.workSite6;
-                    var segmentText = "segmentText";
+                    // The header's four text segments: c1 complaint, c2 cause, c3 correction and c4 coverage.
+                    var segmentText = "c1,c2,c3,c4";
                     if (segmentText.Contains("c1"))
                     {
                         header.COMPLAINT = getTextFromArrayCompaint(signOffEntry.complaint);
@@ -203,6 +204,7 @@ namespace eForms.FormTransaction
 
                     objSignoffDetails.CONTENT = objSignoffDetailsContent;
                 }
+                return objSignoffDetails;
             }
             catch (Exception ex)
             {

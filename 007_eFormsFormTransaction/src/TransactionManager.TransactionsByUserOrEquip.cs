@@ -136,9 +136,8 @@ namespace eForms.FormTransaction
                                 transactionHistoryList.transactionHistory.Add(transactionHistory);
                             }
                             // Every query result carries the same TotalRecords value, so the first
-                            // row is read. Each segment query overwrites this value, so the total
-                            // kept is the one from the last segment that returned rows.
-                            transactionHistoryList.totalTransaction = Convert.ToInt32(dsResponse.Tables[0].Rows[0]["TotalRecords"]);
+                            // row is read. The segments' totals are added up, as their entries are.
+                            transactionHistoryList.totalTransaction += Convert.ToInt32(dsResponse.Tables[0].Rows[0]["TotalRecords"]);
                         }
                     }
 
@@ -204,7 +203,7 @@ namespace eForms.FormTransaction
 
                                 transactionHistoryList.transactionHistory.Add(transactionHistory);
                             }
-                            transactionHistoryList.totalTransaction = Convert.ToInt32(dsResponse.Tables[0].Rows[0]["TotalRecords"]);
+                            transactionHistoryList.totalTransaction += Convert.ToInt32(dsResponse.Tables[0].Rows[0]["TotalRecords"]);
                         }
                         // ListServiceOrder is declared outside the unit loop, so it keeps growing.
                         // The ERP lookup after each unit sends every order collected so far,
@@ -353,8 +352,8 @@ namespace eForms.FormTransaction
                 // list.
                 throw;
             }
-            // On success this list holds every entry from all queries run, plus a total taken from
-            // one query's TotalRecords, or zero when no query returned rows.
+            // On success this list holds every entry from all queries run, plus the sum of their
+            // TotalRecords, or zero when no query returned rows.
             return transactionHistoryList;
         }
         #endregion Get transaction list by User, Equipment number and service order

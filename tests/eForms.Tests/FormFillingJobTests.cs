@@ -326,6 +326,14 @@ public class FormFillingJobTests(WebApiFixture api)
         Assert.Equal(new[] { generator, segment20, segment10 }, await ByUserOrEquip(new { tenantCode = Tenant, moduleId = "1", company = "100", pageIndex = "1", userId = user, transactionStatus = "" }));
         Assert.Equal(new[] { segment10 }, await ByUserOrEquip(new { tenantCode = Tenant, moduleId = "1", company = "100", serviceOrder = "SO-6001", listServiceSegment = new[] { "10", "20" }, pageIndex = "1", userId = user, transactionStatus = "1" }));
         Assert.Empty(await ByUserOrEquip(new { tenantCode = Tenant, moduleId = "1", company = "200", pageIndex = "1", userId = user, transactionStatus = "" }));
+        // With several segments or units, one page of each is listed and the total counts them all.
+        async Task<(int, int)> Counted(object filter)
+        {
+            var listed = await Post("FormTransaction/GetTransactionsByUserOrEquip", filter);
+            return (listed["transactionHistory"].Count(), (int)listed["totalTransaction"]);
+        }
+        Assert.Equal((2, 2), await Counted(new { tenantCode = Tenant, moduleId = "1", company = "100", serviceOrder = "SO-6001", listServiceSegment = new[] { "10", "20" }, pageIndex = "1", userId = user, transactionStatus = "" }));
+        Assert.Equal((3, 3), await Counted(new { tenantCode = Tenant, moduleId = "1", company = "100", listUnitNo = new[] { "FL-1001", "GEN-2001" }, pageIndex = "1", userId = user, transactionStatus = "" }));
         // By unit, with the service order's date and status from the ERP.
         var byUnit = (await Post("FormTransaction/GetTransactionsByUserOrEquip", new { tenantCode = Tenant, moduleId = "1", company = "100", listUnitNo = new[] { "GEN-2001" }, pageIndex = "1", userId = user, transactionStatus = "" }))["transactionHistory"].Single();
         Assert.Equal((generator, "Released", "Service Order"), ((int)byUnit["transactionId"], (string)byUnit["additionalInfo"]["SOStatus"], (string)byUnit["activityName"]));
@@ -400,7 +408,14 @@ public class FormFillingJobTests(WebApiFixture api)
         catch (IOException e) when (e.InnerException is SocketException || e.Message.Contains("address already in use", StringComparison.OrdinalIgnoreCase)) { }
 
         object Request(string order, string segment) => new { company = "100", orderNumber = order, segmentNo = segment, employeeNo = "E1001", estLang = "2" };
-        Assert.Equal(HttpStatusCode.OK, (await api.PostAsync("api/FormTransaction/CheckBDE", Request("SO-6001", "10"))).StatusCode);
+        // The sign-off details come back, with the header's complaint, cause, correction and coverage texts.
+        var signOff = await api.PostAsync("api/FormTransaction/CheckBDE", Request("SO-6001", "10"));
+        Assert.Equal(HttpStatusCode.OK, signOff.StatusCode);
+        string details = await signOff.Content.ReadAsStringAsync();
+        foreach (string text in new[] { "REF-6001-10", "Scheduled 1000-hour service. ", "Service interval reached.", "Oil and filters changed, brakes adjusted.", "Service contract SC-2001." })
+        {
+            Assert.Contains(text, details);
+        }
         Assert.Equal(HttpStatusCode.OK, (await api.PostAsync("api/FormTransaction/CheckBDE", Request("SO-6002", "10"))).StatusCode);
         // The ERP answers an unknown segment with a SOAP fault, which the caller gets as an error.
         await api.AssertFailsAsync("api/FormTransaction/CheckBDE", Request("SO-6001", "99"), null, "Service order SO-6001 segment 99 was not");

@@ -397,10 +397,10 @@ namespace eForms.WebAPI.Controllers
 
         [HttpPost()]
         [Route("CheckBDE")]
-        public async Task CheckBDE([FromBody] Dictionary<string, string> dictionary)
+        public async Task<SignOffDetails> CheckBDE([FromBody] Dictionary<string, string> dictionary)
         {
             _objTransactionManager = new TransactionManager(_hostingEnvironment);
-            await _objTransactionManager.GetSignOffDetails(dictionary);
+            return await _objTransactionManager.GetSignOffDetails(dictionary);
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace eForms.Data.Local
                                 User = U,
                                 CompSC = CSC
                             })
-                        .Where(a => a.CompSC.Company == company && a.CompSC.IsDelete == false)
+                        .Where(a => a.CompSC.Company == company && a.CompSC.IsDelete == false && a.User.IsDelete == false && a.User.IsActive == true)
                         .Select(a => a.User) // Select User entities after applying all conditions
                         .Distinct()
                         .Select(a => new EmployeeSCDetails
@@ -55,9 +55,8 @@ namespace eForms.Data.Local
                         })
                         .ToList();
 
-            // Unlike the company-wide branch, this one also requires the user to be active and not
-            // deleted, and it has no Distinct, so duplicate assignment rows for the same company
-            // and service center give duplicate users.
+            // Unlike the company-wide branch, this one has no Distinct, so duplicate assignment rows
+            // for the same company and service center give duplicate users.
             return _context.MstUser
                     .Join(_context.MstCompanyAndServiceCenterDetail,
                             U => U.UserId,

@@ -6,7 +6,7 @@ namespace eForms.Model.FormEngine
     public class SignOffDetails
     {
         /// <summary>
-        /// Upper-case names go out as-is in serialized output, so renaming changes that output.
+        /// The names go into serialized output (CheckBDE), so renaming changes that output.
         /// </summary>
         public TS_Header HEADER { get; set; }
         public TS_ListBody CONTENT { get; set; }

@@ -112,13 +112,7 @@ public class OrganisationJobTests(WebApiFixture api)
         Assert.Equal(new[] { "d" + unique, "e" + unique }, mapped.Select(e => (string)e["userName"]).OrderBy(n => n));
         // A deactivated user is no employee of the company, whichever service centre is asked for.
         int inactive = AddMappedUser("f" + unique, "200", "RS1");
-        using (var connection = new SqlConnection(api.ConnectionString("eForms")))
-        {
-            connection.Open();
-            using var deactivate = new SqlCommand("UPDATE dbo.MstUser SET IsActive = 0 WHERE UserId = @UserId", connection);
-            deactivate.Parameters.AddWithValue("@UserId", inactive);
-            deactivate.ExecuteNonQuery();
-        }
+        new FormFillingJobTests(api).Sql("UPDATE dbo.MstUser SET IsActive = 0 WHERE UserId = @UserId", ("@UserId", inactive));
         var company = await api.PostJsonAsync("api/DeactivateServiceCenter/GetMappedEmployees", new Dictionary<string, string>(place) { ["ServiceCenter"] = "selectAllSC" }, token);
         Assert.Equal(new[] { "d" + unique, "e" + unique }, company.Select(e => (string)e["userName"]).Where(n => n.EndsWith(unique)).OrderBy(n => n));
         Assert.Equal("South rental depot", (string)mapped[0]["mappedDetails"].Single(m => (string)m["servCntr"] == "RS1")["servCntrDesc"]);

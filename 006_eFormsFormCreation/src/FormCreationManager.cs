@@ -2348,7 +2348,7 @@ namespace eForms.FormCreation
                 // for templates in the Activity module. Any other module returns false without a second query.
                 if (lstSOActivity != null && lstSOActivity.Count > 0 && moduleID == Convert.ToInt16(AppEnums.Module.Activity))
                 {
-                    string commaseporatedSO = string.Join(",", new string[] { "'" + string.Join("','", lstSOActivity) + "'" });
+                    string commaseporatedSO = "'" + string.Join("','", lstSOActivity) + "'";
                     List<DbParameter> param = new List<DbParameter>
                     {                        
                         dbhelper.GetParameter(DBParameterLocal.SOActivity, commaseporatedSO)

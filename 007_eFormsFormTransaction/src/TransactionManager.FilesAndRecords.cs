@@ -70,7 +70,7 @@ namespace eForms.FormTransaction
                     // check. GetTransactionDataByTrnId returns that when no row is found, and then
                     // this indexer throws KeyNotFoundException.
                     additionalInfo = (Dictionary<string, object>)transactionData["additionalInformation"];
-                    if (additionalInfo.Count > 0)
+                    if (additionalInfo != null && additionalInfo.Count > 0)
                     {
                         // The additionalInfo indexer throws when a key is absent, so a non-empty
                         // additional info missing unitNo, SONumber or SOSNumber fails the whole

@@ -163,7 +163,7 @@ namespace eForms.FormTransaction
                     // string/object dictionary. Each key read below must exist, even with a null
                     // value, or the indexer throws.
                     dictAdditionalResponse = (Dictionary<string, object>)dictResponse["additionalInformation"];
-                    if (dictAdditionalResponse.Count > 0)
+                    if (dictAdditionalResponse != null && dictAdditionalResponse.Count > 0)
                     {
                         if (dictAdditionalResponse["unitNo"] != null)
                             unitNumber = Convert.ToString(dictAdditionalResponse["unitNo"]);
@@ -352,7 +352,7 @@ namespace eForms.FormTransaction
                 tenantHelper = new TenantHelper();
                 TenantData tenantData = tenantHelper.GetTenantData(DeleteFileData.TenantCode);
                 FileDetails fileInfo = null;
-                var spec = "yyyy-MM-dd hh:mm:ss.fff";
+                var spec = "yyyy-MM-dd HH:mm:ss.fff";
                 foreach (var file in DeleteFileData.DeleteFilesList)
                 {
 
@@ -363,13 +363,13 @@ namespace eForms.FormTransaction
                     if(!string.IsNullOrEmpty(fileInfo.StagingFilePath))
                     {
                         var lastModifiedTime = File.GetLastWriteTime(fileInfo.StagingFilePath);
-                        var lastAccessTime = File.GetLastAccessTime(fileInfo.StagingFilePath);
+                        var currentTime = DateTime.Now;
                         
                         // Both timestamps are cut to whole milliseconds by formatting and
-                        // re-parsing. A file last read within 2000 ms of its last write counts as
-                        // still being uploaded, and the whole request aborts with "Cancel Upload".
+                        // re-parsing. A file last written within the last 2000 ms counts as still
+                        // being uploaded, and the whole request aborts with "Cancel Upload".
                         // Files handled earlier in the loop stay deleted and recorded.
-                        if ((DateTime.Parse(lastAccessTime.ToString(spec)) - DateTime.Parse(lastModifiedTime.ToString(spec))).TotalMilliseconds <= 2000)
+                        if ((DateTime.Parse(currentTime.ToString(spec)) - DateTime.Parse(lastModifiedTime.ToString(spec))).TotalMilliseconds <= 2000)
                             throw new Exception("Cancel Upload");
                     }   
                     // The existence check keeps File.Delete from running on a missing path.

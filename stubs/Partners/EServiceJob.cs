@@ -32,11 +32,7 @@ public sealed class EServiceJob(string connectionString, ILogger<EServiceJob> lo
             if (File.Exists(source))
             {
                 Directory.CreateDirectory(file.ArchivePath);
-                // The copy is no use of the file: its last access time, which eForms reads before it deletes an uploaded
-                // file (TransactionManager.DeleteUploadedFile), stays as it was.
-                DateTime accessed = File.GetLastAccessTimeUtc(source);
                 File.Copy(source, target, true);
-                File.SetLastAccessTimeUtc(source, accessed);
                 copied++;
             }
             _lastDocumentId = file.Id;

@@ -192,6 +192,13 @@ public class FileJobTests(WebApiFixture api)
         }
         Assert.Equal(Photo, File.ReadAllBytes(submission.Folder + "/Image/side.png"));
         int fileId = (int)(await MediaAsync(submission.Id)).Single()["fileId"];
+        // A transaction saved without additional information takes files too.
+        var bare = await SubmissionAsync("Bare check");
+        filling.Sql("UPDATE dbo.TrnTemplateTransaction SET AdditionalInfo = NULL WHERE TransactionId = @Id", ("@Id", bare.Id));
+        Assert.True(await AnnounceAsync(bare.Id, ("notes.txt", "Document")));
+        Assert.True((bool)await Post("FormTransaction/SaveChunkOnStaging", Chunk(bare.Id, "notes.txt", 1, 1, Notes)));
+        string bareLink = (string)(await MediaAsync(bare.Id)).Single()["fileurl"];
+        Assert.Equal(Notes, File.ReadAllBytes(bareLink[(bareLink.IndexOf("filePath=") + 9)..]));
 
         await WithPartnersAsync(true, async _ =>
         {
@@ -281,12 +288,13 @@ public class FileJobTests(WebApiFixture api)
             TenantCode = Tenant, currentUser = "admin", ModuleId = 1, TransactionId = submission.Id, UserId = 1, DeleteComment = "Taken twice",
             DeleteFilesList = new[] { new { FileId = media.Single(f => (string)f["filename"] == name)["fileId"], FileName = name } },
         };
-        // A file is not deleted while it is still being written (read within 2 s of its last write) ...
+        // A file is not deleted while it is still being written (written within the last 2 s) ...
         string notes = submission.Folder + "/Document/notes.txt";
+        File.SetLastWriteTime(notes, DateTime.Now);
         await api.AssertFailsAsync("api/FormTransaction/DeleteUploadedFile", Request("notes.txt"), await api.SignInAsAdminAsync(), "Cancel Upload");
-        // ... but once it was uploaded a while ago and read since.
-        File.SetLastWriteTimeUtc(notes, DateTime.UtcNow.AddMinutes(-1));
-        File.SetLastAccessTimeUtc(notes, DateTime.UtcNow);
+        // ... but once it was uploaded, here at midnight, whether read since or not.
+        File.SetLastWriteTime(notes, DateTime.Today);
+        File.SetLastAccessTime(notes, DateTime.Today);
         var deleted = (JArray)await Post("FormTransaction/DeleteUploadedFile", Request("notes.txt"));
         Assert.False(File.Exists(notes));
         Assert.DoesNotContain(await MediaAsync(submission.Id), f => (string)f["filename"] == "notes.txt");

@@ -94,9 +94,9 @@ namespace eForms.ErrorHandling
 				{
 					// Get Custom Error for the tenant.
 					var lstofErr = new CustomErrorManager(customErrorRepository).GetCustomErrors(exc.TenantCode);
-					// When the tenant has no custom errors at all, no log row is inserted and the
-					// empty CustomError created above is returned.
-					if (lstofErr != null && lstofErr.Count > 0)
+					// When the tenant has no custom errors at all, nothing matches, so the log row is
+					// inserted and the generic fallback 999 is returned.
+					if (lstofErr != null)
 					{
 						// Get customer error.
 						res = lstofErr.Where(x => x.SystemErrorCode.Contains(exc.SystemErrorCode != string.Empty ? exc.SystemErrorCode : "999")).SingleOrDefault();

@@ -479,13 +479,14 @@ namespace eForms.Master
                     UserManager _objUserMgr = new UserManager();
                     try
                     {
-                        // Any exception from the directory lookup only marks the setup as invalid.
-                        // The exception itself is swallowed and is not logged here.
+                        // An exception from the directory lookup marks the setup as invalid and is
+                        // passed on to the caller, so the failed edit is reported.
                         _objUserMgr.GetADUserList(adUserDict, tenantCode, appConfig[0].ModifiedBy);
                     }
                     catch
                     {
                         isAdValid = false;
+                        throw;
                     }
                 }
                 // Saving happens when no "EnableADAuthentication" entry was submitted, or when the
@@ -568,9 +569,8 @@ namespace eForms.Master
                     NLogger.AddLogDetails(0, appConfig[0].TenantCode, (appConfig[0].ModifiedBy != null) ? appConfig[0].ModifiedBy : string.Empty, System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
                 }
                 #endregion
-                // When the directory lookup fails, the submitted list is returned with nothing
-                // saved. Its values are still as submitted, because the switch above, including
-                // the ISSSL and password handling, never ran.
+                // A failed directory lookup throws above, so nothing is saved and the caller gets
+                // the error instead of this list.
                 return appConfig;
             }
             catch (Exception exc)

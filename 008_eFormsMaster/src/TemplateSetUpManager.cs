@@ -893,8 +893,7 @@ namespace eForms.Master
                 }
 
                 // The input object is returned when the repository gives back a row, and null
-                // otherwise. If an exception occurs, it is logged and the input is returned
-                // unchanged.
+                // otherwise. If an exception occurs, it is logged and passed on to the caller.
                 return resultTempSetUp != null ? tempSetUp : null;
             }
             catch (Exception ex)
@@ -909,8 +908,9 @@ namespace eForms.Master
                     string exceptionData = NLogger.GetSerializedData(ex, string.Empty, string.Empty, string.Empty, string.Empty);
                     NLogger.AddLogDetails(0, tempSetUp.TenantCode, tempSetUp.ModifiedBy != null ? tempSetUp.ModifiedBy : string.Empty, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, LoggingConstants.MSG_METHOD_EXCEPTION, this.source, this.methodInput, string.Empty, Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), exceptionData);
                 }
+
+                throw;
             }
-            return tempSetUp;
         }
 
         /// <summary>
@@ -1186,9 +1186,9 @@ namespace eForms.Master
                         {
                             foreach (var item in lstSCNew)
                             {
-                                // For "All", the user's default service centre is preselected.
+                                // For "All" or none, the user's default service centre is preselected.
                                 // Otherwise the submitted one is preselected.
-                                if (tempSetUp.ServiceCenter.ToLower() == "all")
+                                if (string.IsNullOrEmpty(tempSetUp.ServiceCenter) || tempSetUp.ServiceCenter.ToLower() == "all")
                                 {
                                     tempSetUp.ServiceCenters.Add(new Microsoft.AspNetCore.Mvc.Rendering.SelectListItem
                                     {

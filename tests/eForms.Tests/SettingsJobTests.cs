@@ -62,12 +62,13 @@ public class SettingsJobTests(WebApiFixture api)
 
         await api.PostJsonAsync("api/AppConfig/Edit", new[] { new { TenantCode = Tenant, Key = key, Value = "two", ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow } }, token);
         Assert.Equal("two", (string)(await SettingAsync(key))["value"]);
-        // With directory sign-in switched on, the directory is checked first; it can't be reached, so nothing is saved.
-        await api.PostJsonAsync("api/AppConfig/Edit", new[]
+        // With directory sign-in switched on, the directory is checked first; it can't be reached, so nothing is saved and the
+        // error reaches the caller (the test server hands it on as it is).
+        await Assert.ThrowsAnyAsync<Exception>(() => api.PostAsync("api/AppConfig/Edit", new[]
         {
             new { TenantCode = Tenant, Key = "EnableADAuthentication", Value = "true", ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow },
             new { TenantCode = Tenant, Key = key, Value = "three", ModifiedBy = "admin", ModifiedOn = DateTime.UtcNow },
-        }, token);
+        }, token));
         Assert.Equal("two", (string)(await SettingAsync(key))["value"]);
         Assert.Equal("false", (string)(await SettingAsync("EnableADAuthentication"))["value"]);
 
@@ -142,6 +143,25 @@ public class SettingsJobTests(WebApiFixture api)
         Assert.Equal(888, (int)(await api.PostJsonAsync("api/ErrorHandling/addError", Error("IDMDown " + unique, "-2146232969"), token))["errorCode"]);
         Assert.Equal(3, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM dbo.TrnExceptionHandling WHERE Message LIKE @m", ("@m", "%" + unique))));
         Assert.Equal(999, (int)(await api.PostJsonAsync("api/ErrorHandling/addError", Error("no code " + unique, ""), token))["errorCode"]);
+        // A tenant without error texts still logs the error and gives the general answer.
+        var texts = new List<object[]>();
+        using (var connection = new SqlConnection(api.ConnectionString("eForms")))
+        {
+            connection.Open();
+            using var reader = new SqlCommand("SELECT ErrorId, ErrorCode, ErrorDescription, SystemErrorCode FROM dbo.MstCustomError", connection).ExecuteReader();
+            while (reader.Read()) texts.Add(new object[] { reader[0], reader[1], reader[2], reader[3] });
+        }
+        Scalar("DELETE FROM dbo.MstCustomError");
+        try
+        {
+            Assert.Equal(999, (int)(await api.PostJsonAsync("api/ErrorHandling/addError", Error("untexted " + unique, "-2146232969"), token))["errorCode"]);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM dbo.TrnExceptionHandling WHERE Message = @m", ("@m", "untexted " + unique))));
+        }
+        finally
+        {
+            foreach (var text in texts)
+                Scalar("INSERT INTO dbo.MstCustomError (ErrorId, ErrorCode, ErrorDescription, SystemErrorCode) VALUES (@i, @c, @d, @s)", ("@i", text[0]), ("@c", text[1]), ("@d", text[2]), ("@s", text[3]));
+        }
 
         Assert.Equal("The database could not be reached. Please try again later.",
             (string)(await api.PostJsonAsync("api/ErrorHandling/GetCustomError", new { TenantCode = Tenant, SystemErrorCode = "-2146232060", CreatedBy = "admin" }))["errorDescription"]);
@@ -302,6 +322,10 @@ public class SettingsJobTests(WebApiFixture api)
         var save = new Dictionary<string, string> { ["TemplateSetUp"] = JsonConvert.SerializeObject(template) };
         Assert.False((bool)(await api.PostJsonAsync("api/TemplateSetUp/Save", save, token))["chkDuplicateRecord"]);
         Assert.True((bool)(await api.PostJsonAsync("api/TemplateSetUp/Save", save, token))["chkDuplicateRecord"]);
+        // Without a service centre the template stands for all of them, and a second one is a duplicate too.
+        var anyCentre = new Dictionary<string, string> { ["TemplateSetUp"] = JsonConvert.SerializeObject(template with { ServiceCenter = (string)null, LanguageCode = "fr-FR" }) };
+        Assert.False((bool)(await api.PostJsonAsync("api/TemplateSetUp/Save", anyCentre, token))["chkDuplicateRecord"]);
+        Assert.True((bool)(await api.PostJsonAsync("api/TemplateSetUp/Save", anyCentre, token))["chkDuplicateRecord"]);
         int id = Convert.ToInt32(Scalar("SELECT TemplateSetupId FROM dbo.TrnNotifTemplateSetup WHERE ServiceCenter = @sc AND IsDelete = 0", ("@sc", serviceCenter)));
 
         var filter = new Dictionary<string, string>

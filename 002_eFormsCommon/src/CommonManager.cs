@@ -482,12 +482,12 @@ namespace eForms.Common
             try
             {
                 o = JObject.Parse(jsonString);
-                // Matching uses Contains, so the first name holding the text as a substring is
-                // changed, e.g. "Id" matches "CustomerId". Only top-level properties are checked.
+                // Only the property with exactly this name is changed, so "Id" does not match
+                // "CustomerId". Only top-level properties are checked.
                 foreach (JProperty x in o.Children())
                 {
                     string name = x.Name;
-                    if (name.Contains(propertyToChange))
+                    if (name == propertyToChange)
                     {
                         x.Value = valueToChange;
                         isModify = true;

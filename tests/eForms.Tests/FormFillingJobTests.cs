@@ -297,6 +297,9 @@ public class FormFillingJobTests(WebApiFixture api)
 
         // An inspection's report is made again when a service order is given to it, under the new name.
         int inspection = await SaveAsync(await OpenAsync(form.TemplateId, "FL-1002", 2), 0, "FL-1002", "", "", 1, moduleId: 2);
+        // Its additional information also names an ERP order, under a key that holds "SONumber"; that one stays.
+        Sql("UPDATE dbo.TrnTemplateTransaction SET AdditionalInfo = @Info WHERE TransactionId = @Id", ("@Id", inspection),
+            ("@Info", JsonConvert.SerializeObject(new { unitNo = "FL-1002", ERPSONumber = "SO-5999", SONumber = "", SOSNumber = "", rentalContractNo = "", PositionNo = "", UserName = "admin" })));
         await Post("FormTransaction/GenerateReport", Request(inspection, 2, name.Replace(".pdf", "_I.pdf")));
         string renamed = name.Replace(".pdf", "_SO-6002.pdf");
         var remade = (JArray)await Post("FormTransaction/ReGenerateReport", new Dictionary<string, string>
@@ -306,7 +309,7 @@ public class FormFillingJobTests(WebApiFixture api)
         });
         Assert.EndsWith(api.FilesRoot + "/pdf/" + renamed, (string)remade.Single()["fileurl"]);
         var regenerated = await Listed(2, inspection);
-        Assert.Equal(("SO-6002", renamed), ((string)regenerated["additionalInfo"]["SONumber"], (string)regenerated["reportList"].Single()["filename"]));
+        Assert.Equal(("SO-6002", "SO-5999", renamed), ((string)regenerated["additionalInfo"]["SONumber"], (string)regenerated["additionalInfo"]["ERPSONumber"], (string)regenerated["reportList"].Single()["filename"]));
         Assert.Equal("%PDF", File.ReadAllText(api.FilesRoot + "/pdf/" + renamed)[..4]);
     }
 
@@ -366,6 +369,9 @@ public class FormFillingJobTests(WebApiFixture api)
         var form = await BuildFormAsync("Unit details");
         int service = await SaveAsync(await OpenAsync(form.TemplateId, "GEN-2001"), 0, "GEN-2001", "SO-6002", "10", 1);
         int inspection = await SaveAsync(await OpenAsync(form.TemplateId, "FL-1002", 2), 0, "FL-1002", "", "", 1, moduleId: 2);
+        // Its additional information also names an ERP order, under a key that holds "SONumber"; that one stays.
+        Sql("UPDATE dbo.TrnTemplateTransaction SET AdditionalInfo = @Info WHERE TransactionId = @Id", ("@Id", inspection),
+            ("@Info", JsonConvert.SerializeObject(new { unitNo = "FL-1002", ERPSONumber = "SO-5999", SONumber = "", SOSNumber = "", rentalContractNo = "", PositionNo = "", UserName = "admin" })));
         UsePartners();
 
         async Task<JObject> Details(int transactionId, string order, string segment)

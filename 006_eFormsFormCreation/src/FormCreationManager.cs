@@ -2969,7 +2969,7 @@ namespace eForms.FormCreation
                                 addAnswer.MaximumDocument = Convert.ToInt32(dr["MaximumDocs"]);
                                 addAnswer.MandateVideo = Convert.ToBoolean(dr["MandateVideo"]);
                                 addAnswer.MandateDocument = Convert.ToBoolean(dr["MandateDocument"]);
-                                addAnswer.MandateSOSegment = Convert.ToBoolean(dr["MandateSOSegment"]);
+                                addAnswer.MandateSOSegment = dr["MandateSOSegment"] == null || dr["MandateSOSegment"].ToString() == "" ? false : Convert.ToBoolean(dr["MandateSOSegment"]);
                                 addAnswer.ParamVal = Convert.ToString(dr["ParamVal"]);
                                 lstAnswer.Add(addAnswer);
                                 // The copied question's answers and answer type are set here. This

@@ -322,18 +322,20 @@ namespace eForms.Notification
                     else
                     {
                         // The setup exists but has no advanced rows, so neither email nor SMS is
-                        // attempted.
+                        // attempted. Without a user, a new one carries the error back.
+                        user ??= new UserDetails();
                         user.ErrorMsg = "AdvNotifMissing";
                     }
                 }
                 else
                 {
                     // No specific and no "all"/"all" setup exists for this activity and module.
+                    user ??= new UserDetails();
                     user.ErrorMsg = "NotifSetupMissing";
                 }
-                // The same user instance is returned. ErrorMsg is set only on the missing-setup
-                // paths and is never cleared, so a value passed in by the caller survives a
-                // successful run.
+                // The same user instance is returned, or on a missing setup a new one when none was
+                // passed. ErrorMsg is set only on the missing-setup paths and is never cleared, so a
+                // value passed in by the caller survives a successful run.
                 return user;
             }
             catch (Exception)

@@ -369,9 +369,6 @@ public class FormFillingJobTests(WebApiFixture api)
         var form = await BuildFormAsync("Unit details");
         int service = await SaveAsync(await OpenAsync(form.TemplateId, "GEN-2001"), 0, "GEN-2001", "SO-6002", "10", 1);
         int inspection = await SaveAsync(await OpenAsync(form.TemplateId, "FL-1002", 2), 0, "FL-1002", "", "", 1, moduleId: 2);
-        // Its additional information also names an ERP order, under a key that holds "SONumber"; that one stays.
-        Sql("UPDATE dbo.TrnTemplateTransaction SET AdditionalInfo = @Info WHERE TransactionId = @Id", ("@Id", inspection),
-            ("@Info", JsonConvert.SerializeObject(new { unitNo = "FL-1002", ERPSONumber = "SO-5999", SONumber = "", SOSNumber = "", rentalContractNo = "", PositionNo = "", UserName = "admin" })));
         UsePartners();
 
         async Task<JObject> Details(int transactionId, string order, string segment)

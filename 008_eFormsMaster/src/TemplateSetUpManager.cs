@@ -733,7 +733,7 @@ namespace eForms.Master
                                 {
                                     Text = item.ServCntrDesc + " - (" + item.ServCntr.ToString() + ")",
                                     Value = item.ServCntr.ToString(),
-                                    Selected = (tempSetUp.ServiceCenter.Trim().ToLower() == item.ServCntr.ToString().Trim().ToLower()) ? 1 == 1 : 1 != 1
+                                    Selected = (tempSetUp.ServiceCenter?.Trim().ToLower() == item.ServCntr.ToString().Trim().ToLower()) ? 1 == 1 : 1 != 1
                                 });
                             }
                         }

@@ -323,9 +323,13 @@ public class SettingsJobTests(WebApiFixture api)
         Assert.False((bool)(await api.PostJsonAsync("api/TemplateSetUp/Save", save, token))["chkDuplicateRecord"]);
         Assert.True((bool)(await api.PostJsonAsync("api/TemplateSetUp/Save", save, token))["chkDuplicateRecord"]);
         // Without a service centre the template stands for all of them, and a second one is a duplicate too.
-        var anyCentre = new Dictionary<string, string> { ["TemplateSetUp"] = JsonConvert.SerializeObject(template with { ServiceCenter = (string)null, LanguageCode = "fr-FR" }) };
+        string anySubject = "Mot de passe " + unique;
+        var anyCentre = new Dictionary<string, string> { ["TemplateSetUp"] = JsonConvert.SerializeObject(template with { ServiceCenter = (string)null, LanguageCode = "fr-FR", Subject = anySubject }) };
         Assert.False((bool)(await api.PostJsonAsync("api/TemplateSetUp/Save", anyCentre, token))["chkDuplicateRecord"]);
         Assert.True((bool)(await api.PostJsonAsync("api/TemplateSetUp/Save", anyCentre, token))["chkDuplicateRecord"]);
+        int anyId = Convert.ToInt32(Scalar("SELECT TemplateSetupId FROM dbo.TrnNotifTemplateSetup WHERE Subject = @s", ("@s", anySubject)));
+        Assert.Equal(anySubject, (string)(await api.PostJsonAsync("api/TemplateSetUp/Edit",
+            new Dictionary<string, string> { ["TenantCode"] = Tenant, ["UserId"] = "1", ["TemplateSetUpId"] = anyId.ToString(), ["currentUser"] = "admin" }, token))["subject"]);
         int id = Convert.ToInt32(Scalar("SELECT TemplateSetupId FROM dbo.TrnNotifTemplateSetup WHERE ServiceCenter = @sc AND IsDelete = 0", ("@sc", serviceCenter)));
 
         var filter = new Dictionary<string, string>

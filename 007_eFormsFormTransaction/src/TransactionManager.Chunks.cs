@@ -71,7 +71,7 @@ namespace eForms.FormTransaction
                     serviceCenterCode = Convert.ToString(transactionData["ServiceCenterCode"]);
                     Dictionary<string, object> additionalInfo = new Dictionary<string, object>();
                     additionalInfo = (Dictionary<string, object>)transactionData["additionalInformation"];
-                    if (additionalInfo != null && additionalInfo.Count > 0)
+                    if (additionalInfo.Count > 0)
                     {
                         if (additionalInfo.ContainsKey("unitNo") && additionalInfo["unitNo"] != null)
                             unitNumber = Convert.ToString(additionalInfo["unitNo"]);

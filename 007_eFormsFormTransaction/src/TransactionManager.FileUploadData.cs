@@ -264,7 +264,7 @@ namespace eForms.FormTransaction
                             ActivityTypeName = Convert.ToString(transactionData["ActivityTypeName"]);
                             Dictionary<string, object> additionalInfoData = new Dictionary<string, object>();
                             additionalInfoData = (Dictionary<string, object>)transactionData["additionalInformation"];
-                            if (additionalInfoData != null && additionalInfoData.Count > 0)
+                            if (additionalInfoData.Count > 0)
                             {
                                 if (additionalInfoData.ContainsKey("unitNo") && additionalInfoData["unitNo"] != null)
                                 {
@@ -527,7 +527,7 @@ namespace eForms.FormTransaction
                                 ActivityTypeName = Convert.ToString(transactionData["ActivityTypeName"]);
                                 Dictionary<string, object> additionalInfoData = new Dictionary<string, object>();
                                 additionalInfoData = (Dictionary<string, object>)transactionData["additionalInformation"];
-                                if (additionalInfoData != null && additionalInfoData.Count > 0)
+                                if (additionalInfoData.Count > 0)
                                 {
                                     if (additionalInfoData.ContainsKey("unitNo") && additionalInfoData["unitNo"] != null)
                                     {

@@ -70,7 +70,7 @@ namespace eForms.FormTransaction
                     // check. GetTransactionDataByTrnId returns that when no row is found, and then
                     // this indexer throws KeyNotFoundException.
                     additionalInfo = (Dictionary<string, object>)transactionData["additionalInformation"];
-                    if (additionalInfo != null && additionalInfo.Count > 0)
+                    if (additionalInfo.Count > 0)
                     {
                         // The additionalInfo indexer throws when a key is absent, so a non-empty
                         // additional info missing unitNo, SONumber or SOSNumber fails the whole
@@ -283,7 +283,9 @@ namespace eForms.FormTransaction
                             {
                                 templateInfo = new TemplateInfo();
                                 templateInfo = CommonManager.DeserializeObjectUsingNewtonsoft<TemplateInfo>(reader["TemplateJson"].ToString());
-                                additionalInfo = CommonManager.DeserializeObjectUsingNewtonsoft<Dictionary<string, object>>(reader["AdditionalInfo"].ToString());
+                                // A transaction saved without additional information gets an
+                                // empty dictionary, so callers can check Count.
+                                additionalInfo = CommonManager.DeserializeObjectUsingNewtonsoft<Dictionary<string, object>>(reader["AdditionalInfo"].ToString()) ?? new Dictionary<string, object>();
                                 // TransactionId is stored on the template object here and not as a
                                 // top-level key. This differs from the checksum lookup.
                                 templateInfo.TransactionId = Convert.ToInt32(reader["TransactionId"]);
@@ -338,7 +340,9 @@ namespace eForms.FormTransaction
                             {
                                 templateInfo = new TemplateInfo();
                                 templateInfo = CommonManager.DeserializeObjectUsingNewtonsoft<TemplateInfo>(reader["TemplateJson"].ToString());
-                                additionalInfo = CommonManager.DeserializeObjectUsingNewtonsoft<Dictionary<string, object>>(reader["AdditionalInfo"].ToString());
+                                // A transaction saved without additional information gets an
+                                // empty dictionary, so callers can check Count.
+                                additionalInfo = CommonManager.DeserializeObjectUsingNewtonsoft<Dictionary<string, object>>(reader["AdditionalInfo"].ToString()) ?? new Dictionary<string, object>();
                                 templateInfo.TransactionId = Convert.ToInt32(reader["TransactionId"]);
                                 transactionInfo.Add("templateInfo", templateInfo);
                                 transactionInfo.Add("additionalInformation", additionalInfo);

@@ -88,7 +88,7 @@ namespace eForms.FormTransaction
                     // When any additional information exists, the SO, segment, unit, rental
                     // contract, position and sequence keys must all be present, or the indexer
                     // throws. SerialNumber is the only optional key.
-                    if (additionalInformation != null && additionalInformation.Count > 0)
+                    if (additionalInformation.Count > 0)
                     {
                         SONO = Convert.ToString(additionalInformation["SONumber"]);
                         SegmentNo = Convert.ToString(additionalInformation["SOSNumber"]);

@@ -163,7 +163,7 @@ namespace eForms.FormTransaction
                     // string/object dictionary. Each key read below must exist, even with a null
                     // value, or the indexer throws.
                     dictAdditionalResponse = (Dictionary<string, object>)dictResponse["additionalInformation"];
-                    if (dictAdditionalResponse != null && dictAdditionalResponse.Count > 0)
+                    if (dictAdditionalResponse.Count > 0)
                     {
                         if (dictAdditionalResponse["unitNo"] != null)
                             unitNumber = Convert.ToString(dictAdditionalResponse["unitNo"]);
